@@ -1,0 +1,74 @@
+using UnityEngine;
+using System.Collections;
+
+public class TemplateManager : BaseManager {
+	
+	public static string SCENE_NAME = "Template";
+	
+	
+	// =================================
+	// アセット.
+	// =================================
+	
+	// アセットフォルダ.
+	public override string PREFAB_PATH
+	{
+		get { return "Prefabs/Template"; }
+	}
+	
+	
+	// =================================
+	/**
+	 * GameObjectベースのAwakeに変更してあります.
+	 * 初期化はStartを使用しています.
+	 */
+	/// <summary>
+	/// Awake this instance.
+	/// </summary>
+	protected override void Awake()
+	{
+		// 必ず呼ぶ.
+		base.Awake();
+	}
+	
+	/// <summary>
+	/// Xs the start.
+	/// </summary>
+	protected override IEnumerator Start()
+	{
+		
+		// 必ず呼ぶ.
+		yield return StartCoroutine(base.Start());
+		
+		// フェーズを初期化.
+		initPhase("TemplatePhase");
+		
+		// フェーズの初期化待ち.
+		StartCoroutine(currentPhase.initPhase());
+		while (!currentPhase.isFinishInit) {
+			yield return null;
+		}
+		
+		// フェードインを開始.
+		SingletonMonoBehaviour<FadeEffectCtrl>.Instance.fadeIn();
+		// フェードアウトが完了するまで待機.
+		while (!SingletonMonoBehaviour<FadeEffectCtrl>.Instance.isOpen) {
+			yield return null;
+		}
+		
+		// フェーズの初期化待ち.
+		StartCoroutine(currentPhase.startPhase());
+		while (!currentPhase.isFinishEntryAnime) {
+			yield return null;
+		}
+	}
+	
+	// =================================
+	/// <summary>
+	/// Raises the destroy event.
+	/// </summary>
+	protected override void OnDestroy()
+	{
+		base.OnDestroy();
+	}
+}

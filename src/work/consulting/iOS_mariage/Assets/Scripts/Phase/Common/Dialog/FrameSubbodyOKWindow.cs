@@ -1,0 +1,29 @@
+public class FrameSubbodyOKWindow : FrameWindow 
+{
+	public static string PREFAB_PATH = "Prefabs/Common/Dialog/FrameSubbodyOKWindow";
+
+	private const string LABEL_NAME_SUB_BODY = "label_sub_body";
+
+	//------------------------------------------------
+	// プロパティ関係
+	//------------------------------------------------
+	public string subbody 
+	{
+		get
+		{
+			return this.widgetCtrl.getLabel(LABEL_NAME_SUB_BODY).text;
+		}
+		set
+		{ 
+			this.widgetCtrl.setLabel(LABEL_NAME_SUB_BODY, value);
+		}
+	}
+	//------------------------------------------------
+	// 各種メソッド群
+	//------------------------------------------------
+	// テキストをセットする
+	public void setLabelSubBody(string label_text)
+	{
+		widgetCtrl.setLabel(LABEL_NAME_SUB_BODY, label_text);
+	}
+}

@@ -1,0 +1,4 @@
+public class OkCaptionNoneDialog : OkDialog
+{
+	public const string PREFAB_PATH = "Prefabs/Common/Dialog/OkCaptionNoneDialog";
+}

@@ -1,0 +1,4 @@
+public class SerialInputCompleteDialog : OkDialog
+{
+	public const string PREFAB_PATH = "Prefabs/Common/Dialog/SerialInputCompleteDialog";
+}

@@ -1,0 +1,4 @@
+public class YesNoCaptionNoneDialog : YesNoDialog
+{
+	public const string PREFAB_PATH = "Prefabs/Common/Dialog/YesNoCaptionNoneDialog";
+}

@@ -1,0 +1,17 @@
+public class YesNoDialog : DialogWindow
+{
+	public const string PREFAB_PATH = "Prefabs/Common/Dialog/YesNoDialog";
+
+	//----------------------------------------------------
+	// public
+	//----------------------------------------------------
+	// テキストを自動で出し分ける版
+	public void setDialogData(int dialog_db_idx)
+	{
+		DataFrameCtrl dataFrameCtrl = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
+		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 0));
+		this.setLabelBody(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 1));
+		this.setLabelYesBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 3));
+		this.setLabelNoBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 4));
+	}
+}
