@@ -182,7 +182,7 @@ public class CardEvolutionConfirmPhase : BaseHomePhase
 	/// </summary>
 	private void requestEvolutionMixSuccess(RequestBase nobj)
 	{
-		if (nobj.head.err_code != Head.ERROR_CODE.OK)
+		if (nobj.head.err_code != Head.ERROR_CODE.NONE)
 		{
 			requestFailure(nobj);
 			return;

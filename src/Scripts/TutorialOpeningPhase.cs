@@ -274,7 +274,7 @@ public class TutorialOpeningPhase : BasePhase {
 		var dialog	= SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<InputPlayerNameDialog>(mDialogIdx);
 
 		switch(nobj.head.err_code) {
-		case Head.ERROR_CODE.SUCCESS:
+		case Head.ERROR_CODE.NONE:
 			var request		= (RequestAPItoMSGP)nobj;
 			var recvPlayer	= request.response["player"] as IDictionary;
 			SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.update(recvPlayer);

@@ -59,7 +59,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 	 */
 	public override IEnumerator startPhase()
 	{
-		mSortType = (SortDialog.SORT_TYPE)SingletonMonoBehaviour<DataFrameCtrl>.Instance.localData.getData<int>(LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.ATTACK);
+		mSortType = (SortDialog.SORT_TYPE)SingletonMonoBehaviour<DataFrameCtrl>.Instance.localData.getData<int>(LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.ATTACK_HIGH);
 
 		// imageヘッダー作成
 		SingletonMonoBehaviour<CommonUiHeaderCtrl>.Instance.setHeaderWindow(
@@ -148,7 +148,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 		BaseManager manager = SingletonMonoBehaviour<GameCtrl>.Instance.currentManager;
 
 		switch(ctrl.strVal) {
-		case CommonUiHeaderCtrl.HEADER_WINDOW_EVENT_BT_BACK:// 前の画面へ
+		case HeaderFrame.EVENT_BT_BACK:// 前の画面へ
 			SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_03);
 			manager.backPhase();
 			break;
@@ -190,7 +190,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 				}
 				bool is_in_srcard = false;
 				foreach(long card_idx in mCardListCtrl.getSelectedCardIdxList()) {
-					if(SingletonMonoBehaviour<DataFrameCtrl>.Instance.getBagCard(card_idx).getMstItemCard().rarity >= (int)ItemBase.RARITY_ID.SR) {
+					if(SingletonMonoBehaviour<DataFrameCtrl>.Instance.getBagCard(card_idx).getMstItemCard().rarity >= MstItemCard.RARITY.SR) {
 						is_in_srcard = true;
 						break;
 					}
@@ -236,7 +236,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 				}
 			}
 			break;
-		case CardSaleConfirmDialog.EVENT_BUTTON_YES:// 売却確認ダイアログ yes
+		case CardSaleConfirmDialog.EVENT_BT_YES:// 売却確認ダイアログ yes
 			SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 
 			// ダイアログ閉じる
@@ -251,7 +251,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 				mCardListCtrl.getSelectedCardIdxList().ToArray()
 			);
 			break;
-		case CardSaleConfirmDialog.EVENT_BUTTON_NO:// 売却確認ダイアログ no
+		case CardSaleConfirmDialog.EVENT_BT_NO:// 売却確認ダイアログ no
 			SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_03);
 			// ダイアログ閉じる
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mSaleConfirmDialogId);
@@ -328,7 +328,7 @@ public class CardSaleSelectPhase : BaseHomePhase {
 	 */
 	private void requestPlayerSellCardSuccess(RequestBase nobj)
 	{
-		if(nobj.head.err_code == Head.ERROR_CODE.SUCCESS)
+		if(nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
 			RequestAPItoMSGP req = (RequestAPItoMSGP)nobj;
 

@@ -242,7 +242,7 @@ public class GameCtrl : SingletonMonoBehaviour<GameCtrl> {
 		yield break;
 	}
 	
-	public void registErrorDialog(Head request_head, NetworkCtrl.ERROR_LEVEL level, string retry_function)
+	public void registErrorDialog(Head request_head, NetworkCtrl.ERROR_LEVEL level, string retry_function = null)
 	{
 		Head.ERROR_CODE error_code = request_head.err_code;
 		string title =				request_head.err_title;

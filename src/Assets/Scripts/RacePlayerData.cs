@@ -172,7 +172,7 @@ public class RacePlayerData
 						    
 						//天候
 						case MstSkillAce.SKILL_EFFECT_TYPE.SUNNY_ATTACK_UP:
-						    if(GetRaceManager().BattleData.g_WeatherType == RaceBattleData.WEATHER_TYPE.SUNSHINE)
+						    if(GetRaceManager().BattleData.g_WeatherType == RaceBattleData.WEATHER_TYPE.SUNNY)
 						    	corection *= (temp_datas[index].g_EffectSize + 100) * 0.01f;
 						    break;
 	    	            case MstSkillAce.SKILL_EFFECT_TYPE.RAIN_ATTACK_UP:

@@ -208,7 +208,7 @@ public class CampainBeginnerListPhase : BaseHomePhase
 			GameObject bt_get_obj = Util.findChildRecursion( obj.transform, "bt_get" );
 			CtrlObject ctrl_obj = bt_get_obj.GetComponent<CtrlObject>();
 			PlayerBegginerAchievement achievement = mAchievementList.Find( ( PlayerBegginerAchievement x ) => x.achievement_id == ctrl_obj.intVal );
-			if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.INVALID ) {
+			if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.NONE ) {
 				NGUITools.SetActive( bt_get_obj, achievement.is_clear && !achievement.is_receive );
 				NGUITools.SetActive( widget_ctrl.getLabel( "label_none" ).gameObject, !achievement.is_clear );
 			} else {
@@ -220,7 +220,7 @@ public class CampainBeginnerListPhase : BaseHomePhase
 
 			if( SingletonMonoBehaviour<TutorialCtrl>.Instance.tutorialIdx == 100 ) {
 				string format = PlayerBegginerAchievement.getSceneTypeButtonName( achievement.scene_type );
-				if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.INVALID ) {
+				if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.NONE ) {
 					int max_val = mAchievementList.Count-1;
 					int cur_val = Mathf.Clamp( mAchievementList.FindAll( ( PlayerBegginerAchievement x ) => x.is_clear && x.is_receive ).Count, 0, max_val );
 					widget_ctrl.setLabel( "label_none", string.Format( format, cur_val, max_val ) );
@@ -232,7 +232,7 @@ public class CampainBeginnerListPhase : BaseHomePhase
 					if( achievement.is_clear ) widget_ctrl.setLabel( "label_bt_get", "報酬獲得" );
 					else {
 						string format = PlayerBegginerAchievement.getSceneTypeButtonName( achievement.scene_type );
-						if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.INVALID ) {
+						if( achievement.scene_type == PlayerBegginerAchievement.SCENE_TYPE.NONE ) {
 							int max_val = mAchievementList.Count-1;
 							int cur_val = Mathf.Clamp( mAchievementList.FindAll( ( PlayerBegginerAchievement x ) => x.is_clear && x.is_receive ).Count, 0, max_val );
 							widget_ctrl.setLabel( "label_none", string.Format( format, cur_val, max_val ) );
@@ -263,7 +263,7 @@ public class CampainBeginnerListPhase : BaseHomePhase
 	private void requestBeginnerAchievementListSuccess( RequestBase nobj )
 	{
 		RequestAPItoMSGP msg = (RequestAPItoMSGP)nobj;
-		mAchievementList = Response.Data.createResponseDataList<PlayerBegginerAchievement>( msg.response["achievement_list"] as IList );
+		mAchievementList = Cymemex.Server.Response.Data.createResponseDataList<PlayerBegginerAchievement>( msg.response["achievement_list"] as IList );
 		mAchievementList.Sort( ( PlayerBegginerAchievement x, PlayerBegginerAchievement y ) => x.achievement_id - y.achievement_id );
 
 		if( mIsUpdate ) {

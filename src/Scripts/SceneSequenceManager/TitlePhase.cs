@@ -517,8 +517,8 @@ public class TitlePhase : BasePhase
 				FrameWindow frameWindow = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<FrameWindow>(mFrameDialogIdx);
 				YesNoDialog yesNoDialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<YesNoDialog>(mYesNoDialogIdx);
 				OkDialog okDialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mOkDialogIdx);
-				AccountMoveDialog accountMoveDialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<AccountMoveDialog>(mAccountMoveDialogIdx);
-				if (yesNoDialog.isPlay == false && okDialog.isPlay == false && accountMoveDialog.isPlay == false && frameWindow.isPlay == false) {
+				AccountMoveDialog accountMoveDlg = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<AccountMoveDialog>(mAccountMoveDialogIdx);
+				if (yesNoDialog.isPlay == false && okDialog.isPlay == false && accountMoveDlg.isPlay == false && frameWindow.isPlay == false) {
 					if (mDialogNextDialogIdx != -1)
 					{
 						FrameWindow nextFrame = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<FrameWindow>(mDialogNextDialogIdx);
@@ -723,7 +723,7 @@ public class TitlePhase : BasePhase
 	//
 	void requestHostGetUrlSuccess( RequestBase nobj )
 	{
-		if( nobj.head.err_code == Head.ERROR_CODE.SUCCESS )
+		if( nobj.head.err_code == Head.ERROR_CODE.NONE )
 		{
 			RequestAPItoMSGP msgp = (RequestAPItoMSGP)nobj;
 
@@ -744,7 +744,7 @@ public class TitlePhase : BasePhase
 	//
 	void requestAccountGetUniqueIdSuccess( RequestBase nobj )
 	{
-		if( nobj.head.err_code == Head.ERROR_CODE.SUCCESS )
+		if( nobj.head.err_code == Head.ERROR_CODE.NONE )
 		{
 			RequestAPItoMSGP msgp = (RequestAPItoMSGP)nobj;
 
@@ -765,7 +765,7 @@ public class TitlePhase : BasePhase
 	//
 	void requestAccountMoveSuccess( RequestBase nobj )
 	{
-		if( nobj.head.err_code == Head.ERROR_CODE.SUCCESS )
+		if( nobj.head.err_code == Head.ERROR_CODE.NONE )
 		{
 			saveDeviceId();
 			playSlideDialog (mAccountMoveDialogIdx, true, STEP.ACCOUNT_MOVE_SUCCESS_INI);
@@ -783,7 +783,7 @@ public class TitlePhase : BasePhase
 	//
 	void requestAccountCreateSuccess( RequestBase nobj )
 	{
-		if( nobj.head.err_code == Head.ERROR_CODE.SUCCESS )
+		if( nobj.head.err_code == Head.ERROR_CODE.NONE )
 		{
 			saveDeviceId();
 			playSlideDialog (mYesNoDialogIdx, true, STEP.ACCOUNT_CREATE_SUCCESS_INI);

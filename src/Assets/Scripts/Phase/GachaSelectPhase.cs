@@ -159,7 +159,7 @@ public class GachaSelectPhase : BaseHomePhase {
                 GachaSelectInfoButtonCtrl bt_ctrl = obj.transform.parent.GetComponent<GachaSelectInfoButtonCtrl>();
                 mPlayingGacha = bt_ctrl.gacha;
 
-                if (mPlayingGacha.gacha_type == Gacha.GACHA_TYPE.FREE_NORMAL) {
+                if (mPlayingGacha.gacha_type == Gacha.GACHA_TYPE.FREE) {
                     NetworkCtrl.Instance.gacha_play(requestPlayGachaSuccess, mPlayingGacha.gacha_id, EXCHANGE_ITEM.NO_USE);
 
                 } else if (mPlayingGacha.gacha_type == Gacha.GACHA_TYPE.FRIEND_POINT) {

@@ -1,11 +1,12 @@
 using UnityEngine;
 using System.Collections.Generic;
-using MstItemCard;
-using MstSkillAssist;
-using MstSkillAce;
-using MstRaceStage;
-using MstRaceStageBattle;
-using MstRaceStageBattleBoss;
+using static MstItemCard;
+using static MstSkillAssist;
+using static MstSkillAce;
+using static MstRaceStage;
+using static MstRaceStageBattle;
+using static MstRaceStageBattleBoss;
+using MstRaceStageBattleBossTable = MstRaceStageBattleBossAll;
 
 public class AceSkillData : RaceSkillBase
 {

@@ -290,7 +290,7 @@ public class PresentListPhase : BaseHomePhase
 	void requestPlayerRecievePresentSuccess( RequestBase nobj )
 	{
 		switch( nobj.head.err_code ) {
-		case Head.ERROR_CODE.OK:
+		case Head.ERROR_CODE.NONE:
 			RequestAPItoMSGP response_obj = (RequestAPItoMSGP)nobj;
 			
 			string result_caption	= response_obj.response["result_caption"].ToString();

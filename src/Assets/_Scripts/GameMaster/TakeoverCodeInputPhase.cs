@@ -142,7 +142,7 @@ public class TakeoverCodeInputPhase : BaseHomePhase
 	void requestAccountMoveSuccess( RequestBase nobj )
 	{
 		switch( nobj.head.err_code ) {
-		case Head.ERROR_CODE.OK:
+		case Head.ERROR_CODE.NONE:
 			RequestAPItoMSGP response_obj = (RequestAPItoMSGP)nobj;
 
 			// 取得したセッションIDを保存

@@ -7,7 +7,7 @@ public class Config
 {
 	public const string connect_target = "";
 	
-	private static string m_web_server_url = "http://203.0.113.10";	//!< Webサーバーのパス
+	private static string m_web_server_url = System.Environment.GetEnvironmentVariable("WEB_SERVER_URL") ?? "http://203.0.113.10";	//!< Webサーバーのパス
 
 	private static string m_asset_server_url = string.Format("{0}/bundles/pack_a", m_web_server_url);	//	アセット配信サーバーのパス
 

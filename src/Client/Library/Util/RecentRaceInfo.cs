@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Cymemex.Server.Response;
-using Util;
+using static Util;
 
 [Serializable]
 public class RecentRaceInfo : Data

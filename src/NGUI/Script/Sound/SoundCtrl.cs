@@ -130,7 +130,7 @@ public class SoundCtrl : SingletonMonoBehaviour< SoundCtrl > {
 	/// <param name="_sound_id"> サウンドのID </param>
 	/// <param name="_is_force"> 最初からならば強制で再生するか </param>
 	/// <returns> Track番号 </returns>
-	public int playBgm( SoundDefine.SOUND_ID _sound_id, bool _is_force )
+	public int playBgm( SoundDefine.SOUND_ID _sound_id, bool _is_force = false )
 	{
 		return( playSound( SoundTrack.TRACK_TYPE.BGM, (int)_sound_id, _is_force, true, true ) );
 	}

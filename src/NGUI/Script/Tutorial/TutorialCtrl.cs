@@ -32,6 +32,16 @@ public class TutorialCtrl : SingletonMonoBehaviour<TutorialCtrl> {
 		NOT_TAP,
 	}
 	
+	// ホームのチュートリアル番号
+	public static class Index
+	{
+		public const int Home		= 96;
+		public const int HomeDeck	= 97;
+		public const int CardLv		= 98;
+		public const int CardDetail	= 99;
+		public const int Race		= 100;
+	}
+	
 	public int tutorialIdx;
 	private CDb mTutorialDb;
 	private CDb mTutorialDeckDb;

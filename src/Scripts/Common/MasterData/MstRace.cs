@@ -13,6 +13,14 @@ public class MstRace : Cymemex.Server.Response.Data {
 		EVENT = 2,		// イベントレース
 		TUTORIAL = 3,	// チュートリアルレース
 	}
+
+	// ホームのレースボタン種別 (直近レース情報の並び)
+	public enum RACE_CATEGORY_TYPE {
+		MAIN = 0,		// メインレース
+		EVENT = 1,		// イベントレース
+		DAILY = 2,		// デイリーレース
+		TOKOJILUCK = 3,	// 4つ目のボタン
+	}
 	
 	// ID
 	public int race_id {

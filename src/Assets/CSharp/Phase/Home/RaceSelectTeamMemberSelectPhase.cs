@@ -68,7 +68,7 @@ public class RaceSelectTeamMemberSelectPhase : BasePhase
 	{
 		// ソートタイプ復元
 		mSortType = (SortDialog.SORT_TYPE)SingletonMonoBehaviour<DataFrameCtrl>.Instance.localData.getData<int>(
-			LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.NEW);
+			LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.TYPE_LOW);
 		// ヘッダ再設定
 		SingletonMonoBehaviour<CommonUiHeaderCtrl>.Instance.setHeaderWindow(
 			CommonUiHeaderCtrl.HEADER_TYPE.SORT, CommonUiHeaderCtrl.CAPTION_TYPE.TEAM_MEMBER_SELECT);
@@ -87,7 +87,7 @@ public class RaceSelectTeamMemberSelectPhase : BasePhase
 											.FindAll(x => x.deck_idx == RaceSelectTeamEditPhase.selectTeamEditDeckIdx);
 
 		// ソート、表示
-		mCardListCtrl.init(c_list, dpj_list_def, mSortType, isDetailView: false);
+		mCardListCtrl.init(c_list, dpj_list_def, mSortType, false);
 		mBottomDeckInfoPanelCtrl.init();
 
 		// デッキ対象となるデッキと変更前カードを取得

@@ -408,12 +408,12 @@ public class RaceManager : BaseManager
 			                                                                         .current_deck_idx, i);
 			
 			if (itemId > 0) {
-				MstItemCard mstItemCard = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(itemId);
+				MstItemCard tutorialItemCard = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(itemId);
 				
 				this.PlayerData.g_CharaData[i].g_CardId = itemId;
-				this.PlayerData.g_CharaData[i].g_Attack = mstItemCard.attack;
-				this.PlayerData.g_CharaData[i].g_Stamina = mstItemCard.stamina;
-				this.PlayerData.g_CharaData[i].g_StaminaMax = mstItemCard.stamina;
+				this.PlayerData.g_CharaData[i].g_Attack = tutorialItemCard.attack;
+				this.PlayerData.g_CharaData[i].g_Stamina = tutorialItemCard.stamina;
+				this.PlayerData.g_CharaData[i].g_StaminaMax = tutorialItemCard.stamina;
 				
 				//アシストスキルのレベル.
 				this.PlayerData.g_CharaData[i].g_AssistSkillData.g_Level = 1;

@@ -244,7 +244,7 @@ public class FriendInfoPhase : BaseHomePhase
 	{
 		switch (nobj.head.err_code)
 		{
-		case Head.ERROR_CODE.SUCCESS:
+		case Head.ERROR_CODE.NONE:
 			if (!SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.isRegistDialog(mReleaseCompleteDialogId))
 			{
 				mReleaseCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
@@ -272,7 +272,7 @@ public class FriendInfoPhase : BaseHomePhase
 	{
 		switch (nobj.head.err_code)
 		{
-		case Head.ERROR_CODE.SUCCESS:
+		case Head.ERROR_CODE.NONE:
 			int beforeParam = SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.friend_point;
 			int afterParam = 0;
 
@@ -298,7 +298,7 @@ public class FriendInfoPhase : BaseHomePhase
 	{
 		switch (nobj.head.err_code)
 		{
-		case Head.ERROR_CODE.SUCCESS:
+		case Head.ERROR_CODE.NONE:
 			mIsFavorite = true;
 			mFriendInfoSelectPanelCtrl.init(mPlayerSimple, mIsFavorite);
 			break;
@@ -312,7 +312,7 @@ public class FriendInfoPhase : BaseHomePhase
 	{
 		switch (nobj.head.err_code)
 		{
-		case Head.ERROR_CODE.SUCCESS:
+		case Head.ERROR_CODE.NONE:
 			mIsFavorite = false;
 			mFriendInfoSelectPanelCtrl.init(mPlayerSimple, mIsFavorite);
 			break;

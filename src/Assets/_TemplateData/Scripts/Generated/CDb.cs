@@ -33,6 +33,10 @@ public class CDb
 		init(name);
 	}
 
+	public enum CryptKind { None }
+
+	public CDb(byte[] data, CryptKind crypt) : this(data, 0) {}
+
 	public CDb(byte[] data, int offset)
 	{
 		mCount = 0;

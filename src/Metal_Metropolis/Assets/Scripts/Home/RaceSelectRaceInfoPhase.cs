@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using ItemType = MstItem.ITEM_TYPE;
 
 /// <summary>
 /// レース選択レース情報フェーズ.

@@ -17,7 +17,7 @@ public class RaceSelectRaceListBasePhase : BasePhase
 	/// <summary>
 	/// レース種別.
 	/// </summary>
-	public static MstRace.RACE_TYPE currentRaceType = MstRace.RACE_TYPE.NORMAL;
+	public static MstRace.RACE_TYPE currentRaceType = MstRace.RACE_TYPE.NOMAL;
 	
 	/// <summary>
 	/// レース種別.
@@ -373,7 +373,7 @@ public class RaceSelectRaceListBasePhase : BasePhase
 		}
 		else if(RACE_ERROR_BT_NAME.Equals(ctrl.strVal))
 		{
-			if(currentRaceType == MstRace.RACE_TYPE.NORMAL)
+			if(currentRaceType == MstRace.RACE_TYPE.NOMAL)
 			{
 				manager.changePhase("HomePhase"); // ホームへ
 			}

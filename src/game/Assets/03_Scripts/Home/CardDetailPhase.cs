@@ -287,7 +287,7 @@ public class CardDetailPhase : BaseHomePhase
     {
         Head.ERROR_CODE err_code = nobj.head.err_code;
         switch (err_code) {
-            case Head.ERROR_CODE.SUCCESS: {
+            case Head.ERROR_CODE.NONE: {
                 RequestAPItoMSGP request = (RequestAPItoMSGP)nobj;
                 DataFrameCtrl data_frame = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
                 data_frame.updatePlayer(request.response["player"] as IDictionary);

@@ -119,7 +119,7 @@ public class FriendPendingConfirmPhase : BaseHomePhase {
 
 #region Request
 	private void requestPlayerAgreeFriendSuccess(RequestBase nobj) {
-		if(nobj.head.err_code != Head.ERROR_CODE.OK) {
+		if(nobj.head.err_code != Head.ERROR_CODE.NONE) {
 			requestFailure(nobj);
 			return;
 		}
@@ -135,7 +135,7 @@ public class FriendPendingConfirmPhase : BaseHomePhase {
 	}
 
 	private void requestPlayerRejectFriendSuccess(RequestBase nobj) {
-		if(nobj.head.err_code != Head.ERROR_CODE.OK) {
+		if(nobj.head.err_code != Head.ERROR_CODE.NONE) {
 			requestFailure(nobj);
 			return;
 		}

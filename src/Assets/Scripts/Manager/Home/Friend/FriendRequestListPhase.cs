@@ -126,7 +126,7 @@ public class FriendRequestListPhase : BaseHomePhase {
 	}
 	
 	private void requestPlayerCancelFriendSuccess(RequestBase nobj) {
-		if(nobj.head.err_code != Head.ERROR_CODE.OK) {
+		if(nobj.head.err_code != Head.ERROR_CODE.NONE) {
 			requestFailure(nobj);
 			return;
 		}

@@ -75,7 +75,7 @@ public class FriendSearchPhase : BaseHomePhase {
 
 #region Request
 	private void requestPlayerGetSimpleDataSuccess(RequestBase nobj) {
-		if(nobj.head.err_code != Head.ERROR_CODE.OK) {
+		if(nobj.head.err_code != Head.ERROR_CODE.NONE) {
 			requestFailure(nobj);
 			return;
 		}

@@ -107,7 +107,7 @@ public class BattleRacerCtrl : MonoBehaviour {
 			Destroy(m_BossOriginalObj);
 		}
 		switch(teamType) {
-		case MstItemCard.TEAM_TYPE.JUTE:
+		case MstItemCard.TEAM_TYPE.NONE:
 			break;
 		default:
 			m_BossOriginalObj = Instantiate (Resources.Load ("Prefabs/Race/Racer/BossRacer_"+(int)(teamType))) as GameObject;
@@ -975,10 +975,10 @@ public class BattleRacerCtrl : MonoBehaviour {
 		GameObject obj = null;
 
 		switch(teamType) {
-		case MstItemCard.TEAM_TYPE.JUTE:
+		case MstItemCard.TEAM_TYPE.NONE:
 			obj = CreateEnemyRacer();
 			break;
-		case MstItemCard.TEAM_TYPE.COTTON:
+		case MstItemCard.TEAM_TYPE.SOUHOKU:
 		default:
 			obj = GetRacePhase().CreateRacer (m_BossOriginalObj);
 			obj.SetActive(true);

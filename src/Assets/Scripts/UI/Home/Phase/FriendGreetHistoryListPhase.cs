@@ -175,7 +175,7 @@ public class FriendGreetHistoryListPhase : BaseHomePhase {
     private void requestPlayerSendCommentSuccess(RequestBase nobj) {
         // 失敗したらエラー処理をして終了
         Head.ERROR_CODE ret_code = nobj.head.err_code;
-        if(ret_code != Head.ERROR_CODE.SUCCESS) {
+        if(ret_code != Head.ERROR_CODE.NONE) {
             requestFailure(nobj);
             return;
         }

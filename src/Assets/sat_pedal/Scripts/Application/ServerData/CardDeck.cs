@@ -109,10 +109,10 @@ public class CardDeck : Data
 		MstItemCard item_a = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(card_deck_a.card.item_id);
 		MstItemCard item_b = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(card_deck_b.card.item_id);
 		
-		if(item_a.racer_type != MstItemCard.RACER_TYPE.FLAT && item_b.racer_type == MstItemCard.RACER_TYPE.FLAT){
+		if(item_a.racer_type != MstItemCard.RACER_TYPE.SPRINTER && item_b.racer_type == MstItemCard.RACER_TYPE.SPRINTER){
 			return 1;
 		}
-		else if(item_a.racer_type == MstItemCard.RACER_TYPE.FLAT && item_b.racer_type != MstItemCard.RACER_TYPE.FLAT){
+		else if(item_a.racer_type == MstItemCard.RACER_TYPE.SPRINTER && item_b.racer_type != MstItemCard.RACER_TYPE.SPRINTER){
 			return -1;
 		}
 		else{

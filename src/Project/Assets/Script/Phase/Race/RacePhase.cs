@@ -1158,7 +1158,7 @@ public class RacePhase : BasePhase {
 		this.RaceInfo.ChangeGetCardNum( this.GetRaceManager().GetCardNum );
 	}
 
-	public void PlayerRankingDown( int num ) {
+	public void PlayerRankingDown( int num = 1 ) {
 		int playerRanking = this.GetRaceManager().PlayerRanking+num;
 		if( playerRanking > this.GetRaceManager().RankingNumMax ){
 			playerRanking = this.GetRaceManager().RankingNumMax;
@@ -1168,7 +1168,7 @@ public class RacePhase : BasePhase {
 		this.ChangePlayerRankingSprite( false );
 	}
 
-	public void PlayerRankingUp( int num ) {
+	public void PlayerRankingUp( int num = 1 ) {
 		int playerRanking = this.GetRaceManager().PlayerRanking-num;
 		if( playerRanking < 1 ){
 			playerRanking = 1;
@@ -1285,7 +1285,7 @@ public class RacePhase : BasePhase {
 		if( this.GetRaceManager().PlayerRanking > this.GetRaceManager().ClearRank ){
 			SingletonMonoBehaviour<SoundCtrl>.Instance.playBgm( SoundDefine.SOUND_ID.BGM08, false );
 		}else if( this.GetRaceManager().BossData.g_IsExist == true && this.GetRaceManager().BossData.g_IsKnockOut == false ){
-			if( RaceSelectRaceListBasePhase.currentRaceType == MstRace.RACE_TYPE.NORMAL || RaceSelectRaceListBasePhase.currentRaceType == MstRace.RACE_TYPE.TUTORIAL ){
+			if( RaceSelectRaceListBasePhase.currentRaceType == MstRace.RACE_TYPE.NOMAL || RaceSelectRaceListBasePhase.currentRaceType == MstRace.RACE_TYPE.TUTORIAL ){
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playBgm( SoundDefine.SOUND_ID.BGM05, false );
 			}else{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playBgm( SoundDefine.SOUND_ID.BGM09, false );

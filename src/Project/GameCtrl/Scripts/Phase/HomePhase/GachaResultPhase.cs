@@ -564,7 +564,7 @@ public class GachaResultPhase : BaseHomePhase
 			}
 			else
 			{
-				if (mPlayingGacha.gacha_type == Gacha.GACHA_TYPE.NONE)
+				if (mPlayingGacha.gacha_type == Gacha.GACHA_TYPE.FREE)
 				{
 					// まれにガチャを回した後にサーバーから返却されたガチャ情報のタイプが
 					// 0以外からNONEに代わってしまうことがあるので、

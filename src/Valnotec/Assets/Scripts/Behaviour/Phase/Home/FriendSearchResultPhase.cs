@@ -119,7 +119,7 @@ public class FriendSearchResultPhase : BaseHomePhase
     private void requestPlayerSendFriendSuccess(RequestBase nobj)
     {
         switch (nobj.head.err_code) {
-        case Head.ERROR_CODE.SUCCESS:
+        case Head.ERROR_CODE.NONE:
             if (!SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.isRegistDialog(mRequestCompleteDialogId)) {
                 mRequestCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
             }

@@ -497,7 +497,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 
 	private void requestDeckSetSuccess(RequestBase nobj)
 	{
-		if (nobj.head.err_code == Head.ERROR_CODE.SUCCESS)
+		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
 			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
 			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updateDeck(requestAPItoMSGP.response["deck_list"] as IList);
@@ -514,7 +514,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 
 	private void requestRaceStartSuccess(RequestBase nobj)
 	{
-		if (nobj.head.err_code == Head.ERROR_CODE.SUCCESS)
+		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
 			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
 			SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.update(requestAPItoMSGP.response["player"] as IDictionary);
@@ -533,7 +533,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 
 	private void requestRaceRecoverRacePointSuccess(RequestBase nobj)
 	{
-		if (nobj.head.err_code == Head.ERROR_CODE.SUCCESS)
+		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
 			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
 			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updatePlayer(requestAPItoMSGP.response["player"] as IDictionary);

@@ -153,7 +153,7 @@ public class RaceResultResult1 : AnimationCommand
 				// ドラムロールは直接playLoopSeで鳴らす
 				mLocalCtrlObj.name = "playLoopSe";
 				mLocalCtrlObj.strVal = "playLoopSe";
-				mLocalCtrlObj.intVal = (int)SoundDefine.SOUND_ID.SE_61;
+				mLocalCtrlObj.intVal = (int)SoundDefine.SOUND_ID.SE_51;
 				SingletonMonoBehaviour<GameCtrl>.Instance.currentManager.currentPhase.gameObject.SendMessage("receiver", mLocalCtrlObj.gameObject, SendMessageOptions.DontRequireReceiver);
 			}
 			mIsPlayDrumRoll = true;
@@ -260,7 +260,7 @@ public class RaceResultResult1 : AnimationCommand
 				{
 					mLocalCtrlObj.name = "stopLoopSe";
 					mLocalCtrlObj.strVal = "stopLoopSe";
-					mLocalCtrlObj.intVal = (int)SoundDefine.SOUND_ID.SE_61;
+					mLocalCtrlObj.intVal = (int)SoundDefine.SOUND_ID.SE_51;
 					SingletonMonoBehaviour<GameCtrl>.Instance.currentManager.currentPhase.gameObject.SendMessage("receiver", mLocalCtrlObj.gameObject, SendMessageOptions.DontRequireReceiver);
 				}
 				

@@ -114,7 +114,7 @@ public class DataSecurity
 		MemoryStream deStream = new MemoryStream (data);
 		CryptoStream cryStream = new CryptoStream (deStream, des.CreateDecryptor (des.Key, des.IV), CryptoStreamMode.Read);
 		byte[] decryptedTmp = new byte[data.Length];
-		cryStream.Read (decryptedTmp, 0, decryptedTmp.Length);
+		cryStream.ReadAtLeast (decryptedTmp, decryptedTmp.Length, false);	// .NET の CryptoStream は1回の Read で全部を返さない
 		cryStream.Close ();
 		deStream.Close ();
 

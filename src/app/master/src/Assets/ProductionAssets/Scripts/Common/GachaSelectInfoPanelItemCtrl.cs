@@ -120,7 +120,7 @@ public class GachaSelectInfoPanelItemCtrl : WidgetCollectionCtrl {
 			}
 		} else { // ノーマル、ポイントガチャ
 			string text = string.Empty;
-			if (gachaGroupItem.gachaList[0].gacha_type == Gacha.GACHA_TYPE.NORMAL || gachaGroupItem.gachaList[0].gacha_type == Gacha.GACHA_TYPE.FRIEND_POINT) {
+			if (gachaGroupItem.gachaList[0].gacha_type == Gacha.GACHA_TYPE.FREE || gachaGroupItem.gachaList[0].gacha_type == Gacha.GACHA_TYPE.FRIEND_POINT) {
 				text = String.Format( "{0}[{1}]仲間Pt所持[-]", SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.friend_point, "ffaa00" );
 			} else {
 				text = String.Format( "[{0}]{1}[-]  {2}枚所持", "ffaa00", gachaGroupItem.gachaList[0].exchange_item_name, gachaGroupItem.gachaList[0].exchange_has );

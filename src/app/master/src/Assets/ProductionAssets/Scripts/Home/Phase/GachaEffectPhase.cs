@@ -40,19 +40,19 @@ public class GachaEffectPhase : BasePhase {
 		foreach (CardGacha card in _dfc.cardGachaList) {
 			MstItemCard item = _dfc.mstItemCardAll.getData(card.item_id);
 			is_new_list.Add(card.is_new);
-			if (item.rarity >= 17) {
+			if (item.rarity >= MstItemCard.RARITY.LR) {
 				rarity_list.Add(EffectGachaManager.RARITY.LR);
 				if (max_rarity < EffectGachaManager.RARITY.LR) max_rarity = EffectGachaManager.RARITY.LR;
 			}
-			else if (item.rarity >= 13) {
+			else if (item.rarity >= MstItemCard.RARITY.UR) {
 				rarity_list.Add(EffectGachaManager.RARITY.UR);
 				if (max_rarity < EffectGachaManager.RARITY.UR) max_rarity = EffectGachaManager.RARITY.UR;
 			}
-			else if (item.rarity >= 9) {
+			else if (item.rarity >= MstItemCard.RARITY.SR) {
 				rarity_list.Add(EffectGachaManager.RARITY.SR);
 				if (max_rarity < EffectGachaManager.RARITY.SR) max_rarity = EffectGachaManager.RARITY.SR;
 			}
-			else if (item.rarity >= 5) {
+			else if (item.rarity >= MstItemCard.RARITY.R) {
 				rarity_list.Add(EffectGachaManager.RARITY.R);
 				if (max_rarity < EffectGachaManager.RARITY.R) max_rarity = EffectGachaManager.RARITY.R;
 			}

@@ -279,7 +279,7 @@ public class ShopGoodsPhase : BasePhase {
 
                     //ダイアログ演出開始
                     SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mDialogNextDialogIdx,
-                        isSe: true);
+                        is_view_back: true);
 
                     //使い終わったら消去
                     mDialogNextDialogIdx = -1;
@@ -436,7 +436,7 @@ public class ShopGoodsPhase : BasePhase {
             SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(dialog_idx);           
         } else {
             SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(dialog_idx,
-                                      isSe: true);
+                                      is_view_back: true);
         }
 
         mDialogNextStep = next_step;
@@ -448,7 +448,7 @@ public class ShopGoodsPhase : BasePhase {
     void changeDialog(int out_dialog_idx, int next_dialog_idx, string next_caption, string next_body,string next_subbody, STEP next_step) {
         //ダイアログ退場演出
         SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(out_dialog_idx,
-                                  isSe: true);
+                                  is_view_back: true);
         //退場後行う処理を保存
         mDialogNextDialogIdx = next_dialog_idx;
         mDialogNextCaption = next_caption;
@@ -468,7 +468,7 @@ public class ShopGoodsPhase : BasePhase {
 
         //ダイアログ退場演出
         SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(out_dialog_idx,
-                                  isSe: true);
+                                  is_view_back: true);
         //退場後行う処理を保存
         mDialogNextDialogIdx = next_dialog_idx;
         mDialogNextCaption = caption;

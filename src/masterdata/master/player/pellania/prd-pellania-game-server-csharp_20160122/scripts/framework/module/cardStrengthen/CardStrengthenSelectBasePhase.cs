@@ -39,7 +39,7 @@ public class CardStrengthenSelectBasePhase : BaseHomePhase
 	
 	public override IEnumerator startPhase()
 	{
-		mSortType = (SortDialog.SORT_TYPE)DataFrameCtrl.Instance.localData.getData<int>(LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.LEVEL_HI);
+		mSortType = (SortDialog.SORT_TYPE)DataFrameCtrl.Instance.localData.getData<int>(LOCAL_DATA_KEY_SORT_TYPE, (int)SortDialog.SORT_TYPE.CARD_LEVEL_HIGH);
 
 		CommonUiHeaderCtrl.Instance.setHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.SORT, CommonUiHeaderCtrl.CAPTION_TYPE.CARD_STRENGTHEN_SELECTBASE);
 		HeaderSort header = SingletonMonoBehaviour<CommonUiHeaderCtrl>.Instance.getHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.SORT) as HeaderSort;

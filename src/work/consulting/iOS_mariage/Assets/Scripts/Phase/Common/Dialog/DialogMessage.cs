@@ -1,0 +1,12 @@
+/// <summary>
+/// ダイアログDBの行番号 (メッセージIDの番号)
+/// </summary>
+public static class DialogMessage
+{
+	public static class MESSAGE_ID
+	{
+		public const int NB031_SALE_CONFIRM = 31;		// 売却確認
+		public const int NB032_SALE_CONFIRM_SR = 32;	// SR以上を含む売却確認
+		public const int NB033_SELECT_CARD = 33;		// カードを選択してください
+	}
+}
