@@ -43,6 +43,13 @@ namespace UnityPlayer
 			return ctrl;
 		}
 
+		// The current phase's class, or "-" while the manager has none (its phase object not built yet).
+		public static string PhaseName(BaseManager manager)
+		{
+			try { return manager.currentPhase ? manager.currentPhase.GetType().Name : "-"; }
+			catch (NullReferenceException) { return "-"; }
+		}
+
 		public static void Main(string[] args)
 		{
 			float seconds = 30;
@@ -60,7 +67,7 @@ namespace UnityPlayer
 			{
 				PlayerLoop.Step();
 				BaseManager manager = game ? game.currentManager : null;
-				string now = manager ? manager.GetType().Name + "/" + (manager.currentPhase ? manager.currentPhase.GetType().Name : "-") : "-";
+				string now = manager ? manager.GetType().Name + "/" + PhaseName(manager) : "-";
 				if (now != phase) Console.WriteLine("[phase] " + now);
 				phase = now;
 				System.Threading.Thread.Sleep(1000 / Application.targetFrameRate);

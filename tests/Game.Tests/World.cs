@@ -23,10 +23,29 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 		}
 
+		// An emptied scene, then the start as the program makes it: Splash, on to the Title scene.
+		public static GameCtrl Boot()
+		{
+			Empty();
+			GameCtrl game = UnityPlayer.Player.LoadSplash();
+			Until(() => game.currentManager is TitleManager && game.currentManager.currentPhase is TitlePhase);
+			return game;
+		}
+
 		// Steps frames until the condition holds; fails after maxFrames.
 		public static void Until(Func<bool> condition, int maxFrames = 600)
 		{
-			Xunit.Assert.True(PlayerLoop.RunUntil(condition, maxFrames), "condition not reached in " + maxFrames + " frames");
+			Xunit.Assert.True(PlayerLoop.RunUntil(() => { try { return condition(); } catch (NullReferenceException) { return false; } }, maxFrames),
+				"condition not reached in " + maxFrames + " frames");
+		}
+
+		// Sends a NetworkCtrl request and steps frames until its handler has run; returns what the handler got.
+		public static RequestBase Call(Action<RequestBase.requestDelegat> request)
+		{
+			RequestBase got = null;
+			request(r => got = r);
+			Until(() => got != null);
+			return got;
 		}
 	}
 }
