@@ -32,6 +32,33 @@ namespace Game.Tests
 			return game;
 		}
 
+		// Boot, then what TitlePhase's steps do (its screen is prefab content that is not here): server host, login with
+		// the device id, master data downloaded and read, then the player's data into DataFrameCtrl.
+		public static GameCtrl Login(string deviceId = "seed-device-1")
+		{
+			GameCtrl game = Boot();
+			NetworkCtrl net = NetworkCtrl.Instance;
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			RequestAPItoMSGP host = (RequestAPItoMSGP)Call(net.host_get_url);
+			Config.setHostUrl(host.response["web_server_url"].ToString(), host.response["asset_server_url"].ToString());
+			data.setDeviceId(deviceId);
+			RequestAPItoMSGP login = (RequestAPItoMSGP)Call(cb => net.account_login(deviceId, cb));
+			Xunit.Assert.Equal(Head.ERROR_CODE.NONE, login.head.err_code);
+			NetworkCtrl.sessionId = login.response["session_id"].ToString();
+			RequestAPItoMSGP all = (RequestAPItoMSGP)Call(net.master_data_all_hash_get);
+			data.localData.masterDataManageHash = all.response["hash"].ToString();
+			data.startDownloadMstData();
+			Until(() => !data.isExec);
+			data.startReadMstData();
+			Until(() => !data.isExec);
+			data.startRequestPlayerData();
+			data.startRequestGetCardList();
+			data.startRequestDeckData();
+			data.startRequestGetFriendList();
+			Until(() => !net.isRequestApi());
+			return game;
+		}
+
 		// Steps frames until the condition holds; fails after maxFrames.
 		public static void Until(Func<bool> condition, int maxFrames = 600)
 		{
