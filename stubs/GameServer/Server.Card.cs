@@ -41,8 +41,10 @@ namespace GameServer
 			return Store.Decks.Exists(d => d.Str("user_id") == userId && ((List<object>)d["cards"]).Exists(x => Convert.ToInt64(x) == cardIdx));
 		}
 
+		// The album keeps the cards had before they go.
 		private void RemoveCards(string userId, IEnumerable<long> idxs)
 		{
+			albumItems(userId);
 			HashSet<long> set = new HashSet<long>(idxs);
 			Store.Cards.RemoveAll(c => c.Str("user_id") == userId && set.Contains(c.Long("card_idx")));
 		}
@@ -130,6 +132,7 @@ namespace GameServer
 		}
 
 		// The base (level max, not in a deck) and the CARD_EVOLUTION materials (owned cards of those item ids, not in a deck) become result_item_id.
+		// The client counts every owned card as material: materials held only in decks answer EVOLUTION_IN_DECK.
 		[Api]
 		private Row evolution_mix(Request r)
 		{
@@ -144,8 +147,10 @@ namespace GameServer
 			{
 				int itemId = evo.Int("material_item_id" + i), num = evo.Int("material_num" + i);
 				if (itemId <= 0) continue;
-				List<Row> have = Store.Cards.FindAll(c => c.Str("user_id") == r.UserId && c.Int("item_id") == itemId && c != card && !mats.Contains(c) && !InDeck(r.UserId, c.Long("card_idx")));
+				List<Row> have = Store.Cards.FindAll(c => c.Str("user_id") == r.UserId && c.Int("item_id") == itemId && c != card && !mats.Contains(c));
 				if (have.Count < num) throw Refuse(Err.EVOLUTION_LOW_MATERIAL, "素材が不足しています");
+				have.RemoveAll(c => InDeck(r.UserId, c.Long("card_idx")));
+				if (have.Count < num) throw Refuse(Err.EVOLUTION_IN_DECK, "チームに編成中のカードは素材にできません");
 				mats.AddRange(have.Take(num));
 			}
 			return Mix(r, card, mats, MixCost(mst.Int("rarity")), evo.Int("result_item_id"), Err.EVOLUTION_LOW_MONEY);
@@ -164,12 +169,12 @@ namespace GameServer
 			return Mix(r, card, new List<Row> { mat }, cost, reb.Int("result_item_id"), Err.REBIRTH_LOW_MONEY);
 		}
 
-		// Pays, adds the result card (a new card_idx: the client adds it beside the old ones), then removes base and materials.
+		// Pays, adds the result card (a new card_idx: the client adds it beside the old ones), then removes base and materials; is_new: not in the album yet.
 		private Row Mix(Request r, Row card, List<Row> mats, int cost, int resultItemId, int lowMoney)
 		{
 			Row player = r.Player;
 			if (player.Int("money") < cost) throw Refuse(lowMoney, "強化Ptが不足しています");
-			bool isNew = !Store.Cards.Exists(c => c.Str("user_id") == r.UserId && c.Int("item_id") == resultItemId);
+			bool isNew = !albumItems(r.UserId).Contains(resultItemId);
 			AddMoney(player, -cost);
 			Row result = Store.AddCard(r.UserId, resultItemId);
 			RemoveCards(r.UserId, mats.Select(c => c.Long("card_idx")).Append(card.Long("card_idx")));

@@ -33,13 +33,13 @@ namespace GameServer
 			return reply;
 		}
 
-		// Friends first, then other players, each a PlayerSimple (with its ace card) and the friend points it brings.
+		// Friends first, then other players (latest login, newest account first), each a PlayerSimple (with its ace card) and the friend points it brings.
 		[Api]
 		private Row race_get_supporter_list(Request r)
 		{
 			List<string> friends = Store.Friends.Where(x => x.Str("user_id") == r.UserId).Select(x => x.Str("friend_id")).ToList();
 			IEnumerable<string> others = Store.Players.Where(x => x.Str("user_id") != r.UserId && !friends.Contains(x.Str("user_id")))
-				.OrderByDescending(x => x.Long("logindate")).Take(SUPPORTER_OTHERS_MAX).Select(x => x.Str("user_id"));
+				.OrderByDescending(x => x.Long("logindate")).ThenByDescending(x => x.Long("user_id")).Take(SUPPORTER_OTHERS_MAX).Select(x => x.Str("user_id"));
 			List<object> list = new List<object>();
 			foreach (string id in friends.Concat(others))
 			{

@@ -59,6 +59,7 @@ namespace GameServer
 				Row ticket = (Row)player["ticket_item"];
 				if (g.Int("exchange_num") <= 0) throw Refuse(Err.GACHA_LACK_EXCHANGE_ITEM, "このガチャはチケットで引けません");
 				if (ticket.Int("num") < g.Int("exchange_num")) throw Refuse(Err.GACHA_LACK_TICKET, "チケットが不足しています");
+				player["ticket_item"] = ticket = ticket.Without();	// a copy: new players share the seed's item rows
 				ticket["num"] = ticket.Int("num") - g.Int("exchange_num");
 			}
 			else
@@ -142,7 +143,12 @@ namespace GameServer
 			{
 				string key = GoodsKey(goods.Int("item_type"));
 				if (key == null) player["card_num_max"] = player.Int("card_num_max") + goods.Int("num");
-				else ((Row)player[key])["num"] = ((Row)player[key]).Int("num") + goods.Int("num");
+				else
+				{
+					Row item = ((Row)player[key]).Without();	// a copy: new players share the seed's item rows
+					item["num"] = item.Int("num") + goods.Int("num");
+					player[key] = item;
+				}
 			}
 			return Ok("player", PlayerView(r), "card_num_max", player["card_num_max"]);
 		}

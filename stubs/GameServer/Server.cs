@@ -122,6 +122,16 @@ namespace GameServer
 			mListener = null;
 		}
 
+		// Back to the seed data: each test starts from it.
+		public void Reset()
+		{
+			lock (Store)
+			{
+				mFailNext.Clear();
+				Store = Store.Load();
+			}
+		}
+
 		// The next call of this script answers this error once (state NG).
 		public void FailNext(string script, int errCode)
 		{

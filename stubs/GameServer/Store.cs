@@ -123,7 +123,7 @@ namespace GameServer
 			string userId = NextId("accounts", "user_id", 100000001).ToString();
 			Row account = new Row { { "user_id", userId }, { "device_id", deviceId }, { "password", NewPassword() } };
 			Accounts.Add(account);
-			Row player = NewPlayer.Without("cards");
+			Row player = (Row)copy(NewPlayer.Without("cards"));	// its own item rows, not the template's
 			player["user_id"] = userId;
 			player["logindate"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
 			Players.Add(player);
@@ -146,6 +146,13 @@ namespace GameServer
 				else if (v is List<object> list) s.Tables[p.Name] = list.Cast<Row>().ToList();
 			}
 			return s;
+		}
+
+		private static object copy(object v)
+		{
+			if (v is Row r) { Row c = new Row(); foreach (var kv in r) c[kv.Key] = copy(kv.Value); return c; }
+			if (v is List<object> l) return l.Select(copy).ToList();
+			return v;
 		}
 
 		private static object fromJson(JsonElement e)

@@ -19,6 +19,8 @@ namespace UnityEngine
 		internal readonly Task<(byte[] bytes, string error)> mTask;
 		readonly CancellationTokenSource mCancel = new CancellationTokenSource();
 		int mCacheVersion = -1;
+		// As in Unity, a download is never done in the frame that started it.
+		readonly int mFrame = Time.frameCount;
 		AssetBundle mBundle;
 
 		public string url { get; private set; }
@@ -32,7 +34,7 @@ namespace UnityEngine
 			PlayerLoop.sDownloads.Add(this);
 		}
 
-		public bool isDone { get { return mTask.IsCompleted; } }
+		public bool isDone { get { return mTask.IsCompleted && Time.frameCount != mFrame; } }
 		public string error { get { return isDone ? mTask.Result.error : null; } }
 		public byte[] bytes { get { return isDone ? mTask.Result.bytes ?? new byte[0] : new byte[0]; } }
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
@@ -43,7 +45,7 @@ namespace UnityEngine
 			{
 				if (!isDone || error != null) return null;
 				if (mCacheVersion >= 0) Caching.sCached.Add(url + "#" + mCacheVersion);
-				return mBundle ?? (mBundle = new AssetBundle { name = url.Substring(url.LastIndexOf('/') + 1) });
+				return mBundle ?? (mBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url.Substring(url.LastIndexOf('/') + 1)) });
 			}
 		}
 		public void Dispose() { mCancel.Cancel(); }
@@ -86,7 +88,18 @@ namespace UnityEngine
 
 	public partial class AssetBundle : Object
 	{
-		public Object mainAsset { get; } = new Object { name = "mainAsset" };
+		Object mMainAsset;
+		// The art is not here: a blank placeholder of the kind the bundle's name says (db_* data, sounds_* a clip named without the prefix, else a picture).
+		public Object mainAsset
+		{
+			get
+			{
+				if (mMainAsset) return mMainAsset;
+				if (name.StartsWith("db_", StringComparison.Ordinal)) return mMainAsset = new TextAsset { name = name };
+				if (name.StartsWith("sounds_", StringComparison.Ordinal)) return mMainAsset = new AudioClip { name = name.Substring(7) };
+				return mMainAsset = new Texture { name = name };
+			}
+		}
 		public Object Load(string name) { return new Object { name = name }; }
 		public void Unload(bool unloadAllLoadedObjects) { PlayerLoop.DestroyNow(this); }
 	}

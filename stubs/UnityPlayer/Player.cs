@@ -25,13 +25,22 @@ namespace UnityPlayer
 			Environment.SetEnvironmentVariable("WEB_SERVER_URL", Server.Url);
 		}
 
-		// The prefab the code cannot start without, then the Splash scene: a "GameCtrl" object with GameCtrl.
+		// The prefabs the code cannot run without, then the Splash scene: a "GameCtrl" object with GameCtrl.
 		public static GameCtrl LoadSplash()
 		{
 			GameObject root = new GameObject("UI Root (2D)");
-			new GameObject("UI Root (Common)").transform.parent = root.transform;
+			GameObject common = new GameObject("UI Root (Common)");
+			common.transform.parent = root.transform;
+			common.AddComponent<BoxCollider>();	// WebViewCtrl blocks touches under a web page with it
 			new GameObject("UI Root (Game)").transform.parent = root.transform;
 			Resources.Register("Prefabs/Common/UI Root (2D)", root);
+			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
+			GameObject social = new GameObject("SocialCtrl");
+			social.SetActive(false);
+			social.AddComponent<SocialCtrl>();
+			social.AddComponent<SocialNetworkingHelper>();
+			social.AddComponent<MailComposeHelper>();
+			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", social);
 
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();

@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using UnityEngine;
 
+[assembly: Game.Tests.FromSeed]
+
 namespace Game.Tests
 {
 	// One static world for every test: local files in a temp folder, the server stand-in in-process,
@@ -73,6 +75,19 @@ namespace Game.Tests
 			request(r => got = r);
 			Until(() => got != null);
 			return got;
+		}
+	}
+}
+
+namespace Game.Tests
+{
+	// Before each test: the server stand-in back to its seed data, so no test sees another's writes.
+	[System.AttributeUsage(System.AttributeTargets.Assembly | System.AttributeTargets.Class | System.AttributeTargets.Method)]
+	public class FromSeedAttribute : Xunit.Sdk.BeforeAfterTestAttribute
+	{
+		public override void Before(System.Reflection.MethodInfo methodUnderTest)
+		{
+			World.Server.Reset();
 		}
 	}
 }

@@ -306,6 +306,7 @@ public class RaceManager : BaseManager
 			this.BossData.g_Name = mstRaceBattleBoss.enemy_name;
 			this.BossData.g_Stamina = mstRaceBattleBoss.stamina;
 			this.BossData.g_TeamType = mstRaceBattleBoss.team_type;
+			this.BossData.g_RacerType = mstRaceBattleBoss.racer_type;
 			this.BossData.g_Attack = mstRaceBattleBoss.attack;
 			this.BossData.g_ExerciseSkillRate = mstRaceBattleBoss.skill_rate;
 			this.BossData.g_SkillAttackUp = mstRaceBattleBoss.skill_attack_up;

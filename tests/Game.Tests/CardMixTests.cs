@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class CardMixTests
+	{
+		// J13: the confirm phase reads the event parameters, the game computes the cost from them (a 50% SYNTHETIC_COST_DOWN here);
+		// strengthen_mix takes that cost and the materials, and raises the base by their levels (its attack by MstItemCard's rule).
+		[Fact]
+		public void StrengthenAtTheComputedCostRaisesTheBaseCard()
+		{
+			List<long> idx = CardWorld.LoginNew(1000, (1002, 1), (1003, 1), (1005, 1));
+			long baseIdx = idx[0];
+			List<long> mats = new List<long> { idx[1], idx[2] };
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			CardStrengthenConfirmPhase phase = CardWorld.Phase<CardStrengthenConfirmPhase>();
+			Row discount;
+			lock (World.Server.Store) discount = World.Server.Store.Table("event_params").Find(x => x.Int("target_param_type") == (int)EventParam.TARGET_PARAM_TYPE.SYNTHETIC_COST_DOWN);
+			object rate = discount["rate"];
+			int cost;
+			try
+			{
+				lock (World.Server.Store) discount["rate"] = 5000;
+				CardWorld.CallInto(phase, "requestEventGetParameterListSuccess", cb => NetworkCtrl.Instance.event_get_parameter_list(cb));
+				cost = MstItemCard.getStrengthenCost(data.getBagCard(baseIdx).level, mats.Count);
+				Assert.Equal(100, cost);
+
+				CardStrengthenSelectBasePhase.selectBaseCardIdx = baseIdx;
+				CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList = new List<long>(mats);
+				RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestStrengthenMixSuccess", cb => NetworkCtrl.Instance.strengthen_mix(cb, baseIdx, mats.ToArray()));
+				Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+				Assert.Empty(CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList);
+			}
+			finally
+			{
+				lock (World.Server.Store) discount["rate"] = rate;
+			}
+
+			CardWorld.Reload();
+			CardBag card = data.getBagCard(baseIdx);
+			Assert.Equal(3, card.level);			// two level-1 materials: 200 exp
+			Assert.Equal(card.getMstItemCard().getAttackToLevel(3), card.attack);
+			Assert.Equal(2, card.assist_skill_lv);	// one material shares its assist skill
+			Assert.All(mats, m => Assert.Null(data.getBagCard(m)));
+			Assert.Equal(1000 - cost, data.player.money);
+		}
+
+		// J14: evolution_mix (at MstItemCard.getEvolutionCost) turns a level-max base into the card CARD_EVOLUTION names, taking
+		// its materials; the album read after it holds the new card and the ones given up.
+		[Fact]
+		public void EvolutionGivesTheCardTheMasterDataNames()
+		{
+			List<long> idx = CardWorld.LoginNew(20000, (1001, 20), (1003, 1));
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			CardBag baseCard = data.getBagCard(idx[0]);
+			MstItemCardEvolution evolution = baseCard.getMstItemCardEvolution();
+			Assert.Equal(1003, evolution.material_item_id1);
+			int cost = MstItemCard.getEvolutionCost(baseCard.getMstItemCard().rarity);
+
+			CardEvolutionConfirmPhase phase = CardWorld.Phase<CardEvolutionConfirmPhase>();
+			CardEvolutionSelectBasePhase.selectBaseCardIdx = idx[0];
+			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestEvolutionMixSuccess", cb => NetworkCtrl.Instance.evolution_mix(cb, idx[0]));
+			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+			CardBag result = CardEvolutionEffectPhase.mResultCardItem;
+			Assert.Equal(evolution.result_item_id, result.item_id);
+			Assert.True(CardEvolutionEffectPhase.mIsNew);
+			Assert.Equal(20000 - cost, data.player.money);
+
+			CardWorld.Reload();
+			Assert.NotNull(data.getBagCard(result.card_idx));
+			Assert.All(idx, i => Assert.Null(data.getBagCard(i)));
+			Assert.Superset(new HashSet<int> { 1001, 1003, evolution.result_item_id }, AlbumAfter(phase));
+		}
+
+		// J15: rebirth_mix (at MstItemCard.getRebirthCost) turns the base and its CARD_REBIRTH material into the card CARD_REBIRTH names.
+		[Fact]
+		public void RebirthGivesTheCardTheMasterDataNames()
+		{
+			List<long> idx = CardWorld.LoginNew(20000, (1007, 25), (1007, 4));
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			CardBag baseCard = data.getBagCard(idx[0]), material = data.getBagCard(idx[1]);
+			MstItemCardRebirth rebirth = baseCard.getMstItemCardRebirth();
+			Assert.Equal(material.item_id, rebirth.material_item_id1);
+			int cost = MstItemCard.getRebirthCost(baseCard, material);
+			Assert.Equal(10000 - 4 * 250, cost);
+
+			CardRebirthConfirmPhase phase = CardWorld.Phase<CardRebirthConfirmPhase>();
+			AlbumAfter(phase);
+			// the base panel holds the card before (its widgets are prefab content)
+			RebirthConfirmBasePanelCtrl panel = phase.gameObject.AddComponent<RebirthConfirmBasePanelCtrl>();
+			typeof(RebirthConfirmBasePanelCtrl).GetProperty("beforeCardBase").SetValue(panel, baseCard);
+			typeof(CardRebirthConfirmPhase).GetField("mRebirthConfirmBasePanelCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, panel);
+			CardRebirthSelectBasePhase.selectBaseCardIdx = idx[0];
+			CardRebirthSelectMaterialPhase.selectMaterialCardIdx = idx[1];
+			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestRebirthMixSuccess", cb => NetworkCtrl.Instance.rebirth_mix(cb, idx[0], idx[1]));
+			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+			Assert.Equal(rebirth.result_item_id, CardRebirthEffectPhase.resultCardBag.item_id);
+			Assert.Equal(baseCard.item_id, CardRebirthEffectPhase.baseCardItemId);
+			Assert.Equal(20000 - cost, data.player.money);
+
+			CardWorld.Reload();
+			Assert.NotNull(data.getBagCard(CardRebirthEffectPhase.resultCardBag.card_idx));
+			Assert.All(idx, i => Assert.Null(data.getBagCard(i)));
+			Assert.Contains(rebirth.result_item_id, AlbumAfter(phase));
+		}
+
+		// A card in a deck is no material: a strengthen naming one, and an evolution whose material is held only in a deck
+		// (the client counts it as had), get the error code the confirm phases know; nothing is taken.
+		[Fact]
+		public void DeckCardAsMaterialRefused()
+		{
+			List<long> idx = CardWorld.LoginNew(20000, (1002, 1), (1001, 20));
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			long deckCard = data.getDeck(0).getAce().card_idx;
+			RequestAPItoMSGP strengthen = CardWorld.CallInto(CardWorld.Phase<CardStrengthenConfirmPhase>(), "requestStrengthenMixSuccess",
+				cb => NetworkCtrl.Instance.strengthen_mix(cb, idx[0], new[] { deckCard }));
+			Assert.Equal(Head.ERROR_CODE.STRENGTHEN_IN_DECK, strengthen.head.err_code);
+			Assert.Contains(data.getCardList(SortDialog.SORT_TYPE.NONE), c => c.item_id == data.getBagCard(idx[1]).getMstItemCardEvolution().material_item_id1);
+			RequestAPItoMSGP evolution = CardWorld.CallInto(CardWorld.Phase<CardEvolutionConfirmPhase>(), "requestEvolutionMixSuccess",
+				cb => NetworkCtrl.Instance.evolution_mix(cb, idx[1]));
+			Assert.Equal(Head.ERROR_CODE.EVOLUTION_IN_DECK, evolution.head.err_code);
+
+			CardWorld.Reload();
+			Assert.Equal(7, data.cardNum);
+			Assert.Equal(20000, data.player.money);
+		}
+
+		// player_get_album_list into the phase's handler, as the confirm phases read it; the item ids it holds.
+		private static HashSet<int> AlbumAfter(BaseHomePhase phase)
+		{
+			CardWorld.CallInto(phase, "requestPlayerGetAlbumlistSuccess", cb => NetworkCtrl.Instance.player_get_album_list(cb));
+			List<ItemBase> album = (List<ItemBase>)phase.GetType().GetField("mCardAlbumList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phase);
+			return new HashSet<int>(album.Select(x => x.item_id));
+		}
+	}
+}

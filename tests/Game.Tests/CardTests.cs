@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// Helpers of the card and team tests (J12-J16).
+	internal static class CardWorld
+	{
+		// A new account (its five first cards in all five decks) with this money and extra cards (item id, level) outside
+		// the decks, logged in; returns the extra cards' card_idx.
+		public static List<long> LoginNew(int money, params (int itemId, int level)[] extra)
+		{
+			string device = "card-" + Guid.NewGuid().ToString("N");
+			List<long> idxs = new List<long>();
+			Store store = World.Server.Store;
+			lock (store)
+			{
+				string userId = store.CreateAccount(device).Str("user_id");
+				store.Player(userId)["money"] = money;
+				foreach (var (itemId, level) in extra)
+				{
+					Row card = store.AddCard(userId, itemId);
+					card["level"] = level;
+					idxs.Add(card.Long("card_idx"));
+				}
+			}
+			World.Login(device);
+			return idxs;
+		}
+
+		// The phase component on a blank object, as the manager makes it from a placeholder prefab.
+		public static T Phase<T>() where T : BasePhase
+		{
+			return new GameObject(typeof(T).Name).AddComponent<T>();
+		}
+
+		// A NetworkCtrl request answered into the target's own (private) success handler; returns the request.
+		public static RequestAPItoMSGP CallInto(object target, string handler, Action<RequestBase.requestDelegat> request)
+		{
+			MethodInfo m = target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+			RequestBase.requestDelegat h = (RequestBase.requestDelegat)m.CreateDelegate(typeof(RequestBase.requestDelegat), target);
+			return (RequestAPItoMSGP)World.Call(cb => request(r => { cb(r); h(r); }));
+		}
+
+		// What the effect phases do after a mix: the player and the card list again into DataFrameCtrl.
+		public static void Reload()
+		{
+			CallInto(DataFrameCtrl.Instance, "requestPlayerDataSuccess", cb => NetworkCtrl.Instance.player_get_data(cb));
+			CallInto(DataFrameCtrl.Instance, "requestPlayerGetCardListSuccess", cb => NetworkCtrl.Instance.player_get_card_list(cb));
+		}
+	}
+
+	public class CardTests
+	{
+		// J12: each order of the sort dialog (HeaderSort's buttons) through the game's sort (DataFrameCtrl.getCardList).
+		[Fact]
+		public void EachSortOrderSortsTheCardList()
+		{
+			World.Login();
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			// card_idx, item_id (rarity, cost, racer type, school), level, attack
+			int[][] table = {
+				new[] { 1, 1001, 5, 200 },	// N  3 climber    1
+				new[] { 2, 1002, 1, 150 },	// R  5 allrounder 1
+				new[] { 3, 1003, 10, 300 },	// N  3 sprinter   1
+				new[] { 4, 1004, 3, 160 },	// R  5 climber    2
+				new[] { 5, 1006, 1, 220 },	// SR 8 allrounder 3
+				new[] { 6, 1005, 2, 105 },	// N  3 sprinter   2
+				new[] { 7, 1008, 4, 170 },	// N++ 6 climber   1
+			};
+			CardBag[] cards = table.Select(c => new CardBag(new Dictionary<string, object> {
+				{ "card_idx", c[0] }, { "item_id", c[1] }, { "level", c[2] }, { "attack", c[3] }, { "exp", 0 }, { "stamina", 5 }, { "assist_skill_lv", 0 },
+			})).ToArray();
+			data.updateCardList(cards.Reverse().ToArray(), cards.Length, 100);
+
+			var expected = new Dictionary<SortDialog.SORT_TYPE, long[]> {
+				{ SortDialog.SORT_TYPE.FAVORITE,        new long[] { 1, 2, 3, 4, 5, 6, 7 } },	// no card favourites: card_idx order
+				{ SortDialog.SORT_TYPE.TYPE_LOW,        new long[] { 3, 6, 4, 7, 1, 5, 2 } },	// racer type, then rarity, item id
+				{ SortDialog.SORT_TYPE.ATTACK_HIGH,     new long[] { 3, 5, 1, 7, 4, 2, 6 } },
+				{ SortDialog.SORT_TYPE.RARITY_HIGH,     new long[] { 5, 2, 4, 7, 1, 3, 6 } },	// rarity, then item id
+				{ SortDialog.SORT_TYPE.CARD_LEVEL_HIGH, new long[] { 3, 1, 7, 4, 6, 5, 2 } },	// level, then rarity
+				{ SortDialog.SORT_TYPE.COST_HIGH,       new long[] { 5, 7, 2, 4, 1, 3, 6 } },	// cost, then rarity
+				{ SortDialog.SORT_TYPE.SCHOOL_HIGH,     new long[] { 2, 7, 1, 3, 4, 6, 5 } },	// team, then rarity
+				{ SortDialog.SORT_TYPE.ALL_PARAM_HIGH,  new long[] { 3, 5, 1, 7, 4, 2, 6 } },
+				{ SortDialog.SORT_TYPE.ALLROUNDER_HIGH, new long[] { 5, 2, 3, 1, 7, 4, 6 } },	// the type first, then attack
+				{ SortDialog.SORT_TYPE.CLIMBER_HIGH,    new long[] { 1, 7, 4, 3, 5, 2, 6 } },
+				{ SortDialog.SORT_TYPE.SPRINTER_HIGH,   new long[] { 3, 6, 5, 1, 7, 4, 2 } },
+			};
+			foreach (var order in expected)
+				Assert.True(order.Value.SequenceEqual(data.getCardList(order.Key).Select(c => c.card_idx)),
+					order.Key + ": " + string.Join(",", data.getCardList(order.Key).Select(c => c.card_idx)));
+		}
+
+		// J12: a card out of the decks sold from the sale screen (CardSaleSelectPhase's handler) leaves the bag; its price is paid.
+		[Fact]
+		public void SaleRemovesTheCardAndPaysItsPrice()
+		{
+			List<long> idxs = CardWorld.LoginNew(1000, (1006, 1), (1002, 7));
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			int price = idxs.Sum(i => data.getBagCard(i).getSaleCost());
+			CardSaleSelectPhase phase = CardWorld.Phase<CardSaleSelectPhase>();
+			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlayerSellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, idxs.ToArray()));
+			Assert.Equal(Head.ERROR_CODE.NONE, sold.head.err_code);
+			Assert.All(idxs, i => Assert.Null(data.getBagCard(i)));
+			Assert.Equal(5, data.cardNum);
+			Assert.Equal(1000 + price, data.player.money);
+		}
+
+		// J12: a card in a deck is not offered for sale, and the server refuses it (SELL_IN_DECK) if sent from its detail: nothing changes.
+		[Fact]
+		public void DeckCardSaleRefused()
+		{
+			CardWorld.LoginNew(1000);
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			CardBag card = data.getDeck(0).getAce();
+			Assert.True(data.isDeckMember(card.card_idx));
+			CardDetailPhase.setDetailCard(card);
+			CardDetailPhase phase = CardWorld.Phase<CardDetailPhase>();
+			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlaySellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, new[] { card.card_idx }));
+			Assert.Equal(Head.ERROR_CODE.SELL_IN_DECK, sold.head.err_code);
+			CardWorld.Reload();
+			Assert.NotNull(data.getBagCard(card.card_idx));
+			Assert.Equal(1000, data.player.money);
+		}
+	}
+}

@@ -1,0 +1,151 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J19: the friend phases' requests, answered by the server stand-in, read by the phases' own handlers.
+	public class FriendTests
+	{
+		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
+
+		// A new account as TitlePhase makes it: a unique device id, then account_create; returns (device id, user id).
+		static (string, string) NewAccount()
+		{
+			string device = ((RequestAPItoMSGP)World.Call(Net.account_get_unique_id)).response["device_id"].ToString();
+			RequestAPItoMSGP created = (RequestAPItoMSGP)World.Call(cb => Net.account_create(device, cb));
+			return (device, created.response["user_id"].ToString());
+		}
+
+		// Another account's session, without reloading its data.
+		static void As(string device)
+		{
+			RequestAPItoMSGP login = (RequestAPItoMSGP)World.Call(cb => Net.account_login(device, cb));
+			NetworkCtrl.sessionId = login.response["session_id"].ToString();
+		}
+
+		// Runs a phase's own (private) request handler on a widget-less phase object; returns the phase.
+		static T Handle<T>(string handler, RequestBase r) where T : Component
+		{
+			T phase = new GameObject(typeof(T).Name).AddComponent<T>();
+			typeof(T).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(phase, new object[] { r });
+			return phase;
+		}
+
+		static TField Field<TField>(object o, string name)
+		{
+			return (TField)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+		}
+
+		static Head.ERROR_CODE Code(RequestBase r) { return r.head.err_code; }
+
+		// The friend list as FriendListPhase reads it into DataFrameCtrl.
+		static void ReadFriends()
+		{
+			Handle<FriendListPhase>("requestPlayerGetFriendListSuccess", World.Call(Net.player_get_friend_list));
+		}
+
+		static List<FriendRequest> Pending()
+		{
+			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
+		}
+
+		// J19: search by id and send a request; the other sees it pending and agrees; both are friends; a greeting shows.
+		[Fact]
+		public void RequestAgreedMakesFriendsAndGreetingShows()
+		{
+			World.Login();
+			(string aDevice, string a) = NewAccount();
+			(string bDevice, string b) = NewAccount();
+
+			World.Login(aDevice);
+			Handle<FriendSearchPhase>("requestPlayerGetSimpleDataSuccess", World.Call(cb => Net.player_get_simple_data(cb, b)));
+			PlayerSimple found = FriendSearchResultPhase.foundPlayer;
+			Assert.Equal(b, found.user_id);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, found.user_id, "よろしく"))));
+
+			World.Login(bDevice);
+			FriendRequest request = Assert.Single(Pending());
+			Assert.Equal(a, request.player.user_id);
+			Assert.Equal("よろしく", request.text);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_agree_friend(cb, request.player.user_id, ""))));
+			ReadFriends();
+			Assert.True(DataFrameCtrl.Instance.isFriend(a));
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_comment(cb, a, "こんにちは"))));
+
+			World.Login(aDevice);
+			Assert.True(DataFrameCtrl.Instance.isFriend(b));
+			FriendGreetHistoryListPhase history = Handle<FriendGreetHistoryListPhase>("requestPlayerGetCommentListSuccess", World.Call(Net.player_get_comment_list));
+			Comment comment = Assert.Single(Field<List<Comment>>(history, "mCommentList"));
+			Assert.Equal(b, comment.player.user_id);
+			Assert.Equal("こんにちは", comment.text);
+		}
+
+		// The search's refusals come as a soft error (state OK) to FriendSearchPhase's handler, which shows them: an unknown id, one's own id.
+		[Fact]
+		public void SearchOfUnknownOrOwnIdIsRefused()
+		{
+			World.Login();
+			Assert.Equal(Head.ERROR_CODE.USER_NOT_EXIST, Code(World.Call(cb => Net.player_get_simple_data(cb, "999999999"))));
+			Assert.Equal(Head.ERROR_CODE.USER_SEARCH_SELF, Code(World.Call(cb => Net.player_get_simple_data(cb, DataFrameCtrl.Instance.player.user_id))));
+		}
+
+		// A request to a friend or a second request is refused; a cancelled request can no longer be agreed to;
+		// a rejected one leaves nothing pending and no friendship.
+		[Fact]
+		public void RefusedCancelledAndRejectedRequestsMakeNoFriends()
+		{
+			World.Login();
+			Assert.Equal(Head.ERROR_CODE.FRIEND_ALREADY, Code(World.Call(cb => Net.player_send_friend(cb, "100000002", ""))));
+			(string aDevice, string a) = NewAccount();
+			(string bDevice, string b) = NewAccount();
+
+			As(aDevice);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
+			Assert.Equal(Head.ERROR_CODE.FRIEND_NOW_REQUESTING, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
+			FriendRequestListPhase sentList = Handle<FriendRequestListPhase>("requestPlayerGetRequestListSuccess", World.Call(Net.player_get_request_friend_list));
+			FriendRequest sent = Assert.Single(Field<List<FriendRequest>>(sentList, "mFriendRequestList"));
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_cancel_friend(cb, sent.player.user_id))));
+
+			As(bDevice);
+			Assert.Empty(Pending());
+			Assert.Equal(Head.ERROR_CODE.FRIEND_CANCELED, Code(World.Call(cb => Net.player_agree_friend(cb, a, ""))));
+
+			As(aDevice);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
+			As(bDevice);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_reject_friend(cb, Assert.Single(Pending()).player.user_id))));
+			Assert.Empty(Pending());
+			ReadFriends();
+			Assert.False(DataFrameCtrl.Instance.isFriend(a));
+		}
+
+		// FriendInfoPhase's favourite set/unset shows in PlayerFriend.is_favorite; removing a friend ends it on both sides.
+		[Fact]
+		public void FavouriteAndRemoveFriend()
+		{
+			World.Login();
+			(string aDevice, string a) = NewAccount();
+			(string bDevice, string b) = NewAccount();
+			As(aDevice);
+			World.Call(cb => Net.player_send_friend(cb, b, ""));
+			As(bDevice);
+			World.Call(cb => Net.player_agree_friend(cb, a, ""));
+
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_set_favorite(cb, a))));
+			ReadFriends();
+			Assert.True(DataFrameCtrl.Instance.getFriend(a).is_favorite);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_unset_favorite(cb, a))));
+			ReadFriends();
+			Assert.False(DataFrameCtrl.Instance.getFriend(a).is_favorite);
+
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_unset_friend(cb, a))));
+			ReadFriends();
+			Assert.False(DataFrameCtrl.Instance.isFriend(a));
+			As(aDevice);
+			ReadFriends();
+			Assert.False(DataFrameCtrl.Instance.isFriend(b));
+		}
+	}
+}

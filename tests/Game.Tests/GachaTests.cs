@@ -1,0 +1,131 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J17: gacha. The phases' screens are prefab content; their requests and success handlers run here.
+	public class GachaTests
+	{
+		static string User;
+
+		// A new account (the server's account_create), logged in as World.Login does: draws and purchases touch no seed player.
+		internal static string NewPlayer()
+		{
+			string device = "shop-" + Guid.NewGuid().ToString("N");
+			string userId;
+			lock (World.Server.Store) userId = World.Server.Store.CreateAccount(device).Str("user_id");
+			World.Login(device);
+			return userId;
+		}
+
+		static FieldInfo Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+		}
+
+		static void Run(object phase, string method, RequestBase reply)
+		{
+			phase.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(phase, new object[] { reply });
+		}
+
+		// The server's friend points of the player (set first when given); its cards; all payments.
+		static int FriendPoints(int? set = null)
+		{
+			lock (World.Server.Store)
+			{
+				GameServer.Row player = World.Server.Store.Player(User);
+				if (set != null) player["friend_point"] = set.Value;
+				return player.Int("friend_point");
+			}
+		}
+
+		static int ServerCards()
+		{
+			lock (World.Server.Store) return World.Server.Store.Cards.FindAll(c => c.Str("user_id") == User).Count;
+		}
+
+		static int Payments()
+		{
+			lock (World.Server.Store) return World.Server.Store.Table("payments").Count;
+		}
+
+		// GachaSelectPhase's start: gacha_get_list into its gacha list; then its button names the gacha to play.
+		static GachaSelectPhase SelectPhase(Gacha.GACHA_TYPE type, out Gacha gacha)
+		{
+			GachaSelectPhase phase = new GameObject(GachaSelectPhase.PHASE_NAME).AddComponent<GachaSelectPhase>();
+			GachaSelectPhase.gachaGroup = new GachaGroup();
+			Run(phase, "requestGetGachaListSuccess", World.Call(NetworkCtrl.Instance.gacha_get_list));
+			gacha = GachaSelectPhase.gachaList.Find(g => g.gacha_type == type);
+			Field(phase, "mPlayingGacha").SetValue(phase, gacha);
+			return phase;
+		}
+
+		static int BagCards()
+		{
+			return DataFrameCtrl.Instance.getCardList(SortDialog.SORT_TYPE.TYPE_LOW).Count;
+		}
+
+		// J17: a friend-point draw spends play_cost points and adds the drawn card, which GachaResultPhase's card list holds;
+		// the select phase goes on to the effect phase.
+		[Fact]
+		public void FriendPointDrawAddsCardAndSpendsPoints()
+		{
+			User = NewPlayer();
+			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
+			FriendPoints(gacha.play_cost + 50);
+			int cards = BagCards();
+
+			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb, gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
+			Run(phase, "requestPlayGachaSuccess", reply);
+
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			Assert.Equal(50, data.player.friend_point);
+			CardGacha drawn = Assert.Single(data.cardGachaList);
+			GachaResultPhase result = new GameObject(GachaResultPhase.PHASE_NAME).AddComponent<GachaResultPhase>();
+			Run(result, "requestPlayerGetCardListSuccess", World.Call(NetworkCtrl.Instance.player_get_card_list));
+			Assert.Equal(cards + 1, BagCards());
+			Assert.Equal(drawn.item_id, data.getBagCard(drawn.card_idx).item_id);
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is GachaEffectPhase);
+		}
+
+		// Fewer friend points than play_cost: refused with GACHA_LACK_FP in a state-OK reply, which GachaSelectPhase's handler
+		// sends to its error dialog (prefab content); nothing is spent or drawn.
+		[Fact]
+		public void DrawWithoutEnoughPointsIsRefused()
+		{
+			User = NewPlayer();
+			SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
+			FriendPoints(gacha.play_cost - 1);
+			int cards = ServerCards();
+
+			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb, gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
+
+			Assert.Equal(Head.ERROR_CODE.GACHA_LACK_FP, reply.head.err_code);
+			Assert.Equal(cards, ServerCards());
+			Assert.Equal(gacha.play_cost - 1, FriendPoints());
+		}
+
+		// A paid gacha: gacha_purchase_check allows it, the phase starts the store purchase, the store stand-in answers
+		// unpaid (cancelled): no payment_gacha_play, no card, and the phase lets go of the gacha.
+		[Fact]
+		public void PaidDrawStaysUnpaid()
+		{
+			User = NewPlayer();
+			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.PURCHASE, out Gacha gacha);
+			int cards = ServerCards();
+			int payments = Payments();
+
+			RequestBase check = World.Call(cb => NetworkCtrl.Instance.gacha_purchase_check(cb, gacha.gacha_id));
+			Assert.Equal(Head.ERROR_CODE.NONE, check.head.err_code);
+			Run(phase, "requestGachaPurchaseCheckSuccess", check);
+			World.Until(() => Field(phase, "mPlayingGacha").GetValue(phase) == null);
+
+			Assert.True(InAppPurchaseCtrl.Instance.misCanceled);
+			Assert.False(NetworkCtrl.Instance.isRequestApi());
+			Assert.Equal(cards, ServerCards());
+			Assert.Equal(payments, Payments());
+		}
+	}
+}

@@ -1,0 +1,98 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// A state-NG reply goes to NetworkCtrl's error handling: requestFailure files it under its error level, checkRequestError
+	// hands it to GameCtrl.registErrorDialog (whose dialog is prefab content), and the dialog's button reaches GameCtrl.receiver.
+	public class NetworkErrorTests
+	{
+		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
+		static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
+
+		// The error level under which NetworkCtrl holds the failed request, once its error check has run.
+		static NetworkCtrl.ERROR_LEVEL FiledLevel(Head.ERROR_CODE code)
+		{
+			IDictionary filed = (IDictionary)typeof(NetworkCtrl).GetField("mErrorRequestDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Net);
+			NetworkCtrl.ERROR_LEVEL? level = null;
+			World.Until(() =>
+			{
+				foreach (DictionaryEntry e in filed)
+					foreach (RequestBase r in (IList)e.Value)
+						if (r.head.err_code == code) level = (NetworkCtrl.ERROR_LEVEL)e.Key;
+				return level != null;
+			});
+			PlayerLoop.Step();
+			return level.Value;
+		}
+
+		// The error dialog's OK button, as NetworkErrorDialog.setErrorLevel sets it, sent to GameCtrl like a click.
+		static void PressOk(GameCtrl game, NetworkCtrl.ERROR_LEVEL level)
+		{
+			GameObject button = new GameObject("dlg_bt_net_error_ok");
+			button.AddComponent<CtrlObject>().intVal = (int)level;
+			game.gameObject.SendMessage(GameCtrl.RECIVER_NAME, button);
+		}
+
+		// J25: SESSION_EXPIRED is UNRECOVARY: its OK resets the session and starts again from Splash.
+		[Fact]
+		public void ExpiredSessionGoesBackToTheStart()
+		{
+			GameCtrl game = World.Login();
+			World.Server.FailNext("player_get_data", (int)Head.ERROR_CODE.SESSION_EXPIRED);
+			Data.startRequestPlayerData();
+			Assert.Equal(NetworkCtrl.ERROR_LEVEL.UNRECOVARY, FiledLevel(Head.ERROR_CODE.SESSION_EXPIRED));
+
+			List<string> loaded = new List<string>();
+			Application.levelLoaded += loaded.Add;
+			try
+			{
+				PressOk(game, NetworkCtrl.ERROR_LEVEL.UNRECOVARY);
+				World.Until(() => loaded.Contains("Title") && game.currentManager.currentPhase is TitlePhase);
+			}
+			finally { Application.levelLoaded -= loaded.Add; }
+			Assert.Equal(new[] { "Splash", "Title" }, loaded);
+			Assert.Equal(string.Empty, NetworkCtrl.sessionId);
+			Assert.False(Net.isRequestApi());
+		}
+
+		// Any other server error is RETRY: its OK sends the same request again, and its handler then runs.
+		[Fact]
+		public void AFailedRequestIsRetriedAndSucceeds()
+		{
+			GameCtrl game = World.Login();
+			Data.updateCardList(new CardBag[0], 0, 0);
+			World.Server.FailNext("player_get_card_list", (int)Head.ERROR_CODE.SYSTEM);
+			Data.startRequestGetCardList();
+			Assert.Equal(NetworkCtrl.ERROR_LEVEL.RETRY, FiledLevel(Head.ERROR_CODE.SYSTEM));
+			Assert.Equal(0, Data.cardNum);
+
+			PressOk(game, NetworkCtrl.ERROR_LEVEL.RETRY);
+			World.Until(() => !Net.isRequestApi());
+			Assert.Equal(6, Data.cardNum);
+			Assert.NotEqual(string.Empty, NetworkCtrl.sessionId);
+		}
+
+		// MAINTENANCE is MAINTE: on the Title it needs no dialog: the session is reset and the maintenance page opens.
+		[Fact]
+		public void MaintenanceOnTheTitleOpensTheMaintenancePage()
+		{
+			GameCtrl game = World.Login();
+			// UI Root (Common)'s touch guard, which WebViewCtrl switches: prefab content the start's UI Root does not hold yet.
+			GameObject common = game.currentManager.uiRootCommonObject;
+			if (!common.collider) common.AddComponent<BoxCollider>();
+			World.Server.FailNext("player_get_data", (int)Head.ERROR_CODE.MAINTENANCE);
+			Data.startRequestPlayerData();
+			World.Until(() => !Net.isRequestApi());
+
+			WebViewObject page = WebViewCtrl.Instance.GetComponent<WebViewObject>();
+			Assert.True(page.visibility);
+			Assert.Contains("webto.php?target=maintenance", page.url);
+			Assert.True(common.collider.enabled);
+			Assert.Equal(string.Empty, NetworkCtrl.sessionId);
+		}
+	}
+}

@@ -1,0 +1,46 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J23 other menu: options (sound volumes kept in local data) and web pages.
+	public class OptionTests
+	{
+		// J23: the option sliders' volumes are saved when OptionPhase exits; after a restart the new local data reads them into SoundCtrl.
+		[Fact]
+		public void OptionVolumesKeptAcrossRestart()
+		{
+			World.Login();
+			OtherOptionPanelCtrl panel = CampaignTests.Inactive<OtherOptionPanelCtrl>();
+			CampaignTests.Run(panel, "OnSliderChangeBgm", 0.45f);
+			CampaignTests.Run(panel, "OnSliderChangeSe", 0.7f);
+			OptionPhase phase = CampaignTests.Phase<OptionPhase>();
+			phase.StartCoroutine(phase.exitPhase());
+			World.Until(() => phase.isFinishEntryAnime);
+
+			World.Boot();
+			SoundCtrl.bgmVolume = 80;	// a new process starts from SoundCtrl's defaults
+			SoundCtrl.seVolume = 80;
+			Assert.True(DataFrameCtrl.Instance.loadLocalData());
+			Assert.Equal(45, SoundCtrl.bgmVolume);
+			Assert.Equal(70, SoundCtrl.seVolume);
+		}
+
+		// J23: OtherMenuPhase's help button opens WebViewCtrl on the server's webto.php page for the player.
+		[Fact]
+		public void HelpOpensWebtoPageOfServer()
+		{
+			GameCtrl game = World.Login();
+			game.currentManager.uiRootCommonObject.AddComponent<BoxCollider>();	// the UI root prefab's touch guard
+			OtherMenuPhase phase = CampaignTests.Phase<OtherMenuPhase>();
+			GameObject button = new GameObject("bt_01_help");
+			button.AddComponent<CtrlObject>();
+			phase.StartCoroutine(phase.receiver(button));
+			World.Until(() => true, 1);
+
+			WebViewObject view = WebViewCtrl.Instance.GetComponent<WebViewObject>();
+			Assert.StartsWith(World.Server.Url + "/php/webto.php?target=help&user_id=100000001&t=", view.url);
+			Assert.True(view.visibility);
+		}
+	}
+}

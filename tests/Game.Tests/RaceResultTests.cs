@@ -1,0 +1,105 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J11: the race result. RacePhase's own steps report the race (race_result), StageResultPhase ends it, and
+	// RaceResultResultPhase takes the player on to the supporter: a friend request or a comment.
+	public class RaceResultTests
+	{
+		static DataFrameCtrl Data { get { return Racing.Data; } }
+
+		// Race 1 won at its boss: the boss knocked out and its card drawn, first place in the battle, then the race over
+		// and reported as RacePhase does at its last stage result; then on to StageResultPhase.
+		static RaceManager WinRace(bool friends = false)
+		{
+			RaceManager race = Racing.BossBattle(friends);
+			RacePhase phase = (RacePhase)race.currentPhase;
+			Assert.True(Racing.KnocksOutBoss(race, 0, RaceBattleData.WEATHER_TYPE.SUNNY));
+			phase.BattleRace.KnockBoss();
+			phase.BattleRace.JudgeGetRareCard();
+			race.PlayerRanking = 1;
+			Racing.Invoke(phase, "ProcGetBattleBonusPoint");
+			race.StageNum = race.StageNumMax;
+			Racing.Invoke(phase, "CreateResultData");
+			Racing.Invoke(phase, "RequestRaceResult");
+			World.Until(() => phase.m_State == RacePhase.STATE.RESULT_CONNECT_END);
+			race.changePhase(StageResultPhase.PHASE_NAME);
+			World.Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is RaceResultResultPhase);
+			return race;
+		}
+
+		// J11: the reported race: money, exp and the boss's card go to the player (marked new only if the player never had
+		// it), the supporter's friend points too, as RaceResultResultPhase reloads them (its screen stops at its header,
+		// prefab content); the race's record, as the race list and race info read it, shows it cleared with its battle
+		// points, its rank and the boss reward got.
+		[Fact]
+		public void ReportedRaceRewardsThePlayerAndKeepsTheRecord()
+		{
+			WinRace();
+			bool rare = Data.getRaceBossRareRewardIdList().Count > 0;
+			int rewardId = rare ? Data.getRaceBossRareRewardIdList()[0] : Data.getRaceBossRewardIdList()[0];
+			int item = rare ? Data.mstRaceBossRareRewardAll.getDataList(1).Find(x => x.reward_id == rewardId).item_id
+				: Data.mstRaceBossRewardAll.getDataList(1).Find(x => x.reward_id == rewardId).item_id;
+			Data.startRequestPlayerData();
+			Data.startRequestGetCardList();
+			World.Until(() => !Racing.Net.isRequestApi());
+			List<int> won = Data.getCardList(SortDialog.SORT_TYPE.TYPE_LOW).Select(c => c.item_id).ToList();
+			foreach (int start in new[] { 1001, 1002, 1003, 1004, 1005 }) Assert.True(won.Remove(start));
+			Assert.Equal(new[] { item }, won);
+			Assert.Equal(item > 1005 ? new[] { item } : new int[0], Data.getRaceNewCardIdList());
+			Assert.Equal(RaceResultResultPhase.preMoney + Data.raceGetMoney, Data.player.money);
+			Assert.Equal(RaceResultResultPhase.preExp + Data.raceGetExp, Data.player.exp);
+			Assert.Equal(Data.raceSupporter.add_friend_point, Data.player.friend_point);
+
+			RequestAPItoMSGP list = (RequestAPItoMSGP)World.Call(cb => Racing.Net.race_get_list(MstRace.RACE_TYPE.NOMAL, false, cb));
+			UserRace record = Cymemex.Server.Response.Data.createResponseDataList<UserRace>(list.response["race_list"] as IList).Find(x => x.race_id == 1);
+			int points = Data.mstRaceStageBattleAll.getDataAll(1, 1)[1].get_battle_point1;
+			Assert.True(record.is_clear);
+			Assert.Equal(points, record.clear_battle_point);
+			Assert.Equal(points, record.getStageClearBattlePoint(1));
+			Assert.True(record.isGetReward(rare ? UserRace.REWARD_TYPE.BOSS_RARE : UserRace.REWARD_TYPE.BOSS_NORMAL, rewardId));
+			Assert.Equal(1, record.getCleaerNum(MstRaceRank.RANK.C));
+		}
+
+		// From the result, "next" leads to the supporter: a friend's to a comment (its handler's dialog texts are an asset
+		// that is not here), anyone else's to a friend request; what is sent there reaches the supporter.
+		[Theory, InlineData(false), InlineData(true)]
+		public void ResultLeadsToTheSupporter(bool friends)
+		{
+			WinRace(friends);
+			string user = Data.player.user_id, supporter = Data.raceSupporter.user_id;
+			GameObject next = new GameObject("RaceResultResult2");
+			next.AddComponent<CtrlObject>().strVal = "next_bt";
+			GameCtrl.Instance.currentManager.currentPhase.receiver(next);
+			World.Until(() => !(GameCtrl.Instance.currentManager.currentPhase is RaceResultResultPhase));
+			BasePhase phase = GameCtrl.Instance.currentManager.currentPhase;
+
+			if (friends)
+			{
+				Assert.IsType<RaceResultFriendCommentPhase>(phase);
+				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Racing.Net.player_send_comment(cb, supporter, "ありがとう")).head.err_code);
+				Racing.As(supporter);
+				FriendGreetHistoryListPhase history = new GameObject("FriendGreetHistoryListPhase").AddComponent<FriendGreetHistoryListPhase>();
+				World.Call(cb => Racing.Net.player_get_comment_list(Racing.Handler(history, "requestPlayerGetCommentListSuccess") + cb));
+				Comment comment = Assert.Single(Racing.Field<List<Comment>>(history, "mCommentList"));
+				Assert.Equal(user, comment.player.user_id);
+				Assert.Equal("ありがとう", comment.text);
+			}
+			else
+			{
+				Assert.IsType<RaceResultFriendRequestPhase>(phase);
+				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Racing.Net.player_send_friend(Racing.Handler(phase, "requestSendFriendSuccess") + cb, supporter, "ありがとう")).head.err_code);
+				Racing.As(supporter);
+				FriendPendingListPhase pending = new GameObject("FriendPendingListPhase").AddComponent<FriendPendingListPhase>();
+				World.Call(cb => Racing.Net.player_get_pending_friend_list(Racing.Handler(pending, "requestPlayerGetPendingFriendListSuccess") + cb));
+				FriendRequest request = Assert.Single(Racing.Field<List<FriendRequest>>(pending, "mFriendRequestList"));
+				Assert.Equal(user, request.player.user_id);
+				Assert.Equal("ありがとう", request.text);
+			}
+		}
+	}
+}

@@ -1,0 +1,138 @@
+using System;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	// J18: shop and in-app purchase. The shop screens are prefab content and their dialog texts an asset that is not here:
+	// the goods list runs as ShopPhase starts it, a purchase runs in ShopGoodsPhase's own steps from its purchase check on.
+	public class ShopTests
+	{
+		static string User;
+		const int RACE_POINT_RECOVER = 3;
+
+		static FieldInfo Field(object o, string name)
+		{
+			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+		}
+
+		// The server's count of race point recovery charges.
+		static int Charges(int? set = null)
+		{
+			GameServer.Store store = World.Server.Store;
+			lock (store)
+			{
+				GameServer.Row player = store.Player(User);
+				if (set != null) player["charge_race_point_item"] = new GameServer.Row { { "item_idx", 0 }, { "item_id", 2003 }, { "num", set.Value } };
+				return ((GameServer.Row)player["charge_race_point_item"]).Int("num");
+			}
+		}
+
+		// ShopPhase's first step: InAppPurchaseCtrl gets shop_get_list and the store's products.
+		static InAppPurchaseCtrl Goods()
+		{
+			InAppPurchaseCtrl iap = InAppPurchaseCtrl.Instance;
+			iap.getGoodsList();
+			World.Until(() => !iap.misProccessing);
+			return iap;
+		}
+
+		// ShopGoodsPhase once its confirm dialog is answered: the race point goods chosen, the purchase check next.
+		static ShopGoodsPhase Buy(InAppPurchaseCtrl iap)
+		{
+			ShopGoodsPhase phase = new GameObject(ShopGoodsPhase.PHASE_NAME).AddComponent<ShopGoodsPhase>();
+			Field(phase, "mSelectedProductIdx").SetValue(phase, iap.mAvailableGoodsList.FindIndex(g => g.mShopGoods.mItemType == RACE_POINT_RECOVER));
+			FieldInfo step = Field(phase, "mStep");
+			step.SetValue(phase, Enum.Parse(step.FieldType, "WAIT_PURCHASE_CHECK_START"));
+			return phase;
+		}
+
+		static string Step(ShopGoodsPhase phase)
+		{
+			return Field(phase, "mStep").GetValue(phase).ToString();
+		}
+
+		static int Payments()
+		{
+			lock (World.Server.Store) return World.Server.Store.Table("payments").FindAll(p => p.Str("user_id") == User).Count;
+		}
+
+		// J18: the shop list comes back as ShopPhase reads it: goods for its three buttons, so none is marked full.
+		[Fact]
+		public void ShopListComesBack()
+		{
+			User = GachaTests.NewPlayer();
+			InAppPurchaseCtrl iap = Goods();
+
+			foreach (int type in new[] { 2, 3, 4 })
+				Assert.Contains(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "" && g.mPrice == 0);
+			ShopPhase shop = new GameObject(ShopPhase.PHASE_NAME).AddComponent<ShopPhase>();
+			shop.GetType().GetMethod("updateShopGoodsAvailableState", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shop, null);
+			Assert.False((bool)Field(shop, "mIsLifeChargeNumFull").GetValue(shop));
+			Assert.False((bool)Field(shop, "mIsContinueChargeNumFull").GetValue(shop));
+			Assert.False((bool)Field(shop, "mIsCardNumMaxFull").GetValue(shop));
+		}
+
+		// Charges at the item's num_max: the goods leave the list, and a purchase chosen from the older list is refused by
+		// shop_purchase_check with SHOP_DISABLE, so ShopGoodsPhase shows the server's message and never opens the store.
+		[Fact]
+		public void FullGoodsAreNotOfferedNorBought()
+		{
+			User = GachaTests.NewPlayer();
+			InAppPurchaseCtrl iap = Goods();
+			Charges(99);
+			ShopGoodsPhase phase = Buy(iap);
+			World.Until(() => Step(phase) == "PURCHASE_CHECK_FAILED");
+			Assert.False(iap.misCanceled);
+			Assert.Equal(99, Charges());
+
+			Goods();
+			Assert.DoesNotContain(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == RACE_POINT_RECOVER);
+		}
+
+		// The store stand-in answers unpaid: ShopGoodsPhase takes the cancel branch, sends no shop_buy, nothing is credited.
+		[Fact]
+		public void PurchaseStaysUnpaidAndBuysNothing()
+		{
+			User = GachaTests.NewPlayer();
+			int charges = Charges();
+			int payments = Payments();
+			InAppPurchaseCtrl iap = Goods();
+			ShopGoodsPhase phase = Buy(iap);
+
+			World.Until(() => iap.misCanceled && !iap.misProccessing);
+			PlayerLoop.RunUntil(() => false, 10);
+
+			Assert.NotEqual("WAIT_REQUEST", Step(phase));
+			Assert.Equal(charges, Charges());
+			Assert.Equal(charges, DataFrameCtrl.Instance.player.charge_race_point);
+			Assert.Equal(payments, Payments());
+			UnityEngine.Object.Destroy(phase.gameObject);
+		}
+
+		// With the test's own call setting the store stand-in to pay: the store's receipt goes to shop_buy, which verifies it and
+		// credits the goods; the phase takes the player from the reply and consumes the product.
+		[Fact]
+		public void PaidPurchaseIsCredited()
+		{
+			User = GachaTests.NewPlayer();
+			int charges = Charges();
+			int payments = Payments();
+			InAppPurchaseCtrl iap = Goods();
+			InAppPurchase.testPays = true;
+			try
+			{
+				ShopGoodsPhase phase = Buy(iap);
+				World.Until(() => DataFrameCtrl.Instance.player.charge_race_point == charges + 1);
+				World.Until(() => !iap.misProccessing);
+				UnityEngine.Object.Destroy(phase.gameObject);
+			}
+			finally { InAppPurchase.testPays = false; }
+
+			Assert.False(iap.misError);
+			Assert.Equal(charges + 1, Charges());
+			Assert.Equal(payments + 1, Payments());
+		}
+	}
+}

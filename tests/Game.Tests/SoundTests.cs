@@ -1,0 +1,57 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SoundTests
+	{
+		// The AudioSource of a SoundCtrl track holding the clip (a sound bundle's clip is named without "sounds_").
+		static AudioSource Source(string clip)
+		{
+			return System.Array.Find(SoundCtrl.Instance.GetComponentsInChildren<AudioSource>(), a => a.clip && a.clip.name == clip);
+		}
+
+		// J26: the volumes kept in local data (options) are applied when it loads; a BGM started by id loads its sound bundle
+		// through AssetCtrl and loops through the BGM track at that volume, follows a volume change, and stops.
+		[Fact]
+		public void BgmPlaysThroughItsTrackAtTheOptionVolumeAndStops()
+		{
+			World.Login();
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			data.localData.bgmVolume = 35;
+			data.localData.seVolume = 60;
+			Assert.True(data.localData.save());
+			Assert.True(data.loadLocalData());
+			SoundCtrl sound = SoundCtrl.Instance;
+
+			int bgm = sound.playBgm(SoundDefine.SOUND_ID.BGM02, false);
+			World.Until(() => sound.isPlaySound(bgm));
+			AudioSource source = Source("bgm02");
+			Assert.Equal("bgm02", sound.getPlayBgmName());
+			Assert.True(source.loop);
+			Assert.Equal(0.35f, source.volume, 3);
+
+			SoundCtrl.bgmVolume = 80;
+			Assert.Equal(0.8f, source.volume, 3);
+			sound.stopBgm();
+			Assert.False(source.isPlaying);
+			Assert.Equal("", sound.getPlayBgmName());
+
+			sound.playSe(SoundDefine.SOUND_ID.SE_01);
+			World.Until(() => Source("se_01").isPlaying);
+			Assert.False(Source("se_01").loop);
+			Assert.Equal(0.6f, Source("se_01").volume, 3);
+		}
+
+		// A sound named by its master-data id (MstSound) loads the bundle the table names.
+		[Fact]
+		public void BgmByMasterDataIdLoadsTheBundleMstSoundNames()
+		{
+			World.Login();
+			SoundCtrl sound = SoundCtrl.Instance;
+			int bgm = sound.playBgm(101, true);
+			World.Until(() => sound.isPlaySound(bgm));
+			Assert.Equal(DataFrameCtrl.Instance.mstSoundAll.getData(101).filename, "sounds_" + sound.getPlayBgmName());
+		}
+	}
+}
