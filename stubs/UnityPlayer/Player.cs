@@ -34,6 +34,12 @@ namespace UnityPlayer
 			common.AddComponent<BoxCollider>();	// WebViewCtrl blocks touches under a web page with it
 			new GameObject("UI Root (Game)").transform.parent = root.transform;
 			Resources.Register("Prefabs/Common/UI Root (2D)", root);
+			// The common header's prefab holds the widget collection its Awake scans.
+			GameObject header = new GameObject("CommonUiHeader");
+			header.SetActive(false);
+			header.AddComponent<CommonUiHeaderCtrl>();
+			header.AddComponent<WidgetCollectionCtrl>();
+			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, header);
 			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
 			GameObject social = new GameObject("SocialCtrl");
 			social.SetActive(false);

@@ -1,41 +1,34 @@
-using System.Reflection;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
 	// TitlePhase's account steps (its screen is prefab content): each request as the phase makes it, then the phase's own handler.
 	public class AccountTests
 	{
-		const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
-
-		static void Handle(object phase, string handler, RequestBase reply) { phase.GetType().GetMethod(handler, Private).Invoke(phase, new object[] { reply }); }
-		static object Field(object phase, string name) { return phase.GetType().GetField(name, Private).GetValue(phase); }
-		static string NextStep(TitlePhase title) { return Field(title, "mDialogNextStep").ToString(); }
-
-		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
-		static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
+		static string NextStep(TitlePhase title) { return Field<object>(title, "mDialogNextStep").ToString(); }
 
 		// A start on a device that keeps no device id: Title, HOST_GET, ACCOUNT_EXISTS (nothing kept), a new unique id.
 		static TitlePhase StartNewDevice()
 		{
 			TitlePhase title = (TitlePhase)World.Boot().currentManager.currentPhase;
-			Handle(title, "requestHostGetUrlSuccess", World.Call(Net.host_get_url));
+			Invoke(title, "requestHostGetUrlSuccess", World.Call(Net.host_get_url));
 			Data.localData.deviceId = string.Empty;
 			Data.localData.save();
 			Assert.True(Data.loadLocalData());
 			Assert.Equal(string.Empty, Data.localData.deviceId);
-			Handle(title, "requestAccountGetUniqueIdSuccess", World.Call(Net.account_get_unique_id));
-			Assert.Equal("ACCOUNT_MOVE_CONFIRM_DIALOG_INI", Field(title, "mStep").ToString());
+			Invoke(title, "requestAccountGetUniqueIdSuccess", World.Call(Net.account_get_unique_id));
+			Assert.Equal("ACCOUNT_MOVE_CONFIRM_DIALOG_INI", Field<object>(title, "mStep").ToString());
 			return title;
 		}
 
 		// ACCOUNT_LOGIN and MASTER_DATA_ALL_CHECK, then the session's player.
 		static Player LogIn(TitlePhase title)
 		{
-			Handle(title, "requestAccountLoginSuccess", World.Call(cb => Net.account_login(Data.deviceId, cb)));
-			Assert.Equal("MASTER_DATA_ALL_CHECK_INI", Field(title, "mStep").ToString());
-			Handle(title, "requestMasterDataAllHashGetSuccess", World.Call(Net.master_data_all_hash_get));
+			Invoke(title, "requestAccountLoginSuccess", World.Call(cb => Net.account_login(Data.deviceId, cb)));
+			Assert.Equal("MASTER_DATA_ALL_CHECK_INI", Field<object>(title, "mStep").ToString());
+			Invoke(title, "requestMasterDataAllHashGetSuccess", World.Call(Net.master_data_all_hash_get));
 			Data.startRequestPlayerData();
 			World.Until(() => !Net.isRequestApi());
 			return Data.player;
@@ -44,7 +37,7 @@ namespace Game.Tests
 		static string CreateAccount(TitlePhase title)
 		{
 			RequestAPItoMSGP created = (RequestAPItoMSGP)World.Call(cb => Net.account_create(Data.deviceId, cb));
-			Handle(title, "requestAccountCreateSuccess", created);
+			Invoke(title, "requestAccountCreateSuccess", created);
 			Assert.Equal("ACCOUNT_CREATE_SUCCESS_INI", NextStep(title));
 			return created.response["user_id"].ToString();
 		}
@@ -73,15 +66,13 @@ namespace Game.Tests
 			string oldDevice = Data.deviceId;
 			CreateAccount(title);
 			string userId = LogIn(title).user_id;
-			GameObject obj = new GameObject("TakeoverCodeConfirmPhase");
-			obj.SetActive(false);
-			TakeoverCodeConfirmPhase confirm = obj.AddComponent<TakeoverCodeConfirmPhase>();
-			Handle(confirm, "requestAccountGetPasswordSuccess", World.Call(Net.account_get_password));
-			string password = (string)Field(confirm, "mPassword");
+			TakeoverCodeConfirmPhase confirm = Inactive<TakeoverCodeConfirmPhase>();
+			Invoke(confirm, "requestAccountGetPasswordSuccess", World.Call(Net.account_get_password));
+			string password = Field<string>(confirm, "mPassword");
 
 			title = StartNewDevice();
 			RequestBase moved = World.Call(cb => Net.account_move(userId, password, Data.deviceId, cb));
-			Handle(title, "requestAccountMoveSuccess", moved);
+			Invoke(title, "requestAccountMoveSuccess", moved);
 			Assert.Equal(Head.ERROR_CODE.NONE, moved.head.err_code);
 			Assert.Equal("ACCOUNT_MOVE_SUCCESS_INI", NextStep(title));
 			string newDevice = Data.deviceId;
@@ -92,7 +83,7 @@ namespace Game.Tests
 			Data.setDeviceId(oldDevice);
 			RequestBase old = World.Call(cb => Net.account_login(oldDevice, cb));
 			Assert.Equal(Head.ERROR_CODE.ACCOUNT_NOT_EXSITS, old.head.err_code);
-			Handle(title, "requestAccountLoginSuccess", old);
+			Invoke(title, "requestAccountLoginSuccess", old);
 			Assert.Equal("ACCOUNT_EXISTS_INI", NextStep(title));
 			Assert.Equal(string.Empty, Data.localData.deviceId);
 		}
@@ -111,9 +102,9 @@ namespace Game.Tests
 			{
 				RequestBase refused = World.Call(cb => Net.account_move(w.user, w.password, Data.deviceId, cb));
 				Assert.Equal(w.code, refused.head.err_code);
-				Handle(title, "requestAccountMoveSuccess", refused);
+				Invoke(title, "requestAccountMoveSuccess", refused);
 				Assert.Equal("ACCOUNT_MOVE_FAILED_INI", NextStep(title));
-				Assert.Equal(refused.head.err_msg, Field(title, "mResponseErrMsg"));
+				Assert.Equal(refused.head.err_msg, Field<object>(title, "mResponseErrMsg"));
 				Assert.True(Data.loadLocalData());
 				Assert.Equal(string.Empty, Data.localData.deviceId);
 			}

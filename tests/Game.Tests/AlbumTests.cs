@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -17,7 +18,7 @@ namespace Game.Tests
 		[Fact]
 		public void AlbumListsCardsHadAndRewardsOnce()
 		{
-			string userId = CampaignTests.NewPlayer();
+			string userId = NewPlayer();
 			long sold;
 			lock (World.Server.Store) sold = World.Server.Store.AddCard(userId, 1006).Long("card_idx");
 			Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => NetworkCtrl.Instance.player_sell_card(cb, new[] { sold })).head.err_code);
@@ -30,9 +31,9 @@ namespace Game.Tests
 			Assert.Equal("6", got.response["collection_num"].ToString());
 			Assert.Equal("5", got.response["achievement_collection_num"].ToString());
 
-			int presents = CampaignTests.PresentCount();
+			int presents = PresentCount();
 			Assert.Equal(Head.ERROR_CODE.NONE, World.Call(NetworkCtrl.Instance.player_receive_album_achievement).head.err_code);
-			Assert.Equal(presents + 1, CampaignTests.PresentCount());
+			Assert.Equal(presents + 1, PresentCount());
 			// the next reward is at 8 cards: DictionaryRewardPanelCtrl shows 8 - 6 still to collect, nothing to receive
 			Assert.Equal("8", albumList().response["achievement_collection_num"].ToString());
 		}

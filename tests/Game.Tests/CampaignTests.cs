@@ -1,63 +1,16 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
 	// J20 campaigns (serial codes, beginner missions, review) and J21 invites.
 	public class CampaignTests
 	{
-		// A new account (the server's account_create), logged in as World.Login does; returns its user id.
-		internal static string NewPlayer()
-		{
-			string device = "event-" + Guid.NewGuid().ToString("N");
-			string userId;
-			lock (World.Server.Store) userId = World.Server.Store.CreateAccount(device).Str("user_id");
-			World.Login(device);
-			return userId;
-		}
-
-		internal static void LoginAs(string userId)
-		{
-			World.Login(World.Server.Store.Accounts.Find(a => a.Str("user_id") == userId).Str("device_id"));
-		}
-
-		// A component on an inactive object: its methods run, its Update and Start do not (their widgets are prefab content).
-		internal static T Inactive<T>() where T : MonoBehaviour
-		{
-			GameObject go = new GameObject(typeof(T).Name);
-			go.SetActive(false);
-			return go.AddComponent<T>();
-		}
-
-		// A phase on its own object, initialised by its own initPhase.
-		internal static T Phase<T>() where T : BasePhase
-		{
-			T phase = new GameObject(typeof(T).Name).AddComponent<T>();
-			phase.StartCoroutine(phase.initPhase());
-			World.Until(() => phase.isFinishInit);
-			return phase;
-		}
-
-		internal static object Run(object target, string method, params object[] args)
-		{
-			return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
-		}
-
-		internal static T Get<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-		}
-
-		internal static int PresentCount()
-		{
-			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(NetworkCtrl.Instance.player_get_present_list);
-			return Cymemex.Server.Response.Data.createResponseDataList<Present>(got.response["present_list"] as IList).Count;
-		}
-
 		static Head.ERROR_CODE inputSerial(string code)
 		{
 			return World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb, code)).head.err_code;
@@ -69,9 +22,9 @@ namespace Game.Tests
 		{
 			string other = NewPlayer();
 			NewPlayer();
-			CampaignSerialInputPhase phase = Phase<CampaignSerialInputPhase>();
-			Run(phase, "requestEventGetSerialDataSuccess", World.Call(NetworkCtrl.Instance.event_get_serial_data));
-			Assert.Equal(new List<string> { "banner_serial_01" }, Get<List<string>>(phase, "mBannerFileList"));
+			CampaignSerialInputPhase phase = Phase<CampaignSerialInputPhase>(runInitPhase: true);
+			Invoke(phase, "requestEventGetSerialDataSuccess", World.Call(NetworkCtrl.Instance.event_get_serial_data));
+			Assert.Equal(new List<string> { "banner_serial_01" }, Field<List<string>>(phase, "mBannerFileList"));
 
 			int presents = PresentCount();
 			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb, "welcome2015"));
@@ -93,10 +46,10 @@ namespace Game.Tests
 		public void BeginnerMissionRewardAfterReview()
 		{
 			NewPlayer();
-			CampainBeginnerListPhase phase = new GameObject("CampainBeginnerListPhase").AddComponent<CampainBeginnerListPhase>();
-			typeof(CampainBeginnerListPhase).GetField("mItemObjList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, new List<GameObject>());
-			Func<PlayerBegginerAchievement> review = () => Get<List<PlayerBegginerAchievement>>(phase, "mAchievementList").Find(a => a.scene_type == PlayerBegginerAchievement.SCENE_TYPE.REVIEW);
-			Run(phase, "requestBegginerAchievementList");
+			CampainBeginnerListPhase phase = Phase<CampainBeginnerListPhase>();
+			SetField(phase, "mItemObjList", new List<GameObject>());
+			Func<PlayerBegginerAchievement> review = () => Field<List<PlayerBegginerAchievement>>(phase, "mAchievementList").Find(a => a.scene_type == PlayerBegginerAchievement.SCENE_TYPE.REVIEW);
+			Invoke(phase, "requestBegginerAchievementList");
 			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
 			Assert.False(review().is_clear);
 
@@ -112,7 +65,7 @@ namespace Game.Tests
 			// the reward request as the phase makes it (its result dialog is prefab content)
 			int id = review().achievement_id;
 			Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => NetworkCtrl.Instance.player_beginner_achievement_get_reward(cb, id)).head.err_code);
-			Run(phase, "requestBegginerAchievementList");
+			Invoke(phase, "requestBegginerAchievementList");
 			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
 			Assert.True(review().is_receive);
 			Assert.Equal(presents + 1, PresentCount());

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameServer;
 using Xunit;
+using static Game.Tests.PrivateMembers;
 
 namespace Game.Tests
 {
@@ -17,7 +17,7 @@ namespace Game.Tests
 			long baseIdx = idx[0];
 			List<long> mats = new List<long> { idx[1], idx[2] };
 			DataFrameCtrl data = DataFrameCtrl.Instance;
-			CardStrengthenConfirmPhase phase = CardWorld.Phase<CardStrengthenConfirmPhase>();
+			CardStrengthenConfirmPhase phase = World.Phase<CardStrengthenConfirmPhase>();
 			Row discount;
 			lock (World.Server.Store) discount = World.Server.Store.Table("event_params").Find(x => x.Int("target_param_type") == (int)EventParam.TARGET_PARAM_TYPE.SYNTHETIC_COST_DOWN);
 			object rate = discount["rate"];
@@ -61,7 +61,7 @@ namespace Game.Tests
 			Assert.Equal(1003, evolution.material_item_id1);
 			int cost = MstItemCard.getEvolutionCost(baseCard.getMstItemCard().rarity);
 
-			CardEvolutionConfirmPhase phase = CardWorld.Phase<CardEvolutionConfirmPhase>();
+			CardEvolutionConfirmPhase phase = World.Phase<CardEvolutionConfirmPhase>();
 			CardEvolutionSelectBasePhase.selectBaseCardIdx = idx[0];
 			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestEvolutionMixSuccess", cb => NetworkCtrl.Instance.evolution_mix(cb, idx[0]));
 			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
@@ -88,12 +88,12 @@ namespace Game.Tests
 			int cost = MstItemCard.getRebirthCost(baseCard, material);
 			Assert.Equal(10000 - 4 * 250, cost);
 
-			CardRebirthConfirmPhase phase = CardWorld.Phase<CardRebirthConfirmPhase>();
+			CardRebirthConfirmPhase phase = World.Phase<CardRebirthConfirmPhase>();
 			AlbumAfter(phase);
 			// the base panel holds the card before (its widgets are prefab content)
 			RebirthConfirmBasePanelCtrl panel = phase.gameObject.AddComponent<RebirthConfirmBasePanelCtrl>();
 			typeof(RebirthConfirmBasePanelCtrl).GetProperty("beforeCardBase").SetValue(panel, baseCard);
-			typeof(CardRebirthConfirmPhase).GetField("mRebirthConfirmBasePanelCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, panel);
+			SetField(phase, "mRebirthConfirmBasePanelCtrl", panel);
 			CardRebirthSelectBasePhase.selectBaseCardIdx = idx[0];
 			CardRebirthSelectMaterialPhase.selectMaterialCardIdx = idx[1];
 			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestRebirthMixSuccess", cb => NetworkCtrl.Instance.rebirth_mix(cb, idx[0], idx[1]));
@@ -116,11 +116,11 @@ namespace Game.Tests
 			List<long> idx = CardWorld.LoginNew(20000, (1002, 1), (1001, 20));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			long deckCard = data.getDeck(0).getAce().card_idx;
-			RequestAPItoMSGP strengthen = CardWorld.CallInto(CardWorld.Phase<CardStrengthenConfirmPhase>(), "requestStrengthenMixSuccess",
+			RequestAPItoMSGP strengthen = CardWorld.CallInto(World.Phase<CardStrengthenConfirmPhase>(), "requestStrengthenMixSuccess",
 				cb => NetworkCtrl.Instance.strengthen_mix(cb, idx[0], new[] { deckCard }));
 			Assert.Equal(Head.ERROR_CODE.STRENGTHEN_IN_DECK, strengthen.head.err_code);
 			Assert.Contains(data.getCardList(SortDialog.SORT_TYPE.NONE), c => c.item_id == data.getBagCard(idx[1]).getMstItemCardEvolution().material_item_id1);
-			RequestAPItoMSGP evolution = CardWorld.CallInto(CardWorld.Phase<CardEvolutionConfirmPhase>(), "requestEvolutionMixSuccess",
+			RequestAPItoMSGP evolution = CardWorld.CallInto(World.Phase<CardEvolutionConfirmPhase>(), "requestEvolutionMixSuccess",
 				cb => NetworkCtrl.Instance.evolution_mix(cb, idx[1]));
 			Assert.Equal(Head.ERROR_CODE.EVOLUTION_IN_DECK, evolution.head.err_code);
 
@@ -133,7 +133,7 @@ namespace Game.Tests
 		private static HashSet<int> AlbumAfter(BaseHomePhase phase)
 		{
 			CardWorld.CallInto(phase, "requestPlayerGetAlbumlistSuccess", cb => NetworkCtrl.Instance.player_get_album_list(cb));
-			List<ItemBase> album = (List<ItemBase>)phase.GetType().GetField("mCardAlbumList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phase);
+			List<ItemBase> album = Field<List<ItemBase>>(phase, "mCardAlbumList");
 			return new HashSet<int>(album.Select(x => x.item_id));
 		}
 	}

@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using GameServer;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
 
 namespace Game.Tests
 {
@@ -15,12 +14,9 @@ namespace Game.Tests
 		// the decks, logged in; returns the extra cards' card_idx.
 		public static List<long> LoginNew(int money, params (int itemId, int level)[] extra)
 		{
-			string device = "card-" + Guid.NewGuid().ToString("N");
 			List<long> idxs = new List<long>();
-			Store store = World.Server.Store;
-			lock (store)
+			World.NewPlayer("card-", (store, userId) =>
 			{
-				string userId = store.CreateAccount(device).Str("user_id");
 				store.Player(userId)["money"] = money;
 				foreach (var (itemId, level) in extra)
 				{
@@ -28,22 +24,14 @@ namespace Game.Tests
 					card["level"] = level;
 					idxs.Add(card.Long("card_idx"));
 				}
-			}
-			World.Login(device);
+			});
 			return idxs;
-		}
-
-		// The phase component on a blank object, as the manager makes it from a placeholder prefab.
-		public static T Phase<T>() where T : BasePhase
-		{
-			return new GameObject(typeof(T).Name).AddComponent<T>();
 		}
 
 		// A NetworkCtrl request answered into the target's own (private) success handler; returns the request.
 		public static RequestAPItoMSGP CallInto(object target, string handler, Action<RequestBase.requestDelegat> request)
 		{
-			MethodInfo m = target.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			RequestBase.requestDelegat h = (RequestBase.requestDelegat)m.CreateDelegate(typeof(RequestBase.requestDelegat), target);
+			RequestBase.requestDelegat h = Handler(target, handler);
 			return (RequestAPItoMSGP)World.Call(cb => request(r => { cb(r); h(r); }));
 		}
 
@@ -103,7 +91,7 @@ namespace Game.Tests
 			List<long> idxs = CardWorld.LoginNew(1000, (1006, 1), (1002, 7));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			int price = idxs.Sum(i => data.getBagCard(i).getSaleCost());
-			CardSaleSelectPhase phase = CardWorld.Phase<CardSaleSelectPhase>();
+			CardSaleSelectPhase phase = World.Phase<CardSaleSelectPhase>();
 			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlayerSellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, idxs.ToArray()));
 			Assert.Equal(Head.ERROR_CODE.NONE, sold.head.err_code);
 			Assert.All(idxs, i => Assert.Null(data.getBagCard(i)));
@@ -120,7 +108,7 @@ namespace Game.Tests
 			CardBag card = data.getDeck(0).getAce();
 			Assert.True(data.isDeckMember(card.card_idx));
 			CardDetailPhase.setDetailCard(card);
-			CardDetailPhase phase = CardWorld.Phase<CardDetailPhase>();
+			CardDetailPhase phase = World.Phase<CardDetailPhase>();
 			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlaySellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, new[] { card.card_idx }));
 			Assert.Equal(Head.ERROR_CODE.SELL_IN_DECK, sold.head.err_code);
 			CardWorld.Reload();

@@ -1,41 +1,19 @@
 using System.Collections.Generic;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
 	// J19: the friend phases' requests, answered by the server stand-in, read by the phases' own handlers.
 	public class FriendTests
 	{
-		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
-
-		// A new account as TitlePhase makes it: a unique device id, then account_create; returns (device id, user id).
-		static (string, string) NewAccount()
-		{
-			string device = ((RequestAPItoMSGP)World.Call(Net.account_get_unique_id)).response["device_id"].ToString();
-			RequestAPItoMSGP created = (RequestAPItoMSGP)World.Call(cb => Net.account_create(device, cb));
-			return (device, created.response["user_id"].ToString());
-		}
-
-		// Another account's session, without reloading its data.
-		static void As(string device)
-		{
-			RequestAPItoMSGP login = (RequestAPItoMSGP)World.Call(cb => Net.account_login(device, cb));
-			NetworkCtrl.sessionId = login.response["session_id"].ToString();
-		}
-
 		// Runs a phase's own (private) request handler on a widget-less phase object; returns the phase.
-		static T Handle<T>(string handler, RequestBase r) where T : Component
+		static T Handle<T>(string handler, RequestBase r) where T : BasePhase
 		{
-			T phase = new GameObject(typeof(T).Name).AddComponent<T>();
-			typeof(T).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(phase, new object[] { r });
+			T phase = Phase<T>();
+			Invoke(phase, handler, r);
 			return phase;
-		}
-
-		static TField Field<TField>(object o, string name)
-		{
-			return (TField)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 		}
 
 		static Head.ERROR_CODE Code(RequestBase r) { return r.head.err_code; }
@@ -101,20 +79,20 @@ namespace Game.Tests
 			(string aDevice, string a) = NewAccount();
 			(string bDevice, string b) = NewAccount();
 
-			As(aDevice);
+			SessionAs(aDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
 			Assert.Equal(Head.ERROR_CODE.FRIEND_NOW_REQUESTING, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
 			FriendRequestListPhase sentList = Handle<FriendRequestListPhase>("requestPlayerGetRequestListSuccess", World.Call(Net.player_get_request_friend_list));
 			FriendRequest sent = Assert.Single(Field<List<FriendRequest>>(sentList, "mFriendRequestList"));
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_cancel_friend(cb, sent.player.user_id))));
 
-			As(bDevice);
+			SessionAs(bDevice);
 			Assert.Empty(Pending());
 			Assert.Equal(Head.ERROR_CODE.FRIEND_CANCELED, Code(World.Call(cb => Net.player_agree_friend(cb, a, ""))));
 
-			As(aDevice);
+			SessionAs(aDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
-			As(bDevice);
+			SessionAs(bDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_reject_friend(cb, Assert.Single(Pending()).player.user_id))));
 			Assert.Empty(Pending());
 			ReadFriends();
@@ -128,9 +106,9 @@ namespace Game.Tests
 			World.Login();
 			(string aDevice, string a) = NewAccount();
 			(string bDevice, string b) = NewAccount();
-			As(aDevice);
+			SessionAs(aDevice);
 			World.Call(cb => Net.player_send_friend(cb, b, ""));
-			As(bDevice);
+			SessionAs(bDevice);
 			World.Call(cb => Net.player_agree_friend(cb, a, ""));
 
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_set_favorite(cb, a))));
@@ -143,7 +121,7 @@ namespace Game.Tests
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_unset_friend(cb, a))));
 			ReadFriends();
 			Assert.False(DataFrameCtrl.Instance.isFriend(a));
-			As(aDevice);
+			SessionAs(aDevice);
 			ReadFriends();
 			Assert.False(DataFrameCtrl.Instance.isFriend(b));
 		}

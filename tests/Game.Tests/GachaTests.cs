@@ -1,7 +1,6 @@
-using System;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -9,26 +8,6 @@ namespace Game.Tests
 	public class GachaTests
 	{
 		static string User;
-
-		// A new account (the server's account_create), logged in as World.Login does: draws and purchases touch no seed player.
-		internal static string NewPlayer()
-		{
-			string device = "shop-" + Guid.NewGuid().ToString("N");
-			string userId;
-			lock (World.Server.Store) userId = World.Server.Store.CreateAccount(device).Str("user_id");
-			World.Login(device);
-			return userId;
-		}
-
-		static FieldInfo Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-		}
-
-		static void Run(object phase, string method, RequestBase reply)
-		{
-			phase.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(phase, new object[] { reply });
-		}
 
 		// The server's friend points of the player (set first when given); its cards; all payments.
 		static int FriendPoints(int? set = null)
@@ -46,19 +25,14 @@ namespace Game.Tests
 			lock (World.Server.Store) return World.Server.Store.Cards.FindAll(c => c.Str("user_id") == User).Count;
 		}
 
-		static int Payments()
-		{
-			lock (World.Server.Store) return World.Server.Store.Table("payments").Count;
-		}
-
 		// GachaSelectPhase's start: gacha_get_list into its gacha list; then its button names the gacha to play.
 		static GachaSelectPhase SelectPhase(Gacha.GACHA_TYPE type, out Gacha gacha)
 		{
-			GachaSelectPhase phase = new GameObject(GachaSelectPhase.PHASE_NAME).AddComponent<GachaSelectPhase>();
+			GachaSelectPhase phase = Phase<GachaSelectPhase>();
 			GachaSelectPhase.gachaGroup = new GachaGroup();
-			Run(phase, "requestGetGachaListSuccess", World.Call(NetworkCtrl.Instance.gacha_get_list));
+			Invoke(phase, "requestGetGachaListSuccess", World.Call(NetworkCtrl.Instance.gacha_get_list));
 			gacha = GachaSelectPhase.gachaList.Find(g => g.gacha_type == type);
-			Field(phase, "mPlayingGacha").SetValue(phase, gacha);
+			SetField(phase, "mPlayingGacha", gacha);
 			return phase;
 		}
 
@@ -72,19 +46,19 @@ namespace Game.Tests
 		[Fact]
 		public void FriendPointDrawAddsCardAndSpendsPoints()
 		{
-			User = NewPlayer();
+			User = NewPlayer("shop-");
 			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
 			FriendPoints(gacha.play_cost + 50);
 			int cards = BagCards();
 
 			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb, gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
-			Run(phase, "requestPlayGachaSuccess", reply);
+			Invoke(phase, "requestPlayGachaSuccess", reply);
 
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			Assert.Equal(50, data.player.friend_point);
 			CardGacha drawn = Assert.Single(data.cardGachaList);
-			GachaResultPhase result = new GameObject(GachaResultPhase.PHASE_NAME).AddComponent<GachaResultPhase>();
-			Run(result, "requestPlayerGetCardListSuccess", World.Call(NetworkCtrl.Instance.player_get_card_list));
+			GachaResultPhase result = Phase<GachaResultPhase>();
+			Invoke(result, "requestPlayerGetCardListSuccess", World.Call(NetworkCtrl.Instance.player_get_card_list));
 			Assert.Equal(cards + 1, BagCards());
 			Assert.Equal(drawn.item_id, data.getBagCard(drawn.card_idx).item_id);
 			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is GachaEffectPhase);
@@ -95,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void DrawWithoutEnoughPointsIsRefused()
 		{
-			User = NewPlayer();
+			User = NewPlayer("shop-");
 			SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
 			FriendPoints(gacha.play_cost - 1);
 			int cards = ServerCards();
@@ -112,15 +86,15 @@ namespace Game.Tests
 		[Fact]
 		public void PaidDrawStaysUnpaid()
 		{
-			User = NewPlayer();
+			User = NewPlayer("shop-");
 			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.PURCHASE, out Gacha gacha);
 			int cards = ServerCards();
 			int payments = Payments();
 
 			RequestBase check = World.Call(cb => NetworkCtrl.Instance.gacha_purchase_check(cb, gacha.gacha_id));
 			Assert.Equal(Head.ERROR_CODE.NONE, check.head.err_code);
-			Run(phase, "requestGachaPurchaseCheckSuccess", check);
-			World.Until(() => Field(phase, "mPlayingGacha").GetValue(phase) == null);
+			Invoke(phase, "requestGachaPurchaseCheckSuccess", check);
+			World.Until(() => Field<object>(phase, "mPlayingGacha") == null);
 
 			Assert.True(InAppPurchaseCtrl.Instance.misCanceled);
 			Assert.False(NetworkCtrl.Instance.isRequestApi());

@@ -1,39 +1,15 @@
-using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using GameServer;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
 	public class HomeTests
 	{
 		const string USER = "100000001";
-
-		static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
-		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
-
-		// A phase on a blank object (its widgets are prefab content) and its own private members.
-		static T Phase<T>() where T : BasePhase { return new GameObject(typeof(T).Name).AddComponent<T>(); }
-		static RequestBase.requestDelegat Handler(object phase, string name)
-		{
-			MethodInfo m = phase.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic);
-			return (RequestBase.requestDelegat)m.CreateDelegate(typeof(RequestBase.requestDelegat), phase);
-		}
-		static T Field<T>(object phase, string name)
-		{
-			return (T)phase.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(phase);
-		}
-		static void Edit(Action<Store> change) { lock (World.Server.Store) change(World.Server.Store); }
-
-		// The present list as PresentListPhase reads it.
-		static List<Present> Presents()
-		{
-			RequestAPItoMSGP r = (RequestAPItoMSGP)World.Call(cb => Net.player_get_present_list(cb));
-			return Cymemex.Server.Response.Data.createResponseDataList<Present>(r.response["present_list"] as IList);
-		}
 
 		// J7: HomePhase's requests land as the news list, the four race banners (main, event, daily, main) and the present
 		// list it badges; the day's first visit brings the login bonus (into the presents) and the notice, the next does not.

@@ -1,8 +1,9 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -10,13 +11,10 @@ namespace Game.Tests
 	// hands it to GameCtrl.registErrorDialog (whose dialog is prefab content), and the dialog's button reaches GameCtrl.receiver.
 	public class NetworkErrorTests
 	{
-		static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
-		static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
-
 		// The error level under which NetworkCtrl holds the failed request, once its error check has run.
 		static NetworkCtrl.ERROR_LEVEL FiledLevel(Head.ERROR_CODE code)
 		{
-			IDictionary filed = (IDictionary)typeof(NetworkCtrl).GetField("mErrorRequestDic", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Net);
+			IDictionary filed = Field<IDictionary>(Net, "mErrorRequestDic");
 			NetworkCtrl.ERROR_LEVEL? level = null;
 			World.Until(() =>
 			{

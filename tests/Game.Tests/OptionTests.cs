@@ -1,5 +1,7 @@
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -11,10 +13,10 @@ namespace Game.Tests
 		public void OptionVolumesKeptAcrossRestart()
 		{
 			World.Login();
-			OtherOptionPanelCtrl panel = CampaignTests.Inactive<OtherOptionPanelCtrl>();
-			CampaignTests.Run(panel, "OnSliderChangeBgm", 0.45f);
-			CampaignTests.Run(panel, "OnSliderChangeSe", 0.7f);
-			OptionPhase phase = CampaignTests.Phase<OptionPhase>();
+			OtherOptionPanelCtrl panel = Inactive<OtherOptionPanelCtrl>();
+			Invoke(panel, "OnSliderChangeBgm", 0.45f);
+			Invoke(panel, "OnSliderChangeSe", 0.7f);
+			OptionPhase phase = Phase<OptionPhase>(runInitPhase: true);
 			phase.StartCoroutine(phase.exitPhase());
 			World.Until(() => phase.isFinishEntryAnime);
 
@@ -32,7 +34,7 @@ namespace Game.Tests
 		{
 			GameCtrl game = World.Login();
 			game.currentManager.uiRootCommonObject.AddComponent<BoxCollider>();	// the UI root prefab's touch guard
-			OtherMenuPhase phase = CampaignTests.Phase<OtherMenuPhase>();
+			OtherMenuPhase phase = Phase<OtherMenuPhase>(runInitPhase: true);
 			GameObject button = new GameObject("bt_01_help");
 			button.AddComponent<CtrlObject>();
 			phase.StartCoroutine(phase.receiver(button));

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -10,8 +12,6 @@ namespace Game.Tests
 	// RaceResultResultPhase takes the player on to the supporter: a friend request or a comment.
 	public class RaceResultTests
 	{
-		static DataFrameCtrl Data { get { return Racing.Data; } }
-
 		// Race 1 won at its boss: the boss knocked out and its card drawn, first place in the battle, then the race over
 		// and reported as RacePhase does at its last stage result; then on to StageResultPhase.
 		static RaceManager WinRace(bool friends = false)
@@ -22,10 +22,10 @@ namespace Game.Tests
 			phase.BattleRace.KnockBoss();
 			phase.BattleRace.JudgeGetRareCard();
 			race.PlayerRanking = 1;
-			Racing.Invoke(phase, "ProcGetBattleBonusPoint");
+			Invoke(phase, "ProcGetBattleBonusPoint");
 			race.StageNum = race.StageNumMax;
-			Racing.Invoke(phase, "CreateResultData");
-			Racing.Invoke(phase, "RequestRaceResult");
+			Invoke(phase, "CreateResultData");
+			Invoke(phase, "RequestRaceResult");
 			World.Until(() => phase.m_State == RacePhase.STATE.RESULT_CONNECT_END);
 			race.changePhase(StageResultPhase.PHASE_NAME);
 			World.Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is RaceResultResultPhase);
@@ -46,7 +46,7 @@ namespace Game.Tests
 				: Data.mstRaceBossRewardAll.getDataList(1).Find(x => x.reward_id == rewardId).item_id;
 			Data.startRequestPlayerData();
 			Data.startRequestGetCardList();
-			World.Until(() => !Racing.Net.isRequestApi());
+			World.Until(() => !Net.isRequestApi());
 			List<int> won = Data.getCardList(SortDialog.SORT_TYPE.TYPE_LOW).Select(c => c.item_id).ToList();
 			foreach (int start in new[] { 1001, 1002, 1003, 1004, 1005 }) Assert.True(won.Remove(start));
 			Assert.Equal(new[] { item }, won);
@@ -55,7 +55,7 @@ namespace Game.Tests
 			Assert.Equal(RaceResultResultPhase.preExp + Data.raceGetExp, Data.player.exp);
 			Assert.Equal(Data.raceSupporter.add_friend_point, Data.player.friend_point);
 
-			RequestAPItoMSGP list = (RequestAPItoMSGP)World.Call(cb => Racing.Net.race_get_list(MstRace.RACE_TYPE.NOMAL, false, cb));
+			RequestAPItoMSGP list = (RequestAPItoMSGP)World.Call(cb => Net.race_get_list(MstRace.RACE_TYPE.NOMAL, false, cb));
 			UserRace record = Cymemex.Server.Response.Data.createResponseDataList<UserRace>(list.response["race_list"] as IList).Find(x => x.race_id == 1);
 			int points = Data.mstRaceStageBattleAll.getDataAll(1, 1)[1].get_battle_point1;
 			Assert.True(record.is_clear);
@@ -81,22 +81,22 @@ namespace Game.Tests
 			if (friends)
 			{
 				Assert.IsType<RaceResultFriendCommentPhase>(phase);
-				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Racing.Net.player_send_comment(cb, supporter, "ありがとう")).head.err_code);
-				Racing.As(supporter);
-				FriendGreetHistoryListPhase history = new GameObject("FriendGreetHistoryListPhase").AddComponent<FriendGreetHistoryListPhase>();
-				World.Call(cb => Racing.Net.player_get_comment_list(Racing.Handler(history, "requestPlayerGetCommentListSuccess") + cb));
-				Comment comment = Assert.Single(Racing.Field<List<Comment>>(history, "mCommentList"));
+				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Net.player_send_comment(cb, supporter, "ありがとう")).head.err_code);
+				SessionAs(DeviceOf(supporter));
+				FriendGreetHistoryListPhase history = Phase<FriendGreetHistoryListPhase>();
+				World.Call(cb => Net.player_get_comment_list(Handler(history, "requestPlayerGetCommentListSuccess") + cb));
+				Comment comment = Assert.Single(Field<List<Comment>>(history, "mCommentList"));
 				Assert.Equal(user, comment.player.user_id);
 				Assert.Equal("ありがとう", comment.text);
 			}
 			else
 			{
 				Assert.IsType<RaceResultFriendRequestPhase>(phase);
-				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Racing.Net.player_send_friend(Racing.Handler(phase, "requestSendFriendSuccess") + cb, supporter, "ありがとう")).head.err_code);
-				Racing.As(supporter);
-				FriendPendingListPhase pending = new GameObject("FriendPendingListPhase").AddComponent<FriendPendingListPhase>();
-				World.Call(cb => Racing.Net.player_get_pending_friend_list(Racing.Handler(pending, "requestPlayerGetPendingFriendListSuccess") + cb));
-				FriendRequest request = Assert.Single(Racing.Field<List<FriendRequest>>(pending, "mFriendRequestList"));
+				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Net.player_send_friend(Handler(phase, "requestSendFriendSuccess") + cb, supporter, "ありがとう")).head.err_code);
+				SessionAs(DeviceOf(supporter));
+				FriendPendingListPhase pending = Phase<FriendPendingListPhase>();
+				World.Call(cb => Net.player_get_pending_friend_list(Handler(pending, "requestPlayerGetPendingFriendListSuccess") + cb));
+				FriendRequest request = Assert.Single(Field<List<FriendRequest>>(pending, "mFriendRequestList"));
 				Assert.Equal(user, request.player.user_id);
 				Assert.Equal("ありがとう", request.text);
 			}

@@ -1,7 +1,7 @@
 using System.Linq;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 using WEATHER = RaceBattleData.WEATHER_TYPE;
 
 namespace Game.Tests
@@ -52,19 +52,19 @@ namespace Game.Tests
 			iap.getGoodsList();
 			World.Until(() => !iap.misProccessing);
 			InAppPurchaseCtrl.AvailableGoods goods = iap.mAvailableGoodsList.FindAll(x => x.mShopGoods.mItemType == 2).OrderBy(x => x.mShopGoods.mNum).First();
-			typeof(RacePhase).GetField("m_PurchaseGoods", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, goods);
+			SetField(phase, "m_PurchaseGoods", goods);
 			InAppPurchase.testPays = true;
 			try
 			{
-				World.Call(cb => Racing.Net.shop_purchase_check(Racing.Handler(phase, "requestShopPurchaseCheck") + cb, goods.mShopGoods.mProductID));
+				World.Call(cb => Net.shop_purchase_check(Handler(phase, "requestShopPurchaseCheck") + cb, goods.mShopGoods.mProductID));
 				Assert.Equal(RacePhase.STATE.CONTINUE_PURCHASE_WAIT, phase.m_State);
 				typeof(BasePhase).GetProperty("isFinishEntryAnime").SetValue(phase, true);
 				World.Until(() => race.IsUseContinue);
 			}
 			finally { InAppPurchase.testPays = false; }
 
-			Assert.Equal(0, Racing.Data.player.charge_race_retry);
-			lock (World.Server.Store) Assert.Equal(0, ((GameServer.Row)World.Server.Store.Player(Racing.Data.player.user_id)["charge_race_retry_item"]).Int("num"));
+			Assert.Equal(0, Data.player.charge_race_retry);
+			lock (World.Server.Store) Assert.Equal(0, ((GameServer.Row)World.Server.Store.Player(Data.player.user_id)["charge_race_retry_item"]).Int("num"));
 			race.InitStageData(race.StageNum);
 			Assert.Equal(race.PlayerData.g_CharaData[0].g_StaminaMax, race.PlayerData.g_CharaData[0].g_Stamina);
 		}

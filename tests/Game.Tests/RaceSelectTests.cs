@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using Cymemex.Server.Response;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -12,62 +12,31 @@ namespace Game.Tests
 	// supporter, the team and race_start, then the Race scene. Shared by the race tests (J9-J11).
 	static class Racing
 	{
-		public static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
-		public static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
-
-		public static T Field<T>(object o, string name)
-		{
-			return (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
-		}
-
-		public static object Invoke(object o, string method, params object[] args)
-		{
-			return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
-		}
-
-		// A phase's own (private) handler as a request's callback.
-		public static RequestBase.requestDelegat Handler(object phase, string name)
-		{
-			return r => Invoke(phase, name, r);
-		}
-
 		// Two new accounts as TitlePhase makes them; the second (the racer) is logged in, the first has logged in just before.
 		// friends: the racer's friend request, agreed, makes them friends.
 		public static (string device, string user, string other) NewRacers(bool friends = false)
 		{
 			World.Login();
 			string[] devices = new string[2], users = new string[2];
-			for (int i = 0; i < 2; i++)
-			{
-				devices[i] = ((RequestAPItoMSGP)World.Call(Net.account_get_unique_id)).response["device_id"].ToString();
-				users[i] = ((RequestAPItoMSGP)World.Call(cb => Net.account_create(devices[i], cb))).response["user_id"].ToString();
-			}
+			for (int i = 0; i < 2; i++) (devices[i], users[i]) = NewAccount();
 			World.Login(devices[0]);
 			World.Login(devices[1]);
 			if (friends)
 			{
 				World.Call(cb => Net.player_send_friend(cb, users[0], ""));
-				As(users[0]);
+				SessionAs(DeviceOf(users[0]));
 				World.Call(cb => Net.player_agree_friend(cb, users[1], ""));
-				As(users[1]);
+				SessionAs(DeviceOf(users[1]));
 				Data.startRequestGetFriendList();
 				World.Until(() => !Net.isRequestApi());
 			}
 			return (devices[1], users[1], users[0]);
 		}
 
-		// The user's session, without reloading its data.
-		public static void As(string user)
-		{
-			string device;
-			lock (World.Server.Store) device = World.Server.Store.Accounts.Find(a => a.Str("user_id") == user).Str("device_id");
-			NetworkCtrl.sessionId = ((RequestAPItoMSGP)World.Call(cb => Net.account_login(device, cb))).response["session_id"].ToString();
-		}
-
 		// RaceSelectFriendListPhase: the supporter list through its handler, the one tapped becomes the race supporter.
 		public static PlayerSupport Supporter(string userId)
 		{
-			RaceSelectFriendListPhase phase = new GameObject(typeof(RaceSelectFriendListPhase).Name).AddComponent<RaceSelectFriendListPhase>();
+			RaceSelectFriendListPhase phase = Phase<RaceSelectFriendListPhase>();
 			World.Call(cb => Net.race_get_supporter_list(Handler(phase, "requestRaceGetSupporterListSuccess") + cb));
 			PlayerSupport supporter = Field<List<PlayerSupport>>(phase, "mSupporterList").Find(x => x.user_id == userId);
 			Data.setRaceSupporter(supporter);
@@ -108,7 +77,7 @@ namespace Game.Tests
 			World.Until(() => GameCtrl.Instance.currentManager is RaceManager race && race.currentPhase is RacePhase);
 			RacePhase phase = (RacePhase)GameCtrl.Instance.currentManager.currentPhase;
 			typeof(RacePhase).GetProperty("RaceTutorialCtrl").SetValue(phase, phase.gameObject.AddComponent<BattleRaceTutorialCtrl>());
-			typeof(RacePhase).GetField("m_BattleRaceCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, phase.gameObject.AddComponent<BattleRaceCtrl>());
+			SetField(phase, "m_BattleRaceCtrl", phase.gameObject.AddComponent<BattleRaceCtrl>());
 			return (RaceManager)GameCtrl.Instance.currentManager;
 		}
 
@@ -142,8 +111,6 @@ namespace Game.Tests
 	// J9: race select: the race lists, supporter, team and race start.
 	public class RaceSelectTests
 	{
-		static NetworkCtrl Net { get { return Racing.Net; } }
-
 		// J9: a supporter picked, the team edited and the race started: the race's points are spent and the edited team is
 		// the current deck.
 		[Fact]
@@ -152,13 +119,13 @@ namespace Game.Tests
 			(string device, string user, string other) = Racing.NewRacers();
 			PlayerSupport supporter = Racing.Supporter(other);
 			Assert.Equal(1001, supporter.ace_card.item_id);
-			int points = Racing.Data.player.race_point;
+			int points = Data.player.race_point;
 
 			RequestAPItoMSGP start = Racing.Start(1, 2, 1002);
 			Assert.Equal(Head.ERROR_CODE.NONE, start.head.err_code);
-			Assert.Equal(points - Racing.Data.mstRaceAll.getData(1).race_point, Racing.Data.player.race_point);
-			Assert.Equal(2, Racing.Data.player.current_deck_idx);
-			Assert.Equal(1002, Racing.Data.getDeck(2).getAce().item_id);
+			Assert.Equal(points - Data.mstRaceAll.getData(1).race_point, Data.player.race_point);
+			Assert.Equal(2, Data.player.current_deck_idx);
+			Assert.Equal(1002, Data.getDeck(2).getAce().item_id);
 		}
 
 		// race_start refused when the points are short, with the code RaceSelectTeamEditPhase's handler turns into its
@@ -167,13 +134,13 @@ namespace Game.Tests
 		public void RaceStartRefusedForLackOfPoints()
 		{
 			(string device, string user, string other) = Racing.NewRacers();
-			int cost = Racing.Data.mstRaceAll.getData(2).race_point;
-			while (Racing.Data.player.race_point >= cost) Assert.Equal(Head.ERROR_CODE.NONE, Racing.Start(2, 0).head.err_code);
+			int cost = Data.mstRaceAll.getData(2).race_point;
+			while (Data.player.race_point >= cost) Assert.Equal(Head.ERROR_CODE.NONE, Racing.Start(2, 0).head.err_code);
 
 			RequestAPItoMSGP refused = Racing.Start(2, 0);
 			Assert.Equal(Head.STATE.OK, refused.head.state);
 			Assert.Equal(Head.ERROR_CODE.RACE_LACK_RACE_POINT, refused.head.err_code);
-			lock (World.Server.Store) Assert.Equal(Racing.Data.player.race_point, World.Server.Store.Player(user).Int("race_point"));
+			lock (World.Server.Store) Assert.Equal(Data.player.race_point, World.Server.Store.Player(user).Int("race_point"));
 		}
 
 		// Each race select phase asks for its own race type and reads the list as UserRace: the normal, week, event and
@@ -191,7 +158,7 @@ namespace Game.Tests
 			foreach (var phase in expected)
 			{
 				RequestAPItoMSGP r = (RequestAPItoMSGP)World.Call(cb => Net.race_get_list(phase.Key.raceType, false, cb));
-				List<UserRace> races = Data.createResponseDataList<UserRace>(r.response["race_list"] as IList);
+				List<UserRace> races = Cymemex.Server.Response.Data.createResponseDataList<UserRace>(r.response["race_list"] as IList);
 				Assert.Equal(phase.Value, races.Select(x => x.race_id).OrderBy(x => x));
 				Assert.All(races, x => Assert.False(x.is_clear));
 				if (phase.Key.raceType == MstRace.RACE_TYPE.EVENT) Assert.Equal("0", ((IDictionary)r.response["race_info"])["score"].ToString());

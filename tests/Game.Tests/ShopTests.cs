@@ -1,7 +1,8 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -11,11 +12,6 @@ namespace Game.Tests
 	{
 		static string User;
 		const int RACE_POINT_RECOVER = 3;
-
-		static FieldInfo Field(object o, string name)
-		{
-			return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-		}
 
 		// The server's count of race point recovery charges.
 		static int Charges(int? set = null)
@@ -41,37 +37,31 @@ namespace Game.Tests
 		// ShopGoodsPhase once its confirm dialog is answered: the race point goods chosen, the purchase check next.
 		static ShopGoodsPhase Buy(InAppPurchaseCtrl iap)
 		{
-			ShopGoodsPhase phase = new GameObject(ShopGoodsPhase.PHASE_NAME).AddComponent<ShopGoodsPhase>();
-			Field(phase, "mSelectedProductIdx").SetValue(phase, iap.mAvailableGoodsList.FindIndex(g => g.mShopGoods.mItemType == RACE_POINT_RECOVER));
-			FieldInfo step = Field(phase, "mStep");
-			step.SetValue(phase, Enum.Parse(step.FieldType, "WAIT_PURCHASE_CHECK_START"));
+			ShopGoodsPhase phase = Phase<ShopGoodsPhase>();
+			SetField(phase, "mSelectedProductIdx", iap.mAvailableGoodsList.FindIndex(g => g.mShopGoods.mItemType == RACE_POINT_RECOVER));
+			SetField(phase, "mStep", Enum.Parse(Field<object>(phase, "mStep").GetType(), "WAIT_PURCHASE_CHECK_START"));
 			return phase;
 		}
 
 		static string Step(ShopGoodsPhase phase)
 		{
-			return Field(phase, "mStep").GetValue(phase).ToString();
-		}
-
-		static int Payments()
-		{
-			lock (World.Server.Store) return World.Server.Store.Table("payments").FindAll(p => p.Str("user_id") == User).Count;
+			return Field<object>(phase, "mStep").ToString();
 		}
 
 		// J18: the shop list comes back as ShopPhase reads it: goods for its three buttons, so none is marked full.
 		[Fact]
 		public void ShopListComesBack()
 		{
-			User = GachaTests.NewPlayer();
+			User = NewPlayer("shop-");
 			InAppPurchaseCtrl iap = Goods();
 
 			foreach (int type in new[] { 2, 3, 4 })
 				Assert.Contains(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "" && g.mPrice == 0);
-			ShopPhase shop = new GameObject(ShopPhase.PHASE_NAME).AddComponent<ShopPhase>();
-			shop.GetType().GetMethod("updateShopGoodsAvailableState", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(shop, null);
-			Assert.False((bool)Field(shop, "mIsLifeChargeNumFull").GetValue(shop));
-			Assert.False((bool)Field(shop, "mIsContinueChargeNumFull").GetValue(shop));
-			Assert.False((bool)Field(shop, "mIsCardNumMaxFull").GetValue(shop));
+			ShopPhase shop = Phase<ShopPhase>();
+			Invoke(shop, "updateShopGoodsAvailableState");
+			Assert.False(Field<bool>(shop, "mIsLifeChargeNumFull"));
+			Assert.False(Field<bool>(shop, "mIsContinueChargeNumFull"));
+			Assert.False(Field<bool>(shop, "mIsCardNumMaxFull"));
 		}
 
 		// Charges at the item's num_max: the goods leave the list, and a purchase chosen from the older list is refused by
@@ -79,7 +69,7 @@ namespace Game.Tests
 		[Fact]
 		public void FullGoodsAreNotOfferedNorBought()
 		{
-			User = GachaTests.NewPlayer();
+			User = NewPlayer("shop-");
 			InAppPurchaseCtrl iap = Goods();
 			Charges(99);
 			ShopGoodsPhase phase = Buy(iap);
@@ -95,9 +85,9 @@ namespace Game.Tests
 		[Fact]
 		public void PurchaseStaysUnpaidAndBuysNothing()
 		{
-			User = GachaTests.NewPlayer();
+			User = NewPlayer("shop-");
 			int charges = Charges();
-			int payments = Payments();
+			int payments = Payments(User);
 			InAppPurchaseCtrl iap = Goods();
 			ShopGoodsPhase phase = Buy(iap);
 
@@ -107,7 +97,7 @@ namespace Game.Tests
 			Assert.NotEqual("WAIT_REQUEST", Step(phase));
 			Assert.Equal(charges, Charges());
 			Assert.Equal(charges, DataFrameCtrl.Instance.player.charge_race_point);
-			Assert.Equal(payments, Payments());
+			Assert.Equal(payments, Payments(User));
 			UnityEngine.Object.Destroy(phase.gameObject);
 		}
 
@@ -116,9 +106,9 @@ namespace Game.Tests
 		[Fact]
 		public void PaidPurchaseIsCredited()
 		{
-			User = GachaTests.NewPlayer();
+			User = NewPlayer("shop-");
 			int charges = Charges();
-			int payments = Payments();
+			int payments = Payments(User);
 			InAppPurchaseCtrl iap = Goods();
 			InAppPurchase.testPays = true;
 			try
@@ -132,7 +122,7 @@ namespace Game.Tests
 
 			Assert.False(iap.misError);
 			Assert.Equal(charges + 1, Charges());
-			Assert.Equal(payments + 1, Payments());
+			Assert.Equal(payments + 1, Payments(User));
 		}
 	}
 }

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.PrivateMembers;
 
 namespace Game.Tests
 {
@@ -12,7 +12,7 @@ namespace Game.Tests
 		// of the player's decks as its startPhase makes them.
 		private static TeamEditPhase EditPhase(out DeckListPanelCtrl panel)
 		{
-			TeamEditPhase phase = CardWorld.Phase<TeamEditPhase>();
+			TeamEditPhase phase = World.Phase<TeamEditPhase>();
 			GameObject list = new GameObject("DeckListPanel"), drag = new GameObject("DragPanel"), grid = new GameObject("Grid");
 			list.transform.parent = phase.transform;
 			drag.transform.parent = list.transform;
@@ -21,8 +21,8 @@ namespace Game.Tests
 			grid.AddComponent<UIGrid_Ex>();
 			panel = list.AddComponent<DeckListPanelCtrl>();
 			List<Deck> decks = DataFrameCtrl.Instance.getDeckList().Select(d => new Deck(d)).ToList();
-			typeof(DeckListPanelCtrl).GetField("mDeckList", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(panel, decks);
-			typeof(TeamEditPhase).GetField("mDeckListPanelCtrl", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(phase, panel);
+			SetField(panel, "mDeckList", decks);
+			SetField(phase, "mDeckListPanelCtrl", panel);
 			return phase;
 		}
 

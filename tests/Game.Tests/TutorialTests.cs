@@ -1,6 +1,7 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
+using static Game.Tests.PrivateMembers;
+using static Game.Tests.World;
 
 namespace Game.Tests
 {
@@ -21,14 +22,14 @@ namespace Game.Tests
 		[Fact]
 		public void NameAndTutorialStepComeBackInPlayerData()
 		{
-			string userId = CampaignTests.NewPlayer();
-			TutorialOpeningPhase opening = CampaignTests.Inactive<TutorialOpeningPhase>();
-			CampaignTests.Run(opening, "requestSetPlayerNameSuccess", World.Call(cb => NetworkCtrl.Instance.player_set_player_name(cb, "坂道")));
+			string userId = NewPlayer();
+			TutorialOpeningPhase opening = Inactive<TutorialOpeningPhase>();
+			Invoke(opening, "requestSetPlayerNameSuccess", World.Call(cb => NetworkCtrl.Instance.player_set_player_name(cb, "坂道")));
 			Assert.Equal("坂道", DataFrameCtrl.Instance.player.player_name);
 			Assert.Equal(Head.ERROR_CODE.USER_TEXT_NUM_OVER, World.Call(cb => NetworkCtrl.Instance.player_set_player_name(cb, "12345678901")).head.err_code);
 
 			TutorialCtrl tutorial = TutorialCtrl.Instance;
-			typeof(TutorialCtrl).GetField("mTutorialDb", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial, tutorialDb(false, true, false));
+			SetField(tutorial, "mTutorialDb", tutorialDb(false, true, false));
 			tutorial.tutorialIdx = 0;
 			tutorial.addIdx();	// step 1, a check point: sent
 			tutorial.addIdx();	// step 2: not sent
@@ -36,7 +37,7 @@ namespace Game.Tests
 			Assert.Equal(2, tutorial.tutorialIdx);
 			World.Call(NetworkCtrl.Instance.player_tutorial_finish);
 
-			CampaignTests.LoginAs(userId);
+			LoginAs(userId);
 			Player player = DataFrameCtrl.Instance.player;
 			Assert.Equal("坂道", player.player_name);
 			Assert.Equal(1, player.tutorial_idx);

@@ -1,5 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using GameServer;
 using UnityEngine;
 
 [assembly: Game.Tests.FromSeed]
@@ -75,6 +79,113 @@ namespace Game.Tests
 			request(r => got = r);
 			Until(() => got != null);
 			return got;
+		}
+
+		public static NetworkCtrl Net { get { return NetworkCtrl.Instance; } }
+		public static DataFrameCtrl Data { get { return DataFrameCtrl.Instance; } }
+
+		// A change to the server stand-in's store, under its lock.
+		public static void Edit(Action<Store> change) { lock (Server.Store) change(Server.Store); }
+
+		// A new account as TitlePhase makes it: a unique device id, then account_create; returns (device id, user id).
+		public static (string device, string user) NewAccount()
+		{
+			string device = ((RequestAPItoMSGP)Call(Net.account_get_unique_id)).response["device_id"].ToString();
+			RequestAPItoMSGP created = (RequestAPItoMSGP)Call(cb => Net.account_create(device, cb));
+			return (device, created.response["user_id"].ToString());
+		}
+
+		// A new account (the server's account_create; then setup, if given, in the same store change), logged in as
+		// Login does: its draws, purchases and mixes touch no seed player. Returns its user id.
+		public static string NewPlayer(string devicePrefix = "event-", Action<Store, string> setup = null)
+		{
+			string device = devicePrefix + Guid.NewGuid().ToString("N");
+			string userId = null;
+			Edit(store =>
+			{
+				userId = store.CreateAccount(device).Str("user_id");
+				if (setup != null) setup(store, userId);
+			});
+			Login(device);
+			return userId;
+		}
+
+		public static string DeviceOf(string userId)
+		{
+			lock (Server.Store) return Server.Store.Accounts.Find(a => a.Str("user_id") == userId).Str("device_id");
+		}
+
+		public static void LoginAs(string userId) { Login(DeviceOf(userId)); }
+
+		// Another account's session, without reloading its data.
+		public static void SessionAs(string device)
+		{
+			RequestAPItoMSGP login = (RequestAPItoMSGP)Call(cb => Net.account_login(device, cb));
+			NetworkCtrl.sessionId = login.response["session_id"].ToString();
+		}
+
+		// The present list as PresentListPhase reads it.
+		public static List<Present> Presents()
+		{
+			RequestAPItoMSGP r = (RequestAPItoMSGP)Call(cb => Net.player_get_present_list(cb));
+			return Cymemex.Server.Response.Data.createResponseDataList<Present>(r.response["present_list"] as IList);
+		}
+
+		public static int PresentCount() { return Presents().Count; }
+
+		// The server's payments: all, or the user's.
+		public static int Payments(string userId = null)
+		{
+			lock (Server.Store) return Server.Store.Table("payments").FindAll(p => userId == null || p.Str("user_id") == userId).Count;
+		}
+
+		// The phase component on a blank object, as the manager makes it from a placeholder prefab (its widgets are prefab
+		// content); runInitPhase: then initialised by its own initPhase.
+		public static T Phase<T>(bool runInitPhase = false) where T : BasePhase
+		{
+			T phase = new GameObject(typeof(T).Name).AddComponent<T>();
+			if (runInitPhase)
+			{
+				phase.StartCoroutine(phase.initPhase());
+				Until(() => phase.isFinishInit);
+			}
+			return phase;
+		}
+
+		// A component on an inactive object: its methods run, its Update and Start do not (their widgets are prefab content).
+		public static T Inactive<T>() where T : MonoBehaviour
+		{
+			GameObject go = new GameObject(typeof(T).Name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
+		}
+	}
+
+	// The game objects' own (private) members, reached by reflection.
+	public static class PrivateMembers
+	{
+		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.NonPublic;
+		const BindingFlags Methods = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+		public static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, Fields).GetValue(target);
+		}
+
+		public static void SetField(object target, string name, object value)
+		{
+			target.GetType().GetField(name, Fields).SetValue(target, value);
+		}
+
+		public static object Invoke(object target, string method, params object[] args)
+		{
+			return target.GetType().GetMethod(method, Methods).Invoke(target, args);
+		}
+
+		// A phase's own (private) handler as a request's callback.
+		public static RequestBase.requestDelegat Handler(object target, string name)
+		{
+			return (RequestBase.requestDelegat)target.GetType().GetMethod(name, Methods).CreateDelegate(typeof(RequestBase.requestDelegat), target);
 		}
 	}
 }
