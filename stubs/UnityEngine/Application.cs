@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; private set; } = "";
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isLoadingLevel { get { return sPendingLevel != null; } }
 		public static bool quitRequested { get; private set; }
 		// Raised with the level name once a level has been loaded (the start prints it).
 		public static event Action<string> levelLoaded;
@@ -28,10 +27,6 @@ namespace UnityEngine
 				Directory.CreateDirectory(path);
 				return path;
 			}
-		}
-		public static string temporaryCachePath
-		{
-			get { string path = Path.Combine(Path.GetTempPath(), "unity-standin-cache"); Directory.CreateDirectory(path); return path; }
 		}
 
 		public static void Quit() { quitRequested = true; Debug.Log("Application.Quit()"); }

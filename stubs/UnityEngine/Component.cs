@@ -60,8 +60,6 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
 		public Coroutine StartCoroutine(string methodName, object value) { return PlayerLoop.StartCoroutine(this, methodName, value); }
 		public void StopCoroutine(string methodName) { PlayerLoop.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { PlayerLoop.StopCoroutines(this, null); }
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public partial class Transform : Component, IEnumerable
@@ -72,7 +70,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get; set; }
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 		public Vector3 localScale { get; set; } = Vector3.one;
-		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
 			get { return mParent == null ? localPosition : mParent.TransformPoint(localPosition); }
@@ -134,11 +131,6 @@ namespace UnityEngine
 				cur = next;
 			}
 			return cur;
-		}
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.mParent) if (ReferenceEquals(t, parent)) return true;
-			return false;
 		}
 		public IEnumerator GetEnumerator() { return mChildren.ToArray().GetEnumerator(); }
 	}

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) { Write("Error", message); }
 		public static void LogException(Exception exception) { Write("Exception", exception); }
 		public static void LogException(Exception exception, Object context) { Write("Exception", exception); }
-		public static bool isDebugBuild { get { return true; } }
 
 		static void Write(string level, object message)
 		{

@@ -12,13 +12,7 @@ namespace UnityEngine
 	public static partial class Input
 	{
 		public static int touchCount { get { return 0; } }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
-		public static bool GetKey(KeyCode key) { return false; }
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
 	}
 
 	public static partial class Screen
@@ -60,9 +54,7 @@ namespace UnityEngine
 	{
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
 		public bool orthographic;
-		public int cullingMask = -1;
 		public Rect rect = new Rect(0, 0, 1, 1);
-		public Color backgroundColor = Color.black;
 
 		public static Camera main { get { return allCameras.FirstOrDefault(c => c.gameObject.tag == "MainCamera"); } }
 		public static Camera[] allCameras
@@ -80,34 +72,17 @@ namespace UnityEngine
 			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (l.z != 0 ? l.z : 1f);
 			return new Vector3(l.x / (2f * h * aspect) + 0.5f, l.y / (2f * h) + 0.5f, l.z);
 		}
-		public Vector3 ViewportToWorldPoint(Vector3 v)
-		{
-			float h = orthographic ? orthographicSize : Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * (v.z != 0 ? v.z : 1f);
-			var l = new Vector3((v.x - 0.5f) * 2f * h * aspect, (v.y - 0.5f) * 2f * h, v.z);
-			return transform.position + transform.rotation * l;
-		}
-		public Vector3 WorldToScreenPoint(Vector3 p)
-		{
-			Vector3 v = WorldToViewportPoint(p);
-			return new Vector3(v.x * pixelWidth + rect.x * Screen.width, v.y * pixelHeight + rect.y * Screen.height, v.z);
-		}
-		public Vector3 ScreenToWorldPoint(Vector3 s)
-		{
-			return ViewportToWorldPoint(new Vector3((s.x - rect.x * Screen.width) / pixelWidth, (s.y - rect.y * Screen.height) / pixelHeight, s.z));
-		}
 	}
 
 	public partial class Light : Behaviour
 	{
 		public Color color = Color.white;
-		public float intensity = 1f;
 	}
 
 	public partial class Renderer : Component
 	{
 		public bool enabled = true;
 		public Material material;
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 	}
 
 	public partial class Collider : Component
@@ -135,7 +110,6 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void Pause() { isPlaying = false; }
 		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
@@ -162,7 +136,6 @@ namespace UnityEngine
 			}
 		}
 		public bool isPlaying { get { return false; } }
-		public bool IsPlaying(string name) { return false; }
 		public bool Play() { return true; }
 		public bool Play(string animation) { this[animation].time = 0f; return true; }
 		public AnimationState PlayQueued(string animation) { return this[animation]; }

@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { PlayerLoop.QueueDestroy(obj); }
 		public static void Destroy(Object obj, float t) { PlayerLoop.QueueDestroy(obj); }
-		public static void DestroyImmediate(Object obj) { PlayerLoop.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);

@@ -110,6 +110,5 @@ namespace UnityEngine
 		public static bool enabled { get; set; } = true;
 		public static bool ready { get { return true; } }
 		public static bool IsVersionCached(string url, int version) { return sCached.Contains(url + "#" + version); }
-		public static bool CleanCache() { sCached.Clear(); return true; }
 	}
 }

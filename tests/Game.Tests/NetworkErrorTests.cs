@@ -79,9 +79,7 @@ namespace Game.Tests
 		public void MaintenanceOnTheTitleOpensTheMaintenancePage()
 		{
 			GameCtrl game = World.Login();
-			// UI Root (Common)'s touch guard, which WebViewCtrl switches: prefab content the start's UI Root does not hold yet.
 			GameObject common = game.currentManager.uiRootCommonObject;
-			if (!common.collider) common.AddComponent<BoxCollider>();
 			World.Server.FailNext("player_get_data", (int)Head.ERROR_CODE.MAINTENANCE);
 			Data.startRequestPlayerData();
 			World.Until(() => !Net.isRequestApi());

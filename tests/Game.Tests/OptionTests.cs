@@ -32,8 +32,7 @@ namespace Game.Tests
 		[Fact]
 		public void HelpOpensWebtoPageOfServer()
 		{
-			GameCtrl game = World.Login();
-			game.currentManager.uiRootCommonObject.AddComponent<BoxCollider>();	// the UI root prefab's touch guard
+			World.Login();
 			OtherMenuPhase phase = Phase<OtherMenuPhase>(runInitPhase: true);
 			GameObject button = new GameObject("bt_01_help");
 			button.AddComponent<CtrlObject>();

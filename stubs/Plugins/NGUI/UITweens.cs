@@ -4,19 +4,16 @@ using UnityEngine;
 public class IgnoreTimeScale : MonoBehaviour
 {
 	float mLastReal;
-	float mRealDelta;
 
-	public float realTimeDelta { get { return mRealDelta; } }
-
-	protected virtual void OnEnable() { mLastReal = Time.realtimeSinceStartup; mRealDelta = 0f; }
+	protected virtual void OnEnable() { mLastReal = Time.realtimeSinceStartup; }
 
 	// Time of the frame without the time scale: the frame's delta while time runs, the wall clock while it stands.
 	protected float UpdateRealTimeDelta()
 	{
 		float now = Time.realtimeSinceStartup;
-		mRealDelta = (Time.timeScale > 0f) ? Time.deltaTime / Time.timeScale : Mathf.Clamp(now - mLastReal, 0f, 1f);
+		float delta = (Time.timeScale > 0f) ? Time.deltaTime / Time.timeScale : Mathf.Clamp(now - mLastReal, 0f, 1f);
 		mLastReal = now;
-		return mRealDelta;
+		return delta;
 	}
 }
 
@@ -31,7 +28,6 @@ public abstract class UITweener : IgnoreTimeScale
 	public float delay = 0f;
 	public float duration = 1f;
 	public bool ignoreTimeScale = true;
-	public int tweenGroup = 0;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public OnFinished onFinished;
@@ -54,8 +50,6 @@ public abstract class UITweener : IgnoreTimeScale
 			return mAmountPerDelta;
 		}
 	}
-
-	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
 	protected virtual void Update()
 	{
@@ -110,13 +104,6 @@ public abstract class UITweener : IgnoreTimeScale
 		Sample(mFactor, false);
 	}
 
-	public void Toggle()
-	{
-		if (mFactor > 0f) mAmountPerDelta = -amountPerDelta;
-		else mAmountPerDelta = Mathf.Abs(amountPerDelta);
-		enabled = true;
-	}
-
 	protected abstract void OnUpdate(float factor, bool isFinished);
 
 	// Gets or adds the tween on go and starts it again from its start.
@@ -164,15 +151,6 @@ public class TweenScale : UITweener
 	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
 
 	protected override void OnUpdate(float factor, bool isFinished) { scale = from * (1f - factor) + to * factor; }
-
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-	{
-		TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-		comp.from = comp.scale;
-		comp.to = scale;
-		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
-		return comp;
-	}
 }
 
 public class TweenAlpha : UITweener
