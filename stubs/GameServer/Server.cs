@@ -162,7 +162,12 @@ namespace GameServer
 					body = Pack(call(m.Groups[1].Value, formField(input, ctx.Request.ContentType, "post_data") ?? ctx.Request.QueryString["post_data"]));
 					ctx.Response.ContentType = "application/x-msgpack";
 				}
-				// anything else (asset bundles): blank bytes
+				// anything else: an asset bundle (a table, else blank bytes)
+				else
+				{
+					body = Bundle(Path.GetFileNameWithoutExtension(path));
+					Log?.Invoke(string.Format("[asset] {0} ({1} bytes)", path, body.Length));
+				}
 				ctx.Response.StatusCode = 200;
 				ctx.Response.ContentLength64 = body.Length;
 				ctx.Response.OutputStream.Write(body, 0, body.Length);

@@ -12,6 +12,8 @@ namespace UnityEngine
 	public static partial class Input
 	{
 		public static int touchCount { get { return 0; } }
+		// No device: the host may hand in its own touch screen, read once a frame after Start and before Update.
+		public static System.Action touchScreen;
 		public static bool GetKeyDown(KeyCode key) { return false; }
 	}
 

@@ -55,7 +55,7 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo[]> sMethods = new Dictionary<(Type, string), MethodInfo[]>();
 		static readonly Dictionary<(Type, string), MethodInfo> sCallbacks = new Dictionary<(Type, string), MethodInfo>();
 
-		// One frame: Start, Update, coroutines, LateUpdate, end-of-frame coroutines, destroy queue, level load.
+		// One frame: Start, the host's touch screen, Update, coroutines, LateUpdate, end-of-frame coroutines, destroy queue, level load.
 		// Downloads in flight are first given up to 2 s of wall time, so that a loopback reply lands within a frame.
 		public static void Step()
 		{
@@ -70,6 +70,7 @@ namespace UnityEngine
 
 			foreach (MonoBehaviour mb in Behaviours())
 				if (!mb.mStarted && mb.mEnabled && IsLive(mb.mGameObject)) { mb.mStarted = true; Callback(mb, "Start"); }
+			if (Input.touchScreen != null) Input.touchScreen();
 			Run("Update");
 			RunCoroutines(false);
 			Run("LateUpdate");

@@ -45,7 +45,7 @@ namespace UnityEngine
 			{
 				if (!isDone || error != null) return null;
 				if (mCacheVersion >= 0) Caching.sCached.Add(url + "#" + mCacheVersion);
-				return mBundle ?? (mBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url.Substring(url.LastIndexOf('/') + 1)) });
+				return mBundle ?? (mBundle = new AssetBundle { name = Path.GetFileNameWithoutExtension(url.Substring(url.LastIndexOf('/') + 1)), mBytes = bytes });
 			}
 		}
 		public void Dispose() { mCancel.Cancel(); }
@@ -89,13 +89,15 @@ namespace UnityEngine
 	public partial class AssetBundle : Object
 	{
 		Object mMainAsset;
-		// The art is not here: a blank placeholder of the kind the bundle's name says (db_* data, sounds_* a clip named without the prefix, else a picture).
+		internal byte[] mBytes;
+		// The art is not here: a blank placeholder of the kind the bundle's name says (db_* data: the table's bytes downloaded,
+		// sounds_* a clip named without the prefix, else a picture).
 		public Object mainAsset
 		{
 			get
 			{
 				if (mMainAsset) return mMainAsset;
-				if (name.StartsWith("db_", StringComparison.Ordinal)) return mMainAsset = new TextAsset { name = name };
+				if (name.StartsWith("db_", StringComparison.Ordinal)) return mMainAsset = new TextAsset { name = name, bytes = mBytes };
 				if (name.StartsWith("sounds_", StringComparison.Ordinal)) return mMainAsset = new AudioClip { name = name.Substring(7) };
 				return mMainAsset = new Texture { name = name };
 			}

@@ -1,6 +1,8 @@
 // Stand-in for the Unity player (the host): it loads the first scene, Splash, as the engine would, and steps frames.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Threading;
 using UnityEngine;
 
 namespace UnityPlayer
@@ -28,26 +30,8 @@ namespace UnityPlayer
 		// The prefabs the code cannot run without, then the Splash scene: a "GameCtrl" object with GameCtrl.
 		public static GameCtrl LoadSplash()
 		{
-			GameObject root = new GameObject("UI Root (2D)");
-			GameObject common = new GameObject("UI Root (Common)");
-			common.transform.parent = root.transform;
-			common.AddComponent<BoxCollider>();	// WebViewCtrl blocks touches under a web page with it
-			new GameObject("UI Root (Game)").transform.parent = root.transform;
-			Resources.Register("Prefabs/Common/UI Root (2D)", root);
-			// The common header's prefab holds the widget collection its Awake scans.
-			GameObject header = new GameObject("CommonUiHeader");
-			header.SetActive(false);
-			header.AddComponent<CommonUiHeaderCtrl>();
-			header.AddComponent<WidgetCollectionCtrl>();
-			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, header);
-			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
-			GameObject social = new GameObject("SocialCtrl");
-			social.SetActive(false);
-			social.AddComponent<SocialCtrl>();
-			social.AddComponent<SocialNetworkingHelper>();
-			social.AddComponent<MailComposeHelper>();
-			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", social);
-
+			RegisterPrefabs();
+			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();
 			GameObject obj = new GameObject("GameCtrl");
@@ -56,6 +40,126 @@ namespace UnityPlayer
 			ctrl.systemCtrlList.AddRange(SystemCtrlList);
 			obj.SetActive(true);
 			return ctrl;
+		}
+
+		// The prefab content that the code looks up, gets or binds; no art. Each prefab is built inactive so that nothing wakes.
+		static void RegisterPrefabs()
+		{
+			GameObject root = new GameObject("UI Root (2D)");
+			Child(root, "UI Root (Common)", typeof(BoxCollider));	// WebViewCtrl blocks touches under a web page with it
+			Child(root, "UI Root (Game)");
+			Resources.Register("Prefabs/Common/UI Root (2D)", root);
+			// The common header's prefab holds the widget collection its Awake scans.
+			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, Prefab("CommonUiHeader", typeof(CommonUiHeaderCtrl), typeof(WidgetCollectionCtrl)));
+			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
+			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", Prefab("SocialCtrl", typeof(SocialCtrl), typeof(SocialNetworkingHelper), typeof(MailComposeHelper)));
+			// The dialog layer: its background fade and the parent of the dialogs.
+			GameObject dialogs = Prefab("CommonUiDialog", typeof(CommonUiDialogCtrl));
+			Child(dialogs, "BgFade", typeof(UiFade));
+			Child(dialogs, "DialogRoot");
+			Resources.Register(CommonUiDialogCtrl.PREFAB_PATH, dialogs);
+			// The dialogs that TitlePhase and GameCtrl open: caption, body and their buttons.
+			Resources.Register(FrameWindow.PREFAB_PATH, Dialog("FrameWindow", typeof(FrameWindow)));
+			Resources.Register(OkDialog.PREFAB_PATH, Dialog("OkDialog", typeof(OkDialog), DialogWindow.DLG_BT_OK));
+			Resources.Register(YesNoDialog.PREFAB_PATH, Dialog("YesNoDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
+			GameObject move = Dialog("AccountMoveDialog", typeof(AccountMoveDialog), DialogWindow.DLG_BT_NO);
+			GameObject panel = Child(move, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
+			Child(panel, "input_user_id", typeof(UIInput));
+			Child(panel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
+			Button(panel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
+			Resources.Register(AccountMoveDialog.PREFAB_PATH, move);
+			Resources.Register(NetworkErrorDialog.OK_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorOkDialog", "ok"));
+			Resources.Register(NetworkErrorDialog.YES_NO_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorYesNoDialog", "yes", "no"));
+			// The Title phase: the widgets TitlePhase looks up and the screen that takes the first tap.
+			GameObject title = Prefab("TitlePhase", typeof(TitlePhase), typeof(WidgetCollectionCtrl));
+			Child(title, "slider_download", typeof(UISlider));
+			Child(title, "sprite_cover", typeof(UISprite));
+			Child(title, "sprite_start", typeof(UISprite));
+			Child(title, "label_message", typeof(UILabel));
+			Child(title, "label_download_progress", typeof(UILabel));
+			Child(title, "label_warning", typeof(UILabel));
+			Button(title, "bt_tap_screen", "tapScreen");
+			Resources.Register("Prefabs/Title/TitlePhase", title);
+		}
+
+		static GameObject Prefab(string name, params Type[] components)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			foreach (Type t in components) go.AddComponent(t);
+			return go;
+		}
+
+		static GameObject Child(GameObject parent, string name, params Type[] components)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			foreach (Type t in components) go.AddComponent(t);
+			return go;
+		}
+
+		// A button: its collider, its CtrlObject with the event it sends, and its label.
+		static CtrlObject Button(GameObject parent, string name, string strVal, CtrlObject.CALLBACK_TYPE to = CtrlObject.CALLBACK_TYPE.PHASE)
+		{
+			GameObject go = Child(parent, name, typeof(BoxCollider), typeof(CtrlObject));
+			Child(go, "label", typeof(UILabel));
+			CtrlObject ctrl = go.GetComponent<CtrlObject>();
+			ctrl.strVal = strVal ?? string.Empty;
+			ctrl.callbackType = to;
+			return ctrl;
+		}
+
+		// A dialog window with its caption, body and buttons (each sends its own name).
+		static GameObject Dialog(string name, Type window, params string[] buttons)
+		{
+			GameObject go = Prefab(name, window);
+			Child(go, "label_caption", typeof(UILabel));
+			Child(go, "label_body", typeof(UILabel));
+			foreach (string b in buttons) Button(go, b, b);
+			return go;
+		}
+
+		// A network-error dialog: its buttons go to GameCtrl, which tells them by name; the dialog's collider says it is shown.
+		static GameObject NetworkError(string name, params string[] buttons)
+		{
+			GameObject go = Dialog(name, typeof(NetworkErrorDialog));
+			go.AddComponent<BoxCollider>();
+			NetworkErrorDialog dialog = go.GetComponent<NetworkErrorDialog>();
+			dialog.button = Array.ConvertAll(buttons, b => Button(go, "dlg_bt_net_error_" + b, null, CtrlObject.CALLBACK_TYPE.GAME_CTRL).gameObject);
+			dialog.buttonLabel = Array.ConvertAll(buttons, b => Child(go, "label_" + b, typeof(UILabel)));
+			return go;
+		}
+
+		// The touch screen's stand-in: the taps typed or sent, clicked in the frame's input step; the name of the last object
+		// a tap clicked (null: no such button).
+		static readonly ConcurrentQueue<string> sTaps = new ConcurrentQueue<string>();
+		public static string LastClicked { get; private set; }
+
+		public static void Tap(string name) { sTaps.Enqueue(name); }
+
+		static void readTaps()
+		{
+			while (sTaps.TryDequeue(out string tap))
+			{
+				GameObject clicked = Click(tap);
+				LastClicked = clicked ? clicked.name : null;
+				Console.WriteLine("[tap] " + tap + ": " + (LastClicked != null ? "clicked " + LastClicked : "no such button"));
+			}
+		}
+
+		// Clicks the active button that this name names (its object's name, or its CtrlObject's strVal), as NGUI's camera
+		// would: OnClick to its object. Returns the object clicked, or null.
+		static GameObject Click(string name)
+		{
+			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType<UIButtonMessage>())
+			{
+				CtrlObject ctrl = button as CtrlObject;
+				Collider hit = button.collider;
+				if ((button.name != name && (ctrl == null || ctrl.strVal != name)) || (hit != null && !hit.enabled)) continue;
+				button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				return button.gameObject;
+			}
+			return null;
 		}
 
 		// The current phase's class, or "-" while the manager has none (its phase object not built yet).
@@ -75,6 +179,9 @@ namespace UnityPlayer
 			if (Server != null) Server.Log = Console.WriteLine;
 			Application.levelLoaded += name => Console.WriteLine("[scene] " + name);
 			GameCtrl game = LoadSplash();
+
+			// Each line typed names a button to click.
+			new Thread(() => { string line; while ((line = Console.ReadLine()) != null) Tap(line.Trim()); }) { IsBackground = true }.Start();
 
 			string phase = null;
 			DateTime end = DateTime.Now.AddSeconds(seconds);

@@ -27,12 +27,11 @@ namespace Game.Tests
 			return level.Value;
 		}
 
-		// The error dialog's OK button, as NetworkErrorDialog.setErrorLevel sets it, sent to GameCtrl like a click.
-		static void PressOk(GameCtrl game, NetworkCtrl.ERROR_LEVEL level)
+		// The error dialog that GameCtrl opened: its text on the OK button, then the OK tapped.
+		static void PressOk(string text)
 		{
-			GameObject button = new GameObject("dlg_bt_net_error_ok");
-			button.AddComponent<CtrlObject>().intVal = (int)level;
-			game.gameObject.SendMessage(GameCtrl.RECIVER_NAME, button);
+			Assert.Equal(text, GameObject.Find("label_ok").GetComponent<UILabel>().text);
+			Tap("dlg_bt_net_error_ok");
 		}
 
 		// J25: SESSION_EXPIRED is UNRECOVARY: its OK resets the session and starts again from Splash.
@@ -48,7 +47,7 @@ namespace Game.Tests
 			Application.levelLoaded += loaded.Add;
 			try
 			{
-				PressOk(game, NetworkCtrl.ERROR_LEVEL.UNRECOVARY);
+				PressOk("トップへ");
 				World.Until(() => loaded.Contains("Title") && game.currentManager.currentPhase is TitlePhase);
 			}
 			finally { Application.levelLoaded -= loaded.Add; }
@@ -68,26 +67,27 @@ namespace Game.Tests
 			Assert.Equal(NetworkCtrl.ERROR_LEVEL.RETRY, FiledLevel(Head.ERROR_CODE.SYSTEM));
 			Assert.Equal(0, Data.cardNum);
 
-			PressOk(game, NetworkCtrl.ERROR_LEVEL.RETRY);
+			PressOk("リトライ");
 			World.Until(() => !Net.isRequestApi());
 			Assert.Equal(6, Data.cardNum);
 			Assert.NotEqual(string.Empty, NetworkCtrl.sessionId);
 		}
 
-		// MAINTENANCE is MAINTE: on the Title it needs no dialog: the session is reset and the maintenance page opens.
+		// MAINTENANCE is MAINTE: on the Title (here at its login) it needs no dialog: the session is reset and the
+		// maintenance page opens.
 		[Fact]
 		public void MaintenanceOnTheTitleOpensTheMaintenancePage()
 		{
-			GameCtrl game = World.Login();
-			GameObject common = game.currentManager.uiRootCommonObject;
-			World.Server.FailNext("player_get_data", (int)Head.ERROR_CODE.MAINTENANCE);
-			Data.startRequestPlayerData();
-			World.Until(() => !Net.isRequestApi());
-
+			GameCtrl game = World.Boot();
+			Data.localData.deviceId = "seed-device-1";
+			Data.localData.save();
+			World.Server.FailNext("account_login", (int)Head.ERROR_CODE.MAINTENANCE);
+			Tap("tapScreen");
 			WebViewObject page = WebViewCtrl.Instance.GetComponent<WebViewObject>();
-			Assert.True(page.visibility);
+			World.Until(() => page.visibility);
+
 			Assert.Contains("webto.php?target=maintenance", page.url);
-			Assert.True(common.collider.enabled);
+			Assert.True(game.currentManager.uiRootCommonObject.collider.enabled);
 			Assert.Equal(string.Empty, NetworkCtrl.sessionId);
 		}
 	}

@@ -19,6 +19,7 @@ namespace Game.Tests
 			World.Login();
 			string[] devices = new string[2], users = new string[2];
 			for (int i = 0; i < 2; i++) (devices[i], users[i]) = NewAccount();
+			Edit(store => { foreach (string u in users) store.Player(u)["is_tutorial_finish"] = true; });	// past the tutorial
 			World.Login(devices[0]);
 			World.Login(devices[1]);
 			if (friends)

@@ -25,7 +25,7 @@ namespace Game.Tests
 			SoundCtrl sound = SoundCtrl.Instance;
 
 			int bgm = sound.playBgm(SoundDefine.SOUND_ID.BGM02, false);
-			World.Until(() => sound.isPlaySound(bgm));
+			World.Until(() => sound.isPlaySound(bgm) && Source("bgm02"));	// after the Title's BGM01
 			AudioSource source = Source("bgm02");
 			Assert.Equal("bgm02", sound.getPlayBgmName());
 			Assert.True(source.loop);
@@ -49,9 +49,9 @@ namespace Game.Tests
 		{
 			World.Login();
 			SoundCtrl sound = SoundCtrl.Instance;
+			string bundle = DataFrameCtrl.Instance.mstSoundAll.getData(101).filename;
 			int bgm = sound.playBgm(101, true);
-			World.Until(() => sound.isPlaySound(bgm));
-			Assert.Equal(DataFrameCtrl.Instance.mstSoundAll.getData(101).filename, "sounds_" + sound.getPlayBgmName());
+			World.Until(() => sound.isPlaySound(bgm) && "sounds_" + sound.getPlayBgmName() == bundle);
 		}
 	}
 }

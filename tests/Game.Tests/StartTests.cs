@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -5,15 +6,19 @@ namespace Game.Tests
 {
 	public class StartTests
 	{
-		// J1: the start builds Splash; the game's own code goes on to the Title scene and its phase.
+		// J1: the start builds Splash; the game's own code goes on to Title, and from its tap TitlePhase's steps log the
+		// kept device in, read the master data and the dialog table, load the player's data and go on to the next scene.
 		[Fact]
-		public void SplashGoesOnToTitle()
+		public void SplashGoesOnToTitleAndItsStepsToTheNextScene()
 		{
-			GameCtrl game = World.Boot();
-			Assert.Equal("Title", Application.loadedLevelName);
-			Assert.IsType<TitleManager>(game.currentManager);
-			Assert.IsType<TitlePhase>(game.currentManager.currentPhase);
-			Assert.NotNull(SingletonMonoBehaviour<NetworkCtrl>.Instance);
+			List<string> loaded = new List<string>();
+			Application.levelLoaded += loaded.Add;
+			try { World.Login("seed-device-1"); }
+			finally { Application.levelLoaded -= loaded.Add; }
+			Assert.Equal(new[] { "Splash", "Title", "Home" }, loaded);
+			Assert.Equal("100000001", World.Data.player.user_id);
+			Assert.Equal(6, World.Data.cardNum);
+			Assert.Equal("フレンド申請", World.Data.getDialogStrVal(DialogData.ID.FRIEND_CANCEL_CONFIRM, DB_DIALOG.CAPTION));
 		}
 	}
 }

@@ -29,40 +29,40 @@ namespace Game.Tests
 			PlayerLoop.Reset();
 		}
 
-		// An emptied scene, then the start as the program makes it: Splash, on to the Title scene.
+		// An emptied scene, then the start as the program makes it: Splash, on to the Title scene, until it takes the first tap.
 		public static GameCtrl Boot()
 		{
 			Empty();
 			GameCtrl game = UnityPlayer.Player.LoadSplash();
-			Until(() => game.currentManager is TitleManager && game.currentManager.currentPhase is TitlePhase);
+			Until(() => game.currentManager is TitleManager && game.currentManager.currentPhase is TitlePhase && game.currentManager.currentPhase.isFinishEntryAnime);
 			return game;
 		}
 
-		// Boot, then what TitlePhase's steps do (its screen is prefab content that is not here): server host, login with
-		// the device id, master data downloaded and read, then the player's data into DataFrameCtrl.
+		// A start on a device that keeps this device id, through TitlePhase's own steps from the tap: server host, login,
+		// master data, the dialog table, the player's data, on to the next scene.
 		public static GameCtrl Login(string deviceId = "seed-device-1")
 		{
 			GameCtrl game = Boot();
-			NetworkCtrl net = NetworkCtrl.Instance;
-			DataFrameCtrl data = DataFrameCtrl.Instance;
-			RequestAPItoMSGP host = (RequestAPItoMSGP)Call(net.host_get_url);
-			Config.setHostUrl(host.response["web_server_url"].ToString(), host.response["asset_server_url"].ToString());
-			data.setDeviceId(deviceId);
-			RequestAPItoMSGP login = (RequestAPItoMSGP)Call(cb => net.account_login(deviceId, cb));
-			Xunit.Assert.Equal(Head.ERROR_CODE.NONE, login.head.err_code);
-			NetworkCtrl.sessionId = login.response["session_id"].ToString();
-			RequestAPItoMSGP all = (RequestAPItoMSGP)Call(net.master_data_all_hash_get);
-			data.localData.masterDataManageHash = all.response["hash"].ToString();
-			data.startDownloadMstData();
-			Until(() => !data.isExec);
-			data.startReadMstData();
-			Until(() => !data.isExec);
-			data.startRequestPlayerData();
-			data.startRequestGetCardList();
-			data.startRequestDeckData();
-			data.startRequestGetFriendList();
-			Until(() => !net.isRequestApi());
+			Data.localData.deviceId = deviceId;
+			Data.localData.save();
+			Tap("tapScreen");
+			return ToNextScene(game);
+		}
+
+		// TitlePhase's steps on to the next scene, its phase up, with the player's data in DataFrameCtrl.
+		public static GameCtrl ToNextScene(GameCtrl game)
+		{
+			Until(() => game.currentManager is HomeManager && game.currentManager.currentPhase && !Net.isRequestApi());
 			return game;
+		}
+
+		// A tap on the touch screen's stand-in, in the next frame: the start clicks the active button of that name (or
+		// CtrlObject strVal).
+		public static void Tap(string button)
+		{
+			UnityPlayer.Player.Tap(button);
+			PlayerLoop.Step();
+			Xunit.Assert.True(UnityPlayer.Player.LastClicked != null, "no active button " + button);
 		}
 
 		// Steps frames until the condition holds; fails after maxFrames.
@@ -95,8 +95,8 @@ namespace Game.Tests
 			return (device, created.response["user_id"].ToString());
 		}
 
-		// A new account (the server's account_create; then setup, if given, in the same store change), logged in as
-		// Login does: its draws, purchases and mixes touch no seed player. Returns its user id.
+		// A new account past the tutorial (the server's account_create; then setup, if given, in the same store change),
+		// logged in as Login does: its draws, purchases and mixes touch no seed player. Returns its user id.
 		public static string NewPlayer(string devicePrefix = "event-", Action<Store, string> setup = null)
 		{
 			string device = devicePrefix + Guid.NewGuid().ToString("N");
@@ -104,6 +104,7 @@ namespace Game.Tests
 			Edit(store =>
 			{
 				userId = store.CreateAccount(device).Str("user_id");
+				store.Player(userId)["is_tutorial_finish"] = true;
 				if (setup != null) setup(store, userId);
 			});
 			Login(device);
