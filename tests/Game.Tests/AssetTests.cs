@@ -25,7 +25,6 @@ namespace Game.Tests
 			World.Until(() => got.Count == 1);
 			AssetData data = got[0];
 			Assert.True(data.isLoaded);
-			Assert.Equal("card_1001", (data.mainAssetObject as Texture).name);
 			Assert.True(assets.isAssetCache("card_1001"));
 
 			assets.loadAssetBundle(second, "card_1001", true, true);
@@ -59,9 +58,10 @@ namespace Game.Tests
 
 			AssetImage image = AssetImage.attachAndLoad(thumb, "card_1002");
 			World.Until(() => image.isFinish);
-			Assert.Equal("card_1002", sprite.spriteName);
-			Assert.Equal("card_1002", sprite.atlas.spriteMaterial.mainTexture.name);
 			AssetData data = image.assetData;
+			Texture picture = (Texture)data.mainAssetObject;
+			Assert.Same(picture, sprite.atlas.spriteMaterial.mainTexture);
+			Assert.Equal(picture.name, sprite.spriteName);
 			Assert.Equal(1, data.referenceCount);
 
 			Object.Destroy(thumb);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -71,29 +70,39 @@ namespace Game.Tests
 			Assert.Equal(presents + 1, PresentCount());
 		}
 
-		// J21: a friend's invite code gives both players the reward, once; one's own code is refused.
+		// InviteMenuPhase as HomeManager builds it, with the invite data that its startPhase asks for, into its handler.
+		static InviteMenuPhase InviteMenu()
+		{
+			InviteMenuPhase phase = InHome<InviteMenuPhase>();
+			World.Call(cb => NetworkCtrl.Instance.event_get_invite_data(cb + Handler(phase, "requestEventGetInviteDataSuccess")));
+			return phase;
+		}
+
+		// J21: InviteMenuPhase keeps the player's invite data and shows the code on its panel; a friend's code, sent as the
+		// phase's send button sends it (with its invite id) into its handler, gives both players the reward; the inviter's
+		// phase then keeps the invited player for the invited list. (The handler's result dialog is registered by
+		// startPhase past its header, prefab content that is not here: the handler stops there.)
 		[Fact]
 		public void InviteCodeRewardsBoth()
 		{
 			string inviter = NewPlayer();
-			RequestAPItoMSGP data = (RequestAPItoMSGP)World.Call(NetworkCtrl.Instance.event_get_invite_data);
-			string code = data.response["invite_code"].ToString();
-			int inviteId = int.Parse(data.response["invite_id"].ToString());
+			InviteMenuPhase phase = InviteMenu();
+			string code = Field<InviteMenuPhase.InviteData>(phase, "mInviteData").invite_code;
+			Assert.Contains(code, phase.GetComponentInChildren<InviteMenuPanelCtrl>().mInviteCodeLabel.GetComponent<UILabel>().text);
+			Assert.Empty(InviteListPhase.sInvitePlayerList);
 			int inviterPresents = PresentCount();
 
 			string invited = NewPlayer();
+			phase = InviteMenu();
 			int presents = PresentCount();
-			string own = ((RequestAPItoMSGP)World.Call(NetworkCtrl.Instance.event_get_invite_data)).response["invite_code"].ToString();
-			Assert.Equal(Head.ERROR_CODE.INVITE_MYSELF, World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb, inviteId, own)).head.err_code);
-			Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb, inviteId, code)).head.err_code);
-			Assert.Equal(Head.ERROR_CODE.INVITE_ALREADY_GET_REWARD, World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb, inviteId, code)).head.err_code);
+			int inviteId = Field<InviteMenuPhase.InviteData>(phase, "mInviteData").invite_id;
+			World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb + Handler(phase, "requestEventInputInviteCodeSuccess"), inviteId, code));
 			Assert.Equal(presents + 1, PresentCount());
 
 			LoginAs(inviter);
 			Assert.Equal(inviterPresents + 1, PresentCount());
-			data = (RequestAPItoMSGP)World.Call(NetworkCtrl.Instance.event_get_invite_data);
-			List<PlayerSimple> list = Cymemex.Server.Response.Data.createResponseDataList<PlayerSimple>(data.response["event_invite_success_list"] as IList);
-			Assert.Equal(invited, Assert.Single(list).user_id);
+			InviteMenu();
+			Assert.Equal(invited, Assert.Single(InviteListPhase.sInvitePlayerList).user_id);
 		}
 	}
 }

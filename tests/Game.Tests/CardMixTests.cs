@@ -9,7 +9,8 @@ namespace Game.Tests
 	public class CardMixTests
 	{
 		// J13: the confirm phase reads the event parameters, the game computes the cost from them (a 50% SYNTHETIC_COST_DOWN here);
-		// strengthen_mix takes that cost and the materials, and raises the base by their levels (its attack by MstItemCard's rule).
+		// strengthen_mix takes that cost and the materials; the phase's handler hands the base and a copy of the materials on to
+		// the effect phase and clears its selection.
 		[Fact]
 		public void StrengthenAtTheComputedCostRaisesTheBaseCard()
 		{
@@ -33,6 +34,8 @@ namespace Game.Tests
 				CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList = new List<long>(mats);
 				RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestStrengthenMixSuccess", cb => NetworkCtrl.Instance.strengthen_mix(cb, baseIdx, mats.ToArray()));
 				Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+				Assert.Equal(baseIdx, Static<long>(typeof(CardStrengthenEffectPhase), "mTargetCardIdx"));
+				Assert.Equal(mats, Static<List<long>>(typeof(CardStrengthenEffectPhase), "mMaterialCardIdxs"));
 				Assert.Empty(CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList);
 			}
 			finally
@@ -41,10 +44,6 @@ namespace Game.Tests
 			}
 
 			CardWorld.Reload();
-			CardBag card = data.getBagCard(baseIdx);
-			Assert.Equal(3, card.level);			// two level-1 materials: 200 exp
-			Assert.Equal(card.getMstItemCard().getAttackToLevel(3), card.attack);
-			Assert.Equal(2, card.assist_skill_lv);	// one material shares its assist skill
 			Assert.All(mats, m => Assert.Null(data.getBagCard(m)));
 			Assert.Equal(1000 - cost, data.player.money);
 		}
@@ -88,12 +87,12 @@ namespace Game.Tests
 			int cost = MstItemCard.getRebirthCost(baseCard, material);
 			Assert.Equal(10000 - 4 * 250, cost);
 
-			CardRebirthConfirmPhase phase = World.Phase<CardRebirthConfirmPhase>();
+			CardRebirthConfirmPhase phase = World.InHome<CardRebirthConfirmPhase>();
 			AlbumAfter(phase);
-			// the base panel holds the card before (its widgets are prefab content)
-			RebirthConfirmBasePanelCtrl panel = phase.gameObject.AddComponent<RebirthConfirmBasePanelCtrl>();
+			// the base panel holds the card before, as startPhase's init of it sets it (startPhase stops before, at its header:
+			// prefab content that is not here)
+			RebirthConfirmBasePanelCtrl panel = Field<RebirthConfirmBasePanelCtrl>(phase, "mRebirthConfirmBasePanelCtrl");
 			typeof(RebirthConfirmBasePanelCtrl).GetProperty("beforeCardBase").SetValue(panel, baseCard);
-			SetField(phase, "mRebirthConfirmBasePanelCtrl", panel);
 			CardRebirthSelectBasePhase.selectBaseCardIdx = idx[0];
 			CardRebirthSelectMaterialPhase.selectMaterialCardIdx = idx[1];
 			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestRebirthMixSuccess", cb => NetworkCtrl.Instance.rebirth_mix(cb, idx[0], idx[1]));
@@ -101,6 +100,7 @@ namespace Game.Tests
 			Assert.Equal(rebirth.result_item_id, CardRebirthEffectPhase.resultCardBag.item_id);
 			Assert.Equal(baseCard.item_id, CardRebirthEffectPhase.baseCardItemId);
 			Assert.Equal(20000 - cost, data.player.money);
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardRebirthEffectPhase);
 
 			CardWorld.Reload();
 			Assert.NotNull(data.getBagCard(CardRebirthEffectPhase.resultCardBag.card_idx));

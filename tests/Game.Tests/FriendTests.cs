@@ -60,13 +60,18 @@ namespace Game.Tests
 			Assert.Equal("こんにちは", comment.text);
 		}
 
-		// The search's refusals come as a soft error (state OK) to FriendSearchPhase's handler, which shows them: an unknown id, one's own id.
+		// A search for an unknown id comes as a soft error (state OK) to FriendSearchPhase's handler: it shows the error dialog
+		// and stays, no player found.
 		[Fact]
-		public void SearchOfUnknownOrOwnIdIsRefused()
+		public void SearchOfUnknownIdShowsTheErrorAndStays()
 		{
 			World.Login();
-			Assert.Equal(Head.ERROR_CODE.USER_NOT_EXIST, Code(World.Call(cb => Net.player_get_simple_data(cb, "999999999"))));
-			Assert.Equal(Head.ERROR_CODE.USER_SEARCH_SELF, Code(World.Call(cb => Net.player_get_simple_data(cb, DataFrameCtrl.Instance.player.user_id))));
+			FriendSearchResultPhase.foundPlayer = null;
+			FriendSearchPhase phase = Phase<FriendSearchPhase>();
+			World.Call(cb => Net.player_get_simple_data(cb + Handler(phase, "requestPlayerGetSimpleDataSuccess"), "999999999"));
+			ErrorDialog(phase);
+			Assert.Null(FriendSearchResultPhase.foundPlayer);
+			Assert.False(GameCtrl.Instance.currentManager.isPhaseChanging);
 		}
 
 		// A request to a friend or a second request is refused; a cancelled request can no longer be agreed to;

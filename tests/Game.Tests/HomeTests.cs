@@ -58,8 +58,8 @@ namespace Game.Tests
 			Assert.Equal(0, Data.player.charge_race_point);
 		}
 
-		// J8: a received card present is gone from the list, and after what the result dialog's OK requests (PresentListPhase's
-		// handlers) the card is in DataFrameCtrl's card list.
+		// J8: a received card present (PresentListPhase's handler opens its result dialog) is gone from the list, and after what
+		// the result dialog's OK requests (its handlers) the card is in DataFrameCtrl's card list.
 		[Fact]
 		public void ReceivedPresentLeavesTheListAndItsCardJoinsTheCardList()
 		{
@@ -71,8 +71,8 @@ namespace Game.Tests
 			Present present = Presents().Find(x => x.present_idx == idx);
 			Assert.Equal(Present.PRESENT_TYPE.CARD, present.present_type);
 
-			RequestBase got = World.Call(cb => Net.player_recieve_present(cb, new[] { present.present_idx }));
-			Assert.Equal(Head.ERROR_CODE.NONE, got.head.err_code);
+			World.Call(cb => Net.player_recieve_present(cb + Handler(phase, "requestPlayerRecievePresentSuccess"), new[] { present.present_idx }));
+			Assert.NotNull(CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(phase, "mRecieveResultDialogId")));
 			Assert.DoesNotContain(Presents(), x => x.present_idx == idx);
 			World.Call(cb => Net.player_get_data(Handler(phase, "requesPlayerGetDataSuccess") + cb));
 			World.Call(cb => Net.player_get_card_list(Handler(phase, "requestPlayerGetCardListSuccess") + cb));
@@ -83,30 +83,23 @@ namespace Game.Tests
 			Assert.Equal(1004, card.item_id);
 		}
 
-		// J8: a card that does not fit in the card bag is refused with the code the client knows, and the present stays.
+		// J8: a card that does not fit in the card bag is refused: PresentListPhase's handler shows the error dialog instead of
+		// the result, and the present stays.
 		[Fact]
 		public void CardPresentThatDoesNotFitIsRefusedAndStays()
 		{
 			World.Login();
 			string idx = null;
-			int max = 0;
 			Edit(s =>
 			{
-				Row p = s.Player(USER);
-				max = p.Int("card_num_max");
-				p["card_num_max"] = s.Cards.FindAll(x => x.Str("user_id") == USER).Count;
+				s.Player(USER)["card_num_max"] = s.Cards.FindAll(x => x.Str("user_id") == USER).Count;
 				idx = World.Server.AddPresent(USER, 1005, 1, "test").Str("present_idx");
 			});
-			try
-			{
-				RequestBase got = World.Call(cb => Net.player_recieve_present(cb, new[] { idx }));
-				Assert.Equal(Head.ERROR_CODE.USE_ITEM_CARD_BAG_MAX, got.head.err_code);
-				Assert.Contains(Presents(), x => x.present_idx == idx);
-			}
-			finally
-			{
-				Edit(s => s.Player(USER)["card_num_max"] = max);
-			}
+			PresentListPhase phase = Phase<PresentListPhase>();
+			World.Call(cb => Net.player_recieve_present(cb + Handler(phase, "requestPlayerRecievePresentSuccess"), new[] { idx }));
+			ErrorDialog(phase);
+			Assert.False(CommonUiDialogCtrl.Instance.isRegistDialog(Field<int>(phase, "mRecieveResultDialogId")));
+			Assert.Contains(Presents(), x => x.present_idx == idx);
 		}
 	}
 }

@@ -37,7 +37,6 @@ namespace Game.Tests
 			GameObject button = new GameObject("bt_01_help");
 			button.AddComponent<CtrlObject>();
 			phase.StartCoroutine(phase.receiver(button));
-			World.Until(() => true, 1);
 
 			WebViewObject view = WebViewCtrl.Instance.GetComponent<WebViewObject>();
 			Assert.StartsWith(World.Server.Url + "/php/webto.php?target=help&user_id=100000001&t=", view.url);

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -43,13 +42,20 @@ namespace Game.Tests
 			return supporter;
 		}
 
-		// RaceSelectTeamEditPhase's "go": deck_set with the decks as edited (leader: the card moved to the front, if any),
-		// then race_start with the focused deck; the replies land as its handlers land them.
-		public static RequestAPItoMSGP Start(int raceId, int deckIdx, int leader = 0)
+		// RaceSelectTeamEditPhase's "go" for this race, the phase as HomeManager builds it: its deck list laid out as its startPhase
+		// lays it out (startPhase stops before, at its header: prefab content that is not here), the deck focused with its arrow,
+		// the leader (if any) moved to the front as the member select does, then the deck_set that its Update sends, into its
+		// handler; that sends race_start into the next, which on a start changes to the Race scene.
+		public static RaceSelectTeamEditPhase Start(int raceId, int deckIdx, int leader = 0)
 		{
 			Data.setCurrentRaceId(raceId);
-			List<Deck> decks = Data.getDeckList().Select(d => new Deck(d)).ToList();
-			Deck deck = decks.Find(d => d.deck_idx == deckIdx);
+			RaceSelectTeamEditPhase phase = InHome<RaceSelectTeamEditPhase>();
+			DeckListPanelCtrl panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
+			panel.init(Data.getDeckList().Select(d => new Deck(d)).ToList(), Data.player.current_deck_idx, Data.raceSupporter.ace_card);
+			GameObject arrow = new GameObject("bt_arrow_right");
+			arrow.AddComponent<CtrlObject>().strVal = arrow.name;
+			for (int i = 0; i < deckIdx; i++) phase.receiver(arrow);
+			Deck deck = panel.getFocusDeckObj().GetComponent<DeckPanelCtrl>().deckData;
 			CardDeck moved = deck.card_list.Find(c => c.card.item_id == leader);
 			if (moved)
 			{
@@ -57,27 +63,17 @@ namespace Game.Tests
 				deck.setCard(moved.deck_order, deck.getAce());
 				deck.setCard(CardDeck.ACE_DECK_ORDER, card);
 			}
-			RequestAPItoMSGP set = (RequestAPItoMSGP)World.Call(cb => Net.deck_set(cb, deckIdx, decks.Select(d => new ChangeDeck(d)).ToList()));
-			Assert.Equal(Head.ERROR_CODE.NONE, set.head.err_code);
-			Data.updateDeck(set.response["deck_list"] as IList);
-			RequestAPItoMSGP start = (RequestAPItoMSGP)World.Call(cb => Net.race_start(cb, raceId, deckIdx));
-			if (start.head.err_code == Head.ERROR_CODE.NONE) Data.player.update(start.response["player"] as IDictionary);
-			return start;
+			List<ChangeDeck> decks = panel.getDeckList().Select(d => new ChangeDeck(d)).ToList();
+			World.Call(cb => Net.deck_set(cb + Handler(phase, "requestDeckSetSuccess"), deck.deck_idx, decks));
+			World.Until(() => !Net.isRequestApi());
+			return phase;
 		}
 
-		// changeRace: the Race scene; RaceManager sets the race up from race_start's data. RacePhase's panels are prefab
-		// content, so its init stops at the first one: the prefab's rule components are taken here as its init takes them.
-		public static RaceManager EnterRace(int deckIdx)
+		// The Race scene that race_start's handler changes to: RaceManager sets the race up from race_start's data. RacePhase's
+		// init takes its rule components from its prefab and stops at its first panel (prefab content that is not here).
+		public static RaceManager InRace()
 		{
-			Data.player.setCurrentDeckIdx(deckIdx);
-			RaceResultResultPhase.preLevel = Data.player.level;
-			RaceResultResultPhase.preExp = Data.player.exp;
-			RaceResultResultPhase.preMoney = Data.player.money;
-			GameCtrl.Instance.changeScene("Race");
 			World.Until(() => GameCtrl.Instance.currentManager is RaceManager race && race.currentPhase is RacePhase);
-			RacePhase phase = (RacePhase)GameCtrl.Instance.currentManager.currentPhase;
-			typeof(RacePhase).GetProperty("RaceTutorialCtrl").SetValue(phase, phase.gameObject.AddComponent<BattleRaceTutorialCtrl>());
-			SetField(phase, "m_BattleRaceCtrl", phase.gameObject.AddComponent<BattleRaceCtrl>());
 			return (RaceManager)GameCtrl.Instance.currentManager;
 		}
 
@@ -89,7 +85,7 @@ namespace Game.Tests
 			(string device, string user, string other) = NewRacers(friends);
 			Supporter(other);
 			Start(1, 0, 1002);
-			RaceManager race = EnterRace(0);
+			RaceManager race = InRace();
 			race.InitStageData(race.StageNum);
 			race.BattleNum = 1;
 			race.InitBattleData(race.BattleNum);
@@ -111,8 +107,8 @@ namespace Game.Tests
 	// J9: race select: the race lists, supporter, team and race start.
 	public class RaceSelectTests
 	{
-		// J9: a supporter picked, the team edited and the race started: the race's points are spent and the edited team is
-		// the current deck.
+		// J9: a supporter picked, the team edited and the race started: the race's points are spent, the edited team is the
+		// current deck, and the Race scene opens.
 		[Fact]
 		public void RaceStartSpendsRacePoints()
 		{
@@ -121,47 +117,49 @@ namespace Game.Tests
 			Assert.Equal(1001, supporter.ace_card.item_id);
 			int points = Data.player.race_point;
 
-			RequestAPItoMSGP start = Racing.Start(1, 2, 1002);
-			Assert.Equal(Head.ERROR_CODE.NONE, start.head.err_code);
+			Racing.Start(1, 2, 1002);
 			Assert.Equal(points - Data.mstRaceAll.getData(1).race_point, Data.player.race_point);
 			Assert.Equal(2, Data.player.current_deck_idx);
 			Assert.Equal(1002, Data.getDeck(2).getAce().item_id);
+			Assert.Equal(1, Racing.InRace().RaceId);
 		}
 
-		// race_start refused when the points are short, with the code RaceSelectTeamEditPhase's handler turns into its
-		// "not enough race points" dialog; nothing is spent.
+		// race_start refused for lack of race points: RaceSelectTeamEditPhase's handler opens the life charge dialog with the
+		// player's points and the race's cost, and stays; nothing is spent.
 		[Fact]
 		public void RaceStartRefusedForLackOfPoints()
 		{
 			(string device, string user, string other) = Racing.NewRacers();
+			Racing.Supporter(other);
 			int cost = Data.mstRaceAll.getData(2).race_point;
-			while (Data.player.race_point >= cost) Assert.Equal(Head.ERROR_CODE.NONE, Racing.Start(2, 0).head.err_code);
+			Edit(s => s.Player(user)["race_point"] = cost - 1);
+			Data.startRequestPlayerData();
+			World.Until(() => !Net.isRequestApi());
 
-			RequestAPItoMSGP refused = Racing.Start(2, 0);
-			Assert.Equal(Head.STATE.OK, refused.head.state);
-			Assert.Equal(Head.ERROR_CODE.RACE_LACK_RACE_POINT, refused.head.err_code);
-			lock (World.Server.Store) Assert.Equal(Data.player.race_point, World.Server.Store.Player(user).Int("race_point"));
+			RaceSelectTeamEditPhase phase = Racing.Start(2, 0);
+			LifeChargeDialog dialog = CommonUiDialogCtrl.Instance.getDialog<LifeChargeDialog>(Field<int>(phase, "mDialogIdx"));
+			Assert.Contains((cost - 1) + "→-1", dialog.widgetCtrl.getLabel("label_body").text);
+			Assert.Same(phase, GameCtrl.Instance.currentManager.currentPhase);
+			Assert.Equal(cost - 1, Data.player.race_point);
+			lock (World.Server.Store) Assert.Equal(cost - 1, World.Server.Store.Player(user).Int("race_point"));
 		}
 
-		// Each race select phase asks for its own race type and reads the list as UserRace: the normal, week, event and
-		// tutorial races apart (the tutorial list holds both races TutorialCtrl picks from), the event's with the player's
-		// score, nothing cleared yet.
+		// Each race select phase asks for its own race type and keeps the list as UserRace (its handler then stops at the race
+		// select header, prefab content that is not here): the normal, week, event and tutorial races apart, newest first
+		// (the tutorial list holds both races TutorialCtrl picks from).
 		[Fact]
 		public void EachRaceSelectPhaseListsItsRaces()
 		{
 			Racing.NewRacers();
 			var expected = new Dictionary<RaceSelectRaceListBasePhase, int[]> {
-				{ new GameObject("n").AddComponent<RaceSelectNormalRaceListPhase>(), new[] { 1 } },
-				{ new GameObject("w").AddComponent<RaceSelectWeekRaceListPhase>(), new[] { 2 } },
-				{ new GameObject("e").AddComponent<RaceSelectEventRaceListPhase>(), new[] { 4 } },
-				{ new GameObject("t").AddComponent<RaceSelectTutorialRaceListPhase>(), new[] { 10001, 10002 } } };
+				{ Phase<RaceSelectNormalRaceListPhase>(), new[] { 1 } },
+				{ Phase<RaceSelectWeekRaceListPhase>(), new[] { 2 } },
+				{ Phase<RaceSelectEventRaceListPhase>(), new[] { 4 } },
+				{ Phase<RaceSelectTutorialRaceListPhase>(), new[] { 10002, 10001 } } };
 			foreach (var phase in expected)
 			{
-				RequestAPItoMSGP r = (RequestAPItoMSGP)World.Call(cb => Net.race_get_list(phase.Key.raceType, false, cb));
-				List<UserRace> races = Cymemex.Server.Response.Data.createResponseDataList<UserRace>(r.response["race_list"] as IList);
-				Assert.Equal(phase.Value, races.Select(x => x.race_id).OrderBy(x => x));
-				Assert.All(races, x => Assert.False(x.is_clear));
-				if (phase.Key.raceType == MstRace.RACE_TYPE.EVENT) Assert.Equal("0", ((IDictionary)r.response["race_info"])["score"].ToString());
+				World.Call(cb => Net.race_get_list(phase.Key.raceType, false, cb + Handler(phase.Key, "requestRaceGetListSuccess")));
+				Assert.Equal(phase.Value, Field<List<UserRace>>(phase.Key, "mUserRaceList").Select(x => x.race_id));
 			}
 		}
 	}

@@ -8,30 +8,23 @@ namespace Game.Tests
 {
 	public class TeamTests
 	{
-		// TeamEditPhase with the part of its prefab its code reaches: the deck list panel (drag panel, grid) holding copies
-		// of the player's decks as its startPhase makes them.
+		// TeamEditPhase as HomeManager builds it, its deck list panel laid out with copies of the player's decks as its startPhase
+		// lays it out (startPhase stops before, at its header: prefab content that is not here).
 		private static TeamEditPhase EditPhase(out DeckListPanelCtrl panel)
 		{
-			TeamEditPhase phase = World.Phase<TeamEditPhase>();
-			GameObject list = new GameObject("DeckListPanel"), drag = new GameObject("DragPanel"), grid = new GameObject("Grid");
-			list.transform.parent = phase.transform;
-			drag.transform.parent = list.transform;
-			grid.transform.parent = drag.transform;
-			drag.AddComponent<UIDraggablePanel_Ex>();
-			grid.AddComponent<UIGrid_Ex>();
-			panel = list.AddComponent<DeckListPanelCtrl>();
-			List<Deck> decks = DataFrameCtrl.Instance.getDeckList().Select(d => new Deck(d)).ToList();
-			SetField(panel, "mDeckList", decks);
-			SetField(phase, "mDeckListPanelCtrl", panel);
+			DataFrameCtrl data = DataFrameCtrl.Instance;
+			TeamEditPhase phase = World.InHome<TeamEditPhase>();
+			panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
+			panel.init(data.getDeckList().Select(d => new Deck(d)).ToList(), data.player.current_deck_idx, null);
 			return phase;
 		}
 
-		// The deck panel in focus (the grid's first cell) showing this deck.
-		private static void Focus(DeckListPanelCtrl panel, Deck deck)
+		// A tap on one of the phase's buttons (its receiver reads the button's object name).
+		private static void Tap(TeamEditPhase phase, string button)
 		{
-			GameObject cell = new GameObject("Deck_00");
-			cell.transform.parent = panel.GetComponentInChildren<UIGrid_Ex>().transform;
-			cell.AddComponent<DeckPanelCtrl>().deckData = deck;
+			GameObject obj = new GameObject(button);
+			obj.AddComponent<CtrlObject>();
+			phase.receiver(obj);
 		}
 
 		private static int Cost(Deck deck)
@@ -40,44 +33,45 @@ namespace Game.Tests
 		}
 
 		// J16: the recommend dialog's first order (all types) fills the focused deck within the cost limit, strongest as ace;
-		// the deck button sends the decks (deck_set) and the team comes back as the player's current deck.
+		// the deck button sends the decks (deck_set, into TeamEditPhase's handler): the team is the player's current deck, and
+		// the phase goes on to the team menu.
 		[Fact]
 		public void RecommendedTeamIsSet()
 		{
 			CardWorld.LoginNew(1000, (1006, 1), (1008, 1));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			TeamEditPhase phase = EditPhase(out DeckListPanelCtrl panel);
+			Tap(phase, "bt_arrow_right");
 			panel.sort(1, SortDialog.SORT_TYPE.ALL_PARAM_HIGH);
 			Deck team = panel.getDeckList().Find(d => d.deck_idx == 1);
 			// average cost 30/5 a member, the rest carried on: 1004, 1002, 1006, 1008, 1003; then by attack
 			Assert.Equal(new[] { 1006, 1004, 1002, 1008, 1003 }, team.card_list.Select(x => x.card.item_id));
 			Assert.True(Cost(team) <= data.player.deck_cost_max);
 
-			Focus(panel, team);
-			GameObject button = new GameObject("bt_deck_select");
-			button.AddComponent<CtrlObject>();
-			phase.receiver(button);
-			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
+			Tap(phase, "bt_deck_select");
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is TeamMenuPhase);
 			Assert.Equal(team.card_list.Select(x => x.card.card_idx), data.getDeck(1).card_list.Select(x => x.card.card_idx));
 			Assert.Equal(new[] { 0, 1, 2, 3, 4 }, data.getDeck(1).card_list.Select(x => x.deck_order));
 			Assert.Equal(1, data.player.current_deck_idx);
 		}
 
-		// J16: a team over the cost limit is refused (DECK_COST_OVER, the code TeamEditPhase's handler gets): no deck changes.
+		// J16: a team over the cost limit is refused (DECK_COST_OVER): TeamEditPhase's handler shows the error dialog and stays;
+		// no deck changes.
 		[Fact]
 		public void TeamOverTheCostLimitRefused()
 		{
 			List<long> idx = CardWorld.LoginNew(1000, (1006, 1), (1006, 1), (1006, 1));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			TeamEditPhase phase = EditPhase(out DeckListPanelCtrl panel);
+			Tap(phase, "bt_arrow_right");
 			Deck team = panel.getDeckList().Find(d => d.deck_idx == 1);
 			List<long> before = team.card_list.Select(x => x.card.card_idx).ToList();
 			for (int i = 0; i < idx.Count; i++) team.setCard(i, data.getBagCard(idx[i]));
 			Assert.True(Cost(team) > data.player.deck_cost_max);
 
-			List<ChangeDeck> changes = panel.getDeckList().Select(d => new ChangeDeck(d)).ToList();
-			RequestAPItoMSGP set = CardWorld.CallInto(phase, "requestDeckSetSuccess", cb => NetworkCtrl.Instance.deck_set(cb, 1, changes));
-			Assert.Equal(Head.ERROR_CODE.DECK_COST_OVER, set.head.err_code);
+			Tap(phase, "bt_deck_select");
+			World.ErrorDialog(phase);
+			Assert.Same(phase, GameCtrl.Instance.currentManager.currentPhase);
 			CardWorld.CallInto(data, "requestPlayerDeckSuccess", cb => NetworkCtrl.Instance.deck_get_all(cb));
 			Assert.Equal(before, data.getDeck(1).card_list.Select(x => x.card.card_idx));
 			Assert.Equal(0, data.player.current_deck_idx);

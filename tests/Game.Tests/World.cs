@@ -152,6 +152,23 @@ namespace Game.Tests
 			return phase;
 		}
 
+		// The phase as its manager builds it: the Home scene opened at this phase, from its prefab (the content the start
+		// registers, else a placeholder); its initPhase has run as far as that content lets it.
+		public static T InHome<T>() where T : BasePhase
+		{
+			GameCtrl.Instance.changeScene(HomeManager.SCENE_NAME, typeof(T).Name);
+			Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is T);
+			return (T)GameCtrl.Instance.currentManager.currentPhase;
+		}
+
+		// The OkDialog that a home phase's requestFailure opens for a refused request, once it has; fails if it does not.
+		public static OkDialog ErrorDialog(BaseHomePhase phase)
+		{
+			OkDialog dialog = null;
+			Until(() => (dialog = CommonUiDialogCtrl.Instance.getDialog<OkDialog>(PrivateMembers.Field<int>(phase, "mCommonErrorDialogId"))) != null);
+			return dialog;
+		}
+
 		// A component on an inactive object: its methods run, its Update and Start do not (their widgets are prefab content).
 		public static T Inactive<T>() where T : MonoBehaviour
 		{
@@ -169,23 +186,51 @@ namespace Game.Tests
 
 		public static T Field<T>(object target, string name)
 		{
-			return (T)target.GetType().GetField(name, Fields).GetValue(target);
+			return (T)FieldOf(target, name).GetValue(target);
+		}
+
+		// A class's static (private) field.
+		public static T Static<T>(Type type, string name)
+		{
+			return (T)type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
 		}
 
 		public static void SetField(object target, string name, object value)
 		{
-			target.GetType().GetField(name, Fields).SetValue(target, value);
+			FieldOf(target, name).SetValue(target, value);
+		}
+
+		// The field of the target's class or of a base class (a race list phase's list is RaceSelectRaceListBasePhase's).
+		static FieldInfo FieldOf(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(name, Fields | BindingFlags.DeclaredOnly);
+				if (f != null) return f;
+			}
+			throw new MissingFieldException(target.GetType().Name, name);
 		}
 
 		public static object Invoke(object target, string method, params object[] args)
 		{
-			return target.GetType().GetMethod(method, Methods).Invoke(target, args);
+			return MethodOf(target, method).Invoke(target, args);
 		}
 
 		// A phase's own (private) handler as a request's callback.
 		public static RequestBase.requestDelegat Handler(object target, string name)
 		{
-			return (RequestBase.requestDelegat)target.GetType().GetMethod(name, Methods).CreateDelegate(typeof(RequestBase.requestDelegat), target);
+			return (RequestBase.requestDelegat)MethodOf(target, name).CreateDelegate(typeof(RequestBase.requestDelegat), target);
+		}
+
+		// The method of the target's class or of a base class (a race list phase's handler is RaceSelectRaceListBasePhase's).
+		static MethodInfo MethodOf(object target, string name)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethod(name, Methods | BindingFlags.DeclaredOnly);
+				if (m != null) return m;
+			}
+			throw new MissingMethodException(target.GetType().Name, name);
 		}
 	}
 }
