@@ -244,7 +244,7 @@ public class RaceResultFriendCommentPhase : BaseHomePhase
 
 			FriendGreetCompleteDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<FriendGreetCompleteDialog>( mDialogIdx);
 			dialog.setDialogData( 
-								 13,	// FRIEND_COMMENT_00: FriendInfoPhase と同じあいさつ完了ダイアログ
+								 DB_DIALOG.FRIEND_INFO_GREET_COMPLETE,
 								 SingletonMonoBehaviour<DataFrameCtrl>.Instance.raceSupporter.player_name,
 								 before_friend_point,
 								 after_friend_point
