@@ -65,38 +65,30 @@ public class UIButton : UIButtonColor
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
-	protected virtual void OnHover(bool isOver)
+	void OnHover(bool isOver)
 	{
 		if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
 	}
 
-	protected virtual void OnPress(bool isPressed)
+	void OnPress(bool isPressed)
 	{
 		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();
 	}
 
-	protected virtual void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
+	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
 
-	protected virtual void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
-
-	// Sends functionName with this object to the target (this object when none), or to all its children too.
-	protected virtual void Send()
+	// Sends functionName with this object to the target (this object when none).
+	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
 		if (target == null) target = gameObject;
-		if (includeChildren)
-		{
-			foreach (Transform t in target.GetComponentsInChildren<Transform>(true))
-				t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 

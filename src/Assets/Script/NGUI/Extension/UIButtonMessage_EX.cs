@@ -3,6 +3,8 @@ using UnityEngine;
 /// <summary>
 /// UIButtonMessage に長押しを加えたもの。
 /// 長押しするとその時点で isHold = true でメッセージを送り、離した時のクリックは送らない。
+/// UIButtonMessage の OnPress / OnClick / Send は private なので、ここで同名のメッセージを受けて自分で送る
+/// (Unity は一番派生したクラスのメソッドを名前で呼ぶ)。
 /// </summary>
 [AddComponentMenu("NGUI_EX/Interaction/Button Message Ex")]
 public class UIButtonMessage_EX : UIButtonMessage
@@ -16,10 +18,10 @@ public class UIButtonMessage_EX : UIButtonMessage
 	private bool mIsPressed;
 	private float mPressTime;
 
-	protected override void OnPress(bool isPressed)
+	void OnPress(bool isPressed)
 	{
-		base.OnPress(isPressed);
 		if (!enabled) return;
+		if ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)) Send();
 		mIsPressed = isPressed;
 		if (isPressed)
 		{
@@ -37,7 +39,7 @@ public class UIButtonMessage_EX : UIButtonMessage
 		}
 	}
 
-	protected override void OnClick()
+	void OnClick()
 	{
 		// 長押しで送信済み
 		if (isHold)
@@ -45,6 +47,14 @@ public class UIButtonMessage_EX : UIButtonMessage
 			isHold = false;
 			return;
 		}
-		base.OnClick();
+		if (enabled && trigger == Trigger.OnClick) Send();
+	}
+
+	// functionName をこのオブジェクトを引数にして target (無ければ自分) に送る
+	void Send()
+	{
+		if (string.IsNullOrEmpty(functionName)) return;
+		if (target == null) target = gameObject;
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
