@@ -1,4 +1,4 @@
-// Stand-in for the game's PHP server (a game's server: not rebuilt): gacha and shop calls; paid goods only with a verified store receipt.
+// Stand-in for the game's PHP server (a game's server: not rebuilt): gacha and shop calls; paid goods only with a verified store receipt, and receipts only when a test switched them on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -154,11 +154,12 @@ namespace GameServer
 		}
 
 		// The receipt the in-app-purchase plugin hands on (InAppPurchaseCtrl.mOrderID, mSignature, mSignedData): a signature, and signed data
-		// naming this order and product as purchased. False: this order was already used. No receipt, no goods.
+		// naming this order and product as purchased. False: this order was already used. No receipt, no goods. Every receipt is
+		// refused unless a test switched testVerifies on: no store pays here.
 		private bool VerifyPayment(Request r, string productId, bool soft)
 		{
 			string order = r.Has("payment_id") ? r.Str("payment_id") : "";
-			bool ok = order != "" && r.Has("signature") && r.Str("signature") != "" && r.Has("signedData") && r.Str("product_id") == productId;
+			bool ok = testVerifies && order != "" && r.Has("signature") && r.Str("signature") != "" && r.Has("signedData") && r.Str("product_id") == productId;
 			if (ok)
 			{
 				try

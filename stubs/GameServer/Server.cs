@@ -85,6 +85,8 @@ namespace GameServer
 		public string Url { get; private set; }
 		// Receives one line per call (script and err_code); null: silent.
 		public Action<string> Log;
+		// Set by tests only (as InAppPurchase.testPays): store receipts are accepted. Off, every receipt is refused; Reset puts it off.
+		public bool testVerifies;
 
 		private HttpListener mListener;
 		private readonly Dictionary<string, (Func<Request, Row> fn, bool open)> mHandlers = new Dictionary<string, (Func<Request, Row>, bool)>();
@@ -128,6 +130,7 @@ namespace GameServer
 			lock (Store)
 			{
 				mFailNext.Clear();
+				testVerifies = false;
 				Store = Store.Load();
 			}
 		}

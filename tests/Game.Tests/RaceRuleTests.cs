@@ -39,9 +39,9 @@ namespace Game.Tests
 			Assert.False(Racing.KnocksOutBoss(race, 5, WEATHER.SUNNY));
 		}
 
-		// The continue after a lost stage, bought in the race (the test's own call sets the store stand-in to pay): from
-		// RacePhase's purchase check on, its own steps buy a continue with shop_buy and spend it with race_continue; the
-		// race goes on with the team's stamina back to full.
+		// The continue after a lost stage, bought in the race (the test's own calls set the store stand-in to pay and the
+		// server stand-in to take its receipt): from RacePhase's purchase check on, its own steps buy a continue with shop_buy
+		// and spend it with race_continue; the race goes on with the team's stamina back to full.
 		[Fact]
 		public void BoughtContinueResumesTheRace()
 		{
@@ -53,7 +53,7 @@ namespace Game.Tests
 			World.Until(() => !iap.misProccessing);
 			InAppPurchaseCtrl.AvailableGoods goods = iap.mAvailableGoodsList.FindAll(x => x.mShopGoods.mItemType == 2).OrderBy(x => x.mShopGoods.mNum).First();
 			SetField(phase, "m_PurchaseGoods", goods);
-			InAppPurchase.testPays = true;
+			InAppPurchase.testPays = World.Server.testVerifies = true;
 			try
 			{
 				World.Call(cb => Net.shop_purchase_check(Handler(phase, "requestShopPurchaseCheck") + cb, goods.mShopGoods.mProductID));
@@ -61,7 +61,7 @@ namespace Game.Tests
 				typeof(BasePhase).GetProperty("isFinishEntryAnime").SetValue(phase, true);
 				World.Until(() => race.IsUseContinue);
 			}
-			finally { InAppPurchase.testPays = false; }
+			finally { InAppPurchase.testPays = World.Server.testVerifies = false; }
 
 			Assert.Equal(0, Data.player.charge_race_retry);
 			lock (World.Server.Store) Assert.Equal(0, ((GameServer.Row)World.Server.Store.Player(Data.player.user_id)["charge_race_retry_item"]).Int("num"));

@@ -101,8 +101,9 @@ namespace Game.Tests
 			UnityEngine.Object.Destroy(phase.gameObject);
 		}
 
-		// With the test's own call setting the store stand-in to pay: the store's receipt goes to shop_buy, which verifies it and
-		// credits the goods; the phase takes the player from the reply and consumes the product.
+		// With the test's own calls setting the store stand-in to pay and the server stand-in to take its receipt: the store's
+		// receipt goes to shop_buy, which verifies it and credits the goods; the phase takes the player from the reply and
+		// consumes the product.
 		[Fact]
 		public void PaidPurchaseIsCredited()
 		{
@@ -110,7 +111,7 @@ namespace Game.Tests
 			int charges = Charges();
 			int payments = Payments(User);
 			InAppPurchaseCtrl iap = Goods();
-			InAppPurchase.testPays = true;
+			InAppPurchase.testPays = World.Server.testVerifies = true;
 			try
 			{
 				ShopGoodsPhase phase = Buy(iap);
@@ -118,7 +119,7 @@ namespace Game.Tests
 				World.Until(() => !iap.misProccessing);
 				UnityEngine.Object.Destroy(phase.gameObject);
 			}
-			finally { InAppPurchase.testPays = false; }
+			finally { InAppPurchase.testPays = World.Server.testVerifies = false; }
 
 			Assert.False(iap.misError);
 			Assert.Equal(charges + 1, Charges());
