@@ -64,19 +64,24 @@ namespace Game.Tests
 			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is GachaEffectPhase);
 		}
 
-		// Fewer friend points than play_cost: refused with GACHA_LACK_FP in a state-OK reply, which GachaSelectPhase's handler
-		// sends to its error dialog (prefab content); nothing is spent or drawn.
+		// Fewer friend points than play_cost: refused with GACHA_LACK_FP in a state-OK reply. GachaSelectPhase's handler takes
+		// it as a failure and opens its error dialog (its button is prefab content that is not here, so the handler stops
+		// there); the player's data is not updated, nothing is drawn or spent.
 		[Fact]
 		public void DrawWithoutEnoughPointsIsRefused()
 		{
 			User = NewPlayer("shop-");
-			SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
+			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.FRIEND_POINT, out Gacha gacha);
 			FriendPoints(gacha.play_cost - 1);
+			int points = DataFrameCtrl.Instance.player.friend_point;
 			int cards = ServerCards();
 
-			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb, gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
+			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb + Handler(phase, "requestPlayGachaSuccess"), gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
 
 			Assert.Equal(Head.ERROR_CODE.GACHA_LACK_FP, reply.head.err_code);
+			Assert.NotNull(CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(phase, "mCommonErrorDialogId")));
+			Assert.Equal(points, DataFrameCtrl.Instance.player.friend_point);
+			Assert.Null(DataFrameCtrl.Instance.cardGachaList);
 			Assert.Equal(cards, ServerCards());
 			Assert.Equal(gacha.play_cost - 1, FriendPoints());
 		}

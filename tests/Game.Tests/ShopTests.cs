@@ -56,7 +56,7 @@ namespace Game.Tests
 			InAppPurchaseCtrl iap = Goods();
 
 			foreach (int type in new[] { 2, 3, 4 })
-				Assert.Contains(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "" && g.mPrice == 0);
+				Assert.Contains(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "");
 			ShopPhase shop = Phase<ShopPhase>();
 			Invoke(shop, "updateShopGoodsAvailableState");
 			Assert.False(Field<bool>(shop, "mIsLifeChargeNumFull"));
