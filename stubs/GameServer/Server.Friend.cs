@@ -166,10 +166,12 @@ namespace GameServer
 			if (text.Trim() == "") throw socialRefuse(Err.USER_TEXT_BLANK, "メッセージを入力してください");
 			addComment(r.UserId, target, text);
 			Row player = r.Player;
-			player["friend_point"] = Math.Min(player.Int("friend_point") + GreetFriendPoint, player.Int("friend_point_max"));
+			player["friend_point"] = Math.Min(player.Int("friend_point") + (int)(GreetFriendPoint * EventRate(5) / 10000), player.Int("friend_point_max"));
 			return Ok("player", player.Without("card_num_max"));
 		}
 
-		private const int GreetFriendPoint = 10;
+		// What FriendInfoGreetPanelCtrl announces: DataFrameCtrl.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND),
+		// 3 * rate(GREETING_FRIENDS_POINT_UP) / 10000.
+		private const int GreetFriendPoint = 3;
 	}
 }

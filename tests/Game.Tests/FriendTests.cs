@@ -29,7 +29,8 @@ namespace Game.Tests
 			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
 		}
 
-		// J19: search by id and send a request; the other sees it pending and agrees; both are friends; a greeting shows.
+		// J19: search by id and send a request; the other sees it pending and agrees; both are friends; a greeting credits the
+		// friend points that FriendInfoGreetPanelCtrl announces (FriendInfoPhase's handler takes them) and shows.
 		[Fact]
 		public void RequestAgreedMakesFriendsAndGreetingShows()
 		{
@@ -50,7 +51,10 @@ namespace Game.Tests
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_agree_friend(cb, request.player.user_id, ""))));
 			ReadFriends();
 			Assert.True(DataFrameCtrl.Instance.isFriend(a));
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_comment(cb, a, "こんにちは"))));
+			FriendInfoPhase info = Handle<FriendInfoPhase>("requestEventGetParameterListSuccess", World.Call(Net.event_get_parameter_list));
+			int points = DataFrameCtrl.Instance.player.friend_point + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_comment(cb + Handler(info, "requestPlayerSendCommentSuccess"), a, "こんにちは"))));
+			Assert.Equal(points, DataFrameCtrl.Instance.player.friend_point);
 
 			World.Login(aDevice);
 			Assert.True(DataFrameCtrl.Instance.isFriend(b));
