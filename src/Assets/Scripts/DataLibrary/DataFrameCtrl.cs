@@ -20,8 +20,17 @@ public class DataFrameCtrl : SingletonMonoBehaviour<DataFrameCtrl>
     public const SortDialog.SORT_TYPE DEFAULT_FRIEND_SORT_TYPE = SortDialog.SORT_TYPE.CARD_LEVEL_HIGH;
 
     // ダイアログDBの行 / 列
-    public static class DIALOG_ID { public const int PAYMENT = 19; public const int PAYMENT_RETRY = 21; public const int PAYMENT_NOP = 22; }
-    public static class DIALOG_STR { public const int CAPTION = 0; public const int BODY = 1; }
+    public static class DIALOG_ID
+    {
+        public const int PAYMENT = 19;
+        public const int PAYMENT_RETRY = 21;
+        public const int PAYMENT_NOP = 22;
+    }
+    public static class DIALOG_STR
+    {
+        public const int CAPTION = 0;
+        public const int BODY = 1;
+    }
 
     private CDb mDialogDb;
     private string mDeviceId;

@@ -1,23 +1,37 @@
 using System.Collections;
 
 // サウンドのマスターデータ格納クラス
-public class MstSound : Cymemex.Server.Response.Data
-{
-	public MstSound(IDictionary json_dic) : base(json_dic)
-	{
-		bind(json_dic);
+public class MstSound : Cymemex.Server.Response.Data {
+	public MstSound(IDictionary json_dic) : base(json_dic) {
+		this.bind(json_dic);
 	}
 
-	public int		sound_id { get; private set; }		// サウンドID
-	public string	filename { get; private set; }		// AssetBundle名
+	// サウンドID
+	public int sound_id {
+		get;
+		private set;
+	}
 
-	void bind(IDictionary json_dic)
-	{
-		foreach(string key in json_dic.Keys) {
-			var val = json_dic[key];
-			switch(key) {
-			case "sound_id":			sound_id			= int.Parse(val.ToString());	break;
-			case "filename":			filename			= val.ToString();				break;
+	// AssetBundle名
+	public string filename {
+		get;
+		private set;
+	}
+
+	//--------------------------------
+	// メッセージの登録（内部使用）
+	//--------------------------------
+	private void bind(IDictionary json_dic){
+		foreach(string key in json_dic.Keys){
+			object value = json_dic[key];
+			
+			switch(key){
+			case "sound_id":
+				this.sound_id = int.Parse(value.ToString());
+				break;
+			case "filename":
+				this.filename = value.ToString();
+				break;
 			}
 		}
 	}
