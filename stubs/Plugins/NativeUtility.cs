@@ -1,13 +1,11 @@
-// Stand-in for the game's native iOS/Android bridge (NativeUtility): no native dialog; the clipboard is kept in memory.
+// Stand-in for the game's native iOS/Android bridge (NativeUtility): no native dialog, no clipboard.
 public class NativeUtility
 {
 	static NativeUtility sInstance;
 	public static NativeUtility Instance { get { if (sInstance == null) sInstance = new NativeUtility(); return sInstance; } }
 
-	public string clipBoard { get; private set; }
-
 	// The native dialog would answer OnNativeDialogSubmit / OnNativeDialogCancel to the named object; none is shown.
 	public void showSelectDialog(string objectName, string title, string message, string ok, string cancel) { }
 
-	public void setClipBoard(string text) { clipBoard = text; }
+	public void setClipBoard(string text) { }
 }

@@ -6,7 +6,7 @@ namespace NoahUnity
 	public class Noah
 	{
 		public enum BannerSize { BANNER_ADSIZE_SMART, BANNER_ADSIZE_SMART_IMPRESSIONATRICE }
-		public enum Orientation { ORIENTATION_PORTRAIT, ORIENTATION_LANDSCAPE }
+		public enum Orientation { ORIENTATION_LANDSCAPE }
 
 		static Noah sInstance;
 		public static Noah Instance { get { if (sInstance == null) sInstance = new Noah(); return sInstance; } }

@@ -12,7 +12,6 @@ public class exSprite : exPlane
 
 public class exSpriteAnimState
 {
-	public string name = "";
 	public float time;
 }
 
@@ -25,6 +24,6 @@ public class exSpriteAnimation : MonoBehaviour
 
 	public void Play(string name, float time)
 	{
-		mCurrent = new exSpriteAnimState { name = name, time = time };
+		mCurrent = new exSpriteAnimState { time = time };
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public static int targetFrameRate { get; set; } = 30;
 		public static string loadedLevelName { get; private set; } = "";
 		public static bool isEditor { get { return false; } }
-		public static bool isPlaying { get { return true; } }
 		public static bool quitRequested { get; private set; }
 		// Raised with the level name once a level has been loaded (the start prints it).
 		public static event Action<string> levelLoaded;

@@ -1,5 +1,4 @@
 // Stand-in for Unity 4's UnityEngine.Component, Behaviour, MonoBehaviour and Transform (engine host, not rebuilt): plain working behaviour.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,30 +15,17 @@ namespace UnityEngine
 			get { return mGameObject != null ? mGameObject.name : base.name; }
 			set { if (mGameObject != null) mGameObject.name = value; else base.name = value; }
 		}
-		public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
 		public T GetComponent<T>() where T : Component { return mGameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-		public T[] GetComponents<T>() where T : Component { return mGameObject.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return mGameObject.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return mGameObject.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return mGameObject.GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
 
-		public void SendMessage(string methodName) { mGameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { mGameObject.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, SendMessageOptions options) { mGameObject.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { mGameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName) { mGameObject.BroadcastMessage(methodName); }
-		public void BroadcastMessage(string methodName, object parameter) { mGameObject.BroadcastMessage(methodName, parameter); }
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { mGameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public partial class Behaviour : Component
@@ -80,7 +66,6 @@ namespace UnityEngine
 			get { return mParent == null ? localRotation : mParent.rotation * localRotation; }
 			set { localRotation = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return mParent == null ? localScale : Vector3.Scale(mParent.lossyScale, localScale); } }
 
 		public Vector3 TransformPoint(Vector3 p)

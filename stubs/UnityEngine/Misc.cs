@@ -7,7 +7,7 @@ using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, Mouse0 = 323, Mouse1 = 324 }
+	public enum KeyCode { Escape = 27 }
 
 	public static partial class Input
 	{
@@ -31,7 +31,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class)] public sealed partial class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed partial class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed partial class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed partial class RequireComponent : Attribute { public RequireComponent(Type type) { } }
 
 	public partial class Texture : Object
 	{
@@ -39,20 +38,17 @@ namespace UnityEngine
 	}
 	public partial class Shader : Object
 	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
 	}
 	public partial class Material : Object
 	{
-		public Shader shader;
 		public Texture mainTexture;
 		public Color color = Color.white;
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; mainTexture = source.mainTexture; color = source.color; }
+		public Material(Shader shader) { }
 	}
 
 	public partial class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		public float fieldOfView = 60f, farClipPlane = 1000f, orthographicSize = 5f;
 		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
@@ -81,7 +77,6 @@ namespace UnityEngine
 
 	public partial class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material;
 	}
 
@@ -99,28 +94,23 @@ namespace UnityEngine
 
 	public partial class AudioClip : Object
 	{
-		public float length;
 	}
 
 	public partial class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop, playOnAwake = true;
 		public float volume = 1f, pitch = 1f;
 		public bool isPlaying { get; private set; }
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
 	public partial class TrackedReference { }
 
 	public sealed partial class AnimationState : TrackedReference
 	{
-		public string name;
-		public float speed = 1f, time, length, normalizedTime, weight = 1f;
-		public bool enabled;
+		public float speed = 1f, time;
 	}
 
 	// Keeps its states; no clip runs, so isPlaying stays false and code waiting for the end goes on.
@@ -131,7 +121,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (!mStates.TryGetValue(name, out AnimationState s)) mStates[name] = s = new AnimationState { name = name };
+				if (!mStates.TryGetValue(name, out AnimationState s)) mStates[name] = s = new AnimationState();
 				return s;
 			}
 		}
@@ -140,6 +130,5 @@ namespace UnityEngine
 		public bool Play(string animation) { this[animation].time = 0f; return true; }
 		public AnimationState PlayQueued(string animation) { return this[animation]; }
 		public void Stop() { }
-		public void Stop(string name) { }
 	}
 }

@@ -30,7 +30,6 @@ namespace UnityEngine
 		public static implicit operator bool(Object exists) { return Alive(exists); }
 
 		public static void Destroy(Object obj) { PlayerLoop.QueueDestroy(obj); }
-		public static void Destroy(Object obj, float t) { PlayerLoop.QueueDestroy(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target is Component c ? c.gameObject : null);
@@ -45,7 +44,6 @@ namespace UnityEngine
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object { return FindObjectOfType(typeof(T)) as T; }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var list = new List<Object>();
@@ -57,6 +55,5 @@ namespace UnityEngine
 			}
 			return list.ToArray();
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
 	}
 }

@@ -21,7 +21,6 @@ namespace UnityEngine
 	public partial class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 	public sealed partial class Coroutine : YieldInstruction
 	{

@@ -100,7 +100,6 @@ namespace UnityEngine
 				return mMainAsset = new Texture { name = name };
 			}
 		}
-		public Object Load(string name) { return new Object { name = name }; }
 		public void Unload(bool unloadAllLoadedObjects) { PlayerLoop.DestroyNow(this); }
 	}
 

@@ -34,13 +34,6 @@ public class UIButtonColor : MonoBehaviour
 		Init();
 		TweenColor.Begin(tweenTarget, duration, isPressed ? pressed : (UICamera.IsHighlighted(gameObject) ? hover : mColor));
 	}
-
-	protected virtual void OnHover(bool isOver)
-	{
-		if (!enabled) return;
-		Init();
-		TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
-	}
 }
 
 public class UIButton : UIButtonColor
@@ -65,16 +58,11 @@ public class UIButton : UIButtonColor
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease }
+	public enum Trigger { OnClick, OnPress, OnRelease }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-
-	void OnHover(bool isOver)
-	{
-		if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
-	}
 
 	void OnPress(bool isPressed)
 	{
@@ -95,17 +83,12 @@ public class UIButtonMessage : MonoBehaviour
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
-	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void StringDelegate(GameObject go, string text);
 
-	public VoidDelegate onClick;
 	public VoidDelegate onSubmit;
-	public BoolDelegate onPress;
 	public StringDelegate onInput;
 
-	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
-	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 	void OnInput(string text) { if (onInput != null) onInput(gameObject, text); }
 
 	public static UIEventListener Get(GameObject go)

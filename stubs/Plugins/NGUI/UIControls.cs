@@ -4,12 +4,8 @@ using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	public delegate void OnStateChange(bool state);
-
 	public bool startsChecked = true;
 	public Transform radioButtonRoot;
-	public bool optionCanBeNone = false;
-	public OnStateChange onStateChange;
 
 	bool mChecked = true;
 	bool mStarted;
@@ -18,7 +14,7 @@ public class UICheckbox : MonoBehaviour
 	public bool isChecked
 	{
 		get { return mChecked; }
-		set { if (radioButtonRoot == null || value || optionCanBeNone || !mStarted) Set(value); }
+		set { if (radioButtonRoot == null || value || !mStarted) Set(value); }
 	}
 
 	void Start()
@@ -40,7 +36,6 @@ public class UICheckbox : MonoBehaviour
 				if (cb != this && cb.radioButtonRoot == radioButtonRoot) cb.Set(false);
 		}
 		mChecked = state;
-		if (onStateChange != null) onStateChange(state);
 	}
 }
 

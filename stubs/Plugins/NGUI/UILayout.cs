@@ -4,9 +4,6 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement { Horizontal, Vertical }
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public int maxPerLine = 0;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
@@ -21,7 +18,7 @@ public class UIGrid : MonoBehaviour
 		if (repositionNow) { repositionNow = false; Reposition(); }
 	}
 
-	// Lays the children out in cells, row by row (column by column when Vertical), sorted by name if sorted.
+	// Lays the children out in cells, row by row, sorted by name if sorted.
 	public virtual void Reposition()
 	{
 		List<Transform> list = new List<Transform>();
@@ -36,9 +33,7 @@ public class UIGrid : MonoBehaviour
 		foreach (Transform t in list)
 		{
 			float z = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal)
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
 	}
@@ -48,8 +43,6 @@ public class UIDraggablePanel : MonoBehaviour
 {
 	Vector3 mStartPos;
 	bool mStartKept;
-
-	public Bounds bounds { get { return NGUIMath.CalculateRelativeWidgetBounds(transform); } }
 
 	protected virtual void Awake() { KeepStart(); }
 
@@ -77,7 +70,6 @@ public class UIDraggablePanel : MonoBehaviour
 
 public class UIDragObject : MonoBehaviour
 {
-	public Transform target;
 }
 
 public class UICamera : MonoBehaviour

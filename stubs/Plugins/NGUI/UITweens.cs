@@ -148,9 +148,7 @@ public class TweenScale : UITweener
 	public Vector3 from = Vector3.one;
 	public Vector3 to = Vector3.one;
 
-	public Vector3 scale { get { return transform.localScale; } set { transform.localScale = value; } }
-
-	protected override void OnUpdate(float factor, bool isFinished) { scale = from * (1f - factor) + to * factor; }
+	protected override void OnUpdate(float factor, bool isFinished) { transform.localScale = from * (1f - factor) + to * factor; }
 }
 
 public class TweenAlpha : UITweener

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Center }
 
 	protected Color mColor = Color.white;
 	protected Pivot mPivot = Pivot.Center;
@@ -29,7 +29,7 @@ public class UIWidget : MonoBehaviour
 
 public class UISprite : UIWidget
 {
-	public enum Type { Simple, Sliced, Tiled, Filled, TiledSliced }
+	public enum Type { Simple, TiledSliced }
 
 	UIAtlas mAtlas;
 	string mSpriteName;
