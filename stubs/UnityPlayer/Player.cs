@@ -233,7 +233,7 @@ namespace UnityPlayer
 		// would: OnClick to its object. Returns the object clicked, or null.
 		static GameObject Click(string name)
 		{
-			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType<UIButtonMessage>())
+			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
 			{
 				CtrlObject ctrl = button as CtrlObject;
 				Collider hit = button.collider;

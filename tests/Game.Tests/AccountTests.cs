@@ -91,7 +91,7 @@ namespace Game.Tests
 				UntilStep("ACCOUNT_MOVE_INPUT");
 				EnterCode(user, password);
 				UntilStep("ACCOUNT_MOVE_FAILED");
-				Assert.EndsWith("エラーコード " + code, Object.FindObjectOfType<OkDialog>().body);
+				Assert.EndsWith("エラーコード " + code, ((OkDialog)Object.FindObjectOfType(typeof(OkDialog))).body);
 				Tap(DialogWindow.DLG_BT_OK);
 			}
 			UntilStep("ACCOUNT_MOVE_INPUT");

@@ -34,13 +34,6 @@ public class UIButtonColor : MonoBehaviour
 		Init();
 		TweenColor.Begin(tweenTarget, duration, isPressed ? pressed : (UICamera.IsHighlighted(gameObject) ? hover : mColor));
 	}
-
-	protected virtual void OnHover(bool isOver)
-	{
-		if (!enabled) return;
-		Init();
-		TweenColor.Begin(tweenTarget, duration, isOver ? hover : mColor);
-	}
 }
 
 public class UIButton : UIButtonColor
@@ -65,55 +58,37 @@ public class UIButton : UIButtonColor
 
 public class UIButtonMessage : MonoBehaviour
 {
-	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+	public enum Trigger { OnClick, OnPress, OnRelease }
 
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
-	protected virtual void OnHover(bool isOver)
-	{
-		if (enabled && ((isOver && trigger == Trigger.OnMouseOver) || (!isOver && trigger == Trigger.OnMouseOut))) Send();
-	}
-
-	protected virtual void OnPress(bool isPressed)
+	void OnPress(bool isPressed)
 	{
 		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease))) Send();
 	}
 
-	protected virtual void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
+	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
 
-	protected virtual void OnDoubleClick() { if (enabled && trigger == Trigger.OnDoubleClick) Send(); }
-
-	// Sends functionName with this object to the target (this object when none), or to all its children too.
-	protected virtual void Send()
+	// Sends functionName with this object to the target (this object when none).
+	void Send()
 	{
 		if (string.IsNullOrEmpty(functionName)) return;
 		if (target == null) target = gameObject;
-		if (includeChildren)
-		{
-			foreach (Transform t in target.GetComponentsInChildren<Transform>(true))
-				t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-		else target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }
 
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
-	public delegate void BoolDelegate(GameObject go, bool state);
 	public delegate void StringDelegate(GameObject go, string text);
 
-	public VoidDelegate onClick;
 	public VoidDelegate onSubmit;
-	public BoolDelegate onPress;
 	public StringDelegate onInput;
 
-	void OnClick() { if (onClick != null) onClick(gameObject); }
 	void OnSubmit() { if (onSubmit != null) onSubmit(gameObject); }
-	void OnPress(bool isPressed) { if (onPress != null) onPress(gameObject, isPressed); }
 	void OnInput(string text) { if (onInput != null) onInput(gameObject, text); }
 
 	public static UIEventListener Get(GameObject go)
