@@ -1,7 +1,6 @@
 // Stand-in for the Unity player (the host): it loads the first scene, Splash, as the engine would, and steps frames.
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.Threading;
 using UnityEngine;
 

@@ -29,7 +29,7 @@ namespace Game.Tests
 			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
 		}
 
-		// J19: search by id and send a request; the other sees it pending and agrees; both are friends; a greeting credits the
+		// J19: search by id and send a request (its dialog says so, from the dialog table); the other sees it pending and agrees; both are friends; a greeting credits the
 		// friend points that FriendInfoGreetPanelCtrl announces (FriendInfoPhase's handler takes them) and shows.
 		[Fact]
 		public void RequestAgreedMakesFriendsAndGreetingShows()
@@ -42,7 +42,10 @@ namespace Game.Tests
 			Handle<FriendSearchPhase>("requestPlayerGetSimpleDataSuccess", World.Call(cb => Net.player_get_simple_data(cb, b)));
 			PlayerSimple found = FriendSearchResultPhase.foundPlayer;
 			Assert.Equal(b, found.user_id);
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, found.user_id, "よろしく"))));
+			FriendSearchResultPhase result = Phase<FriendSearchResultPhase>();
+			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb + Handler(result, "requestPlayerSendFriendSuccess"), found.user_id, "よろしく"))));
+			OkDialog sent = CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(result, "mRequestCompleteDialogId"));
+			Assert.Equal(found.player_name + "さんにフレンド申請を送りました", sent.body);	// the dialog table's row, as the handler fills it
 
 			World.Login(bDevice);
 			FriendRequest request = Assert.Single(Pending());
