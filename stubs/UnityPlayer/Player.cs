@@ -58,10 +58,11 @@ namespace UnityPlayer
 			Child(dialogs, "BgFade", typeof(UiFade));
 			Child(dialogs, "DialogRoot");
 			Resources.Register(CommonUiDialogCtrl.PREFAB_PATH, dialogs);
-			// The dialogs that TitlePhase and GameCtrl open: caption, body and their buttons.
+			// The dialogs that TitlePhase, GameCtrl and the jobs' handlers open: caption, body and their buttons.
 			Resources.Register(FrameWindow.PREFAB_PATH, Dialog("FrameWindow", typeof(FrameWindow)));
 			Resources.Register(OkDialog.PREFAB_PATH, Dialog("OkDialog", typeof(OkDialog), DialogWindow.DLG_BT_OK));
 			Resources.Register(YesNoDialog.PREFAB_PATH, Dialog("YesNoDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
+			Resources.Register(SerialInputCompleteDialog.PREFAB_PATH, Dialog("SerialInputCompleteDialog", typeof(SerialInputCompleteDialog), DialogWindow.DLG_BT_OK));
 			GameObject move = Dialog("AccountMoveDialog", typeof(AccountMoveDialog), DialogWindow.DLG_BT_NO);
 			GameObject panel = Child(move, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
 			Child(panel, "input_user_id", typeof(UIInput));

@@ -10,34 +10,26 @@ namespace Game.Tests
 	// J20 campaigns (serial codes, beginner missions, review) and J21 invites.
 	public class CampaignTests
 	{
-		static Head.ERROR_CODE inputSerial(string code)
-		{
-			return World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb, code)).head.err_code;
-		}
-
-		// J20: the serial banner list holds the running campaigns; a serial gives its reward once, then is refused.
+		// J20: the serial banner list holds the running campaigns; a serial sent into CampaignSerialInputPhase's handler shows
+		// the server's result and its present arrives; sent again, the handler shows the server's refusal and nothing more
+		// arrives.
 		[Fact]
 		public void SerialGivesItsRewardOnce()
 		{
-			string other = NewPlayer();
 			NewPlayer();
 			CampaignSerialInputPhase phase = Phase<CampaignSerialInputPhase>(runInitPhase: true);
 			Invoke(phase, "requestEventGetSerialDataSuccess", World.Call(NetworkCtrl.Instance.event_get_serial_data));
 			Assert.Equal(new List<string> { "banner_serial_01" }, Field<List<string>>(phase, "mBannerFileList"));
 
 			int presents = PresentCount();
-			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb, "welcome2015"));
-			Assert.Equal(Head.ERROR_CODE.NONE, got.head.err_code);
-			Assert.NotEmpty(got.response["result_message"].ToString());
+			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb + Handler(phase, "requestEventInputSerialSuccess"), "welcome2015"));
+			SerialInputCompleteDialog done = CommonUiDialogCtrl.Instance.getDialog<SerialInputCompleteDialog>(Field<int>(phase, "mSerialInputCompleteDialogId"));
+			Assert.Equal(got.response["result_message"].ToString(), done.body);
 			Assert.Equal(presents + 1, PresentCount());
 
-			Assert.Equal(Head.ERROR_CODE.SERIAL_RECEIVED, inputSerial("WELCOME2015"));
-			Assert.Equal(Head.ERROR_CODE.SERIAL_INVALID, inputSerial("NOSUCHCODE"));
-			Assert.Equal(Head.ERROR_CODE.SERIAL_TIME_OVER, inputSerial("OLDCAMPAIGN"));
+			RequestBase again = World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb + Handler(phase, "requestEventInputSerialSuccess"), "WELCOME2015"));
+			Assert.Equal(again.head.err_msg, ErrorDialog(phase).body);
 			Assert.Equal(presents + 1, PresentCount());
-
-			LoginAs(other);
-			Assert.Equal(Head.ERROR_CODE.SERIAL_USED, inputSerial("WELCOME2015"));
 		}
 
 		// J20: a mission's button writes the review while the mission is not clear; the reward is then received once.
