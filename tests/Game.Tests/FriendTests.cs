@@ -75,8 +75,8 @@ namespace Game.Tests
 			World.Login();
 			FriendSearchResultPhase.foundPlayer = null;
 			FriendSearchPhase phase = Phase<FriendSearchPhase>();
-			World.Call(cb => Net.player_get_simple_data(cb + Handler(phase, "requestPlayerGetSimpleDataSuccess"), "999999999"));
-			ErrorDialog(phase);
+			RequestBase refused = World.Call(cb => Net.player_get_simple_data(cb + Handler(phase, "requestPlayerGetSimpleDataSuccess"), "999999999"));
+			Assert.Equal(refused.head.err_msg, ErrorDialog(phase).body);
 			Assert.Null(FriendSearchResultPhase.foundPlayer);
 			Assert.False(GameCtrl.Instance.currentManager.isPhaseChanging);
 		}

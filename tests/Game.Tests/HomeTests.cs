@@ -96,8 +96,8 @@ namespace Game.Tests
 				idx = World.Server.AddPresent(USER, 1005, 1, "test").Str("present_idx");
 			});
 			PresentListPhase phase = Phase<PresentListPhase>();
-			World.Call(cb => Net.player_recieve_present(cb + Handler(phase, "requestPlayerRecievePresentSuccess"), new[] { idx }));
-			ErrorDialog(phase);
+			RequestBase refused = World.Call(cb => Net.player_recieve_present(cb + Handler(phase, "requestPlayerRecievePresentSuccess"), new[] { idx }));
+			Assert.Equal(refused.head.err_msg, ErrorDialog(phase).body);
 			Assert.False(CommonUiDialogCtrl.Instance.isRegistDialog(Field<int>(phase, "mRecieveResultDialogId")));
 			Assert.Contains(Presents(), x => x.present_idx == idx);
 		}
