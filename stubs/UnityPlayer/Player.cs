@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace UnityPlayer
 {
-	public static class Player
+	public static partial class Player
 	{
 		// The system controllers of the Splash scene's GameCtrl (its systemCtrlList, a scene setting).
 		public static readonly string[] SystemCtrlList = {
@@ -30,6 +30,8 @@ namespace UnityPlayer
 		public static GameCtrl LoadSplash()
 		{
 			RegisterPrefabs();
+			RegisterHeader();
+			RegisterDialogs();
 			RegisterPhaseParts();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
@@ -49,28 +51,8 @@ namespace UnityPlayer
 			Child(root, "UI Root (Common)", typeof(BoxCollider));	// WebViewCtrl blocks touches under a web page with it
 			Child(root, "UI Root (Game)");
 			Resources.Register("Prefabs/Common/UI Root (2D)", root);
-			// The common header's prefab holds the widget collection its Awake scans.
-			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, Prefab("CommonUiHeader", typeof(CommonUiHeaderCtrl), typeof(WidgetCollectionCtrl)));
 			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
 			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", Prefab("SocialCtrl", typeof(SocialCtrl), typeof(SocialNetworkingHelper), typeof(MailComposeHelper)));
-			// The dialog layer: its background fade and the parent of the dialogs.
-			GameObject dialogs = Prefab("CommonUiDialog", typeof(CommonUiDialogCtrl));
-			Child(dialogs, "BgFade", typeof(UiFade));
-			Child(dialogs, "DialogRoot");
-			Resources.Register(CommonUiDialogCtrl.PREFAB_PATH, dialogs);
-			// The dialogs that TitlePhase, GameCtrl and the jobs' handlers open: caption, body and their buttons.
-			Resources.Register(FrameWindow.PREFAB_PATH, Dialog("FrameWindow", typeof(FrameWindow)));
-			Resources.Register(OkDialog.PREFAB_PATH, Dialog("OkDialog", typeof(OkDialog), DialogWindow.DLG_BT_OK));
-			Resources.Register(YesNoDialog.PREFAB_PATH, Dialog("YesNoDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
-			Resources.Register(SerialInputCompleteDialog.PREFAB_PATH, Dialog("SerialInputCompleteDialog", typeof(SerialInputCompleteDialog), DialogWindow.DLG_BT_OK));
-			GameObject move = Dialog("AccountMoveDialog", typeof(AccountMoveDialog), DialogWindow.DLG_BT_NO);
-			GameObject panel = Child(move, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
-			Child(panel, "input_user_id", typeof(UIInput));
-			Child(panel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
-			Button(panel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
-			Resources.Register(AccountMoveDialog.PREFAB_PATH, move);
-			Resources.Register(NetworkErrorDialog.OK_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorOkDialog", "ok"));
-			Resources.Register(NetworkErrorDialog.YES_NO_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorYesNoDialog", "yes", "no"));
 			// The Title phase: the widgets TitlePhase looks up and the screen that takes the first tap.
 			GameObject title = Prefab("TitlePhase", typeof(TitlePhase), typeof(WidgetCollectionCtrl));
 			Child(title, "slider_download", typeof(UISlider));
@@ -81,87 +63,6 @@ namespace UnityPlayer
 			Child(title, "label_warning", typeof(UILabel));
 			Button(title, "bt_tap_screen", "tapScreen");
 			Resources.Register("Prefabs/Title/TitlePhase", title);
-		}
-
-		// The few phase parts that the jobs' code gets from its prefabs, and the lists and dialogs their handlers fill: only the
-		// objects and components the code looks up, gets or binds (their lay-out values where the code reads them); no art.
-		static void RegisterPhaseParts()
-		{
-			// TeamEditPhase and RaceSelectTeamEditPhase: the deck list panel (its drag panel and grid), which lays out one
-			// DeckPanel a deck, each with a DeckCardPanel a member and one for the friend's card.
-			GameObject team = Prefab("TeamEditPhase", typeof(TeamEditPhase));
-			DeckList(team);
-			Resources.Register("Prefabs/Home/TeamEditPhase", team);
-			GameObject raceTeam = Prefab("RaceSelectTeamEditPhase", typeof(RaceSelectTeamEditPhase));
-			DeckList(raceTeam);
-			Child(raceTeam, "SkillAssistPanel", typeof(TeamSkillPanelCtrl));
-			Child(raceTeam, "FriendAssistPanel", typeof(TeamSkillPanelCtrl));
-			Child(Child(raceTeam, "RaceInfo", typeof(WidgetCollectionCtrl)), "label_race_info", typeof(UILabel), typeof(TweenPosition));
-			Resources.Register("Prefabs/Home/RaceSelectTeamEditPhase", raceTeam);
-			GameObject deck = Prefab("DeckPanel", typeof(DeckPanelCtrl));
-			Child(deck, "Grid", typeof(UIGrid_Ex));
-			Resources.Register(DeckPanelCtrl.PREFAB_PATH, deck);
-			GameObject member = Prefab("DeckCardPanel", typeof(CtrlObject), typeof(DeckCardPanelCtrl));
-			Child(Child(member, "Card"), "sprite_card", typeof(UISprite));
-			Child(member, "sprite_win_label13_x", typeof(UISprite));
-			Child(member, "sprite_friend");
-			Child(member, "sprite_text_friend_only");
-			Child(member, "bt_card_change", typeof(CtrlObject));
-			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
-
-			// RacePhase: its fade panel and the race's rule components beside it.
-			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl));
-			race.GetComponent<RacePhase>().m_FadePanel = Child(race, "FadePanel", typeof(UIPanel));
-			Resources.Register("Prefabs/Race/RacePhase", race);
-
-			// CardRebirthConfirmPhase: its widget collection and the base card's panel.
-			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
-			Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
-			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
-
-			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
-			// object (its list is for the race tab) and the reward panel. The grid lays out maxPerLine x maxPerLine panels at
-			// once (the seed's album holds 8 cards).
-			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
-			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
-			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
-			Child(album, "DictionaryRacePanelList");
-			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
-			Child(reward, "bt_reward_get", typeof(CtrlObject));
-			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
-			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
-			GameObject card = Prefab("CardPanel", typeof(CtrlObject), typeof(CardPanelCtrl));
-			Child(card, "Card");
-			Resources.Register(CardPanelCtrl.PREFAB_PATH, card);
-			GameObject icon = Prefab("CardIcon", typeof(CardIconCtrl));
-			Child(icon, "sprite_icon", typeof(UISprite));
-			Resources.Register(CardIconCtrl.PREFAB_PATH, icon);
-
-			// InviteMenuPhase: the invite panel with the widgets it binds.
-			GameObject invite = Prefab("InviteMenuPhase", typeof(InviteMenuPhase));
-			InviteMenuPanelCtrl panel = Child(invite, "InviteMenuPanel", typeof(InviteMenuPanelCtrl)).GetComponent<InviteMenuPanelCtrl>();
-			panel.mBanner = Child(panel.gameObject, "sprite_banner", typeof(UISprite));
-			panel.mInviteCodeLabel = Child(panel.gameObject, "label_invite_code", typeof(UILabel));
-			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
-			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
-			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
-			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
-
-			// The life charge dialog that the race select phases open when the race points are short.
-			GameObject life = Prefab("LifeChargeDialog", typeof(LifeChargeDialog));
-			Child(life, "dlg_bt_use_ticket", typeof(CtrlObject), typeof(UIButton_EX));
-			Child(life, "dlg_bt_use_life", typeof(CtrlObject));
-			Child(life, "dlg_bt_close", typeof(CtrlObject));
-			foreach (string label in new[] { "label_body", "label_ticket_cnt", "label_life_cnt", "label_bt_life" }) Child(life, label, typeof(UILabel));
-			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
-			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
-			Resources.Register(LifeChargeDialog.PREFAB_PATH, life);
-		}
-
-		// The deck list panel of a team edit phase: the panel, its drag panel and grid.
-		static void DeckList(GameObject phase)
-		{
-			Child(Child(Child(phase, "DeckListPanel", typeof(DeckListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
 		}
 
 		static GameObject Prefab(string name, params Type[] components)
@@ -180,36 +81,14 @@ namespace UnityPlayer
 			return go;
 		}
 
-		// A button: its collider, its CtrlObject with the event it sends, and its label.
+		// A button: its collider and its CtrlObject with the event it sends.
 		static CtrlObject Button(GameObject parent, string name, string strVal, CtrlObject.CALLBACK_TYPE to = CtrlObject.CALLBACK_TYPE.PHASE)
 		{
 			GameObject go = Child(parent, name, typeof(BoxCollider), typeof(CtrlObject));
-			Child(go, "label", typeof(UILabel));
 			CtrlObject ctrl = go.GetComponent<CtrlObject>();
 			ctrl.strVal = strVal ?? string.Empty;
 			ctrl.callbackType = to;
 			return ctrl;
-		}
-
-		// A dialog window with its caption, body and buttons (each sends its own name).
-		static GameObject Dialog(string name, Type window, params string[] buttons)
-		{
-			GameObject go = Prefab(name, window);
-			Child(go, "label_caption", typeof(UILabel));
-			Child(go, "label_body", typeof(UILabel));
-			foreach (string b in buttons) Button(go, b, b);
-			return go;
-		}
-
-		// A network-error dialog: its buttons go to GameCtrl, which tells them by name; the dialog's collider says it is shown.
-		static GameObject NetworkError(string name, params string[] buttons)
-		{
-			GameObject go = Dialog(name, typeof(NetworkErrorDialog));
-			go.AddComponent<BoxCollider>();
-			NetworkErrorDialog dialog = go.GetComponent<NetworkErrorDialog>();
-			dialog.button = Array.ConvertAll(buttons, b => Button(go, "dlg_bt_net_error_" + b, null, CtrlObject.CALLBACK_TYPE.GAME_CTRL).gameObject);
-			dialog.buttonLabel = Array.ConvertAll(buttons, b => Child(go, "label_" + b, typeof(UILabel)));
-			return go;
 		}
 
 		// The touch screen's stand-in: the taps typed or sent, clicked in the frame's input step; the name of the last object
@@ -223,10 +102,31 @@ namespace UnityPlayer
 		{
 			while (sTaps.TryDequeue(out string tap))
 			{
+				int eq = tap.IndexOf('=');
+				if (eq > 0)
+				{
+					TypeInto(tap.Substring(0, eq), tap.Substring(eq + 1));
+					continue;
+				}
 				GameObject clicked = Click(tap);
 				LastClicked = clicked ? clicked.name : null;
 				Console.WriteLine("[tap] " + tap + ": " + (LastClicked != null ? "clicked " + LastClicked : "no such button"));
 			}
+		}
+
+		// The device keyboard: the text typed into the active UIInput whose object has this name, as its OnInput characters.
+		static void TypeInto(string name, string text)
+		{
+			foreach (UIInput input in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
+			{
+				if (input.name != name) continue;
+				input.gameObject.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
+				LastClicked = input.name;
+				Console.WriteLine("[type] " + name + ": typed " + text);
+				return;
+			}
+			LastClicked = null;
+			Console.WriteLine("[type] " + name + ": no such text field");
 		}
 
 		// Clicks the active button that this name names (its object's name, or its CtrlObject's strVal), as NGUI's camera
@@ -238,7 +138,7 @@ namespace UnityPlayer
 				CtrlObject ctrl = button as CtrlObject;
 				Collider hit = button.collider;
 				if ((button.name != name && (ctrl == null || ctrl.strVal != name)) || (hit != null && !hit.enabled)) continue;
-				button.gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				button.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				return button.gameObject;
 			}
 			return null;
@@ -262,7 +162,7 @@ namespace UnityPlayer
 			Application.levelLoaded += name => Console.WriteLine("[scene] " + name);
 			GameCtrl game = LoadSplash();
 
-			// Each line typed names a button to click.
+			// Each line typed names a button to click, or (name=text) types the text into a text field.
 			new Thread(() => { string line; while ((line = Console.ReadLine()) != null) Tap(line.Trim()); }) { IsBackground = true }.Start();
 
 			string phase = null;

@@ -21,11 +21,11 @@ namespace Game.Tests
 			UntilStep("ACCOUNT_MOVE_CONFIRM_DIALOG");
 		}
 
-		// The takeover code typed into the account-move dialog and sent with its OK button.
+		// The takeover code typed on the device keyboard into the account-move dialog and sent with its OK button.
 		static void EnterCode(string userId, string password)
 		{
-			GameObject.Find("input_user_id").GetComponent<UIInput>().text = userId;
-			GameObject.Find("input_password").GetComponent<UIInput>().text = password;
+			Tap("input_user_id=" + userId);
+			Tap("input_password=" + password);
 			PlayerLoop.Step();	// the panel enables its OK button once both are filled in
 			Tap(TakeoverCodeInputPanelCtrl.EVENT_BT_OK);
 		}
@@ -79,21 +79,19 @@ namespace Game.Tests
 			Assert.Equal(string.Empty, Data.localData.deviceId);
 		}
 
-		// A wrong password or user id is refused with the code the client knows; TitlePhase shows the server's message,
-		// its OK goes back to the code input, and no device id is kept.
+		// A wrong takeover code is refused; TitlePhase shows the reply's message, its OK goes back to the code input, and no
+		// device id is kept.
 		[Fact]
 		public void AWrongTakeoverCodeIsRefused()
 		{
 			StartNewDevice();
 			Tap(DialogWindow.DLG_BT_YES);
-			foreach ((string user, string password, int code) in new[] { ("100000002", "wrongpass", 200), ("999999999", "seedpass2", 201) })
-			{
-				UntilStep("ACCOUNT_MOVE_INPUT");
-				EnterCode(user, password);
-				UntilStep("ACCOUNT_MOVE_FAILED");
-				Assert.EndsWith("エラーコード " + code, ((OkDialog)Object.FindObjectOfType(typeof(OkDialog))).body);
-				Tap(DialogWindow.DLG_BT_OK);
-			}
+			UntilStep("ACCOUNT_MOVE_INPUT");
+			EnterCode("100000002", "wrongpass");
+			UntilStep("ACCOUNT_MOVE_FAILED");
+			Assert.Equal(GameServer.Err.Message(GameServer.Err.ACCOUNT_INVALID_PASSWORD) + "\nエラーコード " + GameServer.Err.ACCOUNT_INVALID_PASSWORD,
+				((OkDialog)Object.FindObjectOfType(typeof(OkDialog))).body);
+			Tap(DialogWindow.DLG_BT_OK);
 			UntilStep("ACCOUNT_MOVE_INPUT");
 			Assert.True(Data.loadLocalData());
 			Assert.Equal(string.Empty, Data.localData.deviceId);

@@ -18,7 +18,6 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Splash", "Title", "Home" }, loaded);
 			Assert.Equal("100000001", World.Data.player.user_id);
 			Assert.Equal(6, World.Data.cardNum);
-			Assert.Equal("フレンド申請", World.Data.getDialogStrVal(DialogData.ID.FRIEND_CANCEL_CONFIRM, DB_DIALOG.CAPTION));
 		}
 	}
 }

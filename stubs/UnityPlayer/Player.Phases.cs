@@ -1,0 +1,90 @@
+// Stand-in for the Unity player (the host): the phase parts that the jobs' code gets from its prefabs.
+using System;
+using UnityEngine;
+
+namespace UnityPlayer
+{
+	public static partial class Player
+	{
+		// The few phase parts that the jobs' code gets from its prefabs, and the lists and dialogs their handlers fill: only the
+		// objects and components the code looks up, gets or binds (their lay-out values where the code reads them); no art.
+		static void RegisterPhaseParts()
+		{
+			// TeamEditPhase and RaceSelectTeamEditPhase: the deck list panel (its drag panel and grid), which lays out one
+			// DeckPanel a deck, each with a DeckCardPanel a member and one for the friend's card.
+			GameObject team = Prefab("TeamEditPhase", typeof(TeamEditPhase));
+			DeckList(team);
+			Resources.Register("Prefabs/Home/TeamEditPhase", team);
+			GameObject raceTeam = Prefab("RaceSelectTeamEditPhase", typeof(RaceSelectTeamEditPhase));
+			DeckList(raceTeam);
+			Child(raceTeam, "SkillAssistPanel", typeof(TeamSkillPanelCtrl));
+			Child(raceTeam, "FriendAssistPanel", typeof(TeamSkillPanelCtrl));
+			Child(Child(raceTeam, "RaceInfo", typeof(WidgetCollectionCtrl)), "label_race_info", typeof(UILabel), typeof(TweenPosition));
+			Resources.Register("Prefabs/Home/RaceSelectTeamEditPhase", raceTeam);
+			GameObject deck = Prefab("DeckPanel", typeof(DeckPanelCtrl));
+			Child(deck, "Grid", typeof(UIGrid_Ex));
+			Resources.Register(DeckPanelCtrl.PREFAB_PATH, deck);
+			GameObject member = Prefab("DeckCardPanel", typeof(CtrlObject), typeof(DeckCardPanelCtrl));
+			Child(Child(member, "Card"), "sprite_card", typeof(UISprite));
+			Child(member, "sprite_win_label13_x", typeof(UISprite));
+			Child(member, "sprite_friend");
+			Child(member, "sprite_text_friend_only");
+			Child(member, "bt_card_change", typeof(CtrlObject));
+			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
+
+			// RacePhase: its fade panel and the race's rule components beside it.
+			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl));
+			race.GetComponent<RacePhase>().m_FadePanel = Child(race, "FadePanel", typeof(UIPanel));
+			Resources.Register("Prefabs/Race/RacePhase", race);
+
+			// CardRebirthConfirmPhase: its widget collection and the base card's panel.
+			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
+			Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
+			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
+
+			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
+			// object (its list is for the race tab) and the reward panel. The grid lays out maxPerLine x maxPerLine panels at
+			// once (the seed's album holds 8 cards).
+			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
+			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
+			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
+			Child(album, "DictionaryRacePanelList");
+			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
+			Child(reward, "bt_reward_get", typeof(CtrlObject));
+			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
+			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
+			GameObject card = Prefab("CardPanel", typeof(CtrlObject), typeof(CardPanelCtrl));
+			Child(card, "Card");
+			Resources.Register(CardPanelCtrl.PREFAB_PATH, card);
+			GameObject icon = Prefab("CardIcon", typeof(CardIconCtrl));
+			Child(icon, "sprite_icon", typeof(UISprite));
+			Resources.Register(CardIconCtrl.PREFAB_PATH, icon);
+
+			// InviteMenuPhase: the invite panel with the widgets it binds.
+			GameObject invite = Prefab("InviteMenuPhase", typeof(InviteMenuPhase));
+			InviteMenuPanelCtrl panel = Child(invite, "InviteMenuPanel", typeof(InviteMenuPanelCtrl)).GetComponent<InviteMenuPanelCtrl>();
+			panel.mBanner = Child(panel.gameObject, "sprite_banner", typeof(UISprite));
+			panel.mInviteCodeLabel = Child(panel.gameObject, "label_invite_code", typeof(UILabel));
+			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
+			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
+			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
+			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
+
+			// The life charge dialog that the race select phases open when the race points are short.
+			GameObject life = Prefab("LifeChargeDialog", typeof(LifeChargeDialog));
+			Child(life, "dlg_bt_use_ticket", typeof(CtrlObject), typeof(UIButton_EX));
+			Child(life, "dlg_bt_use_life", typeof(CtrlObject));
+			Child(life, "dlg_bt_close", typeof(CtrlObject));
+			foreach (string label in new[] { "label_body", "label_ticket_cnt", "label_life_cnt", "label_bt_life" }) Child(life, label, typeof(UILabel));
+			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
+			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
+			Resources.Register(LifeChargeDialog.PREFAB_PATH, life);
+		}
+
+		// The deck list panel of a team edit phase: the panel, its drag panel and grid.
+		static void DeckList(GameObject phase)
+		{
+			Child(Child(Child(phase, "DeckListPanel", typeof(DeckListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+		}
+	}
+}
