@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameServer;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.PrivateMembers;
 
@@ -99,7 +100,8 @@ namespace Game.Tests
 			Assert.Equal(1000 + price, data.player.money);
 		}
 
-		// J12: a card in a deck is not offered for sale, and the server refuses it (SELL_IN_DECK) if sent from its detail: nothing changes.
+		// J12: a card in a deck is not offered for sale. Sold from its detail (CardDetailPhase's sale button, then the yes of the
+		// confirm dialog that shows its name and price), the server refuses it: the phase shows the refusal (its code); nothing changes.
 		[Fact]
 		public void DeckCardSaleRefused()
 		{
@@ -109,8 +111,13 @@ namespace Game.Tests
 			Assert.True(data.isDeckMember(card.card_idx));
 			CardDetailPhase.setDetailCard(card);
 			CardDetailPhase phase = World.Phase<CardDetailPhase>();
-			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlaySellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, new[] { card.card_idx }));
-			Assert.Equal(Head.ERROR_CODE.SELL_IN_DECK, sold.head.err_code);
+			GameObject sale = new GameObject("bt_sale");
+			sale.AddComponent<CtrlObject>().strVal = "CardDetailSubPanelCtrl_EventButtonSale";
+			phase.StartCoroutine(phase.receiver(sale));
+			CardSaleConfirmDialog confirm = CommonUiDialogCtrl.Instance.getDialog<CardSaleConfirmDialog>(Field<int>(phase, "mSaleConfirmDialogId"));
+			Assert.Equal(card.getCardNameText(true) + "を" + card.getSaleCost() + "で売却しますか？", confirm.body);
+			phase.StartCoroutine(phase.receiver(Util.findChildRecursion(confirm.transform, DialogWindow.DLG_BT_YES)));
+			Assert.EndsWith("エラーコード " + (int)Head.ERROR_CODE.SELL_IN_DECK, World.ErrorDialog(phase).body);
 			CardWorld.Reload();
 			Assert.NotNull(data.getBagCard(card.card_idx));
 			Assert.Equal(1000, data.player.money);

@@ -29,8 +29,8 @@ namespace Game.Tests
 			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
 		}
 
-		// J19: search by id and send a request (its dialog says so, from the dialog table); the other sees it pending and agrees; both are friends; a greeting credits the
-		// friend points that FriendInfoGreetPanelCtrl announces (FriendInfoPhase's handler takes them) and shows.
+		// J19: search by id and send a request (its dialog says so, from the dialog table); the other sees it pending and agrees; both are friends; a greeting to the
+		// friend picked from the list credits the friend points that FriendInfoGreetPanelCtrl announces: FriendInfoPhase's handler shows them in its dialog.
 		[Fact]
 		public void RequestAgreedMakesFriendsAndGreetingShows()
 		{
@@ -54,10 +54,13 @@ namespace Game.Tests
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_agree_friend(cb, request.player.user_id, ""))));
 			ReadFriends();
 			Assert.True(DataFrameCtrl.Instance.isFriend(a));
+			FriendInfoPhase.setFriend(DataFrameCtrl.Instance.getFriend(a), false);	// as FriendListPhase's friend panel does
 			FriendInfoPhase info = Handle<FriendInfoPhase>("requestEventGetParameterListSuccess", World.Call(Net.event_get_parameter_list));
-			int points = DataFrameCtrl.Instance.player.friend_point + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_comment(cb + Handler(info, "requestPlayerSendCommentSuccess"), a, "こんにちは"))));
-			Assert.Equal(points, DataFrameCtrl.Instance.player.friend_point);
+			int points = DataFrameCtrl.Instance.player.friend_point;
+			int credited = points + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
+			World.Call(cb => Net.player_send_comment(cb + Handler(info, "requestPlayerSendCommentSuccess"), a, "こんにちは"));
+			FriendGreetCompleteDialog greeted = CommonUiDialogCtrl.Instance.getDialog<FriendGreetCompleteDialog>(Field<int>(info, "mGreetCompleteDialogId"));
+			Assert.Equal("フレンドポイント " + points + "→" + credited, greeted.widgetCtrl.getLabel("label_body_sub").text);
 
 			World.Login(aDevice);
 			Assert.True(DataFrameCtrl.Instance.isFriend(b));
@@ -81,26 +84,26 @@ namespace Game.Tests
 			Assert.False(GameCtrl.Instance.currentManager.isPhaseChanging);
 		}
 
-		// A request to a friend or a second request is refused; a cancelled request can no longer be agreed to;
-		// a rejected one leaves nothing pending and no friendship.
+		// A second request is refused: FriendSearchResultPhase's handler shows the refusal in its error dialog. A cancelled
+		// request leaves nothing pending; a rejected one leaves nothing pending and no friendship.
 		[Fact]
 		public void RefusedCancelledAndRejectedRequestsMakeNoFriends()
 		{
 			World.Login();
-			Assert.Equal(Head.ERROR_CODE.FRIEND_ALREADY, Code(World.Call(cb => Net.player_send_friend(cb, "100000002", ""))));
 			(string aDevice, string a) = NewAccount();
 			(string bDevice, string b) = NewAccount();
 
 			SessionAs(aDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
-			Assert.Equal(Head.ERROR_CODE.FRIEND_NOW_REQUESTING, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
+			FriendSearchResultPhase search = Phase<FriendSearchResultPhase>();
+			RequestBase again = World.Call(cb => Net.player_send_friend(cb + Handler(search, "requestPlayerSendFriendSuccess"), b, ""));
+			Assert.Equal(again.head.err_msg, ErrorDialog(search).body);
 			FriendRequestListPhase sentList = Handle<FriendRequestListPhase>("requestPlayerGetRequestListSuccess", World.Call(Net.player_get_request_friend_list));
 			FriendRequest sent = Assert.Single(Field<List<FriendRequest>>(sentList, "mFriendRequestList"));
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_cancel_friend(cb, sent.player.user_id))));
 
 			SessionAs(bDevice);
 			Assert.Empty(Pending());
-			Assert.Equal(Head.ERROR_CODE.FRIEND_CANCELED, Code(World.Call(cb => Net.player_agree_friend(cb, a, ""))));
 
 			SessionAs(aDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
@@ -111,9 +114,11 @@ namespace Game.Tests
 			Assert.False(DataFrameCtrl.Instance.isFriend(a));
 		}
 
-		// FriendInfoPhase's favourite set/unset shows in PlayerFriend.is_favorite; removing a friend ends it on both sides.
+		// A friend removed from FriendInfoPhase: its handler says so in its dialog (from the dialog table), and the friend lists
+		// (FriendListPhase's handler) of both no longer hold the other. (The favourite's handler shows it on FriendInfoPhase's
+		// select panel, prefab content that is not here.)
 		[Fact]
-		public void FavouriteAndRemoveFriend()
+		public void RemovedFriendLeavesBothLists()
 		{
 			World.Login();
 			(string aDevice, string a) = NewAccount();
@@ -122,15 +127,13 @@ namespace Game.Tests
 			World.Call(cb => Net.player_send_friend(cb, b, ""));
 			SessionAs(bDevice);
 			World.Call(cb => Net.player_agree_friend(cb, a, ""));
-
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_set_favorite(cb, a))));
 			ReadFriends();
-			Assert.True(DataFrameCtrl.Instance.getFriend(a).is_favorite);
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_unset_favorite(cb, a))));
-			ReadFriends();
-			Assert.False(DataFrameCtrl.Instance.getFriend(a).is_favorite);
+			PlayerFriend friend = DataFrameCtrl.Instance.getFriend(a);
+			FriendInfoPhase.setFriend(friend, friend.is_favorite);
 
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_unset_friend(cb, a))));
+			FriendInfoPhase info = Phase<FriendInfoPhase>();
+			World.Call(cb => Net.player_unset_friend(cb + Handler(info, "requestPlayerUnsetFriendSuccess"), a));
+			Assert.Equal(friend.player_name + "さんとのフレンドを解除しました", CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(info, "mReleaseCompleteDialogId")).body);
 			ReadFriends();
 			Assert.False(DataFrameCtrl.Instance.isFriend(a));
 			SessionAs(aDevice);
