@@ -32,9 +32,20 @@ namespace UnityPlayer
 			Child(member, "bt_card_change", typeof(CtrlObject));
 			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
 
-			// RacePhase: its fade panel and the race's rule components beside it.
-			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl));
+			// RacePhase: its fade panel, the race's rule and battle components beside it, and the racer status panel with the
+			// parts that its Start and the racer pick (BattleManager.SelectRacer) bind, and the card textures the pick reads.
+			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl), typeof(BattleManager),
+				typeof(BattleRacerCtrl), typeof(PlayerStatusInfoCtrl), typeof(RaceTextureCache));
 			race.GetComponent<RacePhase>().m_FadePanel = Child(race, "FadePanel", typeof(UIPanel));
+			PlayerStatusInfoCtrl status = race.GetComponent<PlayerStatusInfoCtrl>();
+			status.m_RacerSetPanel = Child(race, "RacerSetPanel", typeof(Animation));
+			status.m_AceRacerOverlayObj = Child(status.m_RacerSetPanel, "AceRacerOverlay");
+			status.m_AssistRacerOverlayObj = Child(status.m_RacerSetPanel, "AssistRacerOverlay");
+			status.m_AssistRacerSetPos = Child(status.m_RacerSetPanel, "AssistRacerPos", typeof(BoxCollider));
+			status.m_SelectAceRacerCardObj = Child(status.m_RacerSetPanel, "SelectAceRacerCard");
+			status.m_ParameterInfoUIObj = Child(race, "ParameterInfoUI");
+			status.m_RacerDragObj = new GameObject[6];
+			for (int i = 0; i < status.m_RacerDragObj.Length; i++) status.m_RacerDragObj[i] = Child(race, "RacerDrag" + i);
 			Resources.Register("Prefabs/Race/RacePhase", race);
 
 			// CardRebirthConfirmPhase: its widget collection and the base card's panel.
@@ -79,6 +90,13 @@ namespace UnityPlayer
 			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Resources.Register(LifeChargeDialog.PREFAB_PATH, life);
+
+			// The evolve phases' card panel (the base card before and after, and each material): the card with its picture and
+			// the colour it lights, and the badge with the number held.
+			GameObject evolve = Prefab("EvolutionCardPanel", typeof(CtrlObject), typeof(EvolutionCardPanelCtrl));
+			Child(Child(evolve, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
+			Child(Child(evolve, "BadgeNum", typeof(WidgetColorCtrl)), "label_num", typeof(UILabel));
+			Resources.Register(EvolutionCardPanelCtrl.PREFAB_PATH, evolve);
 		}
 
 		// The deck list panel of a team edit phase: the panel, its drag panel and grid.

@@ -33,6 +33,7 @@ namespace UnityPlayer
 			RegisterHeader();
 			RegisterDialogs();
 			RegisterPhaseParts();
+			RegisterTutorial();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();

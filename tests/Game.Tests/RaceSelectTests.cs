@@ -71,7 +71,7 @@ namespace Game.Tests
 		}
 
 		// The Race scene that race_start's handler changes to: RaceManager sets the race up from race_start's data. RacePhase's
-		// init takes its rule components from its prefab and stops at its first panel (prefab content that is not here).
+		// init takes its rule and battle components from its prefab and stops at its effects (prefab content that is not here).
 		public static RaceManager InRace()
 		{
 			World.Until(() => GameCtrl.Instance.currentManager is RaceManager race && race.currentPhase is RacePhase);
@@ -93,15 +93,17 @@ namespace Game.Tests
 			return race;
 		}
 
-		// The boss battle with one racer, the ace the player picked (no assists), in the given weather.
+		// The boss battle with one racer in the given weather, picked through the BattleManager of RacePhase's prefab as the
+		// player picks: no assists, then the ace dropped on the ace's place while it asks for the ace.
 		public static bool KnocksOutBoss(RaceManager race, int ace, RaceBattleData.WEATHER_TYPE weather)
 		{
+			RacePhase phase = (RacePhase)race.currentPhase;
 			race.BattleData.g_WeatherType = weather;
 			race.PlayerData.ResetActionTurn();
-			race.PlayerData.g_AssistRacerNum = 0;
-			race.PlayerData.g_AceRacerIdx = ace;
-			race.PlayerData.g_CharaData[ace].g_ActionTurn = race.PlayerData.g_AssistRacerNum;
-			return ((RacePhase)race.currentPhase).BattleRace.JudgeKnockOutBoss(ace);
+			phase.BattleManager.EndAssistNumSelect(0);
+			SetField(phase.BattleManager, "m_PlayerAttackState", BattleManager.PLAYER_ATTACK_STATE.ACE_SELECT);
+			phase.BattleManager.SelectRacer(ace);
+			return phase.BattleRace.JudgeKnockOutBoss(ace);
 		}
 	}
 

@@ -5,30 +5,40 @@ using static Game.Tests.World;
 
 namespace Game.Tests
 {
-	// J24 tutorial: TutorialCtrl's tables from the asset server, the player name and the tutorial progress.
+	// J24 tutorial: TutorialCtrl's tables from the asset server, the opening phase's steps, the player name and the progress.
 	public class TutorialTests
 	{
-		// J24: a new player's login loads the tutorial tables (db_db_tutorial, db_db_tutorial_deck) into TutorialCtrl and
-		// opens the tutorial; the name entered at its name input, the check point its steps reach and the finish come back
-		// in player data at the next login.
+		// J24: a new player's login loads the tutorial tables into TutorialCtrl and opens the Home scene's TutorialOpeningPhase
+		// (its prefab as the start registers it). Its opening page closed, the name typed into its name dialog and sent with
+		// its OK, its OK through the team steps (the deck clip's end event sent as the clip would) reach TUTORIAL7, a check
+		// point, and the tutorial race list; the finish sent into that phase's handler. All three are kept at the next login.
 		[Fact]
 		public void TutorialRunsFromTheServedTablesAndKeepsItsProgress()
 		{
 			string userId = NewPlayer(setup: (store, user) => store.Player(user)["is_tutorial_finish"] = false);
 			TutorialCtrl tutorial = TutorialCtrl.Instance;
-			Assert.True(tutorial.isInit);
-			Assert.IsType<TutorialOpeningPhase>(GameCtrl.Instance.currentManager.currentPhase);
 			Assert.Equal(new[] { 1001, 1002, 1003, 1004, 1005 },
 				tutorial.getDeck(DB_TUTORIAL_DECK.TEAM_A).card_list.Select(c => c.card.item_id).OrderBy(id => id));
+			TutorialOpeningPhase opening = Assert.IsType<TutorialOpeningPhase>(GameCtrl.Instance.currentManager.currentPhase);
 
-			Assert.Equal(DB_TUTORIAL.TUTORIAL2, tutorial.addIdx());
-			Assert.Equal(TutorialCtrl.DIALOG_TYPE.INPUT_PLAYERNAME, tutorial.dialogType);
-			TutorialOpeningPhase opening = Inactive<TutorialOpeningPhase>();
-			Invoke(opening, "requestSetPlayerNameSuccess", World.Call(cb => Net.player_set_player_name(cb, "坂道")));
+			Until(() => tutorial.tutorialIdx == DB_TUTORIAL.TUTORIAL2);	// the opening's web page is open: the page's close command
+			Invoke(WebViewCtrl.Instance, "callbackWebViewForPlugin", WebViewCtrl.WEB_CLOSE_CMD);
+			Until(() => Step(opening) == "INPUT_NICKNAME");
+			Tap("InputPlayerName=坂道");
+			Tap(DialogWindow.DLG_BT_OK);
+			TutorialDeckAnimation deck = opening.GetComponentInChildren<TutorialDeckAnimation>();
+			Until(() =>
+			{
+				if (Step(opening) == "DIALOG_INPUT")
+				{
+					deck.SendMessage("onRecieveMessage", tutorial.tutorialIdx < DB_TUTORIAL.TUTORIAL7 ? "deck_1_in" : "deck_2_in");
+					Tap(DialogWindow.DLG_BT_OK);
+				}
+				return GameCtrl.Instance.currentManager.currentPhase is RaceSelectTutorialRaceListPhase;
+			});
 			Assert.Equal("坂道", Data.player.player_name);
-			while (tutorial.tutorialIdx < DB_TUTORIAL.TUTORIAL7) tutorial.addIdx();	// its first check point: sent
-			World.Until(() => !Net.isRequestApi());
-			World.Call(Net.player_tutorial_finish);
+			World.Call(cb => Net.player_tutorial_finish(Handler(GameCtrl.Instance.currentManager.currentPhase, "requestTutorialFinishSuccess") + cb));
+			Assert.True(Data.player.is_tutorial_finish);
 
 			LoginAs(userId);
 			Player player = Data.player;
@@ -36,5 +46,7 @@ namespace Game.Tests
 			Assert.Equal(DB_TUTORIAL.TUTORIAL7, player.tutorial_idx);
 			Assert.True(player.is_tutorial_finish);
 		}
+
+		static string Step(TutorialOpeningPhase phase) { return Field<object>(phase, "mStep").ToString(); }
 	}
 }

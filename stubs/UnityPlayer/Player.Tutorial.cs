@@ -1,0 +1,49 @@
+// Stand-in for the Unity player (the host): the tutorial's prefab content.
+using System;
+using UnityEngine;
+
+namespace UnityPlayer
+{
+	public static partial class Player
+	{
+		// The tutorial opening phase and the tutorial's dialogs that TutorialCtrl registers.
+		static void RegisterTutorial()
+		{
+			// TutorialOpeningPhase: the reward and deck animations it plays and the panel it slides in.
+			GameObject opening = Prefab("TutorialOpeningPhase", typeof(TutorialOpeningPhase));
+			Child(opening, "RewardAnimation", typeof(Animation));
+			Child(opening, "DeckAnimation", typeof(Animation), typeof(TutorialDeckAnimation));
+			Child(opening, "SlideIn", typeof(UiSlideIn));
+			Resources.Register("Prefabs/Home/TutorialOpeningPhase", opening);
+
+			// The tutorial's dialogs: the window that the whole-window "next" taps, OK dialogs (the review one too), the name
+			// input with its text field (the server's names) and error label, and the windows without a button.
+			GameObject next = TutorialDialog("NextTutorialWindow", typeof(NextTutorialWindow));
+			GameObject window = next.transform.Find("window").gameObject;
+			window.AddComponent<BoxCollider>();
+			window.AddComponent<CtrlObject>();
+			Resources.Register(NextTutorialWindow.PREFAB_PATH, next);
+			Resources.Register(OkTutorialDialog.PREFAB_PATH, TutorialDialog("OkTutorialDialog", typeof(OkTutorialDialog), DialogWindow.DLG_BT_OK));
+			Resources.Register(OkTutorialDialog.L_PREFAB_PATH, TutorialDialog("OkTutorialLDialog", typeof(OkTutorialDialog), DialogWindow.DLG_BT_OK));
+			Resources.Register(OkTutorialDialog.REVIEW_PREFAB_PATH, TutorialDialog("ReviewTutorialDialog", typeof(OkTutorialDialog), DialogWindow.DLG_BT_OK));
+			Resources.Register(TutorialWindow.PREFAB_PATH, TutorialDialog("TutorialWindow", typeof(TutorialWindow)));
+			Resources.Register(TutorialWindow.NOT_TAP_PREFAB_PATH, TutorialDialog("NotTapTutorialWindow", typeof(TutorialWindow)));
+			GameObject name = Dialog("InputPlayerNameDialog", typeof(InputPlayerNameDialog), DialogWindow.DLG_BT_OK);
+			name.transform.Find(DialogWindow.DLG_BT_OK).gameObject.AddComponent<UIButton_EX>();
+			Child(name, "InputPlayerName", typeof(UIInput)).GetComponent<UIInput>().maxChars = GameServer.Server.PlayerNameMax;
+			Child(name, "label_error_text", typeof(UILabel));
+			Resources.Register(InputPlayerNameDialog.PREFAB_PATH, name);
+		}
+
+		// A tutorial window: caption, body and buttons, its window (moved to the positions it holds, one a DIALOG_POSITION)
+		// and the tween that an arrow is attached to.
+		static GameObject TutorialDialog(string name, Type window, params string[] buttons)
+		{
+			GameObject go = Dialog(name, window, buttons);
+			Child(go, "window", typeof(UiScale));
+			TutorialCtrl.DIALOG_POSITION[] positions = (TutorialCtrl.DIALOG_POSITION[])Enum.GetValues(typeof(TutorialCtrl.DIALOG_POSITION));
+			go.GetComponent<TutorialWindow>().positionTransforms = Array.ConvertAll(positions, p => Child(go, p.ToString()).transform);
+			return go;
+		}
+	}
+}
