@@ -7,8 +7,13 @@ public class WebViewObject : MonoBehaviour
 	public string url { get; private set; }
 	public bool visibility { get; private set; }
 
-	// The page would call back with "name:args" messages; no page runs here.
-	public void Init(Action<string> callback) { }
+	Action<string> mCallback;
+
+	// The page calls back with "name:args" messages; no page runs here, only the links the host taps on it.
+	public void Init(Action<string> callback) { mCallback = callback; }
+
+	// A link tapped on the shown page: the page calls back with its message.
+	public void ClickLink(string message) { if (mCallback != null) mCallback(message); }
 
 	public void LoadURL(string url) { this.url = url; }
 

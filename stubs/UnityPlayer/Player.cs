@@ -131,7 +131,7 @@ namespace UnityPlayer
 		}
 
 		// Clicks the active button that this name names (its object's name, or its CtrlObject's strVal), as NGUI's camera
-		// would: OnClick to its object. Returns the object clicked, or null.
+		// would: OnClick to its object; else the link of that name on a shown web page. Returns the object clicked, or null.
 		static GameObject Click(string name)
 		{
 			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
@@ -141,6 +141,13 @@ namespace UnityPlayer
 				if ((button.name != name && (ctrl == null || ctrl.strVal != name)) || (hit != null && !hit.enabled)) continue;
 				button.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
 				return button.gameObject;
+			}
+			// No button: a shown web page takes the tap as the link of that name.
+			foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType(typeof(WebViewObject)))
+			{
+				if (!page.visibility) continue;
+				page.ClickLink(name);
+				return page.gameObject;
 			}
 			return null;
 		}

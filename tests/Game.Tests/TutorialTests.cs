@@ -21,8 +21,8 @@ namespace Game.Tests
 				tutorial.getDeck(DB_TUTORIAL_DECK.TEAM_A).card_list.Select(c => c.card.item_id).OrderBy(id => id));
 			TutorialOpeningPhase opening = Assert.IsType<TutorialOpeningPhase>(GameCtrl.Instance.currentManager.currentPhase);
 
-			Until(() => tutorial.tutorialIdx == DB_TUTORIAL.TUTORIAL2);	// the opening's web page is open: the page's close command
-			Invoke(WebViewCtrl.Instance, "callbackWebViewForPlugin", WebViewCtrl.WEB_CLOSE_CMD);
+			Until(() => tutorial.tutorialIdx == DB_TUTORIAL.TUTORIAL2);	// the opening's web page is open: its close link
+			Tap(WebViewCtrl.WEB_CLOSE_CMD);
 			Until(() => Step(opening) == "INPUT_NICKNAME");
 			Tap("InputPlayerName=坂道");
 			Tap(DialogWindow.DLG_BT_OK);
