@@ -6,10 +6,65 @@ namespace UnityPlayer
 {
 	public static partial class Player
 	{
-		// The common header's prefab holds the widget collection its Awake scans.
+		// The common header and the header windows that setHeaderWindow loads into it.
 		static void RegisterHeader()
 		{
-			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, Prefab("CommonUiHeader", typeof(CommonUiHeaderCtrl), typeof(WidgetCollectionCtrl)));
+			// The common header: the widget collection its Awake scans and the slide that holds the header windows.
+			GameObject header = Prefab("CommonUiHeader", typeof(CommonUiHeaderCtrl), typeof(WidgetCollectionCtrl));
+			Child(header, "UiSlide (Top)");
+			Resources.Register(CommonUiHeaderCtrl.PREFAB_PATH, header);
+
+			// The home screen's header: the player's name and info panels that updateInfo fills.
+			GameObject home = Prefab("HeaderHome", typeof(HeaderHome));
+			Child(Child(home, "HeaderPlayerNamePanel", typeof(HeaderPlayerNamePanelCtrl)), "label_player_name", typeof(UILabel));
+			PlayerInfo(home);
+			Resources.Register(HeaderHome.PREFAB_PATH, home);
+			// The frame header: its caption and back button.
+			Resources.Register(HeaderFrame.PREFAB_PATH, Frame("HeaderFrame", typeof(HeaderFrame)));
+			// The card lists' header: the frame with the sort button, whose sprite shows the order.
+			GameObject sort = Frame("HeaderSort", typeof(HeaderSort));
+			HeaderBt(sort, HeaderSort.EVENT_BT_SORT);
+			Resources.Register(HeaderSort.PREFAB_PATH, sort);
+			// The race lists' header: the frame with the left and right race type buttons and the player's info panel.
+			GameObject race = Frame("HeaderRaceSelect", typeof(HeaderRaceSelect));
+			HeaderBt(race, HeaderRaceSelect.HEADER_LEFT_BT_NAME);
+			HeaderBt(race, HeaderRaceSelect.HEADER_RIGHT_BT_NAME);
+			PlayerInfo(race);
+			Resources.Register(HeaderRaceSelect.PREFAB_PATH, race);
+			// The tutorial race list's header: the frame with the player's info panel.
+			GameObject tutorial = Frame("HeaderRaceSelectTutorial", typeof(HeaderRaceSelectTutorial));
+			PlayerInfo(tutorial);
+			Resources.Register(HeaderRaceSelectTutorial.PREFAB_PATH, tutorial);
+			// The card detail's header: the frame with the card's high school name.
+			GameObject detail = Frame("HeaderCardDetail", typeof(HeaderCardDetail));
+			Child(detail, "label_high_school_name", typeof(UILabel));
+			Resources.Register(HeaderCardDetail.PREFAB_PATH, detail);
+		}
+
+		// A frame header window: its caption and its back button.
+		static GameObject Frame(string name, Type window)
+		{
+			GameObject go = Prefab(name, window);
+			Child(go, "label_caption", typeof(UILabel));
+			Button(go, "bt_com_back", null);
+			return go;
+		}
+
+		// A header button: it sends its own name, its UIButton is enabled or not, and its HeaderButton sets its sprite.
+		static void HeaderBt(GameObject window, string name)
+		{
+			GameObject go = Button(window, name, name).gameObject;
+			go.AddComponent<UIButton>();
+			go.AddComponent<UISprite>();
+			go.AddComponent<HeaderButton>();
+		}
+
+		// The player's info panel: level and experience, race points and their recovery time.
+		static void PlayerInfo(GameObject window)
+		{
+			GameObject info = Child(window, "HeaderPlayerInfoPanel", typeof(HeaderPlayerInfoPanelCtrl));
+			foreach (string label in new[] { "label_player_level", "label_player_next_level_exp", "label_race_point_now", "label_race_point_recovery_count", "label_race_point_recovery_time" }) Child(info, label, typeof(UILabel));
+			foreach (string slider in new[] { "slider_exp", "slider_stamina" }) Child(info, slider, typeof(UISlider));
 		}
 	}
 }

@@ -14,6 +14,7 @@ namespace UnityPlayer
 			// DeckPanel a deck, each with a DeckCardPanel a member and one for the friend's card.
 			GameObject team = Prefab("TeamEditPhase", typeof(TeamEditPhase));
 			DeckList(team);
+			Child(team, "TeamSkillPanel", typeof(TeamSkillPanelCtrl));
 			Resources.Register("Prefabs/Home/TeamEditPhase", team);
 			GameObject raceTeam = Prefab("RaceSelectTeamEditPhase", typeof(RaceSelectTeamEditPhase));
 			DeckList(raceTeam);
@@ -79,12 +80,101 @@ namespace UnityPlayer
 			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Resources.Register(LifeChargeDialog.PREFAB_PATH, life);
+
+			// The team edit phases' pager: a checkbox a deck.
+			Resources.Register(PagerPanelCtrl.PREFAB_PATH, Prefab("PagerPanelItem", typeof(UICheckbox), typeof(BoxCollider)));
+
+			// The card select phases (strengthen, evolution and rebirth bases, rebirth materials): the widget collection their
+			// initPhase scans.
+			foreach (Type select in new[] { typeof(CardStrengthenSelectBasePhase), typeof(CardEvolutionSelectBasePhase), typeof(CardRebirthSelectBasePhase), typeof(CardRebirthSelectMaterialPhase) })
+				Resources.Register("Prefabs/Home/" + select.Name, Prefab(select.Name, typeof(WidgetCollectionCtrl), select));
+
+			// The race list phases: their main slide with the race list's root (and the week list's banner), and the race lists
+			// they load: a drag panel, its grid and the race item each race copies (its button and the sprites it sets); the event
+			// list's info.
+			foreach (Type list in new[] { typeof(RaceSelectNormalRaceListPhase), typeof(RaceSelectWeekRaceListPhase), typeof(RaceSelectEventRaceListPhase), typeof(RaceSelectTutorialRaceListPhase) })
+			{
+				GameObject phase = Prefab(list.Name, list);
+				GameObject slide = Child(phase, "MainSlide", typeof(UiSlideIn));
+				Child(slide, "RaceListRoot");
+				if (list == typeof(RaceSelectWeekRaceListPhase)) Child(Child(slide, "BannerRoot"), "BannerThumb", typeof(UISprite));
+				Resources.Register("Prefabs/Home/" + list.Name, phase);
+			}
+			foreach (string path in new[] { RaceListCtrl.PREFAB_PATH, RaceListCtrl.S_PREFAB_PATH, RaceListCtrl.EVENT_PREFAB_PATH })
+			{
+				GameObject races = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(RaceListCtrl));
+				GameObject item = Button(Child(Child(races, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", null).gameObject;
+				item.AddComponent<RaceSelectRaceItem>();
+				foreach (string sprite in new[] { "sprite_tapwin_card4_x", "sprite_win_label10_x", "sprite_win_label11_x", "sprite_win_label12_x" }) Child(item, sprite, typeof(UISprite));
+				if (path == RaceListCtrl.EVENT_PREFAB_PATH) Child(races, "RaceInfo", typeof(WidgetCollectionCtrl));
+				Resources.Register(path, races);
+			}
+
+			// RaceSelectFriendListPhase: the race info and the supporter list (its panel, grid and the item each supporter copies).
+			GameObject supporters = Prefab("RaceSelectFriendListPhase", typeof(RaceSelectFriendListPhase));
+			Child(supporters, "RaceInfo", typeof(WidgetCollectionCtrl));
+			Child(Child(Child(Child(supporters, "FriendList"), "ListPanel"), "Grid"), "Item");
+			Resources.Register("Prefabs/Home/RaceSelectFriendListPhase", supporters);
+
+			// FriendInfoPhase: its select and greet panels and the switch between them.
+			GameObject friend = Prefab("FriendInfoPhase", typeof(FriendInfoPhase));
+			Child(friend, "FriendInfoSelectPanel", typeof(FriendInfoSelectPanelCtrl));
+			Child(friend, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl));
+			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
+			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
+
+			// PresentListPhase: its widget collection and the present list (its drag panel and grid), laid out empty first.
+			GameObject presents = Prefab("PresentListPhase", typeof(WidgetCollectionCtrl), typeof(PresentListPhase));
+			Child(Child(Child(presents, "PresentPanelList", typeof(PresentPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Resources.Register("Prefabs/Home/PresentListPhase", presents);
+			// A present's panel: its item picture, its receive button and the labels it fills.
+			GameObject present = Prefab("PresentPanelCtrl", typeof(PresentPanelCtrl));
+			Child(present, "sprite_item", typeof(UISprite));
+			Button(present, "bt_receive", null);
+			foreach (string label in new[] { "label_present_name", "label_present_description", "label_present_regdate" }) Child(present, label, typeof(UILabel));
+			Resources.Register(PresentPanelCtrl.PREFAB_PATH, present);
+
+			// NewsListPhase: its widget collection.
+			Resources.Register("Prefabs/Home/NewsListPhase", Prefab("NewsListPhase", typeof(WidgetCollectionCtrl), typeof(NewsListPhase)));
+
+			// ShopPhase: the ad wall button, the menu's drag panel and grid, and the charge labels it binds.
+			GameObject shop = Prefab("ShopPhase", typeof(ShopPhase));
+			Child(shop, "bt_03_noah");
+			Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			ShopPhase menu = shop.GetComponent<ShopPhase>();
+			menu.mReminingRacePointChargeLabelObj = Child(shop, "label_race_point_charge", typeof(UILabel));
+			menu.mReminingContinueChargeLabelObj = Child(shop, "label_continue_charge", typeof(UILabel));
+			menu.mCardMaxNumLabelObj = Child(shop, "label_card_max_num", typeof(UILabel));
+			Resources.Register("Prefabs/Home/ShopPhase", shop);
+
+			// ShopGoodsPhase: the goods list (its drag panel, grid and the goods button each product copies, with its labels and
+			// thumbnail).
+			GameObject goods = Prefab("ShopGoodsPhase", typeof(ShopGoodsPhase));
+			GameObject product = Button(Child(Child(goods, "ListPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "bt_goods", null).gameObject;
+			foreach (string label in new[] { "Goods_Label", "Price_Label", "Description_Label" }) Child(product, label, typeof(UILabel));
+			Child(product, "Thumb", typeof(UISprite));
+			Resources.Register("Prefabs/Home/ShopGoodsPhase", goods);
+
+			// GachaSelectPhase: its info panel, emptied before the gacha list is asked for.
+			GameObject gacha = Prefab("GachaSelectPhase", typeof(GachaSelectPhase));
+			Child(gacha, "GachaSelectInfoPanel", typeof(GachaSelectInfoPanelCtrl));
+			Resources.Register("Prefabs/Home/GachaSelectPhase", gacha);
+
+			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, grid and the item each mission copies).
+			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));
+			Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel"), "Grid"), "Item");
+			Resources.Register("Prefabs/Home/CampainBeginnerListPhase", beginner);
 		}
 
-		// The deck list panel of a team edit phase: the panel, its drag panel and grid.
+		// The deck list panel of a team edit phase (the panel, its drag panel and grid), and the deck select panel with its
+		// arrows, the deck cost panel and the pager that its startPhase and Update set.
 		static void DeckList(GameObject phase)
 		{
 			Child(Child(Child(phase, "DeckListPanel", typeof(DeckListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			GameObject select = Child(phase, "DeckSelectPanel", typeof(DeckSelectPanelCtrl));
+			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(select, arrow, arrow).gameObject.AddComponent<UIButton>();
+			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
+			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
 		}
 	}
 }

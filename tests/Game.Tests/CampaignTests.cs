@@ -62,18 +62,17 @@ namespace Game.Tests
 			Assert.Equal(presents + 1, PresentCount());
 		}
 
-		// InviteMenuPhase as HomeManager builds it, with the invite data that its startPhase asks for, into its handler.
+		// InviteMenuPhase as HomeManager builds it, once its startPhase has registered its dialogs and read the invite data.
 		static InviteMenuPhase InviteMenu()
 		{
 			InviteMenuPhase phase = InHome<InviteMenuPhase>();
-			World.Call(cb => NetworkCtrl.Instance.event_get_invite_data(cb + Handler(phase, "requestEventGetInviteDataSuccess")));
+			World.Until(() => phase.isFinishEntryAnime);
 			return phase;
 		}
 
 		// J21: InviteMenuPhase keeps the player's invite data and shows the code on its panel; a friend's code, sent as the
-		// phase's send button sends it (with its invite id) into its handler, gives both players the reward; the inviter's
-		// phase then keeps the invited player for the invited list. (The handler's result dialog is registered by
-		// startPhase past its header, prefab content that is not here: the handler stops there.)
+		// phase's send button sends it (with its invite id) into its handler, gives both players the reward and shows the
+		// server's message in the phase's dialog; the inviter's phase then keeps the invited player for the invited list.
 		[Fact]
 		public void InviteCodeRewardsBoth()
 		{
@@ -88,7 +87,8 @@ namespace Game.Tests
 			phase = InviteMenu();
 			int presents = PresentCount();
 			int inviteId = Field<InviteMenuPhase.InviteData>(phase, "mInviteData").invite_id;
-			World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb + Handler(phase, "requestEventInputInviteCodeSuccess"), inviteId, code));
+			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(cb => NetworkCtrl.Instance.event_input_invite(cb + Handler(phase, "requestEventInputInviteCodeSuccess"), inviteId, code));
+			Assert.Equal(got.response["result_message"].ToString(), CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(phase, "mOkDialogIdx")).body);
 			Assert.Equal(presents + 1, PresentCount());
 
 			LoginAs(inviter);

@@ -87,14 +87,12 @@ namespace Game.Tests
 			int cost = MstItemCard.getRebirthCost(baseCard, material);
 			Assert.Equal(10000 - 4 * 250, cost);
 
-			CardRebirthConfirmPhase phase = World.InHome<CardRebirthConfirmPhase>();
-			AlbumAfter(phase);
-			// the base panel holds the card before, as startPhase's init of it sets it (startPhase stops before, at its header:
-			// prefab content that is not here)
-			RebirthConfirmBasePanelCtrl panel = Field<RebirthConfirmBasePanelCtrl>(phase, "mRebirthConfirmBasePanelCtrl");
-			typeof(RebirthConfirmBasePanelCtrl).GetProperty("beforeCardBase").SetValue(panel, baseCard);
 			CardRebirthSelectBasePhase.selectBaseCardIdx = idx[0];
 			CardRebirthSelectMaterialPhase.selectMaterialCardIdx = idx[1];
+			CardRebirthConfirmPhase phase = World.InHome<CardRebirthConfirmPhase>();
+			// its startPhase reads the album into its handler, then gives the base panel the selected card
+			RebirthConfirmBasePanelCtrl panel = Field<RebirthConfirmBasePanelCtrl>(phase, "mRebirthConfirmBasePanelCtrl");
+			World.Until(() => panel.beforeCardBase != null);
 			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestRebirthMixSuccess", cb => NetworkCtrl.Instance.rebirth_mix(cb, idx[0], idx[1]));
 			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
 			Assert.Equal(rebirth.result_item_id, CardRebirthEffectPhase.resultCardBag.item_id);

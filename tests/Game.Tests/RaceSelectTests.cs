@@ -43,8 +43,8 @@ namespace Game.Tests
 			return supporter;
 		}
 
-		// RaceSelectTeamEditPhase's "go" for this race, the phase as HomeManager builds it: its deck list laid out as its startPhase
-		// lays it out (startPhase stops before, at its header: prefab content that is not here), the deck focused with its arrow,
+		// RaceSelectTeamEditPhase's "go" for this race, the phase as HomeManager builds it: its deck list (with the supporter's card)
+		// laid out by its startPhase, the deck focused with its arrow,
 		// the leader (if any) moved to the front as the member select does, then the deck_set that its Update sends, into its
 		// handler; that sends race_start into the next, which on a start changes to the Race scene.
 		public static RaceSelectTeamEditPhase Start(int raceId, int deckIdx, int leader = 0)
@@ -52,7 +52,7 @@ namespace Game.Tests
 			Data.setCurrentRaceId(raceId);
 			RaceSelectTeamEditPhase phase = InHome<RaceSelectTeamEditPhase>();
 			DeckListPanelCtrl panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
-			panel.init(Data.getDeckList().Select(d => new Deck(d)).ToList(), Data.player.current_deck_idx, Data.raceSupporter.ace_card);
+			World.Until(() => panel.getDeckList() != null);
 			GameObject arrow = new GameObject("bt_arrow_right");
 			arrow.AddComponent<CtrlObject>().strVal = arrow.name;
 			for (int i = 0; i < deckIdx; i++) phase.receiver(arrow);

@@ -8,14 +8,12 @@ namespace Game.Tests
 {
 	public class TeamTests
 	{
-		// TeamEditPhase as HomeManager builds it, its deck list panel laid out with copies of the player's decks as its startPhase
-		// lays it out (startPhase stops before, at its header: prefab content that is not here).
+		// TeamEditPhase as HomeManager builds it, once its startPhase has laid its deck list panel out with copies of the player's decks.
 		private static TeamEditPhase EditPhase(out DeckListPanelCtrl panel)
 		{
-			DataFrameCtrl data = DataFrameCtrl.Instance;
 			TeamEditPhase phase = World.InHome<TeamEditPhase>();
-			panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
-			panel.init(data.getDeckList().Select(d => new Deck(d)).ToList(), data.player.current_deck_idx, null);
+			DeckListPanelCtrl list = panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
+			World.Until(() => list.getDeckList() != null);
 			return phase;
 		}
 

@@ -53,6 +53,14 @@ namespace Game.Tests
 		public static GameCtrl ToNextScene(GameCtrl game)
 		{
 			Until(() => game.currentManager is HomeManager && game.currentManager.currentPhase && !Net.isRequestApi());
+			// the home screen's own start: its header window up, the requests its startPhase sends (home info, presents) answered,
+			// and the frame in which its startPhase goes on with their data (the header's player info)
+			if (game.currentManager.currentPhase is HomePhase)
+			{
+				Until(() => CommonUiHeaderCtrl.Instance.getHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.HOME) != null);
+				Until(() => !Net.isRequestApi());
+				PlayerLoop.Step();
+			}
 			return game;
 		}
 
