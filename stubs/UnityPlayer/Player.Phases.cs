@@ -182,6 +182,28 @@ namespace UnityPlayer
 			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));
 			Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel"), "Grid"), "Item");
 			Resources.Register("Prefabs/Home/CampainBeginnerListPhase", beginner);
+
+			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
+			// a member in) and the race info panel (its labels, pager, arrows and the carousel of race buttons, each with the
+			// background whose depth tells the front one); the menu buttons it binds, with the badges it sets.
+			GameObject home = Prefab("HomePhase", typeof(HomePhase));
+			GameObject homeSlide = Child(home, "MainSlide", typeof(UiSlideIn));
+			GameObject homeDeck = Child(homeSlide, "HomeDeckPanel", typeof(HomeDeckPanelCtrl));
+			Child(homeDeck, "sprite_team_header", typeof(UISprite));
+			Child(homeDeck, "Grid", typeof(UIGrid_Ex));
+			GameObject raceInfo = Child(homeSlide, "HomeRaceInfoPanel", typeof(HomeRaceInfoPanelCtrl));
+			foreach (string label in new[] { "label_race_info", "label_race_point" }) Child(raceInfo, label, typeof(UILabel));
+			Child(raceInfo, "PagerPanel", typeof(PagerPanelCtrl));
+			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(raceInfo, arrow, null);
+			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
+			carousel.mDragTargetList = new GameObject[4];
+			for (int i = 0; i < carousel.mDragTargetList.Length; i++)
+				Child(carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject, "Background", typeof(UISprite));
+			foreach (string bt in new[] { "bt_beginner", "bt_news", "bt_present" }) Child(Child(Button(home, bt, null).gameObject, "BadgeNum"), "label_num", typeof(UILabel));
+			Button(home, "bt_info", null);
+			Resources.Register("Prefabs/Home/HomePhase", home);
+			// The deck panel's card icon: the button that holds the card (its card picture is the CardIcon above).
+			Resources.Register(HomeCardIconCtrl.PREFAB_PATH, Prefab("HomeCardIcon", typeof(BoxCollider), typeof(CtrlObject), typeof(HomeCardIconCtrl)));
 		}
 
 		// The deck list panel of a team edit phase (the panel, its drag panel and grid), and the deck select panel with its

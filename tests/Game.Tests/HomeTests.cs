@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using GameServer;
 using Xunit;
@@ -11,49 +10,57 @@ namespace Game.Tests
 	{
 		const string USER = "100000001";
 
-		// J7: HomePhase's requests land as the news list, the four race banners (main, event, daily, main) and the present
-		// list it badges; the day's first visit brings the login bonus (into the presents) and the notice, the next does not.
+		// A menu button's badge number in HomePhase.
+		static string Badge(HomePhase home, string button)
+		{
+			return Util.findChildRecursion(Util.findChildRecursion(home.transform, button).transform, "BadgeNum").GetComponentInChildren<UILabel>().text;
+		}
+
+		// J7: HomePhase's own start asks for the home info and presents: its race info shows the first of the four banners
+		// (main, event, daily, main); the day's first visit opens the login bonus window (its reward sent to the presents, which
+		// the news counts) and, that closed, the day's notice; the next start that day neither, and its badges count the news
+		// and the presents.
 		[Fact]
 		public void HomeInfoLandsAsNewsRaceBannersAndTheDaysLoginBonus()
 		{
-			World.Login();
-			Edit(s => s.Table("login_bonus").RemoveAll(x => x.Str("user_id") == USER));
-			HomePhase home = Phase<HomePhase>();
-
-			RequestAPItoMSGP info = (RequestAPItoMSGP)World.Call(cb => Net.player_get_home_info(Handler(home, "requestPlayerGetHomeInfoSuccess") + cb));
-			World.Call(cb => Net.player_get_present_list(Handler(home, "requestPlayerGetPresentListSuccess") + cb));
-			List<Present> presents = Field<List<Present>>(home, "mPresentList");
-			News news = Data.newsList.Find(x => x.news_type == News.NEWS_TYPE.PRESENT);
-			Assert.Equal("(" + presents.Count + "件)", news.count_text);
-			Assert.True(Field<bool>(home, "mPublicNoticeAvailable"));
-			Bonus bonus = Cymemex.Server.Response.Data.createResponseDataList<Bonus>(info.response["bonus_list"] as IList)[0];
-			Assert.Contains(presents, x => x.present_name == bonus.bonus_reward_list[0].title && x.present_type == Present.PRESENT_TYPE.ETC);
-
+			HomePhase home = (HomePhase)World.Login().currentManager.currentPhase;
+			List<Present> presents = Presents();
+			Assert.Equal("(" + presents.Count + "件)", Data.newsList.Find(x => x.news_type == News.NEWS_TYPE.PRESENT).count_text);
 			List<RecentRaceInfo> banners = Field<List<RecentRaceInfo>>(home, "mRecentRaceInfoList");
 			Assert.Equal(4, banners.Count);
 			Assert.Equal(banners[0].race_id, banners[3].race_id);
 			MstRace main = Data.mstRaceAll.getData(banners[0].race_id);
-			Assert.Equal(main.race_name, banners[0].race_info);
-			Assert.Equal(main.race_point.ToString(), banners[0].race_point);
+			Assert.Equal(main.race_name, home.GetComponentInChildren<HomeRaceInfoPanelCtrl>().getLabel("label_race_info").text);
 
-			World.Call(cb => Net.player_get_home_info(Handler(home, "requestPlayerGetHomeInfoSuccess") + cb));
-			World.Call(cb => Net.player_get_present_list(Handler(home, "requestPlayerGetPresentListSuccess") + cb));
+			InScrollWindow bonus = CommonUiDialogCtrl.Instance.getDialog<InScrollWindow>(Field<int>(home, "mBonusDialogIdx"));
+			Assert.Equal("ログインボーナス", bonus.caption);
+			string reward = Util.findChildRecursion(bonus.transform, "00000000").GetComponent<WidgetCollectionCtrl>().getLabel("label_title").text;
+			Assert.Contains(presents, x => x.present_name == reward && x.present_type == Present.PRESENT_TYPE.ETC);
+			Tap("bonus_dialog_close_bt");
+			WebViewObject page = WebViewCtrl.Instance.GetComponent<WebViewObject>();
+			Until(() => page.visibility);
+			Assert.Contains("is_first=1", page.url);
+
+			home = (HomePhase)World.Login().currentManager.currentPhase;
 			Assert.False(Field<bool>(home, "mPublicNoticeAvailable"));
-			Assert.Equal(presents.Count, Field<List<Present>>(home, "mPresentList").Count);
+			Assert.Null(CommonUiDialogCtrl.Instance.getDialog<InScrollWindow>(Field<int>(home, "mBonusDialogIdx")));
+			Assert.Equal(presents.Count.ToString(), Badge(home, "bt_present"));
+			Assert.Equal(Data.newsList.Count.ToString(), Badge(home, "bt_news"));
 		}
 
-		// J7: the life charge dialog's "use item" spends one charge item and fills the race points (HomePhase's handler).
+		// J7: short of race points, the main race's button opens the life charge dialog; its "use life credit" spends one charge
+		// item and fills the race points (HomePhase's handler), and the button then goes on to the race's supporters.
 		[Fact]
 		public void RecoveringRacePointsSpendsAChargeItemAndFillsThePoints()
 		{
-			World.Login();
 			Edit(s => { Row p = s.Player(USER); p["race_point"] = 3; ((Row)p["charge_race_point_item"])["num"] = 1; });
-			HomePhase home = Phase<HomePhase>();
-			World.Call(cb => Net.player_get_home_info(Handler(home, "requestPlayerGetHomeInfoSuccess") + cb));
-			Assert.Equal(3, Data.player.race_point);
+			HomePhase home = (HomePhase)World.Login().currentManager.currentPhase;
 			Assert.Equal(1, Data.player.charge_race_point);
 
-			World.Call(cb => Net.race_recover_race_point(Handler(home, "requestRaceRecoverRacePointSuccess") + cb, false));
+			Tap("bt_race_00");
+			Assert.NotNull(CommonUiDialogCtrl.Instance.getDialog<LifeChargeDialog>(Field<int>(home, "mLifeChargeDialogId")));
+			Tap(LifeChargeDialog.EVENT_BT_USE_LIFE_CREDIT);
+			Until(() => GameCtrl.Instance.currentManager.currentPhase is RaceSelectFriendListPhase);
 			Assert.Equal(Data.player.race_point_max, Data.player.race_point);
 			Assert.Equal(0, Data.player.charge_race_point);
 		}

@@ -11,24 +11,22 @@ namespace Game.Tests
 			return System.Array.Find(SoundCtrl.Instance.GetComponentsInChildren<AudioSource>(), a => a.clip && a.clip.name == clip);
 		}
 
-		// J26: the volumes kept in local data (options) are applied when it loads; a BGM started by id loads its sound bundle
-		// through AssetCtrl and loops through the BGM track at that volume, follows a volume change, and stops.
+		// J26: the BGM that HomePhase's start plays by id (BGM02) has loaded its sound bundle through AssetCtrl and loops
+		// through the BGM track; the volumes kept in local data (options) are applied when it loads; the BGM follows a volume
+		// change, and stops.
 		[Fact]
 		public void BgmPlaysThroughItsTrackAtTheOptionVolumeAndStops()
 		{
 			World.Login();
+			SoundCtrl sound = SoundCtrl.Instance;
+			AudioSource source = Source("bgm02");
+			Assert.Equal("bgm02", sound.getPlayBgmName());
+			Assert.True(source.isPlaying && source.loop);
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			data.localData.bgmVolume = 35;
 			data.localData.seVolume = 60;
 			Assert.True(data.localData.save());
 			Assert.True(data.loadLocalData());
-			SoundCtrl sound = SoundCtrl.Instance;
-
-			int bgm = sound.playBgm(SoundDefine.SOUND_ID.BGM02, false);
-			World.Until(() => sound.isPlaySound(bgm) && Source("bgm02"));	// after the Title's BGM01
-			AudioSource source = Source("bgm02");
-			Assert.Equal("bgm02", sound.getPlayBgmName());
-			Assert.True(source.loop);
 			Assert.Equal(0.35f, source.volume, 3);
 
 			SoundCtrl.bgmVolume = 80;

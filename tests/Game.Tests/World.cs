@@ -53,14 +53,11 @@ namespace Game.Tests
 		public static GameCtrl ToNextScene(GameCtrl game)
 		{
 			Until(() => game.currentManager is HomeManager && game.currentManager.currentPhase && !Net.isRequestApi());
-			// the home screen's own start: its header window up, the requests its startPhase sends (home info, presents) answered,
-			// and the frame in which its startPhase goes on with their data (the header's player info)
-			if (game.currentManager.currentPhase is HomePhase)
-			{
-				Until(() => CommonUiHeaderCtrl.Instance.getHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.HOME) != null);
-				Until(() => !Net.isRequestApi());
-				PlayerLoop.Step();
-			}
+			// the home screen's own start: its startPhase run to its end (the home info and presents it asks for answered, the
+			// header, deck, badges and race info set, its entry played), and what it loads then (the day's login bonus window's
+			// pictures) answered
+			if (game.currentManager.currentPhase is HomePhase home)
+				Until(() => home.isFinishEntryAnime && !Net.isRequestApi());
 			return game;
 		}
 
