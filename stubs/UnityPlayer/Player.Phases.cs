@@ -134,9 +134,15 @@ namespace UnityPlayer
 			Child(Child(Child(Child(supporters, "FriendList"), "ListPanel"), "Grid"), "Item");
 			Resources.Register("Prefabs/Home/RaceSelectFriendListPhase", supporters);
 
-			// FriendInfoPhase: its select and greet panels and the switch between them.
+			// FriendInfoPhase: its select and greet panels and the switch between them; the select panel's buttons (the favourite
+			// button's picture and label show whether the friend is a favourite).
 			GameObject friend = Prefab("FriendInfoPhase", typeof(FriendInfoPhase));
-			Child(friend, "FriendInfoSelectPanel", typeof(FriendInfoSelectPanelCtrl));
+			GameObject friendSelect = Child(friend, "FriendInfoSelectPanel", typeof(FriendInfoSelectPanelCtrl));
+			GameObject favorite = Button(friendSelect, "bt_friend_favorite", null).gameObject;
+			Child(favorite, "sprite_bt", typeof(UISprite));
+			Child(favorite, "label_bt", typeof(UILabel));
+			Button(friendSelect, "bt_friend_release", null);
+			Button(friendSelect, "bt_friend_greet", null);
 			Child(friend, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl));
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
@@ -155,10 +161,11 @@ namespace UnityPlayer
 			// NewsListPhase: its widget collection.
 			Resources.Register("Prefabs/Home/NewsListPhase", Prefab("NewsListPhase", typeof(WidgetCollectionCtrl), typeof(NewsListPhase)));
 
-			// ShopPhase: the ad wall button, the menu's drag panel and grid, and the charge labels it binds.
+			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge button (told by name), and
+			// the charge labels it binds.
 			GameObject shop = Prefab("ShopPhase", typeof(ShopPhase));
 			Child(shop, "bt_03_noah");
-			Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Button(Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "bt_00_racepoint_charge", null);
 			ShopPhase menu = shop.GetComponent<ShopPhase>();
 			menu.mReminingRacePointChargeLabelObj = Child(shop, "label_race_point_charge", typeof(UILabel));
 			menu.mReminingContinueChargeLabelObj = Child(shop, "label_continue_charge", typeof(UILabel));
@@ -173,10 +180,29 @@ namespace UnityPlayer
 			Child(product, "Thumb", typeof(UISprite));
 			Resources.Register("Prefabs/Home/ShopGoodsPhase", goods);
 
-			// GachaSelectPhase: its info panel, emptied before the gacha list is asked for.
+			// GachaSelectPhase: its info panel (emptied before the gacha list is asked for, then an item a gacha group), the banner
+			// list (its drag panel and grid, a banner a group) and the pager.
 			GameObject gacha = Prefab("GachaSelectPhase", typeof(GachaSelectPhase));
 			Child(gacha, "GachaSelectInfoPanel", typeof(GachaSelectInfoPanelCtrl));
+			Child(Child(Child(gacha, "GachaBannerPanelList", typeof(GachaBannerPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Child(gacha, "PagerPanel", typeof(PagerPanelCtrl));
 			Resources.Register("Prefabs/Home/GachaSelectPhase", gacha);
+			// A gacha banner: its picture.
+			GameObject banner = Prefab("GachaBannerPanel", typeof(GachaBannerPanelCtrl));
+			Child(banner, "sprite_banner", typeof(UISprite));
+			Resources.Register(GachaBannerPanelCtrl.PREFAB_PATH, banner);
+			// A gacha group's info item: the cost panel it slides in, the law button and the cost label and its background that it
+			// shows or hides.
+			GameObject gachaInfo = Prefab("GachaSelectInfoPanelItem", typeof(GachaSelectInfoPanelItemCtrl));
+			Child(gachaInfo, "GachaSelectInfoCost", typeof(UiSlideIn));
+			Button(gachaInfo, "bt_law", null);
+			Child(gachaInfo, "label_have_cost", typeof(UILabel));
+			Child(gachaInfo, "label_bg");
+			Resources.Register(GachaSelectInfoPanelItemCtrl.PREFAB_PATH, gachaInfo);
+			// A gacha's play button in its item: its slide and the button, which the item's gacha enables.
+			GameObject gachaPlay = Prefab("GachaSelectInfoButton", typeof(GachaSelectInfoButtonCtrl), typeof(UiSlideIn));
+			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
+			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
 
 			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, grid and the item each mission copies).
 			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));

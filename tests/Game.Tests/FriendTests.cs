@@ -24,6 +24,16 @@ namespace Game.Tests
 			Handle<FriendListPhase>("requestPlayerGetFriendListSuccess", World.Call(Net.player_get_friend_list));
 		}
 
+		// FriendInfoPhase as its manager builds it, for the friend picked as FriendListPhase's panel does; its startPhase's own
+		// request (the event parameters) answered.
+		static FriendInfoPhase Info(PlayerFriend friend)
+		{
+			FriendInfoPhase.setFriend(friend, friend.is_favorite);
+			FriendInfoPhase info = InHome<FriendInfoPhase>();
+			World.Until(() => Data.eventParamList.Count > 0 && !Net.isRequestApi());
+			return info;
+		}
+
 		static List<FriendRequest> Pending()
 		{
 			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
@@ -54,8 +64,7 @@ namespace Game.Tests
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_agree_friend(cb, request.player.user_id, ""))));
 			ReadFriends();
 			Assert.True(DataFrameCtrl.Instance.isFriend(a));
-			FriendInfoPhase.setFriend(DataFrameCtrl.Instance.getFriend(a), false);	// as FriendListPhase's friend panel does
-			FriendInfoPhase info = Handle<FriendInfoPhase>("requestEventGetParameterListSuccess", World.Call(Net.event_get_parameter_list));
+			FriendInfoPhase info = Info(DataFrameCtrl.Instance.getFriend(a));
 			int points = DataFrameCtrl.Instance.player.friend_point;
 			int credited = points + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
 			World.Call(cb => Net.player_send_comment(cb + Handler(info, "requestPlayerSendCommentSuccess"), a, "こんにちは"));
@@ -114,11 +123,11 @@ namespace Game.Tests
 			Assert.False(DataFrameCtrl.Instance.isFriend(a));
 		}
 
-		// A friend removed from FriendInfoPhase: its handler says so in its dialog (from the dialog table), and the friend lists
-		// (FriendListPhase's handler) of both no longer hold the other. (The favourite's handler shows it on FriendInfoPhase's
-		// select panel, prefab content that is not here.)
+		// On FriendInfoPhase, a friend made a favourite and back: its handlers show it on the select panel's favourite button.
+		// Removed there: its handler says so in its dialog (from the dialog table), and the friend lists (FriendListPhase's
+		// handler) of both no longer hold the other.
 		[Fact]
-		public void RemovedFriendLeavesBothLists()
+		public void FavouriteShowsAndRemovedFriendLeavesBothLists()
 		{
 			World.Login();
 			(string aDevice, string a) = NewAccount();
@@ -129,9 +138,12 @@ namespace Game.Tests
 			World.Call(cb => Net.player_agree_friend(cb, a, ""));
 			ReadFriends();
 			PlayerFriend friend = DataFrameCtrl.Instance.getFriend(a);
-			FriendInfoPhase.setFriend(friend, friend.is_favorite);
-
-			FriendInfoPhase info = Phase<FriendInfoPhase>();
+			FriendInfoPhase info = Info(friend);
+			UILabel favourite = Util.findChildRecursion(info.transform, "bt_friend_favorite").GetComponentInChildren<UILabel>();
+			World.Call(cb => Net.player_set_favorite(cb + Handler(info, "requestPlayerSetFavoriteSuccess"), a));
+			Assert.Equal("お気に入り中", favourite.text);
+			World.Call(cb => Net.player_unset_favorite(cb + Handler(info, "requestPlayerUnSetFavoriteSuccess"), a));
+			Assert.Equal("お気に入りに追加", favourite.text);
 			World.Call(cb => Net.player_unset_friend(cb + Handler(info, "requestPlayerUnsetFriendSuccess"), a));
 			Assert.Equal(friend.player_name + "さんとのフレンドを解除しました", CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(info, "mReleaseCompleteDialogId")).body);
 			ReadFriends();

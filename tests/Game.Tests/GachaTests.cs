@@ -1,10 +1,12 @@
+using System;
 using Xunit;
 using static Game.Tests.PrivateMembers;
 using static Game.Tests.World;
 
 namespace Game.Tests
 {
-	// J17: gacha. The phases' screens are prefab content; their requests and success handlers run here.
+	// J17: gacha. GachaSelectPhase as the Home scene's manager builds it (its startPhase asks for the gacha list); the draws'
+	// replies go to its own handlers.
 	public class GachaTests
 	{
 		static string User;
@@ -25,14 +27,14 @@ namespace Game.Tests
 			lock (World.Server.Store) return World.Server.Store.Cards.FindAll(c => c.Str("user_id") == User).Count;
 		}
 
-		// GachaSelectPhase's start: gacha_get_list into its gacha list; then its button names the gacha to play.
-		static GachaSelectPhase SelectPhase(Gacha.GACHA_TYPE type, out Gacha gacha)
+		// GachaSelectPhase as its manager builds it, once its startPhase has the gacha list (gacha_get_list); the gacha of this
+		// type, named as the gacha to play when picked (as its play button does).
+		static GachaSelectPhase SelectPhase(Gacha.GACHA_TYPE type, out Gacha gacha, bool picked = true)
 		{
-			GachaSelectPhase phase = Phase<GachaSelectPhase>();
-			GachaSelectPhase.gachaGroup = new GachaGroup();
-			Invoke(phase, "requestGetGachaListSuccess", World.Call(NetworkCtrl.Instance.gacha_get_list));
+			GachaSelectPhase phase = InHome<GachaSelectPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
 			gacha = GachaSelectPhase.gachaList.Find(g => g.gacha_type == type);
-			SetField(phase, "mPlayingGacha", gacha);
+			if (picked) SetField(phase, "mPlayingGacha", gacha);
 			return phase;
 		}
 
@@ -65,8 +67,8 @@ namespace Game.Tests
 		}
 
 		// Fewer friend points than play_cost: refused with GACHA_LACK_FP in a state-OK reply. GachaSelectPhase's handler takes
-		// it as a failure and opens its error dialog (its button is prefab content that is not here, so the handler stops
-		// there); the player's data is not updated, nothing is drawn or spent.
+		// it as a failure and shows the server's message in its error dialog; the player's data is not updated, nothing is
+		// drawn or spent.
 		[Fact]
 		public void DrawWithoutEnoughPointsIsRefused()
 		{
@@ -79,26 +81,30 @@ namespace Game.Tests
 			RequestBase reply = World.Call(cb => NetworkCtrl.Instance.gacha_play(cb + Handler(phase, "requestPlayGachaSuccess"), gacha.gacha_id, GachaSelectPhase.EXCHANGE_ITEM.NO_USE));
 
 			Assert.Equal(Head.ERROR_CODE.GACHA_LACK_FP, reply.head.err_code);
-			Assert.NotNull(CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(phase, "mCommonErrorDialogId")));
+			Assert.Equal(reply.head.err_msg, ErrorDialog(phase).body);
 			Assert.Equal(points, DataFrameCtrl.Instance.player.friend_point);
 			Assert.Null(DataFrameCtrl.Instance.cardGachaList);
 			Assert.Equal(cards, ServerCards());
 			Assert.Equal(gacha.play_cost - 1, FriendPoints());
 		}
 
-		// A paid gacha: gacha_purchase_check allows it, the phase starts the store purchase, the store stand-in answers
-		// unpaid (cancelled): no payment_gacha_play, no card, and the phase lets go of the gacha.
+		// A paid gacha's play button: the phase asks in its play question, for the price; its purchase button: gacha_purchase_check
+		// allows it, the phase starts the store purchase, the store stand-in answers unpaid (cancelled): no payment_gacha_play,
+		// no card, and the phase lets go of the gacha.
 		[Fact]
 		public void PaidDrawStaysUnpaid()
 		{
 			User = NewPlayer("shop-");
-			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.PURCHASE, out Gacha gacha);
+			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.PURCHASE, out Gacha gacha, false);
 			int cards = ServerCards();
 			int payments = Payments();
 
-			RequestBase check = World.Call(cb => NetworkCtrl.Instance.gacha_purchase_check(cb, gacha.gacha_id));
-			Assert.Equal(Head.ERROR_CODE.NONE, check.head.err_code);
-			Invoke(phase, "requestGachaPurchaseCheckSuccess", check);
+			GachaSelectInfoButtonCtrl play = Array.Find(phase.GetComponentsInChildren<GachaSelectInfoButtonCtrl>(), b => b.gacha.gacha_id == gacha.gacha_id);
+			Util.findChildRecursion(play.transform, "bt_gacha").SendMessage("OnClick");
+			GachaPlayConfirmDialog question = CommonUiDialogCtrl.Instance.getDialog<GachaPlayConfirmDialog>(Field<int>(phase, "mGachaPlayConfirmDialogId"));
+			Assert.Equal("[FFFF00]300[-]円で[FFFF00]1回[-]分購入しますか？", question.widgetCtrl.getLabel("label_purchase_body").text);
+			World.Until(() => !CommonUiDialogCtrl.Instance.isPlayDialog());
+			Tap(GachaPlayConfirmDialog.DLG_BT_PURCHASE);
 			World.Until(() => Field<object>(phase, "mPlayingGacha") == null);
 
 			Assert.True(InAppPurchaseCtrl.Instance.misCanceled);

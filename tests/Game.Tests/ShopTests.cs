@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.PrivateMembers;
@@ -6,8 +5,9 @@ using static Game.Tests.World;
 
 namespace Game.Tests
 {
-	// J18: shop and in-app purchase. The shop screens are prefab content and their dialog texts an asset that is not here:
-	// the goods list runs as ShopPhase starts it, a purchase runs in ShopGoodsPhase's own steps from its purchase check on.
+	// J18: shop and in-app purchase. ShopPhase and ShopGoodsPhase as the Home scene's manager builds them: the goods list
+	// comes in ShopPhase's own steps, a purchase runs in ShopGoodsPhase's own steps from its goods button on, and each ends
+	// in the phase's dialog.
 	public class ShopTests
 	{
 		static string User;
@@ -25,27 +25,33 @@ namespace Game.Tests
 			}
 		}
 
-		// ShopPhase's first step: InAppPurchaseCtrl gets shop_get_list and the store's products.
-		static InAppPurchaseCtrl Goods()
+		// ShopPhase once its own steps have the goods list (shop_get_list and the store's products) and wait for a choice.
+		static ShopPhase Shop()
 		{
-			InAppPurchaseCtrl iap = InAppPurchaseCtrl.Instance;
-			iap.getGoodsList();
-			World.Until(() => !iap.misProccessing);
-			return iap;
+			ShopPhase shop = InHome<ShopPhase>();
+			World.Until(() => shop.isFinishEntryAnime && Step(shop) == "WAIT");
+			return shop;
 		}
 
-		// ShopGoodsPhase once its confirm dialog is answered: the race point goods chosen, the purchase check next.
-		static ShopGoodsPhase Buy(InAppPurchaseCtrl iap)
+		// ShopPhase's race point charge button, then ShopGoodsPhase's goods button (the grid's copy): its purchase check next.
+		static ShopGoodsPhase Buy()
 		{
-			ShopGoodsPhase phase = Phase<ShopGoodsPhase>();
-			SetField(phase, "mSelectedProductIdx", iap.mAvailableGoodsList.FindIndex(g => g.mShopGoods.mItemType == RACE_POINT_RECOVER));
-			SetField(phase, "mStep", Enum.Parse(Field<object>(phase, "mStep").GetType(), "WAIT_PURCHASE_CHECK_START"));
+			Tap("bt_00_racepoint_charge");
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is ShopGoodsPhase goods && goods.isFinishEntryAnime);
+			ShopGoodsPhase phase = (ShopGoodsPhase)GameCtrl.Instance.currentManager.currentPhase;
+			phase.receiver(Field<GameObject>(phase, "mListGridObj").transform.GetChild(0).gameObject);
 			return phase;
 		}
 
-		static string Step(ShopGoodsPhase phase)
+		static string Step(BasePhase phase)
 		{
 			return Field<object>(phase, "mStep").ToString();
+		}
+
+		// The body of the phase's dialog kept under this id field.
+		static string Body(BasePhase phase, string dialogId)
+		{
+			return CommonUiDialogCtrl.Instance.getDialog<FrameWindow>(Field<int>(phase, dialogId)).body;
 		}
 
 		// J18: the shop list comes back as ShopPhase reads it: goods for its three buttons, so none is marked full.
@@ -53,75 +59,72 @@ namespace Game.Tests
 		public void ShopListComesBack()
 		{
 			User = NewPlayer("shop-");
-			InAppPurchaseCtrl iap = Goods();
+			ShopPhase shop = Shop();
 
 			foreach (int type in new[] { 2, 3, 4 })
-				Assert.Contains(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "");
-			ShopPhase shop = Phase<ShopPhase>();
-			Invoke(shop, "updateShopGoodsAvailableState");
+				Assert.Contains(InAppPurchaseCtrl.Instance.mAvailableGoodsList, g => g.mShopGoods.mItemType == type && g.mShopGoods.mProductID != "");
 			Assert.False(Field<bool>(shop, "mIsLifeChargeNumFull"));
 			Assert.False(Field<bool>(shop, "mIsContinueChargeNumFull"));
 			Assert.False(Field<bool>(shop, "mIsCardNumMaxFull"));
 		}
 
-		// Charges at the item's num_max: the goods leave the list, and a purchase chosen from the older list is refused by
-		// shop_purchase_check with SHOP_DISABLE, so ShopGoodsPhase shows the server's message and never opens the store.
+		// Charges at the item's num_max: a purchase chosen from the older list is refused by shop_purchase_check with
+		// SHOP_DISABLE, so ShopGoodsPhase shows the server's message and never opens the store; the shop, opened again, marks
+		// the race point goods full.
 		[Fact]
 		public void FullGoodsAreNotOfferedNorBought()
 		{
 			User = NewPlayer("shop-");
-			InAppPurchaseCtrl iap = Goods();
+			Shop();
 			Charges(99);
-			ShopGoodsPhase phase = Buy(iap);
+			ShopGoodsPhase phase = Buy();
 			World.Until(() => Step(phase) == "PURCHASE_CHECK_FAILED");
-			Assert.False(iap.misCanceled);
+			Assert.Equal("この商品は現在購入できません\nエラーコード 2400", Body(phase, "mOkDialog2Idx"));
+			Assert.False(InAppPurchaseCtrl.Instance.misCanceled);
 			Assert.Equal(99, Charges());
 
-			Goods();
-			Assert.DoesNotContain(iap.mAvailableGoodsList, g => g.mShopGoods.mItemType == RACE_POINT_RECOVER);
+			Assert.True(Field<bool>(Shop(), "mIsLifeChargeNumFull"));
 		}
 
-		// The store stand-in answers unpaid: ShopGoodsPhase takes the cancel branch, sends no shop_buy, nothing is credited.
+		// The store stand-in answers unpaid: ShopGoodsPhase takes the cancel branch and says so, sends no shop_buy, nothing is
+		// credited.
 		[Fact]
 		public void PurchaseStaysUnpaidAndBuysNothing()
 		{
 			User = NewPlayer("shop-");
 			int charges = Charges();
 			int payments = Payments(User);
-			InAppPurchaseCtrl iap = Goods();
-			ShopGoodsPhase phase = Buy(iap);
+			Shop();
+			ShopGoodsPhase phase = Buy();
 
-			World.Until(() => iap.misCanceled && !iap.misProccessing);
-			PlayerLoop.RunUntil(() => false, 10);
+			World.Until(() => Step(phase) == "PURCHASE_CANCEL");
 
-			Assert.NotEqual("WAIT_REQUEST", Step(phase));
+			Assert.Equal("レースポイント回復の購入をキャンセルしました", Body(phase, "mOkDialogIdx"));
 			Assert.Equal(charges, Charges());
 			Assert.Equal(charges, DataFrameCtrl.Instance.player.charge_race_point);
 			Assert.Equal(payments, Payments(User));
-			UnityEngine.Object.Destroy(phase.gameObject);
 		}
 
 		// With the test's own calls setting the store stand-in to pay and the server stand-in to take its receipt: the store's
-		// receipt goes to shop_buy, which verifies it and credits the goods; the phase takes the player from the reply and
-		// consumes the product.
+		// receipt goes to shop_buy, which verifies it and credits the goods; the phase takes the player from the reply,
+		// consumes the product and shows what was bought.
 		[Fact]
 		public void PaidPurchaseIsCredited()
 		{
 			User = NewPlayer("shop-");
 			int charges = Charges();
 			int payments = Payments(User);
-			InAppPurchaseCtrl iap = Goods();
+			Shop();
+			ShopGoodsPhase phase;
 			InAppPurchase.testPays = World.Server.testVerifies = true;
 			try
 			{
-				ShopGoodsPhase phase = Buy(iap);
-				World.Until(() => DataFrameCtrl.Instance.player.charge_race_point == charges + 1);
-				World.Until(() => !iap.misProccessing);
-				UnityEngine.Object.Destroy(phase.gameObject);
+				phase = Buy();
+				World.Until(() => Step(phase) == "COMPLETE_PURCHASE");
 			}
 			finally { InAppPurchase.testPays = World.Server.testVerifies = false; }
 
-			Assert.False(iap.misError);
+			Assert.Equal("レースポイント回復を1個購入しました\n所持数 " + charges + "→" + (charges + 1), Body(phase, "mOkDialogIdx"));
 			Assert.Equal(charges + 1, Charges());
 			Assert.Equal(payments + 1, Payments(User));
 		}
