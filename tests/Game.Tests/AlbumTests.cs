@@ -9,10 +9,10 @@ namespace Game.Tests
 	// J22 card album (DictionaryListPhase) and its rewards.
 	public class AlbumTests
 	{
-		// J22: DictionaryListPhase (as HomeManager builds it) shows every album card the player has had (a sold card too) as
-		// got, the rest not (1002 among the panels its list lays out at once, 1007 among those it adds frame by frame); its
-		// reward panel counts the cards still to collect. The reward reached is received: the phase opens its result
-		// dialog, and the album read again counts towards the next reward.
+		// J22: DictionaryListPhase (as HomeManager builds it) reads the album in its startPhase and shows every album card the
+		// player has had (a sold card too) as got, the rest not (1002 among the panels its list lays out at once, 1007 among
+		// those it adds frame by frame); its reward panel counts the cards still to collect. The reward reached is received:
+		// the phase opens its result dialog, and the album read again counts towards the next reward.
 		[Fact]
 		public void AlbumShowsTheCardsHadAndGivesItsReward()
 		{
@@ -25,7 +25,6 @@ namespace Game.Tests
 			DictionaryListPhase phase = InHome<DictionaryListPhase>();
 			DictionaryCardPanelListCtrl cards = Field<DictionaryCardPanelListCtrl>(phase, "mDictionaryCardPanelListCtrl");
 			DictionaryRewardPanelCtrl reward = Field<DictionaryRewardPanelCtrl>(phase, "mDictionaryRewardPanelCtrl");
-			World.Call(cb => Net.player_get_album_list(cb + Handler(phase, "requestPlayerGetAlbumListSuccess")));
 			int albums = Data.mstCardAlbumAll.albumListCount;
 			World.Until(() => cards.GetComponentsInChildren<CardPanelCtrl>().Length == albums);
 			List<int> got = Enumerable.Range(0, albums).Select(i => cards.getCardPanelCtrl(i)).Where(p => p.isGetCard).Select(p => p.itemBase.item_id).ToList();

@@ -10,15 +10,15 @@ namespace Game.Tests
 	// J20 campaigns (serial codes, beginner missions, review) and J21 invites.
 	public class CampaignTests
 	{
-		// J20: the serial banner list holds the running campaigns; a serial sent into CampaignSerialInputPhase's handler shows
-		// the server's result and its present arrives; sent again, the handler shows the server's refusal and nothing more
-		// arrives.
+		// J20: CampaignSerialInputPhase (as HomeManager builds it) reads the running campaigns' banners in its startPhase; a
+		// serial sent into its handler shows the server's result and its present arrives; sent again, the handler shows the
+		// server's refusal and nothing more arrives.
 		[Fact]
 		public void SerialGivesItsRewardOnce()
 		{
 			NewPlayer();
-			CampaignSerialInputPhase phase = Phase<CampaignSerialInputPhase>(runInitPhase: true);
-			Invoke(phase, "requestEventGetSerialDataSuccess", World.Call(NetworkCtrl.Instance.event_get_serial_data));
+			CampaignSerialInputPhase phase = InHome<CampaignSerialInputPhase>();
+			World.Until(() => Field<List<string>>(phase, "mBannerFileList").Count > 0);
 			Assert.Equal(new List<string> { "banner_serial_01" }, Field<List<string>>(phase, "mBannerFileList"));
 
 			int presents = PresentCount();
@@ -32,16 +32,16 @@ namespace Game.Tests
 			Assert.Equal(presents + 1, PresentCount());
 		}
 
-		// J20: a mission's button writes the review while the mission is not clear; the reward is then received once.
+		// J20: CampainBeginnerListPhase (as HomeManager builds it) reads the missions in its startPhase; a mission's button
+		// writes the review while the mission is not clear; pressed again, it receives the reward once (the phase's result
+		// dialog says so) and the list read again shows it received.
 		[Fact]
 		public void BeginnerMissionRewardAfterReview()
 		{
 			NewPlayer();
-			CampainBeginnerListPhase phase = Phase<CampainBeginnerListPhase>();
-			SetField(phase, "mItemObjList", new List<GameObject>());
+			CampainBeginnerListPhase phase = InHome<CampainBeginnerListPhase>();
 			Func<PlayerBegginerAchievement> review = () => Field<List<PlayerBegginerAchievement>>(phase, "mAchievementList").Find(a => a.scene_type == PlayerBegginerAchievement.SCENE_TYPE.REVIEW);
-			Invoke(phase, "requestBegginerAchievementList");
-			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
+			World.Until(() => review() != null);
 			Assert.False(review().is_clear);
 
 			int presents = PresentCount();
@@ -53,11 +53,9 @@ namespace Game.Tests
 			Assert.True(review().is_clear && !review().is_receive);
 			Assert.Equal(presents, PresentCount());
 
-			// the reward request as the phase makes it (its result dialog is prefab content)
-			int id = review().achievement_id;
-			Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => NetworkCtrl.Instance.player_beginner_achievement_get_reward(cb, id)).head.err_code);
-			Invoke(phase, "requestBegginerAchievementList");
+			phase.StartCoroutine(phase.receiver(button.gameObject));
 			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
+			Assert.EndsWith("をプレゼントBOXに送りました", CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(phase, "mDialogIdx")).body);
 			Assert.True(review().is_receive);
 			Assert.Equal(presents + 1, PresentCount());
 		}

@@ -8,9 +8,9 @@ namespace Game.Tests
 {
 	public class CardMixTests
 	{
-		// J13: the confirm phase reads the event parameters, the game computes the cost from them (a 50% SYNTHETIC_COST_DOWN here);
-		// strengthen_mix takes that cost and the materials; the phase's handler hands the base and a copy of the materials on to
-		// the effect phase and clears its selection.
+		// J13: the confirm phase (as HomeManager builds it) reads the event parameters in its startPhase, the game computes the
+		// cost from them (a 50% SYNTHETIC_COST_DOWN here); strengthen_mix takes that cost and the materials; the phase's handler
+		// hands the base and a copy of the materials on to the effect phase and clears its selection.
 		[Fact]
 		public void StrengthenAtTheComputedCostRaisesTheBaseCard()
 		{
@@ -18,20 +18,18 @@ namespace Game.Tests
 			long baseIdx = idx[0];
 			List<long> mats = new List<long> { idx[1], idx[2] };
 			DataFrameCtrl data = DataFrameCtrl.Instance;
-			CardStrengthenConfirmPhase phase = World.Phase<CardStrengthenConfirmPhase>();
 			Row discount;
 			lock (World.Server.Store) discount = World.Server.Store.Table("event_params").Find(x => x.Int("target_param_type") == (int)EventParam.TARGET_PARAM_TYPE.SYNTHETIC_COST_DOWN);
 			object rate = discount["rate"];
-			int cost;
+			const int cost = 100;	// half the cost of 2 materials at level 1
 			try
 			{
 				lock (World.Server.Store) discount["rate"] = 5000;
-				CardWorld.CallInto(phase, "requestEventGetParameterListSuccess", cb => NetworkCtrl.Instance.event_get_parameter_list(cb));
-				cost = MstItemCard.getStrengthenCost(data.getBagCard(baseIdx).level, mats.Count);
-				Assert.Equal(100, cost);
-
 				CardStrengthenSelectBasePhase.selectBaseCardIdx = baseIdx;
 				CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList = new List<long>(mats);
+				CardStrengthenConfirmPhase phase = World.InHome<CardStrengthenConfirmPhase>();
+				World.Until(() => MstItemCard.getStrengthenCost(data.getBagCard(baseIdx).level, mats.Count) == cost);
+
 				RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestStrengthenMixSuccess", cb => NetworkCtrl.Instance.strengthen_mix(cb, baseIdx, mats.ToArray()));
 				Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
 				Assert.Equal(baseIdx, Static<long>(typeof(CardStrengthenEffectPhase), "mTargetCardIdx"));
@@ -98,11 +96,9 @@ namespace Game.Tests
 			Assert.Equal(rebirth.result_item_id, CardRebirthEffectPhase.resultCardBag.item_id);
 			Assert.Equal(baseCard.item_id, CardRebirthEffectPhase.baseCardItemId);
 			Assert.Equal(20000 - cost, data.player.money);
-			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardRebirthEffectPhase);
-
-			CardWorld.Reload();
+			// the effect phase's startPhase reloads the cards: the base and the material gone, the new card kept
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardRebirthEffectPhase && idx.TrueForAll(i => data.getBagCard(i) == null));
 			Assert.NotNull(data.getBagCard(CardRebirthEffectPhase.resultCardBag.card_idx));
-			Assert.All(idx, i => Assert.Null(data.getBagCard(i)));
 			Assert.Contains(rebirth.result_item_id, AlbumAfter(phase));
 		}
 

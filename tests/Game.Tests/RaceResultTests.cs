@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -33,9 +32,9 @@ namespace Game.Tests
 		}
 
 		// J11: the reported race: money, exp and the boss's card go to the player (marked new only if the player never had
-		// it), the supporter's friend points too, as RaceResultResultPhase reloads them (its screen stops at its header,
-		// prefab content); the race's record, as the race list and race info read it, shows it cleared with its battle
-		// points, its rank and the boss reward got.
+		// it), the supporter's friend points too, as RaceResultResultPhase's startPhase reloads them (its screen then stops
+		// at its result effects, prefab content); the race's record, as the race list phase (as HomeManager builds it) reads
+		// it, shows it cleared with its battle points, its rank and the boss reward got.
 		[Fact]
 		public void ReportedRaceRewardsThePlayerAndKeepsTheRecord()
 		{
@@ -44,9 +43,7 @@ namespace Game.Tests
 			int rewardId = rare ? Data.getRaceBossRareRewardIdList()[0] : Data.getRaceBossRewardIdList()[0];
 			int item = rare ? Data.mstRaceBossRareRewardAll.getDataList(1).Find(x => x.reward_id == rewardId).item_id
 				: Data.mstRaceBossRewardAll.getDataList(1).Find(x => x.reward_id == rewardId).item_id;
-			Data.startRequestPlayerData();
-			Data.startRequestGetCardList();
-			World.Until(() => !Net.isRequestApi());
+			World.Until(() => Data.cardNum == 6 && !Net.isRequestApi());	// the five first cards and the boss's
 			List<int> won = Data.getCardList(SortDialog.SORT_TYPE.TYPE_LOW).Select(c => c.item_id).ToList();
 			foreach (int start in new[] { 1001, 1002, 1003, 1004, 1005 }) Assert.True(won.Remove(start));
 			Assert.Equal(new[] { item }, won);
@@ -55,8 +52,9 @@ namespace Game.Tests
 			Assert.Equal(RaceResultResultPhase.preExp + Data.raceGetExp, Data.player.exp);
 			Assert.Equal(Data.raceSupporter.add_friend_point, Data.player.friend_point);
 
-			RequestAPItoMSGP list = (RequestAPItoMSGP)World.Call(cb => Net.race_get_list(MstRace.RACE_TYPE.NOMAL, false, cb));
-			UserRace record = Cymemex.Server.Response.Data.createResponseDataList<UserRace>(list.response["race_list"] as IList).Find(x => x.race_id == 1);
+			RaceSelectNormalRaceListPhase races = InHome<RaceSelectNormalRaceListPhase>();
+			World.Until(() => races.isFinishEntryAnime);
+			UserRace record = Field<List<UserRace>>(races, "mUserRaceList").Find(x => x.race_id == 1);
 			int points = Data.mstRaceStageBattleAll.getDataAll(1, 1)[1].get_battle_point1;
 			Assert.True(record.is_clear);
 			Assert.Equal(points, record.clear_battle_point);
@@ -65,8 +63,9 @@ namespace Game.Tests
 			Assert.Equal(1, record.getCleaerNum(MstRaceRank.RANK.C));
 		}
 
-		// From the result, "next" leads to the supporter: a friend's to a comment (its handler's dialog texts are an asset
-		// that is not here), anyone else's to a friend request; what is sent there reaches the supporter.
+		// From the result, "next" leads to the supporter: a friend's to a comment (its handler's dialog shows the greeting's friend points),
+		// anyone else's to a friend request; what is sent there reaches the supporter, as the supporter's comment history and
+		// pending list (as HomeManager builds them) read it in their startPhase.
 		[Theory, InlineData(false), InlineData(true)]
 		public void ResultLeadsToTheSupporter(bool friends)
 		{
@@ -81,10 +80,14 @@ namespace Game.Tests
 			if (friends)
 			{
 				Assert.IsType<RaceResultFriendCommentPhase>(phase);
-				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Net.player_send_comment(cb, supporter, "ありがとう")).head.err_code);
+				int points = Data.player.friend_point;
+				World.Call(cb => Net.player_send_comment(Handler(phase, "requestSendCommentSuccess") + cb, supporter, "ありがとう"));
+				FriendGreetCompleteDialog done = CommonUiDialogCtrl.Instance.getDialog<FriendGreetCompleteDialog>(Field<int>(phase, "mDialogIdx"));
+				Assert.True(Data.player.friend_point > points);
+				Assert.EndsWith(points + "→" + Data.player.friend_point, done.widgetCtrl.getLabel("label_body_sub").text);
 				SessionAs(DeviceOf(supporter));
-				FriendGreetHistoryListPhase history = Phase<FriendGreetHistoryListPhase>();
-				World.Call(cb => Net.player_get_comment_list(Handler(history, "requestPlayerGetCommentListSuccess") + cb));
+				FriendGreetHistoryListPhase history = InHome<FriendGreetHistoryListPhase>();
+				World.Until(() => Field<List<Comment>>(history, "mCommentList") != null);
 				Comment comment = Assert.Single(Field<List<Comment>>(history, "mCommentList"));
 				Assert.Equal(user, comment.player.user_id);
 				Assert.Equal("ありがとう", comment.text);
@@ -94,8 +97,8 @@ namespace Game.Tests
 				Assert.IsType<RaceResultFriendRequestPhase>(phase);
 				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Net.player_send_friend(Handler(phase, "requestSendFriendSuccess") + cb, supporter, "ありがとう")).head.err_code);
 				SessionAs(DeviceOf(supporter));
-				FriendPendingListPhase pending = Phase<FriendPendingListPhase>();
-				World.Call(cb => Net.player_get_pending_friend_list(Handler(pending, "requestPlayerGetPendingFriendListSuccess") + cb));
+				FriendPendingListPhase pending = InHome<FriendPendingListPhase>();
+				World.Until(() => Field<List<FriendRequest>>(pending, "mFriendRequestList") != null);
 				FriendRequest request = Assert.Single(Field<List<FriendRequest>>(pending, "mFriendRequestList"));
 				Assert.Equal(user, request.player.user_id);
 				Assert.Equal("ありがとう", request.text);

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using static Game.Tests.PrivateMembers;
 using static Game.Tests.World;
@@ -12,7 +11,7 @@ namespace Game.Tests
 	static class Racing
 	{
 		// Two new accounts as TitlePhase makes them; the second (the racer) is logged in, the first has logged in just before.
-		// friends: the racer's friend request, agreed, makes them friends.
+		// friends: the racer's friend request, agreed, makes them friends (the supporter list's startPhase reloads the friends).
 		public static (string device, string user, string other) NewRacers(bool friends = false)
 		{
 			World.Login();
@@ -27,35 +26,32 @@ namespace Game.Tests
 				SessionAs(DeviceOf(users[0]));
 				World.Call(cb => Net.player_agree_friend(cb, users[1], ""));
 				SessionAs(DeviceOf(users[1]));
-				Data.startRequestGetFriendList();
-				World.Until(() => !Net.isRequestApi());
 			}
 			return (devices[1], users[1], users[0]);
 		}
 
-		// RaceSelectFriendListPhase: the supporter list through its handler, the one tapped becomes the race supporter.
+		// RaceSelectFriendListPhase as HomeManager builds it: the friends and the supporter list its startPhase reads (the list
+		// into its handler); the one tapped becomes the race supporter.
 		public static PlayerSupport Supporter(string userId)
 		{
-			RaceSelectFriendListPhase phase = Phase<RaceSelectFriendListPhase>();
-			World.Call(cb => Net.race_get_supporter_list(Handler(phase, "requestRaceGetSupporterListSuccess") + cb));
-			PlayerSupport supporter = Field<List<PlayerSupport>>(phase, "mSupporterList").Find(x => x.user_id == userId);
+			RaceSelectFriendListPhase phase = InHome<RaceSelectFriendListPhase>();
+			PlayerSupport supporter = null;
+			World.Until(() => (supporter = Field<List<PlayerSupport>>(phase, "mSupporterList").Find(x => x.user_id == userId)) != null);
 			Data.setRaceSupporter(supporter);
 			return supporter;
 		}
 
 		// RaceSelectTeamEditPhase's "go" for this race, the phase as HomeManager builds it: its deck list (with the supporter's card)
-		// laid out by its startPhase, the deck focused with its arrow,
-		// the leader (if any) moved to the front as the member select does, then the deck_set that its Update sends, into its
-		// handler; that sends race_start into the next, which on a start changes to the Race scene.
+		// laid out by its startPhase, the deck focused with its arrow button, the leader (if any) moved to the front as the member
+		// select does, then the deck_set that its Update sends on its start button (no prefab content: the code never looks it
+		// up), into its handler; that sends race_start into the next, which on a start changes to the Race scene.
 		public static RaceSelectTeamEditPhase Start(int raceId, int deckIdx, int leader = 0)
 		{
 			Data.setCurrentRaceId(raceId);
 			RaceSelectTeamEditPhase phase = InHome<RaceSelectTeamEditPhase>();
 			DeckListPanelCtrl panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
 			World.Until(() => panel.getDeckList() != null);
-			GameObject arrow = new GameObject("bt_arrow_right");
-			arrow.AddComponent<CtrlObject>().strVal = arrow.name;
-			for (int i = 0; i < deckIdx; i++) phase.receiver(arrow);
+			for (int i = 0; i < deckIdx; i++) World.Tap("bt_arrow_right");
 			Deck deck = panel.getFocusDeckObj().GetComponent<DeckPanelCtrl>().deckData;
 			CardDeck moved = deck.card_list.Find(c => c.card.item_id == leader);
 			if (moved)
@@ -147,23 +143,27 @@ namespace Game.Tests
 			lock (World.Server.Store) Assert.Equal(cost - 1, World.Server.Store.Player(user).Int("race_point"));
 		}
 
-		// Each race select phase asks for its own race type and keeps the list as UserRace (its handler then stops at the race
-		// select header, prefab content that is not here): the normal, week, event and tutorial races apart, newest first
-		// (the tutorial list holds both races TutorialCtrl picks from).
+		// Each race list phase as HomeManager builds it asks in its startPhase for its own race type and shows those races: the
+		// normal, week and event races apart. The tutorial list's startPhase first waits for the tutorial's dialogs (a player in
+		// the tutorial); its request, into its handler, holds both races TutorialCtrl picks from, newest first.
 		[Fact]
 		public void EachRaceSelectPhaseListsItsRaces()
 		{
 			Racing.NewRacers();
-			var expected = new Dictionary<RaceSelectRaceListBasePhase, int[]> {
-				{ Phase<RaceSelectNormalRaceListPhase>(), new[] { 1 } },
-				{ Phase<RaceSelectWeekRaceListPhase>(), new[] { 2 } },
-				{ Phase<RaceSelectEventRaceListPhase>(), new[] { 4 } },
-				{ Phase<RaceSelectTutorialRaceListPhase>(), new[] { 10002, 10001 } } };
-			foreach (var phase in expected)
-			{
-				World.Call(cb => Net.race_get_list(phase.Key.raceType, false, cb + Handler(phase.Key, "requestRaceGetListSuccess")));
-				Assert.Equal(phase.Value, Field<List<UserRace>>(phase.Key, "mUserRaceList").Select(x => x.race_id));
-			}
+			Assert.Equal(new[] { 1 }, Shown<RaceSelectNormalRaceListPhase>());
+			Assert.Equal(new[] { 2 }, Shown<RaceSelectWeekRaceListPhase>());
+			Assert.Equal(new[] { 4 }, Shown<RaceSelectEventRaceListPhase>());
+			RaceSelectTutorialRaceListPhase tutorial = Phase<RaceSelectTutorialRaceListPhase>();
+			World.Call(cb => Net.race_get_list(tutorial.raceType, false, cb + Handler(tutorial, "requestRaceGetListSuccess")));
+			Assert.Equal(new[] { 10002, 10001 }, Field<List<UserRace>>(tutorial, "mUserRaceList").Select(x => x.race_id));
+		}
+
+		// The race list phase as HomeManager builds it, once its startPhase has laid the races out: their ids as its list shows them.
+		static int[] Shown<T>() where T : RaceSelectRaceListBasePhase
+		{
+			T phase = InHome<T>();
+			World.Until(() => phase.isFinishEntryAnime);
+			return Field<RaceListCtrl>(phase, "mRaceListCtrl").gridObj.GetComponentsInChildren<RaceSelectRaceItem>().OrderBy(x => x.name).Select(x => x.race_id).ToArray();
 		}
 	}
 }
