@@ -230,6 +230,85 @@ namespace UnityPlayer
 			Resources.Register("Prefabs/Home/HomePhase", home);
 			// The deck panel's card icon: the button that holds the card (its card picture is the CardIcon above).
 			Resources.Register(HomeCardIconCtrl.PREFAB_PATH, Prefab("HomeCardIcon", typeof(BoxCollider), typeof(CtrlObject), typeof(HomeCardIconCtrl)));
+
+			// The card phases (J12-J15). The card list panel they share (its drag panel and grid, a CardPanel a card): in the list,
+			// sale and strengthen material phases, and added to the select phases registered above.
+			foreach (Type list in new[] { typeof(CardListPhase), typeof(CardSaleSelectPhase), typeof(CardStrengthenSelectMaterialPhase) })
+				Resources.Register("Prefabs/Home/" + list.Name, CardList(Prefab(list.Name, list)));
+			foreach (Type select in new[] { typeof(CardStrengthenSelectBasePhase), typeof(CardEvolutionSelectBasePhase), typeof(CardRebirthSelectBasePhase), typeof(CardRebirthSelectMaterialPhase) })
+				CardList((GameObject)Resources.Load("Prefabs/Home/" + select.Name));
+			// CardSaleSelectPhase's sale info panel: its release and sale buttons.
+			GameObject cardSale = Child(((GameObject)Resources.Load("Prefabs/Home/CardSaleSelectPhase")), "SaleInfoPanel", typeof(SaleInfoPanelCtrl));
+			Button(cardSale, "bt_release", null);
+			Button(cardSale, "bt_sale_ok", null);
+			// CardStrengthenSelectMaterialPhase's panel, which shows the cost of the materials picked.
+			Child((GameObject)Resources.Load("Prefabs/Home/CardStrengthenSelectMaterialPhase"), "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
+			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
+			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
+			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			MixInfo(cardStrengthen, typeof(StrengthenConfirmInfoPanelCtrl));
+			Resources.Register("Prefabs/Home/CardStrengthenConfirmPhase", cardStrengthen);
+			// The strengthen confirm card panel: the card icon it replaces.
+			GameObject cardStrengthenCard = Prefab("StrengthenConfirmCardPanel", typeof(StrengthenConfirmCardPanelCtrl));
+			Child(cardStrengthenCard, "CardIcon", typeof(CardIconCtrl));
+			Resources.Register(StrengthenConfirmCardPanelCtrl.PREFAB_PATH, cardStrengthenCard);
+			// CardEvolutionConfirmPhase: the base card before and after, the materials' grid and the info panel.
+			GameObject cardEvolution = Prefab("CardEvolutionConfirmPhase", typeof(CardEvolutionConfirmPhase));
+			GameObject cardEvolutionBase = Child(cardEvolution, "EvolutionBasePanel", typeof(EvolutionBasePanelCtrl));
+			CardInfo(Child(cardEvolutionBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(EvolutionCardPanelCtrl));
+			CardInfo(Child(cardEvolutionBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(EvolutionCardPanelCtrl));
+			Child(Child(cardEvolution, "EvolutionMaterialPanel", typeof(EvolutionMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			MixInfo(cardEvolution, typeof(EvolutionInfoPanelCtrl));
+			Resources.Register("Prefabs/Home/CardEvolutionConfirmPhase", cardEvolution);
+			// CardRebirthConfirmPhase (registered above): the base card before and after, the material and the info panel.
+			GameObject cardRebirth = (GameObject)Resources.Load("Prefabs/Home/CardRebirthConfirmPhase");
+			GameObject cardRebirthBase = cardRebirth.transform.Find("RebirthConfirmBasePanel").gameObject;
+			CardInfo(Child(cardRebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(cardRebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(Child(cardRebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			MixInfo(cardRebirth, typeof(RebirthConfirmInfoPanelCtrl));
+			// The rebirth card panel: the card with its picture and the colour it lights.
+			GameObject cardRebirthCard = Prefab("RebirthCardPanel", typeof(RebirthCardPanelCtrl));
+			Child(Child(cardRebirthCard, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
+			Resources.Register(RebirthCardPanelCtrl.PREFAB_PATH, cardRebirthCard);
+			// CardDetailPhase: the detail panel (stamina gauge, racer type, skill panels) and the sub panel's sale, evolution and
+			// strengthen buttons, which the card enables.
+			GameObject cardDetail = Prefab("CardDetailPhase", typeof(CardDetailPhase));
+			GameObject cardDetailPanel = Child(cardDetail, "CardDetailPanel", typeof(CardDetailPanelCtrl));
+			Child(Child(cardDetailPanel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+			Child(cardDetailPanel, "sprite_racer_type", typeof(UISprite));
+			Child(cardDetailPanel, "SkillPassivePanel", typeof(TeamSkillPanelCtrl));
+			Child(cardDetailPanel, "SkillActivePanel", typeof(TeamSkillPanelCtrl));
+			GameObject cardDetailSub = Child(cardDetail, "CardDetailSubPanel", typeof(CardDetailSubPanelCtrl));
+			foreach (string bt in new[] { "bt_sale", "bt_evolution", "bt_strengthen" }) Button(cardDetailSub, bt, null).gameObject.AddComponent<UIButton_EX>();
+			Resources.Register("Prefabs/Home/CardDetailPhase", cardDetail);
+			// The detail panel's card: its picture and the expand button.
+			GameObject cardDetailItem = Prefab("CardDetailPanelItem", typeof(CardDetailPanelItemCtrl));
+			Child(cardDetailItem, "sprite_card", typeof(UISprite));
+			Button(cardDetailItem, "bt_expand", null);
+			Resources.Register(CardDetailPanelItemCtrl.PREFAB_PATH, cardDetailItem);
+
+			// A card phase's card list panel: its drag panel and grid.
+			GameObject CardList(GameObject phase)
+			{
+				Child(Child(Child(phase, "CardList", typeof(CardListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+				return phase;
+			}
+			// A confirm phase's card info: the card panel holding the card it replaces, and the stamina gauge (its base scale).
+			void CardInfo(GameObject panel, Type card)
+			{
+				Child(Child(panel, "CardPanel"), card.Name.Replace("Ctrl", string.Empty), card);
+				Child(Child(panel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+			}
+			// A confirm phase's info panel: the start button, the cost and the warning (its colour) it shows.
+			void MixInfo(GameObject phase, Type info)
+			{
+				GameObject panel = Child(phase, info.Name.Replace("Ctrl", string.Empty), info);
+				Button(panel, "bt_start", null);
+				Child(panel, "label_use_money", typeof(UILabel));
+				Child(panel, "label_warning_msg", typeof(UILabel), typeof(WidgetColorCtrl));
+			}
 		}
 
 		// The deck list panel of a team edit phase (the panel, its drag panel and grid), and the deck select panel with its

@@ -8,9 +8,10 @@ namespace Game.Tests
 {
 	public class CardMixTests
 	{
-		// J13: the confirm phase (as HomeManager builds it) reads the event parameters in its startPhase, the game computes the
-		// cost from them (a 50% SYNTHETIC_COST_DOWN here); strengthen_mix takes that cost and the materials; the phase's handler
-		// hands the base and a copy of the materials on to the effect phase and clears its selection.
+		// J13: the confirm phase (as HomeManager builds it) reads the event parameters in its startPhase and shows the cost the
+		// game computes from them (a 50% SYNTHETIC_COST_DOWN here); its start button sends strengthen_mix, which takes that cost
+		// and the materials; the phase's handler hands the base and a copy of the materials on to the effect phase and clears its
+		// selection.
 		[Fact]
 		public void StrengthenAtTheComputedCostRaisesTheBaseCard()
 		{
@@ -28,13 +29,13 @@ namespace Game.Tests
 				CardStrengthenSelectBasePhase.selectBaseCardIdx = baseIdx;
 				CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList = new List<long>(mats);
 				CardStrengthenConfirmPhase phase = World.InHome<CardStrengthenConfirmPhase>();
-				World.Until(() => MstItemCard.getStrengthenCost(data.getBagCard(baseIdx).level, mats.Count) == cost);
+				World.Until(() => phase.isFinishEntryAnime);
+				Assert.Equal("-" + cost, Shown(phase, "label_use_money"));
 
-				RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestStrengthenMixSuccess", cb => NetworkCtrl.Instance.strengthen_mix(cb, baseIdx, mats.ToArray()));
-				Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+				World.Tap("bt_start");
+				World.Until(() => CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList.Count == 0);
 				Assert.Equal(baseIdx, Static<long>(typeof(CardStrengthenEffectPhase), "mTargetCardIdx"));
 				Assert.Equal(mats, Static<List<long>>(typeof(CardStrengthenEffectPhase), "mMaterialCardIdxs"));
-				Assert.Empty(CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList);
 			}
 			finally
 			{
@@ -46,8 +47,9 @@ namespace Game.Tests
 			Assert.Equal(1000 - cost, data.player.money);
 		}
 
-		// J14: evolution_mix (at MstItemCard.getEvolutionCost) turns a level-max base into the card CARD_EVOLUTION names, taking
-		// its materials; the album read after it holds the new card and the ones given up.
+		// J14: the confirm phase (as HomeManager builds it) shows the cost of evolving a level-max base (getEvolutionCost); its start
+		// button sends evolution_mix, which turns the base into the card CARD_EVOLUTION names, taking its materials; the album
+		// read after it holds the new card and the ones given up.
 		[Fact]
 		public void EvolutionGivesTheCardTheMasterDataNames()
 		{
@@ -58,10 +60,12 @@ namespace Game.Tests
 			Assert.Equal(1003, evolution.material_item_id1);
 			int cost = MstItemCard.getEvolutionCost(baseCard.getMstItemCard().rarity);
 
-			CardEvolutionConfirmPhase phase = World.Phase<CardEvolutionConfirmPhase>();
 			CardEvolutionSelectBasePhase.selectBaseCardIdx = idx[0];
-			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestEvolutionMixSuccess", cb => NetworkCtrl.Instance.evolution_mix(cb, idx[0]));
-			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+			CardEvolutionConfirmPhase phase = World.InHome<CardEvolutionConfirmPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
+			Assert.Equal("-" + cost, Shown(phase, "label_use_money"));
+			World.Tap("bt_start");
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardEvolutionEffectPhase);
 			CardBag result = CardEvolutionEffectPhase.mResultCardItem;
 			Assert.Equal(evolution.result_item_id, result.item_id);
 			Assert.True(CardEvolutionEffectPhase.mIsNew);
@@ -73,7 +77,8 @@ namespace Game.Tests
 			Assert.Superset(new HashSet<int> { 1001, 1003, evolution.result_item_id }, AlbumAfter(phase));
 		}
 
-		// J15: rebirth_mix (at MstItemCard.getRebirthCost) turns the base and its CARD_REBIRTH material into the card CARD_REBIRTH names.
+		// J15: the confirm phase (as HomeManager builds it) shows the cost of rebirth (getRebirthCost); its start button sends
+		// rebirth_mix, which turns the base and its CARD_REBIRTH material into the card CARD_REBIRTH names.
 		[Fact]
 		public void RebirthGivesTheCardTheMasterDataNames()
 		{
@@ -88,39 +93,51 @@ namespace Game.Tests
 			CardRebirthSelectBasePhase.selectBaseCardIdx = idx[0];
 			CardRebirthSelectMaterialPhase.selectMaterialCardIdx = idx[1];
 			CardRebirthConfirmPhase phase = World.InHome<CardRebirthConfirmPhase>();
-			// its startPhase reads the album into its handler, then gives the base panel the selected card
-			RebirthConfirmBasePanelCtrl panel = Field<RebirthConfirmBasePanelCtrl>(phase, "mRebirthConfirmBasePanelCtrl");
-			World.Until(() => panel.beforeCardBase != null);
-			RequestAPItoMSGP mix = CardWorld.CallInto(phase, "requestRebirthMixSuccess", cb => NetworkCtrl.Instance.rebirth_mix(cb, idx[0], idx[1]));
-			Assert.Equal(Head.ERROR_CODE.NONE, mix.head.err_code);
+			World.Until(() => phase.isFinishEntryAnime);
+			Assert.Equal("-" + cost, Shown(phase, "label_use_money"));
+			World.Tap("bt_start");
+			// the effect phase's startPhase reloads the cards: the base and the material gone, the new card kept
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardRebirthEffectPhase && idx.TrueForAll(i => data.getBagCard(i) == null));
 			Assert.Equal(rebirth.result_item_id, CardRebirthEffectPhase.resultCardBag.item_id);
 			Assert.Equal(baseCard.item_id, CardRebirthEffectPhase.baseCardItemId);
 			Assert.Equal(20000 - cost, data.player.money);
-			// the effect phase's startPhase reloads the cards: the base and the material gone, the new card kept
-			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is CardRebirthEffectPhase && idx.TrueForAll(i => data.getBagCard(i) == null));
 			Assert.NotNull(data.getBagCard(CardRebirthEffectPhase.resultCardBag.card_idx));
 			Assert.Contains(rebirth.result_item_id, AlbumAfter(phase));
 		}
 
 		// A card in a deck is no material: a strengthen naming one, and an evolution whose material is held only in a deck
-		// (the client counts it as had), get the error code the confirm phases know; nothing is taken.
+		// (the client counts it as had), sent from the confirm phases' start buttons, are refused: each phase shows the refusal
+		// (its code); nothing is taken.
 		[Fact]
 		public void DeckCardAsMaterialRefused()
 		{
 			List<long> idx = CardWorld.LoginNew(20000, (1002, 1), (1001, 20));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			long deckCard = data.getDeck(0).getAce().card_idx;
-			RequestAPItoMSGP strengthen = CardWorld.CallInto(World.Phase<CardStrengthenConfirmPhase>(), "requestStrengthenMixSuccess",
-				cb => NetworkCtrl.Instance.strengthen_mix(cb, idx[0], new[] { deckCard }));
-			Assert.Equal(Head.ERROR_CODE.STRENGTHEN_IN_DECK, strengthen.head.err_code);
-			Assert.Contains(data.getCardList(SortDialog.SORT_TYPE.NONE), c => c.item_id == data.getBagCard(idx[1]).getMstItemCardEvolution().material_item_id1);
-			RequestAPItoMSGP evolution = CardWorld.CallInto(World.Phase<CardEvolutionConfirmPhase>(), "requestEvolutionMixSuccess",
-				cb => NetworkCtrl.Instance.evolution_mix(cb, idx[1]));
-			Assert.Equal(Head.ERROR_CODE.EVOLUTION_IN_DECK, evolution.head.err_code);
+			CardStrengthenSelectBasePhase.selectBaseCardIdx = idx[0];
+			CardStrengthenSelectMaterialPhase.selectMaterialCardIdxList = new List<long> { deckCard };
+			Assert.EndsWith("エラーコード " + (int)Head.ERROR_CODE.STRENGTHEN_IN_DECK, Refusal<CardStrengthenConfirmPhase>());
+			CardEvolutionSelectBasePhase.selectBaseCardIdx = idx[1];
+			Assert.EndsWith("エラーコード " + (int)Head.ERROR_CODE.EVOLUTION_IN_DECK, Refusal<CardEvolutionConfirmPhase>());
 
 			CardWorld.Reload();
 			Assert.Equal(7, data.cardNum);
 			Assert.Equal(20000, data.player.money);
+		}
+
+		// The confirm phase (as HomeManager builds it) up, its start button tapped: the refusal it shows.
+		private static string Refusal<T>() where T : BaseHomePhase
+		{
+			T phase = World.InHome<T>();
+			World.Until(() => phase.isFinishEntryAnime);
+			World.Tap("bt_start");
+			return World.ErrorDialog(phase).body;
+		}
+
+		// A label the phase shows.
+		private static string Shown(BasePhase phase, string label)
+		{
+			return Util.findChildRecursion(phase.transform, label).GetComponent<UILabel>().text;
 		}
 
 		// player_get_album_list into the phase's handler, as the confirm phases read it; the item ids it holds.

@@ -85,38 +85,46 @@ namespace Game.Tests
 					order.Key + ": " + string.Join(",", data.getCardList(order.Key).Select(c => c.card_idx)));
 		}
 
-		// J12: a card out of the decks sold from the sale screen (CardSaleSelectPhase's handler) leaves the bag; its price is paid.
+		// J12: on the sale screen (CardSaleSelectPhase as HomeManager builds it, its card list laid out) the two cards out of the
+		// decks are tapped, and a deck card, which is not picked; the sale button's confirm dialog asks for the two at their price
+		// and its yes sells them (the phase's own handler): they leave the bag and the list, their price is paid.
 		[Fact]
 		public void SaleRemovesTheCardAndPaysItsPrice()
 		{
 			List<long> idxs = CardWorld.LoginNew(1000, (1006, 1), (1002, 7));
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			int price = idxs.Sum(i => data.getBagCard(i).getSaleCost());
-			CardSaleSelectPhase phase = World.Phase<CardSaleSelectPhase>();
-			RequestAPItoMSGP sold = CardWorld.CallInto(phase, "requestPlayerSellCardSuccess", cb => NetworkCtrl.Instance.player_sell_card(cb, idxs.ToArray()));
-			Assert.Equal(Head.ERROR_CODE.NONE, sold.head.err_code);
+			CardSaleSelectPhase phase = World.InHome<CardSaleSelectPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
+			CardListPanelCtrl list = Field<CardListPanelCtrl>(phase, "mCardListCtrl");
+			foreach (long idx in idxs.Append(data.getDeck(0).getAce().card_idx)) World.Tap(list.getCardObject(idx).name);
+			World.Tap("bt_sale_ok");
+			CardSaleConfirmDialog confirm = CommonUiDialogCtrl.Instance.getDialog<CardSaleConfirmDialog>(Field<int>(phase, "mSaleConfirmDialogId"));
+			Assert.Equal("レアカードを含む2枚を" + price + "で売却しますか？", confirm.body);
+			World.Tap(CardSaleConfirmDialog.EVENT_BT_YES);
+			World.Until(() => list.cardListCount == 5);
 			Assert.All(idxs, i => Assert.Null(data.getBagCard(i)));
-			Assert.Equal(5, data.cardNum);
 			Assert.Equal(1000 + price, data.player.money);
 		}
 
-		// J12: a card in a deck is not offered for sale. Sold from its detail (CardDetailPhase's sale button, then the yes of the
-		// confirm dialog that shows its name and price), the server refuses it: the phase shows the refusal (its code); nothing changes.
+		// J12: a card in a deck is not offered for sale: its detail (CardDetailPhase as HomeManager builds it) disables its sale
+		// button. Sold all the same (that button's event, then the yes of the confirm dialog that shows its name and price), the
+		// server refuses it: the phase shows the refusal (its code); nothing changes.
 		[Fact]
 		public void DeckCardSaleRefused()
 		{
 			CardWorld.LoginNew(1000);
 			DataFrameCtrl data = DataFrameCtrl.Instance;
 			CardBag card = data.getDeck(0).getAce();
-			Assert.True(data.isDeckMember(card.card_idx));
 			CardDetailPhase.setDetailCard(card);
-			CardDetailPhase phase = World.Phase<CardDetailPhase>();
-			GameObject sale = new GameObject("bt_sale");
-			sale.AddComponent<CtrlObject>().strVal = "CardDetailSubPanelCtrl_EventButtonSale";
+			CardDetailPhase phase = World.InHome<CardDetailPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
+			GameObject sale = Util.findChildRecursion(phase.transform, "bt_sale");
+			Assert.False(sale.GetComponent<UIButton_EX>().isEnabled);
 			phase.StartCoroutine(phase.receiver(sale));
 			CardSaleConfirmDialog confirm = CommonUiDialogCtrl.Instance.getDialog<CardSaleConfirmDialog>(Field<int>(phase, "mSaleConfirmDialogId"));
 			Assert.Equal(card.getCardNameText(true) + "を" + card.getSaleCost() + "で売却しますか？", confirm.body);
-			phase.StartCoroutine(phase.receiver(Util.findChildRecursion(confirm.transform, DialogWindow.DLG_BT_YES)));
+			World.Tap(CardSaleConfirmDialog.EVENT_BT_YES);
 			Assert.EndsWith("エラーコード " + (int)Head.ERROR_CODE.SELL_IN_DECK, World.ErrorDialog(phase).body);
 			CardWorld.Reload();
 			Assert.NotNull(data.getBagCard(card.card_idx));
