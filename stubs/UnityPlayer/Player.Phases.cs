@@ -82,6 +82,111 @@ namespace UnityPlayer
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
+			// The friend phases' panels. A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player
+			// found or asking, an invited player): its button, the stamina gauge, the card button its ace's icon goes in and the
+			// name it shows.
+			GameObject PlayerCard(GameObject card, Type ctrl)
+			{
+				card.AddComponent<CtrlObject>();
+				card.AddComponent(ctrl);
+				Child(Child(card, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+				Child(card, "Card", typeof(CtrlObject));
+				Child(card, "label_name", typeof(UILabel));
+				return card;
+			}
+			// A list of panels (its drag panel and grid, and the message it shows when empty), and a list's panel: its button, the
+			// card button its ace's icon goes in, its own button and the name it shows.
+			void PanelList(GameObject phase, string name, Type ctrl)
+			{
+				GameObject list = Child(phase, name, ctrl);
+				Child(Child(list, "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+				Child(list, "label_empty_msg", typeof(UILabel));
+			}
+			void ListPanel(string path, Type ctrl, string button)
+			{
+				GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(CtrlObject), ctrl);
+				Child(panel, "Card", typeof(CtrlObject));
+				Button(panel, button, null);
+				Child(panel, "label_name", typeof(UILabel));
+				Resources.Register(path, panel);
+			}
+			// FriendListPhase: its friend list, a friend's card panel each.
+			GameObject friendList = Prefab("FriendListPhase", typeof(FriendListPhase));
+			PanelList(friendList, "FriendCardPanelList", typeof(FriendCardPanelListCtrl));
+			Resources.Register("Prefabs/Home/FriendListPhase", friendList);
+			Resources.Register(FriendCardPanelCtrl.PREFAB_PATH, PlayerCard(Prefab("FriendCardPanel"), typeof(FriendCardPanelCtrl)));
+			// The request, pending and greeting lists, and their panels (with the cancel, confirm and greet buttons).
+			foreach ((Type phase, Type list, string path, Type item, string button) in new[] {
+				(typeof(FriendRequestListPhase), typeof(FriendRequestPanelListCtrl), FriendRequestPanelCtrl.PREFAB_PATH, typeof(FriendRequestPanelCtrl), "bt_cancel"),
+				(typeof(FriendPendingListPhase), typeof(FriendPendingPanelListCtrl), FriendPendingPanelCtrl.PREFAB_PATH, typeof(FriendPendingPanelCtrl), "bt_confirm"),
+				(typeof(FriendGreetHistoryListPhase), typeof(FriendGreetPanelListCtrl), FriendGreetPanelCtrl.PREFAB_PATH, typeof(FriendGreetPanelCtrl), "bt_greet") })
+			{
+				GameObject friendLists = Prefab(phase.Name, phase);
+				PanelList(friendLists, list.Name.Replace("Ctrl", ""), list);
+				Resources.Register("Prefabs/Home/" + phase.Name, friendLists);
+				ListPanel(path, item, button);
+			}
+			// FriendSearchPhase: the search panel (its player id field, the search button and the player's own id).
+			GameObject friendSearch = Prefab("FriendSearchPhase", typeof(FriendSearchPhase));
+			GameObject friendSearchPanel = Child(friendSearch, "FriendSearchInfoPanel", typeof(FriendSearchInfoPanelCtrl));
+			Child(friendSearchPanel, "input_player_id", typeof(UIInput));
+			Button(friendSearchPanel, "bt_search", null).gameObject.AddComponent<UIButton_EX>();
+			Child(friendSearchPanel, "label_player_id", typeof(UILabel));
+			Resources.Register("Prefabs/Home/FriendSearchPhase", friendSearch);
+			// FriendSearchResultPhase and FriendPendingConfirmPhase: the player's card panel, and the panel with the greeting's list
+			// and the request button, or the yes and no buttons and the request's text.
+			GameObject friendFound = Prefab("FriendSearchResultPhase", typeof(FriendSearchResultPhase));
+			PlayerCard(Child(friendFound, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
+			GameObject friendFoundPanel = Child(friendFound, "FriendSearchResultPanel", typeof(FriendSearchResultPanelCtrl));
+			Child(friendFoundPanel, "PopupList", typeof(UIPopupList));
+			Button(friendFoundPanel, "bt_request", null);
+			Resources.Register("Prefabs/Home/FriendSearchResultPhase", friendFound);
+			GameObject friendAsking = Prefab("FriendPendingConfirmPhase", typeof(FriendPendingConfirmPhase));
+			PlayerCard(Child(friendAsking, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
+			GameObject friendAskingPanel = Child(friendAsking, "FriendPendingConfirmPanel", typeof(FriendPendingConfirmPanelCtrl));
+			Child(friendAskingPanel, "PopupList", typeof(UIPopupList));
+			Button(friendAskingPanel, "bt_yes", null);
+			Button(friendAskingPanel, "bt_no", null);
+			Child(friendAskingPanel, "label_body", typeof(UILabel));
+			Resources.Register("Prefabs/Home/FriendPendingConfirmPhase", friendAsking);
+
+			// TakeoverCodeConfirmPhase: the panel that shows the player's id and takeover password, and its OK button;
+			// TakeoverCodeInputPhase: the code input panel (as in AccountMoveDialog).
+			GameObject takeoverCode = Prefab("TakeoverCodeConfirmPhase", typeof(TakeoverCodeConfirmPhase));
+			GameObject takeoverCodePanel = Child(takeoverCode, "TakeoverCodeConfirmPanel", typeof(TakeoverCodeConfirmPanelCtrl));
+			Button(takeoverCodePanel, "bt_ok", null);
+			foreach (string label in new[] { "label_player_id", "label_password" }) Child(takeoverCodePanel, label, typeof(UILabel));
+			Resources.Register("Prefabs/Home/TakeoverCodeConfirmPhase", takeoverCode);
+			GameObject takeoverInput = Prefab("TakeoverCodeInputPhase", typeof(TakeoverCodeInputPhase));
+			GameObject takeoverInputPanel = Child(takeoverInput, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
+			Child(takeoverInputPanel, "input_user_id", typeof(UIInput));
+			Child(takeoverInputPanel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;
+			Button(takeoverInputPanel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
+			Resources.Register("Prefabs/Home/TakeoverCodeInputPhase", takeoverInput);
+
+			// CampaignSerialInputPhase: the serial panel (its field and send button) and the banner list, with the banner it lays
+			// out a campaign (its picture, faded in turn).
+			GameObject serialInput = Prefab("CampaignSerialInputPhase", typeof(CampaignSerialInputPhase));
+			GameObject serialInputPanel = Child(serialInput, "CampaignSerialInputPanel", typeof(CampaignSerialInputPanelCtrl));
+			Child(serialInputPanel, "input_serial", typeof(UIInput));
+			Button(serialInputPanel, "bt_send", null).gameObject.AddComponent<UIButton_EX>();
+			Child(serialInput, "CampaignSerialBannerList", typeof(CampaignSerialBannerListCtrl));
+			Resources.Register("Prefabs/Home/CampaignSerialInputPhase", serialInput);
+			GameObject serialBanner = Prefab("CampaignSerialBanner", typeof(CampaignSerialBannerCtrl), typeof(UiFade));
+			Child(serialBanner, "sprite_banner", typeof(UISprite));
+			Resources.Register(CampaignSerialBannerCtrl.PREFAB_PATH, serialBanner);
+
+			// InviteListPhase: the invited players' list, a card panel each.
+			GameObject inviteList = Prefab("InviteListPhase", typeof(InviteListPhase));
+			PanelList(inviteList, "InvitedCardPanelList", typeof(InvitedCardPanelListCtrl));
+			Resources.Register("Prefabs/Home/InviteListPhase", inviteList);
+			Resources.Register(InvitedCardPanelCtrl.PREFAB_PATH, PlayerCard(Prefab("InvitedCardPanel"), typeof(InvitedCardPanelCtrl)));
+
+			// NewsListPhase's news list: a news panel each (its button and labels).
+			GameObject newsPanel = Prefab("NewsPanelCtrl", typeof(CtrlObject), typeof(NewsPanelCtrl));
+			foreach (string label in new[] { "label_news_title", "label_news_count" }) Child(newsPanel, label, typeof(UILabel));
+			Resources.Register(NewsPanelCtrl.PREFAB_PATH, newsPanel);
+
 			// The life charge dialog that the race select phases open when the race points are short.
 			GameObject life = Prefab("LifeChargeDialog", typeof(LifeChargeDialog));
 			Child(life, "dlg_bt_use_ticket", typeof(CtrlObject), typeof(UIButton_EX));
@@ -128,22 +233,30 @@ namespace UnityPlayer
 				Resources.Register(path, races);
 			}
 
-			// RaceSelectFriendListPhase: the race info and the supporter list (its panel, grid and the item each supporter copies).
+			// RaceSelectFriendListPhase: the race info (its scrolling info label) and the supporter list (its slide, drag panel, grid
+			// and the item each supporter copies: its button, the supporter's view and its icon).
 			GameObject supporters = Prefab("RaceSelectFriendListPhase", typeof(RaceSelectFriendListPhase));
-			Child(supporters, "RaceInfo", typeof(WidgetCollectionCtrl));
-			Child(Child(Child(Child(supporters, "FriendList"), "ListPanel"), "Grid"), "Item");
+			Child(Child(supporters, "RaceInfo", typeof(WidgetCollectionCtrl)), "label_race_info", typeof(UILabel), typeof(TweenPosition));
+			GameObject supporterList = Child(Child(supporters, "FriendList", typeof(UiSlideIn)), "ListPanel", typeof(UIDraggablePanel_Ex));
+			GameObject supporter = Button(Child(supporterList, "Grid", typeof(UIGrid_Ex)), "Item", "FriendItem").gameObject;
+			supporter.AddComponent<RaceSelectFriendItem>();
+			Child(supporter, "Icon", typeof(UISprite));
 			Resources.Register("Prefabs/Home/RaceSelectFriendListPhase", supporters);
 
-			// FriendInfoPhase: its select and greet panels and the switch between them; the select panel's buttons (the favourite
-			// button's picture and label show whether the friend is a favourite).
+			// FriendInfoPhase: the friend's card panel, its select and greet panels (each slid in) and the switch between them; the
+			// select panel's buttons (the favourite button's picture and label show whether the friend is a favourite), the greet
+			// panel's greetings and its send and cancel buttons with their captions.
 			GameObject friend = Prefab("FriendInfoPhase", typeof(FriendInfoPhase));
-			GameObject friendSelect = Child(friend, "FriendInfoSelectPanel", typeof(FriendInfoSelectPanelCtrl));
+			PlayerCard(Child(friend, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
+			GameObject friendSelect = Child(friend, "FriendInfoSelectPanel", typeof(FriendInfoSelectPanelCtrl), typeof(UiSlideIn));
 			GameObject favorite = Button(friendSelect, "bt_friend_favorite", null).gameObject;
 			Child(favorite, "sprite_bt", typeof(UISprite));
 			Child(favorite, "label_bt", typeof(UILabel));
 			Button(friendSelect, "bt_friend_release", null);
 			Button(friendSelect, "bt_friend_greet", null);
-			Child(friend, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl));
+			GameObject friendGreet = Child(friend, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl), typeof(UiSlideIn));
+			Child(friendGreet, "PopupList", typeof(UIPopupList));
+			foreach (string bt in new[] { "bt_greet_send", "bt_greet_cancel" }) Child(Button(friendGreet, bt, null).gameObject, "label", typeof(UILabel));
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
 
@@ -158,8 +271,10 @@ namespace UnityPlayer
 			foreach (string label in new[] { "label_present_name", "label_present_description", "label_present_regdate" }) Child(present, label, typeof(UILabel));
 			Resources.Register(PresentPanelCtrl.PREFAB_PATH, present);
 
-			// NewsListPhase: its widget collection.
-			Resources.Register("Prefabs/Home/NewsListPhase", Prefab("NewsListPhase", typeof(WidgetCollectionCtrl), typeof(NewsListPhase)));
+			// NewsListPhase: its widget collection and the news list (a news panel each, above).
+			GameObject newsList = Prefab("NewsListPhase", typeof(WidgetCollectionCtrl), typeof(NewsListPhase));
+			PanelList(newsList, "NewsPanelList", typeof(NewsPanelListCtrl));
+			Resources.Register("Prefabs/Home/NewsListPhase", newsList);
 
 			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge button (told by name), and
 			// the charge labels it binds.

@@ -50,20 +50,24 @@ namespace Game.Tests
 			Assert.Equal(userId, Data.player.user_id);
 		}
 
-		// J3: the takeover code (user id + account_get_password) typed on a new device moves the account there; the old
-		// device's kept id then logs in to nothing, is cleared, and TitlePhase asks the account-move question again.
+		// J3: the takeover code that TakeoverCodeConfirmPhase (as its manager builds it) shows on its panel (the user id and the
+		// password its startPhase asks for), typed on a new device, moves the account there; the old device's kept id then logs
+		// in to nothing, is cleared, and TitlePhase asks the account-move question again.
 		[Fact]
 		public void TakeoverCodeMovesTheAccount()
 		{
 			string userId = NewPlayer();
 			string oldDevice = Data.deviceId;
-			TakeoverCodeConfirmPhase confirm = Inactive<TakeoverCodeConfirmPhase>();
-			Invoke(confirm, "requestAccountGetPasswordSuccess", World.Call(Net.account_get_password));
+			TakeoverCodeConfirmPhase confirm = InHome<TakeoverCodeConfirmPhase>();
+			World.Until(() => confirm.isFinishEntryAnime);
+			TakeoverCodeConfirmPanelCtrl panel = confirm.GetComponentInChildren<TakeoverCodeConfirmPanelCtrl>();
+			Assert.Equal("[[ffff00]" + userId + "[ffffff]]", panel.getLabel("label_player_id").text);
+			string password = panel.getLabel("label_password").text;
 
 			StartNewDevice();
 			Tap(DialogWindow.DLG_BT_YES);
 			UntilStep("ACCOUNT_MOVE_INPUT");
-			EnterCode(userId, Field<string>(confirm, "mPassword"));
+			EnterCode(userId, password.Substring(9, password.Length - 18));	// the password without its colours
 			UntilStep("ACCOUNT_MOVE_SUCCESS");
 			Tap(DialogWindow.DLG_BT_OK);
 			ToNextScene(GameCtrl.Instance);

@@ -70,7 +70,7 @@ namespace Game.Tests
 
 		// J21: InviteMenuPhase keeps the player's invite data and shows the code on its panel; a friend's code, sent as the
 		// phase's send button sends it (with its invite id) into its handler, gives both players the reward and shows the
-		// server's message in the phase's dialog; the inviter's phase then keeps the invited player for the invited list.
+		// server's message in the phase's dialog; the inviter's phase then keeps the invited player, whom the invited list shows.
 		[Fact]
 		public void InviteCodeRewardsBoth()
 		{
@@ -92,7 +92,9 @@ namespace Game.Tests
 			LoginAs(inviter);
 			Assert.Equal(inviterPresents + 1, PresentCount());
 			InviteMenu();
-			Assert.Equal(invited, Assert.Single(InviteListPhase.sInvitePlayerList).user_id);
+			InviteListPhase list = InHome<InviteListPhase>();
+			World.Until(() => list.isFinishEntryAnime);
+			Assert.Equal(invited, Assert.Single(list.GetComponentsInChildren<InvitedCardPanelCtrl>()).playerSimple.user_id);
 		}
 	}
 }

@@ -1,46 +1,62 @@
 using System.Collections.Generic;
+using System.Linq;
 using Xunit;
 using static Game.Tests.PrivateMembers;
 using static Game.Tests.World;
 
 namespace Game.Tests
 {
-	// J19: the friend phases' requests, answered by the server stand-in, read by the phases' own handlers.
+	// J19: the friend phases as their manager builds them: their startPhase's requests answered by the server stand-in, the
+	// replies in the phases' own handlers, and what their panels show.
 	public class FriendTests
 	{
-		// Runs a phase's own (private) request handler on a widget-less phase object; returns the phase.
-		static T Handle<T>(string handler, RequestBase r) where T : BasePhase
+		static Head.ERROR_CODE Code(RequestBase r) { return r.head.err_code; }
+
+		// The current phase once it is a T whose startPhase has run to its end (its own requests answered); Shown: the phase as
+		// its manager builds it, opened anew (not the one shown before).
+		static T Current<T>() where T : BasePhase
 		{
-			T phase = Phase<T>();
-			Invoke(phase, handler, r);
+			T phase = null;
+			World.Until(() => (phase = GameCtrl.Instance.currentManager.currentPhase as T) != null && phase.isFinishEntryAnime && !Net.isRequestApi());
 			return phase;
 		}
 
-		static Head.ERROR_CODE Code(RequestBase r) { return r.head.err_code; }
-
-		// The friend list as FriendListPhase reads it into DataFrameCtrl.
-		static void ReadFriends()
+		static T Shown<T>() where T : BasePhase
 		{
-			Handle<FriendListPhase>("requestPlayerGetFriendListSuccess", World.Call(Net.player_get_friend_list));
+			BasePhase before = GameCtrl.Instance.currentManager.currentPhase;
+			GameCtrl.Instance.changeScene(HomeManager.SCENE_NAME, typeof(T).Name);
+			World.Until(() => !ReferenceEquals(GameCtrl.Instance.currentManager.currentPhase, before));
+			return Current<T>();
 		}
 
-		// FriendInfoPhase as its manager builds it, for the friend picked as FriendListPhase's panel does; its startPhase's own
-		// request (the event parameters) answered.
-		static FriendInfoPhase Info(PlayerFriend friend)
+		// FriendListPhase shown: its startPhase reads the friend list into DataFrameCtrl.
+		static void ReadFriends() { Shown<FriendListPhase>(); }
+
+		// FriendInfoPhase for the friend picked on FriendListPhase: the friend's card panel tapped.
+		static FriendInfoPhase Info()
 		{
-			FriendInfoPhase.setFriend(friend, friend.is_favorite);
-			FriendInfoPhase info = InHome<FriendInfoPhase>();
-			World.Until(() => Data.eventParamList.Count > 0 && !Net.isRequestApi());
-			return info;
+			ReadFriends();
+			Tap(FriendCardPanelCtrl.EVENT_CARD_PANEL);
+			return Current<FriendInfoPhase>();
 		}
 
+		// FriendSearchResultPhase for the player of this id, as FriendSearchPhase's handler finds it.
+		static FriendSearchResultPhase Found(string userId)
+		{
+			FriendSearchPhase search = Shown<FriendSearchPhase>();
+			World.Call(cb => Net.player_get_simple_data(cb + Handler(search, "requestPlayerGetSimpleDataSuccess"), userId));
+			return Current<FriendSearchResultPhase>();
+		}
+
+		// The requests that FriendPendingListPhase shows on its panels.
 		static List<FriendRequest> Pending()
 		{
-			return Field<List<FriendRequest>>(Handle<FriendPendingListPhase>("requestPlayerGetPendingFriendListSuccess", World.Call(Net.player_get_pending_friend_list)), "mFriendRequestList");
+			return Shown<FriendPendingListPhase>().GetComponentsInChildren<FriendPendingPanelCtrl>().Select(p => p.friendRequest).ToList();
 		}
 
-		// J19: search by id and send a request (its dialog says so, from the dialog table); the other sees it pending and agrees; both are friends; a greeting to the
-		// friend picked from the list credits the friend points that FriendInfoGreetPanelCtrl announces: FriendInfoPhase's handler shows them in its dialog.
+		// J19: the player found by id (on the result's card panel) gets a request with the greeting picked there (its dialog
+		// says so, from the dialog table); the other confirms it from the pending list; both are friends; a greeting sent to
+		// the friend picked from the list credits the friend points that its dialog announces, and shows in the history.
 		[Fact]
 		public void RequestAgreedMakesFriendsAndGreetingShows()
 		{
@@ -49,34 +65,37 @@ namespace Game.Tests
 			(string bDevice, string b) = NewAccount();
 
 			World.Login(aDevice);
-			Handle<FriendSearchPhase>("requestPlayerGetSimpleDataSuccess", World.Call(cb => Net.player_get_simple_data(cb, b)));
-			PlayerSimple found = FriendSearchResultPhase.foundPlayer;
-			Assert.Equal(b, found.user_id);
-			FriendSearchResultPhase result = Phase<FriendSearchResultPhase>();
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb + Handler(result, "requestPlayerSendFriendSuccess"), found.user_id, "よろしく"))));
+			FriendSearchResultPhase result = Found(b);
+			FriendCardPanelCtrl card = result.GetComponentInChildren<FriendCardPanelCtrl>();
+			Assert.Equal(b, card.playerSimple.user_id);
+			Tap(FriendSearchResultPanelCtrl.EVENT_BT_REQUEST);
+			World.Until(() => !Net.isRequestApi());
 			OkDialog sent = CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(result, "mRequestCompleteDialogId"));
-			Assert.Equal(found.player_name + "さんにフレンド申請を送りました", sent.body);	// the dialog table's row, as the handler fills it
+			Assert.Equal(card.getLabel("label_name").text + "さんにフレンド申請を送りました", sent.body);	// the dialog table's row, as the handler fills it
 
 			World.Login(bDevice);
 			FriendRequest request = Assert.Single(Pending());
 			Assert.Equal(a, request.player.user_id);
-			Assert.Equal("よろしく", request.text);
-			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_agree_friend(cb, request.player.user_id, ""))));
-			ReadFriends();
+			Assert.Equal("よろしく！", request.text);	// the result panel's greeting (comment type 1)
+			Tap(FriendPendingPanelCtrl.EVENT_BT_CONFIRM);
+			Current<FriendPendingConfirmPhase>();
+			Tap(FriendPendingConfirmPanelCtrl.EVENT_BT_YES);
+			World.Until(() => !Net.isRequestApi());
+			FriendInfoPhase info = Info();
 			Assert.True(DataFrameCtrl.Instance.isFriend(a));
-			FriendInfoPhase info = Info(DataFrameCtrl.Instance.getFriend(a));
 			int points = DataFrameCtrl.Instance.player.friend_point;
 			int credited = points + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
-			World.Call(cb => Net.player_send_comment(cb + Handler(info, "requestPlayerSendCommentSuccess"), a, "こんにちは"));
+			Tap(FriendInfoSelectPanelCtrl.EVENT_BT_GREET);
+			Tap(FriendInfoGreetPanelCtrl.EVENT_BT_SEND);
+			World.Until(() => !Net.isRequestApi());
 			FriendGreetCompleteDialog greeted = CommonUiDialogCtrl.Instance.getDialog<FriendGreetCompleteDialog>(Field<int>(info, "mGreetCompleteDialogId"));
 			Assert.Equal("フレンドポイント " + points + "→" + credited, greeted.widgetCtrl.getLabel("label_body_sub").text);
 
 			World.Login(aDevice);
 			Assert.True(DataFrameCtrl.Instance.isFriend(b));
-			FriendGreetHistoryListPhase history = Handle<FriendGreetHistoryListPhase>("requestPlayerGetCommentListSuccess", World.Call(Net.player_get_comment_list));
-			Comment comment = Assert.Single(Field<List<Comment>>(history, "mCommentList"));
-			Assert.Equal(b, comment.player.user_id);
-			Assert.Equal("こんにちは", comment.text);
+			List<Comment> comments = Shown<FriendGreetHistoryListPhase>().GetComponentsInChildren<FriendGreetPanelCtrl>().Select(p => p.comment).ToList();
+			Assert.All(comments, c => Assert.Equal(b, c.player.user_id));
+			Assert.Equal(new[] { "よろしく！", "ありがとう！" }, comments.Select(c => c.text));	// the greeting, then the confirm panel's (type 2)
 		}
 
 		// A search for an unknown id comes as a soft error (state OK) to FriendSearchPhase's handler: it shows the error dialog
@@ -86,7 +105,7 @@ namespace Game.Tests
 		{
 			World.Login();
 			FriendSearchResultPhase.foundPlayer = null;
-			FriendSearchPhase phase = Phase<FriendSearchPhase>();
+			FriendSearchPhase phase = Shown<FriendSearchPhase>();
 			RequestBase refused = World.Call(cb => Net.player_get_simple_data(cb + Handler(phase, "requestPlayerGetSimpleDataSuccess"), "999999999"));
 			Assert.Equal(refused.head.err_msg, ErrorDialog(phase).body);
 			Assert.Null(FriendSearchResultPhase.foundPlayer);
@@ -104,11 +123,10 @@ namespace Game.Tests
 
 			SessionAs(aDevice);
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_send_friend(cb, b, ""))));
-			FriendSearchResultPhase search = Phase<FriendSearchResultPhase>();
+			FriendSearchResultPhase search = Found(b);
 			RequestBase again = World.Call(cb => Net.player_send_friend(cb + Handler(search, "requestPlayerSendFriendSuccess"), b, ""));
 			Assert.Equal(again.head.err_msg, ErrorDialog(search).body);
-			FriendRequestListPhase sentList = Handle<FriendRequestListPhase>("requestPlayerGetRequestListSuccess", World.Call(Net.player_get_request_friend_list));
-			FriendRequest sent = Assert.Single(Field<List<FriendRequest>>(sentList, "mFriendRequestList"));
+			FriendRequest sent = Assert.Single(Shown<FriendRequestListPhase>().GetComponentsInChildren<FriendRequestPanelCtrl>()).friendRequest;
 			Assert.Equal(Head.ERROR_CODE.NONE, Code(World.Call(cb => Net.player_cancel_friend(cb, sent.player.user_id))));
 
 			SessionAs(bDevice);
@@ -123,9 +141,9 @@ namespace Game.Tests
 			Assert.False(DataFrameCtrl.Instance.isFriend(a));
 		}
 
-		// On FriendInfoPhase, a friend made a favourite and back: its handlers show it on the select panel's favourite button.
+		// On FriendInfoPhase, the favourite button makes the friend a favourite and back: its handlers show it on the button.
 		// Removed there: its handler says so in its dialog (from the dialog table), and the friend lists (FriendListPhase's
-		// handler) of both no longer hold the other.
+		// startPhase) of both no longer hold the other.
 		[Fact]
 		public void FavouriteShowsAndRemovedFriendLeavesBothLists()
 		{
@@ -136,14 +154,13 @@ namespace Game.Tests
 			World.Call(cb => Net.player_send_friend(cb, b, ""));
 			SessionAs(bDevice);
 			World.Call(cb => Net.player_agree_friend(cb, a, ""));
-			ReadFriends();
+			FriendInfoPhase info = Info();
 			PlayerFriend friend = DataFrameCtrl.Instance.getFriend(a);
-			FriendInfoPhase info = Info(friend);
 			UILabel favourite = Util.findChildRecursion(info.transform, "bt_friend_favorite").GetComponentInChildren<UILabel>();
-			World.Call(cb => Net.player_set_favorite(cb + Handler(info, "requestPlayerSetFavoriteSuccess"), a));
-			Assert.Equal("お気に入り中", favourite.text);
-			World.Call(cb => Net.player_unset_favorite(cb + Handler(info, "requestPlayerUnSetFavoriteSuccess"), a));
-			Assert.Equal("お気に入りに追加", favourite.text);
+			Tap(FriendInfoSelectPanelCtrl.EVENT_BT_FAVORITE);
+			World.Until(() => favourite.text == "お気に入り中");
+			Tap(FriendInfoSelectPanelCtrl.EVENT_BT_FAVORITE);
+			World.Until(() => favourite.text == "お気に入りに追加");
 			World.Call(cb => Net.player_unset_friend(cb + Handler(info, "requestPlayerUnsetFriendSuccess"), a));
 			Assert.Equal(friend.player_name + "さんとのフレンドを解除しました", CommonUiDialogCtrl.Instance.getDialog<OkDialog>(Field<int>(info, "mReleaseCompleteDialogId")).body);
 			ReadFriends();

@@ -17,15 +17,14 @@ namespace Game.Tests
 		}
 
 		// J7: HomePhase's own start asks for the home info and presents: its race info shows the first of the four banners
-		// (main, event, daily, main); the day's first visit opens the login bonus window (its reward sent to the presents, which
-		// the news counts) and, that closed, the day's notice; the next start that day neither, and its badges count the news
-		// and the presents.
+		// (main, event, daily, main); the day's first visit opens the login bonus window (its reward sent to the presents) and,
+		// that closed, the day's notice; the next start that day neither, and its badges count the news and the presents; the
+		// news list (NewsListPhase's own start) shows the presents' news with their number.
 		[Fact]
 		public void HomeInfoLandsAsNewsRaceBannersAndTheDaysLoginBonus()
 		{
 			HomePhase home = (HomePhase)World.Login().currentManager.currentPhase;
 			List<Present> presents = Presents();
-			Assert.Equal("(" + presents.Count + "件)", Data.newsList.Find(x => x.news_type == News.NEWS_TYPE.PRESENT).count_text);
 			List<RecentRaceInfo> banners = Field<List<RecentRaceInfo>>(home, "mRecentRaceInfoList");
 			Assert.Equal(4, banners.Count);
 			Assert.Equal(banners[0].race_id, banners[3].race_id);
@@ -46,6 +45,10 @@ namespace Game.Tests
 			Assert.Null(CommonUiDialogCtrl.Instance.getDialog<InScrollWindow>(Field<int>(home, "mBonusDialogIdx")));
 			Assert.Equal(presents.Count.ToString(), Badge(home, "bt_present"));
 			Assert.Equal(Data.newsList.Count.ToString(), Badge(home, "bt_news"));
+			NewsListPhase news = InHome<NewsListPhase>();
+			Until(() => news.isFinishEntryAnime);
+			NewsPanelCtrl present = System.Array.Find(news.GetComponentsInChildren<NewsPanelCtrl>(), x => x.newsData.news_type == News.NEWS_TYPE.PRESENT);
+			Assert.Equal("(" + presents.Count + "件)", present.widgetCtrl.getLabel("label_news_count").text);
 		}
 
 		// J7: short of race points, the main race's button opens the life charge dialog; its "use life credit" spends one charge

@@ -65,7 +65,7 @@ namespace Game.Tests
 
 		// From the result, "next" leads to the supporter: a friend's to a comment (its handler's dialog shows the greeting's friend points),
 		// anyone else's to a friend request; what is sent there reaches the supporter, as the supporter's comment history and
-		// pending list (as HomeManager builds them) read it in their startPhase.
+		// pending list (as HomeManager builds them) show it on their panels once their startPhase has read it.
 		[Theory, InlineData(false), InlineData(true)]
 		public void ResultLeadsToTheSupporter(bool friends)
 		{
@@ -87,8 +87,8 @@ namespace Game.Tests
 				Assert.EndsWith(points + "→" + Data.player.friend_point, done.widgetCtrl.getLabel("label_body_sub").text);
 				SessionAs(DeviceOf(supporter));
 				FriendGreetHistoryListPhase history = InHome<FriendGreetHistoryListPhase>();
-				World.Until(() => Field<List<Comment>>(history, "mCommentList") != null);
-				Comment comment = Assert.Single(Field<List<Comment>>(history, "mCommentList"));
+				World.Until(() => history.isFinishEntryAnime);
+				Comment comment = Assert.Single(history.GetComponentsInChildren<FriendGreetPanelCtrl>()).comment;
 				Assert.Equal(user, comment.player.user_id);
 				Assert.Equal("ありがとう", comment.text);
 			}
@@ -98,8 +98,8 @@ namespace Game.Tests
 				Assert.Equal(Head.ERROR_CODE.NONE, World.Call(cb => Net.player_send_friend(Handler(phase, "requestSendFriendSuccess") + cb, supporter, "ありがとう")).head.err_code);
 				SessionAs(DeviceOf(supporter));
 				FriendPendingListPhase pending = InHome<FriendPendingListPhase>();
-				World.Until(() => Field<List<FriendRequest>>(pending, "mFriendRequestList") != null);
-				FriendRequest request = Assert.Single(Field<List<FriendRequest>>(pending, "mFriendRequestList"));
+				World.Until(() => pending.isFinishEntryAnime);
+				FriendRequest request = Assert.Single(pending.GetComponentsInChildren<FriendPendingPanelCtrl>()).friendRequest;
 				Assert.Equal(user, request.player.user_id);
 				Assert.Equal("ありがとう", request.text);
 			}

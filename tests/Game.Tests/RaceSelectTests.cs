@@ -30,25 +30,26 @@ namespace Game.Tests
 			return (devices[1], users[1], users[0]);
 		}
 
-		// RaceSelectFriendListPhase as HomeManager builds it: the friends and the supporter list its startPhase reads (the list
-		// into its handler); the one tapped becomes the race supporter.
-		public static PlayerSupport Supporter(string userId)
+		// RaceSelectFriendListPhase as HomeManager builds it for the race picked on a race list: the friends and the supporter
+		// list its startPhase reads (the list into its handler) and lays out, an item a supporter; the item of this user tapped
+		// makes it the race supporter and goes on to the team edit.
+		public static PlayerSupport Supporter(string userId, int raceId = 1)
 		{
+			Data.setCurrentRaceId(raceId);
 			RaceSelectFriendListPhase phase = InHome<RaceSelectFriendListPhase>();
-			PlayerSupport supporter = null;
-			World.Until(() => (supporter = Field<List<PlayerSupport>>(phase, "mSupporterList").Find(x => x.user_id == userId)) != null);
-			Data.setRaceSupporter(supporter);
-			return supporter;
+			World.Until(() => phase.isFinishEntryAnime);
+			phase.receiver(phase.GetComponentsInChildren<RaceSelectFriendItem>().First(x => x.user_id == userId).gameObject);
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is RaceSelectTeamEditPhase);
+			return Data.raceSupporter;
 		}
 
-		// RaceSelectTeamEditPhase's "go" for this race, the phase as HomeManager builds it: its deck list (with the supporter's card)
+		// RaceSelectTeamEditPhase's "go", the phase that the supporter's item opened: its deck list (with the supporter's card)
 		// laid out by its startPhase, the deck focused with its arrow button, the leader (if any) moved to the front as the member
 		// select does, then the deck_set that its Update sends on its start button (no prefab content: the code never looks it
 		// up), into its handler; that sends race_start into the next, which on a start changes to the Race scene.
-		public static RaceSelectTeamEditPhase Start(int raceId, int deckIdx, int leader = 0)
+		public static RaceSelectTeamEditPhase Start(int deckIdx, int leader = 0)
 		{
-			Data.setCurrentRaceId(raceId);
-			RaceSelectTeamEditPhase phase = InHome<RaceSelectTeamEditPhase>();
+			RaceSelectTeamEditPhase phase = (RaceSelectTeamEditPhase)GameCtrl.Instance.currentManager.currentPhase;
 			DeckListPanelCtrl panel = Field<DeckListPanelCtrl>(phase, "mDeckListPanelCtrl");
 			World.Until(() => panel.getDeckList() != null);
 			for (int i = 0; i < deckIdx; i++) World.Tap("bt_arrow_right");
@@ -81,7 +82,7 @@ namespace Game.Tests
 		{
 			(string device, string user, string other) = NewRacers(friends);
 			Supporter(other);
-			Start(1, 0, 1002);
+			Start(0, 1002);
 			RaceManager race = InRace();
 			race.InitStageData(race.StageNum);
 			race.BattleNum = 1;
@@ -116,7 +117,7 @@ namespace Game.Tests
 			Assert.Equal(1001, supporter.ace_card.item_id);
 			int points = Data.player.race_point;
 
-			Racing.Start(1, 2, 1002);
+			Racing.Start(2, 1002);
 			Assert.Equal(points - Data.mstRaceAll.getData(1).race_point, Data.player.race_point);
 			Assert.Equal(2, Data.player.current_deck_idx);
 			Assert.Equal(1002, Data.getDeck(2).getAce().item_id);
@@ -129,13 +130,13 @@ namespace Game.Tests
 		public void RaceStartRefusedForLackOfPoints()
 		{
 			(string device, string user, string other) = Racing.NewRacers();
-			Racing.Supporter(other);
+			Racing.Supporter(other, 2);
 			int cost = Data.mstRaceAll.getData(2).race_point;
 			Edit(s => s.Player(user)["race_point"] = cost - 1);
 			Data.startRequestPlayerData();
 			World.Until(() => !Net.isRequestApi());
 
-			RaceSelectTeamEditPhase phase = Racing.Start(2, 0);
+			RaceSelectTeamEditPhase phase = Racing.Start(0);
 			LifeChargeDialog dialog = CommonUiDialogCtrl.Instance.getDialog<LifeChargeDialog>(Field<int>(phase, "mDialogIdx"));
 			Assert.Contains((cost - 1) + "→-1", dialog.widgetCtrl.getLabel("label_body").text);
 			Assert.Same(phase, GameCtrl.Instance.currentManager.currentPhase);
