@@ -129,7 +129,7 @@ namespace UnityPlayer
 			// FriendSearchPhase: the search panel (its player id field, the search button and the player's own id).
 			GameObject friendSearch = Prefab("FriendSearchPhase", typeof(FriendSearchPhase));
 			GameObject friendSearchPanel = Child(friendSearch, "FriendSearchInfoPanel", typeof(FriendSearchInfoPanelCtrl));
-			Child(friendSearchPanel, "input_player_id", typeof(UIInput));
+			Child(friendSearchPanel, "input_player_id", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = friendSearchPanel;
 			Button(friendSearchPanel, "bt_search", null).gameObject.AddComponent<UIButton_EX>();
 			Child(friendSearchPanel, "label_player_id", typeof(UILabel));
 			Resources.Register("Prefabs/Home/FriendSearchPhase", friendSearch);
@@ -168,7 +168,7 @@ namespace UnityPlayer
 			// out a campaign (its picture, faded in turn).
 			GameObject serialInput = Prefab("CampaignSerialInputPhase", typeof(CampaignSerialInputPhase));
 			GameObject serialInputPanel = Child(serialInput, "CampaignSerialInputPanel", typeof(CampaignSerialInputPanelCtrl));
-			Child(serialInputPanel, "input_serial", typeof(UIInput));
+			Child(serialInputPanel, "input_serial", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = serialInputPanel;
 			Button(serialInputPanel, "bt_send", null).gameObject.AddComponent<UIButton_EX>();
 			Child(serialInput, "CampaignSerialBannerList", typeof(CampaignSerialBannerListCtrl));
 			Resources.Register("Prefabs/Home/CampaignSerialInputPhase", serialInput);

@@ -115,13 +115,14 @@ namespace UnityPlayer
 			}
 		}
 
-		// The device keyboard: the text typed into the active UIInput whose object has this name, as its OnInput characters.
+		// The device keyboard: it opens on the active UIInput whose object has this name, the text typed replaces the field's,
+		// and its Done submits; all as the field's OnInput characters.
 		static void TypeInto(string name, string text)
 		{
 			foreach (UIInput input in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
 			{
 				if (input.name != name) continue;
-				input.gameObject.SendMessage("OnInput", text, SendMessageOptions.DontRequireReceiver);
+				input.gameObject.SendMessage("OnInput", new string('\b', input.text.Length) + text + "\n", SendMessageOptions.DontRequireReceiver);
 				LastClicked = input.name;
 				Console.WriteLine("[type] " + name + ": typed " + text);
 				return;

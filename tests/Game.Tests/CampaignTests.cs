@@ -11,24 +11,27 @@ namespace Game.Tests
 	public class CampaignTests
 	{
 		// J20: CampaignSerialInputPhase (as HomeManager builds it) reads the running campaigns' banners in its startPhase; a
-		// serial sent into its handler shows the server's result and its present arrives; sent again, the handler shows the
-		// server's refusal and nothing more arrives.
+		// serial typed into its field and sent with its button shows the server's result and its present arrives; sent again,
+		// the phase shows the server's refusal and nothing more arrives.
 		[Fact]
 		public void SerialGivesItsRewardOnce()
 		{
 			NewPlayer();
 			CampaignSerialInputPhase phase = InHome<CampaignSerialInputPhase>();
-			World.Until(() => Field<List<string>>(phase, "mBannerFileList").Count > 0);
+			World.Until(() => phase.isFinishEntryAnime);
 			Assert.Equal(new List<string> { "banner_serial_01" }, Field<List<string>>(phase, "mBannerFileList"));
 
 			int presents = PresentCount();
-			RequestAPItoMSGP got = (RequestAPItoMSGP)World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb + Handler(phase, "requestEventInputSerialSuccess"), "welcome2015"));
-			SerialInputCompleteDialog done = CommonUiDialogCtrl.Instance.getDialog<SerialInputCompleteDialog>(Field<int>(phase, "mSerialInputCompleteDialogId"));
-			Assert.Equal(got.response["result_message"].ToString(), done.body);
+			Tap("input_serial=welcome2015");
+			Tap("bt_send");
+			SerialInputCompleteDialog done = null;
+			World.Until(() => (done = CommonUiDialogCtrl.Instance.getDialog<SerialInputCompleteDialog>(Field<int>(phase, "mSerialInputCompleteDialogId"))) != null && done.body != "");
+			Assert.EndsWith("をプレゼントBOXに送りました", done.body);
 			Assert.Equal(presents + 1, PresentCount());
 
-			RequestBase again = World.Call(cb => NetworkCtrl.Instance.event_input_serial(cb + Handler(phase, "requestEventInputSerialSuccess"), "WELCOME2015"));
-			Assert.Equal(again.head.err_msg, ErrorDialog(phase).body);
+			Tap("input_serial=WELCOME2015");
+			Tap("bt_send");
+			Assert.StartsWith("このシリアルコードの報酬は受け取り済みです", ErrorDialog(phase).body);
 			Assert.Equal(presents + 1, PresentCount());
 		}
 

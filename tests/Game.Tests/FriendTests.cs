@@ -40,11 +40,19 @@ namespace Game.Tests
 			return Current<FriendInfoPhase>();
 		}
 
-		// FriendSearchResultPhase for the player of this id, as FriendSearchPhase's handler finds it.
-		static FriendSearchResultPhase Found(string userId)
+		// FriendSearchPhase with this id typed into its field (the keyboard's Done enables its search button) and searched.
+		static FriendSearchPhase Search(string userId)
 		{
 			FriendSearchPhase search = Shown<FriendSearchPhase>();
-			World.Call(cb => Net.player_get_simple_data(cb + Handler(search, "requestPlayerGetSimpleDataSuccess"), userId));
+			Tap("input_player_id=" + userId);
+			Tap("bt_search");
+			return search;
+		}
+
+		// FriendSearchResultPhase for the player of this id, as FriendSearchPhase's search finds it.
+		static FriendSearchResultPhase Found(string userId)
+		{
+			Search(userId);
 			return Current<FriendSearchResultPhase>();
 		}
 
@@ -105,9 +113,8 @@ namespace Game.Tests
 		{
 			World.Login();
 			FriendSearchResultPhase.foundPlayer = null;
-			FriendSearchPhase phase = Shown<FriendSearchPhase>();
-			RequestBase refused = World.Call(cb => Net.player_get_simple_data(cb + Handler(phase, "requestPlayerGetSimpleDataSuccess"), "999999999"));
-			Assert.Equal(refused.head.err_msg, ErrorDialog(phase).body);
+			FriendSearchPhase phase = Search("999999999");
+			Assert.StartsWith("ユーザーが存在しません", ErrorDialog(phase).body);
 			Assert.Null(FriendSearchResultPhase.foundPlayer);
 			Assert.False(GameCtrl.Instance.currentManager.isPhaseChanging);
 		}

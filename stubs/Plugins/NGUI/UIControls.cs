@@ -71,6 +71,8 @@ public class UIInput : MonoBehaviour
 
 	public int maxChars;
 	public OnSubmit onSubmit;
+	// The object told of a submit with the OnSubmit message (the prefab sets it; a panel listens with UIEventListener).
+	public GameObject eventReceiver;
 
 	string mText = "";
 
@@ -82,7 +84,11 @@ public class UIInput : MonoBehaviour
 		foreach (char c in input)
 		{
 			if (c == '\b') { if (mText.Length > 0) mText = mText.Substring(0, mText.Length - 1); }
-			else if (c == '\r' || c == '\n') { if (onSubmit != null) onSubmit(mText); }
+			else if (c == '\r' || c == '\n')
+			{
+				if (onSubmit != null) onSubmit(mText);
+				if (eventReceiver != null) eventReceiver.SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
+			}
 			else if (maxChars <= 0 || mText.Length < maxChars) mText += c;
 		}
 	}
