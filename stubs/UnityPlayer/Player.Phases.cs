@@ -49,9 +49,14 @@ namespace UnityPlayer
 			for (int i = 0; i < status.m_RacerDragObj.Length; i++) status.m_RacerDragObj[i] = Child(race, "RacerDrag" + i);
 			Resources.Register("Prefabs/Race/RacePhase", race);
 
-			// CardRebirthConfirmPhase: its widget collection and the base card's panel.
+			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material and
+			// the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
-			Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
+			GameObject rebirthBase = Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
+			CardInfo(Child(rebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(rebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
 			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
@@ -82,35 +87,7 @@ namespace UnityPlayer
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
-			// The friend phases' panels. A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player
-			// found or asking, an invited player): its button, the stamina gauge, the card button its ace's icon goes in and the
-			// name it shows.
-			GameObject PlayerCard(GameObject card, Type ctrl)
-			{
-				card.AddComponent<CtrlObject>();
-				card.AddComponent(ctrl);
-				Child(Child(card, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
-				Child(card, "Card", typeof(CtrlObject));
-				Child(card, "label_name", typeof(UILabel));
-				return card;
-			}
-			// A list of panels (its drag panel and grid, and the message it shows when empty), and a list's panel: its button, the
-			// card button its ace's icon goes in, its own button and the name it shows.
-			void PanelList(GameObject phase, string name, Type ctrl)
-			{
-				GameObject list = Child(phase, name, ctrl);
-				Child(Child(list, "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
-				Child(list, "label_empty_msg", typeof(UILabel));
-			}
-			void ListPanel(string path, Type ctrl, string button)
-			{
-				GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(CtrlObject), ctrl);
-				Child(panel, "Card", typeof(CtrlObject));
-				Button(panel, button, null);
-				Child(panel, "label_name", typeof(UILabel));
-				Resources.Register(path, panel);
-			}
-			// FriendListPhase: its friend list, a friend's card panel each.
+			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
 			GameObject friendList = Prefab("FriendListPhase", typeof(FriendListPhase));
 			PanelList(friendList, "FriendCardPanelList", typeof(FriendCardPanelListCtrl));
 			Resources.Register("Prefabs/Home/FriendListPhase", friendList);
@@ -208,9 +185,9 @@ namespace UnityPlayer
 			Resources.Register(PagerPanelCtrl.PREFAB_PATH, Prefab("PagerPanelItem", typeof(UICheckbox), typeof(BoxCollider)));
 
 			// The card select phases (strengthen, evolution and rebirth bases, rebirth materials): the widget collection their
-			// initPhase scans.
+			// initPhase scans and the card list.
 			foreach (Type select in new[] { typeof(CardStrengthenSelectBasePhase), typeof(CardEvolutionSelectBasePhase), typeof(CardRebirthSelectBasePhase), typeof(CardRebirthSelectMaterialPhase) })
-				Resources.Register("Prefabs/Home/" + select.Name, Prefab(select.Name, typeof(WidgetCollectionCtrl), select));
+				Resources.Register("Prefabs/Home/" + select.Name, CardList(Prefab(select.Name, typeof(WidgetCollectionCtrl), select)));
 
 			// The race list phases: their main slide with the race list's root (and the week list's banner), and the race lists
 			// they load: a drag panel, its grid and the race item each race copies (its button and the sprites it sets); the event
@@ -346,18 +323,18 @@ namespace UnityPlayer
 			// The deck panel's card icon: the button that holds the card (its card picture is the CardIcon above).
 			Resources.Register(HomeCardIconCtrl.PREFAB_PATH, Prefab("HomeCardIcon", typeof(BoxCollider), typeof(CtrlObject), typeof(HomeCardIconCtrl)));
 
-			// The card phases (J12-J15). The card list panel they share (its drag panel and grid, a CardPanel a card): in the list,
-			// sale and strengthen material phases, and added to the select phases registered above.
-			foreach (Type list in new[] { typeof(CardListPhase), typeof(CardSaleSelectPhase), typeof(CardStrengthenSelectMaterialPhase) })
-				Resources.Register("Prefabs/Home/" + list.Name, CardList(Prefab(list.Name, list)));
-			foreach (Type select in new[] { typeof(CardStrengthenSelectBasePhase), typeof(CardEvolutionSelectBasePhase), typeof(CardRebirthSelectBasePhase), typeof(CardRebirthSelectMaterialPhase) })
-				CardList((GameObject)Resources.Load("Prefabs/Home/" + select.Name));
-			// CardSaleSelectPhase's sale info panel: its release and sale buttons.
-			GameObject cardSale = Child(((GameObject)Resources.Load("Prefabs/Home/CardSaleSelectPhase")), "SaleInfoPanel", typeof(SaleInfoPanelCtrl));
-			Button(cardSale, "bt_release", null);
-			Button(cardSale, "bt_sale_ok", null);
-			// CardStrengthenSelectMaterialPhase's panel, which shows the cost of the materials picked.
-			Child((GameObject)Resources.Load("Prefabs/Home/CardStrengthenSelectMaterialPhase"), "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			// The card phases. CardListPhase: the card list panel that they share (its drag panel and grid, a CardPanel a card).
+			Resources.Register("Prefabs/Home/CardListPhase", CardList(Prefab("CardListPhase", typeof(CardListPhase))));
+			// CardSaleSelectPhase: the card list and the sale info panel with its release and sale buttons.
+			GameObject cardSale = CardList(Prefab("CardSaleSelectPhase", typeof(CardSaleSelectPhase)));
+			GameObject cardSaleInfo = Child(cardSale, "SaleInfoPanel", typeof(SaleInfoPanelCtrl));
+			Button(cardSaleInfo, "bt_release", null);
+			Button(cardSaleInfo, "bt_sale_ok", null);
+			Resources.Register("Prefabs/Home/CardSaleSelectPhase", cardSale);
+			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked.
+			GameObject cardMaterial = CardList(Prefab("CardStrengthenSelectMaterialPhase", typeof(CardStrengthenSelectMaterialPhase)));
+			Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
 			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
 			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
@@ -376,13 +353,6 @@ namespace UnityPlayer
 			Child(Child(cardEvolution, "EvolutionMaterialPanel", typeof(EvolutionMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardEvolution, typeof(EvolutionInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardEvolutionConfirmPhase", cardEvolution);
-			// CardRebirthConfirmPhase (registered above): the base card before and after, the material and the info panel.
-			GameObject cardRebirth = (GameObject)Resources.Load("Prefabs/Home/CardRebirthConfirmPhase");
-			GameObject cardRebirthBase = cardRebirth.transform.Find("RebirthConfirmBasePanel").gameObject;
-			CardInfo(Child(cardRebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(cardRebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(Child(cardRebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			MixInfo(cardRebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			// The rebirth card panel: the card with its picture and the colour it lights.
 			GameObject cardRebirthCard = Prefab("RebirthCardPanel", typeof(RebirthCardPanelCtrl));
 			Child(Child(cardRebirthCard, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
@@ -403,27 +373,6 @@ namespace UnityPlayer
 			Child(cardDetailItem, "sprite_card", typeof(UISprite));
 			Button(cardDetailItem, "bt_expand", null);
 			Resources.Register(CardDetailPanelItemCtrl.PREFAB_PATH, cardDetailItem);
-
-			// A card phase's card list panel: its drag panel and grid.
-			GameObject CardList(GameObject phase)
-			{
-				Child(Child(Child(phase, "CardList", typeof(CardListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
-				return phase;
-			}
-			// A confirm phase's card info: the card panel holding the card it replaces, and the stamina gauge (its base scale).
-			void CardInfo(GameObject panel, Type card)
-			{
-				Child(Child(panel, "CardPanel"), card.Name.Replace("Ctrl", string.Empty), card);
-				Child(Child(panel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
-			}
-			// A confirm phase's info panel: the start button, the cost and the warning (its colour) it shows.
-			void MixInfo(GameObject phase, Type info)
-			{
-				GameObject panel = Child(phase, info.Name.Replace("Ctrl", string.Empty), info);
-				Button(panel, "bt_start", null);
-				Child(panel, "label_use_money", typeof(UILabel));
-				Child(panel, "label_warning_msg", typeof(UILabel), typeof(WidgetColorCtrl));
-			}
 		}
 
 		// The deck list panel of a team edit phase (the panel, its drag panel and grid), and the deck select panel with its
@@ -435,6 +384,58 @@ namespace UnityPlayer
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(select, arrow, arrow).gameObject.AddComponent<UIButton>();
 			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
+		}
+
+		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited
+		// player): its button, the stamina gauge, the card button its ace's icon goes in and the name it shows.
+		static GameObject PlayerCard(GameObject card, Type ctrl)
+		{
+			card.AddComponent<CtrlObject>();
+			card.AddComponent(ctrl);
+			Child(Child(card, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+			Child(card, "Card", typeof(CtrlObject));
+			Child(card, "label_name", typeof(UILabel));
+			return card;
+		}
+
+		// A list of panels (its drag panel and grid, and the message it shows when empty), and a list's panel: its button, the
+		// card button its ace's icon goes in, its own button and the name it shows.
+		static void PanelList(GameObject phase, string name, Type ctrl)
+		{
+			GameObject list = Child(phase, name, ctrl);
+			Child(Child(list, "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Child(list, "label_empty_msg", typeof(UILabel));
+		}
+		static void ListPanel(string path, Type ctrl, string button)
+		{
+			GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(CtrlObject), ctrl);
+			Child(panel, "Card", typeof(CtrlObject));
+			Button(panel, button, null);
+			Child(panel, "label_name", typeof(UILabel));
+			Resources.Register(path, panel);
+		}
+
+		// A card phase's card list panel: its drag panel and grid.
+		static GameObject CardList(GameObject phase)
+		{
+			Child(Child(Child(phase, "CardList", typeof(CardListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			return phase;
+		}
+
+		// A confirm phase's card info: the card panel holding the card it replaces, and the stamina gauge (its base scale).
+		static void CardInfo(GameObject panel, Type card)
+		{
+			Child(Child(panel, "CardPanel"), card.Name.Replace("Ctrl", string.Empty), card);
+			Child(Child(panel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+		}
+
+		// A confirm phase's info panel: the start button, the cost and the warning (its colour) it shows.
+		static void MixInfo(GameObject phase, Type info)
+		{
+			GameObject panel = Child(phase, info.Name.Replace("Ctrl", string.Empty), info);
+			Button(panel, "bt_start", null);
+			Child(panel, "label_use_money", typeof(UILabel));
+			Child(panel, "label_warning_msg", typeof(UILabel), typeof(WidgetColorCtrl));
 		}
 	}
 }
