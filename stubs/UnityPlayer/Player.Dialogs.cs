@@ -20,10 +20,7 @@ namespace UnityPlayer
 			Resources.Register(YesNoDialog.PREFAB_PATH, Dialog("YesNoDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
 			Resources.Register(SerialInputCompleteDialog.PREFAB_PATH, Dialog("SerialInputCompleteDialog", typeof(SerialInputCompleteDialog), DialogWindow.DLG_BT_OK));
 			GameObject move = Dialog("AccountMoveDialog", typeof(AccountMoveDialog), DialogWindow.DLG_BT_NO);
-			GameObject panel = Child(move, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
-			Child(panel, "input_user_id", typeof(UIInput));
-			Child(panel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
-			Button(panel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
+			TakeoverCodeInput(move);
 			Resources.Register(AccountMoveDialog.PREFAB_PATH, move);
 			Resources.Register(NetworkErrorDialog.OK_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorOkDialog", "ok"));
 			Resources.Register(NetworkErrorDialog.YES_NO_DIALOG_PREFAB_PATH, NetworkError("NetworkErrorYesNoDialog", "yes", "no"));
@@ -115,6 +112,16 @@ namespace UnityPlayer
 		{
 			button.target = dialog;
 			return button;
+		}
+
+		// The takeover code input panel (in AccountMoveDialog and TakeoverCodeInputPhase): the user id and password fields and
+		// the OK button it enables.
+		static void TakeoverCodeInput(GameObject parent)
+		{
+			GameObject panel = Child(parent, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
+			Child(panel, "input_user_id", typeof(UIInput));
+			Child(panel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
+			Button(panel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
 		}
 
 		// A dialog window with its caption, body and buttons (each sends its own name, with the label DialogWindow sets).

@@ -135,10 +135,7 @@ namespace UnityPlayer
 			foreach (string label in new[] { "label_player_id", "label_password" }) Child(takeoverCodePanel, label, typeof(UILabel));
 			Resources.Register("Prefabs/Home/TakeoverCodeConfirmPhase", takeoverCode);
 			GameObject takeoverInput = Prefab("TakeoverCodeInputPhase", typeof(TakeoverCodeInputPhase));
-			GameObject takeoverInputPanel = Child(takeoverInput, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
-			Child(takeoverInputPanel, "input_user_id", typeof(UIInput));
-			Child(takeoverInputPanel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;
-			Button(takeoverInputPanel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
+			TakeoverCodeInput(takeoverInput);
 			Resources.Register("Prefabs/Home/TakeoverCodeInputPhase", takeoverInput);
 
 			// CampaignSerialInputPhase: the serial panel (its field and send button) and the banner list, with the banner it lays
