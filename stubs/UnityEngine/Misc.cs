@@ -115,10 +115,42 @@ namespace UnityEngine
 		public float speed = 1f, time;
 	}
 
-	// Keeps its states; no clip runs, so isPlaying stays false and code waiting for the end goes on.
+	// An event of a clip: the method it calls on the components of the object that plays the clip, its parameter and its time.
+	public sealed partial class AnimationEvent
+	{
+		public string functionName = "", stringParameter = "";
+		public int intParameter;
+		public float floatParameter, time;
+		public Object objectReferenceParameter;
+	}
+
+	// A clip that the host registers: no curves (nothing is drawn), only its events and its length.
+	public sealed partial class AnimationClip : Object
+	{
+		internal readonly List<AnimationEvent> mEvents = new List<AnimationEvent>();
+		public float length;
+		public void AddEvent(AnimationEvent evt)
+		{
+			int at = mEvents.FindLastIndex(e => e.time <= evt.time) + 1;
+			mEvents.Insert(at, evt);
+			length = Mathf.Max(length, evt.time);
+		}
+	}
+
+	// Keeps its states. A clip the host added plays over the frames after Play: its events go to the object's components as
+	// its time passes them, and it plays (isPlaying) until its length has passed; a clip not added ends at once, with no event.
 	public sealed partial class Animation : Behaviour
 	{
+		static readonly List<Animation> sPlaying = new List<Animation>();
 		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState>();
+		[SerializeField] List<AnimationClip> mClips = new List<AnimationClip>();
+		[SerializeField] List<string> mClipNames = new List<string>();
+		public AnimationClip clip;
+		AnimationClip mPlaying;
+		float mTime;
+		bool mFirst;
+		readonly Queue<string> mQueue = new Queue<string>();
+
 		public AnimationState this[string name]
 		{
 			get
@@ -127,10 +159,57 @@ namespace UnityEngine
 				return s;
 			}
 		}
-		public bool isPlaying { get { return false; } }
-		public bool Play() { return true; }
-		public bool Play(string animation) { this[animation].time = 0f; return true; }
-		public AnimationState PlayQueued(string animation) { return this[animation]; }
-		public void Stop() { }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			mClips.Add(clip);
+			mClipNames.Add(newName);
+			if (this.clip == null) this.clip = clip;
+		}
+		public bool isPlaying { get { return mPlaying != null; } }
+		public bool Play() { return clip == null || Play(mClipNames[mClips.IndexOf(clip)]); }
+		public bool Play(string animation)
+		{
+			this[animation].time = 0f;
+			mQueue.Clear();
+			mPlaying = null;
+			int at = mClipNames.IndexOf(animation);
+			if (at < 0) return true;
+			mPlaying = mClips[at];
+			mTime = 0f;
+			mFirst = true;
+			if (!sPlaying.Contains(this)) sPlaying.Add(this);
+			return true;
+		}
+		public AnimationState PlayQueued(string animation)
+		{
+			if (mPlaying != null) mQueue.Enqueue(animation); else Play(animation);
+			return this[animation];
+		}
+		public void Stop() { mPlaying = null; mQueue.Clear(); }
+
+		// One frame of the clips that play: the events their time passes, then the end, then the next clip queued.
+		internal static void StepAll(float dt)
+		{
+			foreach (Animation a in sPlaying.ToArray())
+				if (!Alive(a) || a.mPlaying == null) sPlaying.Remove(a);
+				else if (PlayerLoop.IsLive(a.gameObject) && a.enabled) a.step(dt);
+		}
+		void step(float dt)
+		{
+			AnimationClip playing = mPlaying;
+			float from = mTime, to = mTime + dt;
+			bool first = mFirst;
+			mTime = to;
+			mFirst = false;
+			foreach (AnimationEvent e in playing.mEvents.ToArray())
+			{
+				if (e.time > to || e.time < from || (e.time == from && !first)) continue;
+				PlayerLoop.SendEvent(gameObject, e);
+				if (mPlaying != playing || mTime != to || !PlayerLoop.IsLive(gameObject)) return;
+			}
+			if (to < playing.length) return;
+			mPlaying = null;
+			if (mQueue.Count > 0) Play(mQueue.Dequeue());
+		}
 	}
 }

@@ -71,6 +71,7 @@ namespace UnityEngine
 				if (!mb.mStarted && mb.mEnabled && IsLive(mb.mGameObject)) { mb.mStarted = true; Callback(mb, "Start"); }
 			if (Input.touchScreen != null) Input.touchScreen();
 			Run("Update");
+			Animation.StepAll((float)dt);
 			RunCoroutines(false);
 			Run("LateUpdate");
 			RunCoroutines(true);
@@ -302,6 +303,25 @@ namespace UnityEngine
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver! (" + (go != null ? go.name : "null") + ")");
 			return found;
+		}
+
+		// An animation event: its method on each component of the object, with the parameter of the type the method takes.
+		internal static void SendEvent(GameObject go, AnimationEvent e)
+		{
+			bool found = false;
+			foreach (MonoBehaviour mb in go.mComponents.ToArray().OfType<MonoBehaviour>())
+				foreach (MethodInfo m in Methods(mb.GetType(), e.functionName))
+				{
+					ParameterInfo[] ps = m.GetParameters();
+					if (ps.Length > 1) continue;
+					Type t = ps.Length == 0 ? null : ps[0].ParameterType;
+					object arg = t == null ? null : t == typeof(string) ? e.stringParameter : t == typeof(int) ? e.intParameter : t == typeof(float) ? e.floatParameter
+						: t == typeof(AnimationEvent) ? e : (object)e.objectReferenceParameter;
+					found = true;
+					if (Call(mb, m, t == null ? null : new[] { arg }) is IEnumerator routine) StartCoroutine(mb, routine, null);
+					break;
+				}
+			if (!found) Debug.LogError("AnimationEvent '" + e.functionName + "' has no receiver! (" + go.name + ")");
 		}
 
 		// ---- coroutines ----

@@ -69,7 +69,7 @@ namespace Game.Tests
 
 			PressOk("リトライ");
 			World.Until(() => !Net.isRequestApi());
-			Assert.Equal(6, Data.cardNum);
+			Assert.Equal(10, Data.cardNum);
 			Assert.NotEqual(string.Empty, NetworkCtrl.sessionId);
 		}
 

@@ -16,7 +16,7 @@ namespace Game.Tests
 			Assert.Equal("ゆう", data.player.player_name);
 			Assert.True(data.player.is_tutorial_finish);
 
-			Assert.Equal(6, data.cardNum);
+			Assert.Equal(10, data.cardNum);
 			Assert.Equal(100, data.cardNumMax);
 			Assert.Equal(1006, data.getBagCard(6).item_id);
 

@@ -17,7 +17,7 @@ namespace Game.Tests
 			finally { Application.levelLoaded -= loaded.Add; }
 			Assert.Equal(new[] { "Splash", "Title", "Home" }, loaded);
 			Assert.Equal("100000001", World.Data.player.user_id);
-			Assert.Equal(6, World.Data.cardNum);
+			Assert.Equal(10, World.Data.cardNum);
 		}
 	}
 }
