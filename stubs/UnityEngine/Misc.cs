@@ -146,6 +146,9 @@ namespace UnityEngine
 		[SerializeField] List<AnimationClip> mClips = new List<AnimationClip>();
 		[SerializeField] List<string> mClipNames = new List<string>();
 		public AnimationClip clip;
+		// The prefab's "Play Automatically": its default clip plays when the object becomes active (off unless the host's prefab
+		// content sets it, so that a clip the code plays itself does not play twice).
+		public bool playAutomatically;
 		AnimationClip mPlaying;
 		float mTime;
 		bool mFirst;

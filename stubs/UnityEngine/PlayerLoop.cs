@@ -204,6 +204,10 @@ namespace UnityEngine
 			for (int i = 0; i < nodes.Count; i++)
 				if (!before[i] && IsLive(nodes[i]))
 					foreach (MonoBehaviour mb in nodes[i].mComponents.ToArray().OfType<MonoBehaviour>()) Wake(mb);
+			for (int i = 0; i < nodes.Count; i++)
+				if (!before[i] && IsLive(nodes[i]))
+					foreach (Animation a in nodes[i].mComponents.ToArray().OfType<Animation>())
+						if (a.playAutomatically && a.enabled && a.clip != null) a.Play();
 		}
 		internal static void Reparent(Transform t, Transform parent)
 		{

@@ -33,22 +33,6 @@ namespace UnityPlayer
 			Child(member, "bt_card_change", typeof(CtrlObject));
 			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
 
-			// RacePhase: its fade panel, the race's rule and battle components beside it, and the racer status panel with the
-			// parts that its Start and the racer pick (BattleManager.SelectRacer) bind, and the card textures the pick reads.
-			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl), typeof(BattleManager),
-				typeof(BattleRacerCtrl), typeof(PlayerStatusInfoCtrl), typeof(RaceTextureCache));
-			race.GetComponent<RacePhase>().m_FadePanel = Child(race, "FadePanel", typeof(UIPanel));
-			PlayerStatusInfoCtrl status = race.GetComponent<PlayerStatusInfoCtrl>();
-			status.m_RacerSetPanel = Child(race, "RacerSetPanel", typeof(Animation));
-			status.m_AceRacerOverlayObj = Child(status.m_RacerSetPanel, "AceRacerOverlay");
-			status.m_AssistRacerOverlayObj = Child(status.m_RacerSetPanel, "AssistRacerOverlay");
-			status.m_AssistRacerSetPos = Child(status.m_RacerSetPanel, "AssistRacerPos", typeof(BoxCollider));
-			status.m_SelectAceRacerCardObj = Child(status.m_RacerSetPanel, "SelectAceRacerCard");
-			status.m_ParameterInfoUIObj = Child(race, "ParameterInfoUI");
-			status.m_RacerDragObj = new GameObject[6];
-			for (int i = 0; i < status.m_RacerDragObj.Length; i++) status.m_RacerDragObj[i] = Child(race, "RacerDrag" + i);
-			Resources.Register("Prefabs/Race/RacePhase", race);
-
 			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material and
 			// the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));

@@ -34,6 +34,7 @@ namespace UnityPlayer
 			RegisterDialogs();
 			RegisterPhaseParts();
 			RegisterTutorial();
+			RegisterRace();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();
@@ -109,6 +110,12 @@ namespace UnityPlayer
 					TypeInto(tap.Substring(0, eq), tap.Substring(eq + 1));
 					continue;
 				}
+				int gt = tap.IndexOf('>');
+				if (gt > 0)
+				{
+					Drag(tap.Substring(0, gt), tap.Substring(gt + 1));
+					continue;
+				}
 				GameObject clicked = Click(tap);
 				LastClicked = clicked ? clicked.name : null;
 				Console.WriteLine("[tap] " + tap + ": " + (LastClicked != null ? "clicked " + LastClicked : "no such button"));
@@ -129,6 +136,32 @@ namespace UnityPlayer
 			}
 			LastClicked = null;
 			Console.WriteLine("[type] " + name + ": no such text field");
+		}
+
+		// A drag as the touch screen and the physics give it: a press on the button `from`, the trigger of `to`'s collider (when
+		// enabled) on the dragged object as it passes over it, the release there.
+		static void Drag(string from, string to)
+		{
+			GameObject card = null;
+			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
+			{
+				CtrlObject ctrl = button as CtrlObject;
+				Collider hit = button.collider;
+				if ((button.name == from || (ctrl != null && ctrl.strVal == from)) && (hit == null || hit.enabled)) { card = button.gameObject; break; }
+			}
+			Collider place = null;
+			foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+				if (c.name == to && c.enabled) { place = c; break; }
+			LastClicked = card ? card.name : null;
+			if (card == null)
+			{
+				Console.WriteLine("[drag] " + from + ">" + to + ": no such button");
+				return;
+			}
+			card.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			if (place != null) card.SendMessage("OnTriggerEnter", place, SendMessageOptions.DontRequireReceiver);
+			card.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			Console.WriteLine("[drag] " + from + ">" + to + ": " + (place != null ? "dropped on " + to : "not over " + to));
 		}
 
 		// Clicks the active button that this name names (its object's name, or its CtrlObject's strVal), as NGUI's camera
