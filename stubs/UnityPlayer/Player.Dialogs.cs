@@ -107,7 +107,7 @@ namespace UnityPlayer
 			return go;
 		}
 
-		// A button that sends to the dialog itself.
+		// A button that sends to this object itself (a dialog, a header window, the footer).
 		static CtrlObject ToDialog(CtrlObject button, GameObject dialog)
 		{
 			button.target = dialog;

@@ -46,14 +46,15 @@ namespace UnityPlayer
 		{
 			GameObject go = Prefab(name, window);
 			Child(go, "label_caption", typeof(UILabel));
-			Button(go, "bt_com_back", null);
+			ToDialog(Button(go, "bt_com_back", null, CtrlObject.CALLBACK_TYPE.TARGET), go);
 			return go;
 		}
 
-		// A header button: it sends its own name, its UIButton is enabled or not, and its HeaderButton sets its sprite.
+		// A header button: it sends its own name to its window (BaseHeaderWindow.receiver hands it to the current phase), its
+		// UIButton is enabled or not, and its HeaderButton sets its sprite.
 		static void HeaderBt(GameObject window, string name)
 		{
-			GameObject go = Button(window, name, name).gameObject;
+			GameObject go = ToDialog(Button(window, name, name, CtrlObject.CALLBACK_TYPE.TARGET), window).gameObject;
 			go.AddComponent<UIButton>();
 			go.AddComponent<UISprite>();
 			go.AddComponent<HeaderButton>();
@@ -65,6 +66,19 @@ namespace UnityPlayer
 			GameObject info = Child(window, "HeaderPlayerInfoPanel", typeof(HeaderPlayerInfoPanelCtrl));
 			foreach (string label in new[] { "label_player_level", "label_player_next_level_exp", "label_race_point_now", "label_race_point_recovery_count", "label_race_point_recovery_time" }) Child(info, label, typeof(UILabel));
 			foreach (string slider in new[] { "slider_exp", "slider_stamina" }) Child(info, slider, typeof(UISlider));
+		}
+
+		// The common footer: its slide (the tween it plays in and out) holding the app banner and the shortcut buttons, which
+		// send their own name to CommonUiFooterCtrl.receiver.
+		static void RegisterFooter()
+		{
+			GameObject footer = Prefab("CommonUiFooter", typeof(CommonUiFooterCtrl));
+			GameObject slide = Child(footer, "UiSlide (Bottom)", typeof(UiSlideIn));
+			slide.GetComponent<UiSlideIn>().slideDir = UiSlideIn.SLIDE_DIR.BOTTOM;
+			Child(slide, "sprite_banner", typeof(UISprite));
+			foreach (string bt in new[] { "com_bt_00_home", "com_bt_01_deck", "com_bt_02_gacha", "com_bt_03_shop", "com_bt_04_menu" })
+				ToDialog(Button(slide, bt, bt, CtrlObject.CALLBACK_TYPE.TARGET), footer);
+			Resources.Register(CommonUiFooterCtrl.PREFAB_PATH, footer);
 		}
 	}
 }

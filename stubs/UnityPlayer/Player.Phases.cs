@@ -379,6 +379,7 @@ namespace UnityPlayer
 			Child(Child(Child(phase, "DeckListPanel", typeof(DeckListPanelCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
 			GameObject select = Child(phase, "DeckSelectPanel", typeof(DeckSelectPanelCtrl));
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(select, arrow, arrow).gameObject.AddComponent<UIButton>();
+			Button(phase, "bt_deck_select", "bt_deck_select");
 			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
 		}

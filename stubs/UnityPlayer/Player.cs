@@ -31,6 +31,7 @@ namespace UnityPlayer
 		{
 			RegisterPrefabs();
 			RegisterHeader();
+			RegisterFooter();
 			RegisterDialogs();
 			RegisterPhaseParts();
 			RegisterTutorial();
@@ -49,8 +50,13 @@ namespace UnityPlayer
 		static void RegisterPrefabs()
 		{
 			GameObject root = new GameObject("UI Root (2D)");
+			root.transform.localScale = Vector3.one * (2f / Screen.height);	// as NGUI's UIRoot: the screen's pixels in the camera's view
 			Child(root, "UI Root (Common)", typeof(BoxCollider));	// WebViewCtrl blocks touches under a web page with it
 			Child(root, "UI Root (Game)");
+			// The UI camera (UICamera.currentCamera; RacePhase looks it up by name): orthographic, the screen's height 2 units.
+			Camera camera = Child(root, "Camera", typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = 1f;
 			Resources.Register("Prefabs/Common/UI Root (2D)", root);
 			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
 			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", Prefab("SocialCtrl", typeof(SocialCtrl), typeof(SocialNetworkingHelper), typeof(MailComposeHelper)));
