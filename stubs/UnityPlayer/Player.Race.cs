@@ -15,9 +15,6 @@ namespace UnityPlayer
 		// that the race's states wait for (each from the code that receives it). No art.
 		static void RegisterRace()
 		{
-			// The UI root's camera: RacePhase finds it by name under "UI Root (2D)" and sets its far clip plane.
-			Child((GameObject)Resources.Load("Prefabs/Common/UI Root (2D)"), "Camera", typeof(Camera));
-
 			// RacePhase: the race's rule and battle components beside it (RacePhase.initPhase gets them), its panels and stage.
 			GameObject race = Prefab("RacePhase", typeof(RacePhase), typeof(BattleRaceCtrl), typeof(BattleRaceTutorialCtrl), typeof(BattleManager),
 				typeof(BattleRacerCtrl), typeof(PlayerStatusInfoCtrl), typeof(RaceTextureCache), typeof(BattleUIEffectCtrl), typeof(RaceInfoCtrl),
