@@ -158,7 +158,7 @@ namespace UnityPlayer
 			Collider place = null;
 			foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
 				if (c.name == to && c.enabled) { place = c; break; }
-			LastClicked = card ? card.name : null;
+			LastClicked = card && place ? card.name : null;	// a drag clicks when it drops the card on its place
 			if (card == null)
 			{
 				Console.WriteLine("[drag] " + from + ">" + to + ": no such button");

@@ -1,4 +1,5 @@
 using System.Linq;
+using UnityEngine;
 using Xunit;
 using static Game.Tests.PrivateMembers;
 using static Game.Tests.World;
@@ -67,6 +68,45 @@ namespace Game.Tests
 			lock (World.Server.Store) Assert.Equal(0, ((GameServer.Row)World.Server.Store.Player(Data.player.user_id)["charge_race_retry_item"]).Int("num"));
 			race.InitStageData(race.StageNum);
 			Assert.Equal(race.PlayerData.g_CharaData[0].g_StaminaMax, race.PlayerData.g_CharaData[0].g_Stamina);
+		}
+
+		// J10: race 1 (two stages of two battles) run as the session runs it, on RacePhase's registered prefab and its clips'
+		// events: each battle started with its button, an assist count of one, the first racer dragged onto the ace's place and
+		// the second onto the assist's, the battle result's next; each stage result's next. Every battle gets its rank, the race
+		// is reported (race_result: the exp RacePhase made of it goes to the player) and StageResultPhase goes on to the Home
+		// scene's result. A fixed seed: the same race each run.
+		[Fact]
+		public void RaceRunsOnItsTapsAndDrags()
+		{
+			(string device, string user, string other) = Racing.NewRacers();
+			Racing.Supporter(other);
+			Racing.Start(0);
+			UnityEngine.Random.seed = 28;
+			RaceManager race = Racing.InRace();
+			int exp = Data.player.exp;
+			for (int stage = 0; stage < 2; stage++)
+			{
+				for (int battle = 0; battle < 2; battle++)
+				{
+					Once("bt_battle_start");
+					Once("bt_assist_num_1");
+					Once("RacerDrag0>AceRacerPos");
+					Once("RacerDrag1>AssistRacerPos");
+					Once("bt_next");
+				}
+				Once("bt_stage_next");
+			}
+			World.Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is RaceResultResultPhase, 1800);
+			for (int stage = 0; stage < 2; stage++)
+				for (int battle = 0; battle < 2; battle++) Assert.InRange(race.ResultData.g_ResultRanking[stage, battle], 1, 5);
+			Assert.True(Data.raceGetExp > 0);
+			Assert.Equal(exp + Data.raceGetExp, Data.player.exp);
+		}
+
+		// A line typed on the touch screen once its button is there (a drag: once its place takes it), tried each frame.
+		static void Once(string line)
+		{
+			World.Until(() => { UnityPlayer.Player.Tap(line); PlayerLoop.Step(); return UnityPlayer.Player.LastClicked != null; }, 1800);
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace Game.Tests
 		}
 
 		// The Race scene that race_start's handler changes to: RaceManager sets the race up from race_start's data. RacePhase's
-		// init takes its rule and battle components from its prefab and stops at its effects (prefab content that is not here).
+		// init takes its rule and battle components from its prefab (the start's registered race) and its race begins.
 		public static RaceManager InRace()
 		{
 			World.Until(() => GameCtrl.Instance.currentManager is RaceManager race && race.currentPhase is RacePhase);
