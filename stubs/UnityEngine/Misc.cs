@@ -138,7 +138,8 @@ namespace UnityEngine
 	}
 
 	// Keeps its states. A clip the host added plays over the frames after Play: its events go to the object's components as
-	// its time passes them, and it plays (isPlaying) until its length has passed; a clip not added ends at once, with no event.
+	// its time passes them (at its state's speed: 0 pauses it), and it plays (isPlaying) until its length has passed; a clip
+	// not added ends at once, with no event.
 	public sealed partial class Animation : Behaviour
 	{
 		static readonly List<Animation> sPlaying = new List<Animation>();
@@ -147,6 +148,7 @@ namespace UnityEngine
 		[SerializeField] List<string> mClipNames = new List<string>();
 		public AnimationClip clip;
 		AnimationClip mPlaying;
+		string mPlayingName;
 		float mTime;
 		bool mFirst;
 		readonly Queue<string> mQueue = new Queue<string>();
@@ -175,6 +177,7 @@ namespace UnityEngine
 			int at = mClipNames.IndexOf(animation);
 			if (at < 0) return true;
 			mPlaying = mClips[at];
+			mPlayingName = animation;
 			mTime = 0f;
 			mFirst = true;
 			if (!sPlaying.Contains(this)) sPlaying.Add(this);
@@ -197,7 +200,7 @@ namespace UnityEngine
 		void step(float dt)
 		{
 			AnimationClip playing = mPlaying;
-			float from = mTime, to = mTime + dt;
+			float from = mTime, to = mTime + dt * this[mPlayingName].speed;
 			bool first = mFirst;
 			mTime = to;
 			mFirst = false;

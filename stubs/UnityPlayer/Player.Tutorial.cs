@@ -9,10 +9,13 @@ namespace UnityPlayer
 		// The tutorial opening phase and the tutorial's dialogs that TutorialCtrl registers.
 		static void RegisterTutorial()
 		{
-			// TutorialOpeningPhase: the reward and deck animations it plays and the panel it slides in.
+			// TutorialOpeningPhase: the reward and deck animations it plays and the panel it slides in. The deck's team clips end
+			// with the event TutorialDeckAnimation waits for (onRecieveMessage: deck_1_in, deck_2_in), which lets the OK go on.
 			GameObject opening = Prefab("TutorialOpeningPhase", typeof(TutorialOpeningPhase));
 			Child(opening, "RewardAnimation", typeof(Animation));
-			Child(opening, "DeckAnimation", typeof(Animation), typeof(TutorialDeckAnimation));
+			GameObject deck = Child(opening, "DeckAnimation", typeof(Animation), typeof(TutorialDeckAnimation));
+			Clip(deck, "tutorial_deck_main1", (1f, "onRecieveMessage", "deck_1_in"));
+			Clip(deck, "tutorial_deck_main2", (1f, "onRecieveMessage", "deck_2_in"));
 			Child(opening, "SlideIn", typeof(UiSlideIn));
 			Resources.Register("Prefabs/Home/TutorialOpeningPhase", opening);
 

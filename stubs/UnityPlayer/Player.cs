@@ -34,6 +34,7 @@ namespace UnityPlayer
 			RegisterDialogs();
 			RegisterPhaseParts();
 			RegisterTutorial();
+			RegisterEffects();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();

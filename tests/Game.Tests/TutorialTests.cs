@@ -10,8 +10,9 @@ namespace Game.Tests
 	{
 		// J24: a new player's login loads the tutorial tables into TutorialCtrl and opens the Home scene's TutorialOpeningPhase
 		// (its prefab as the start registers it). Its opening page closed, the name typed into its name dialog and sent with
-		// its OK, its OK through the team steps (the deck clip's end event sent as the clip would) reach TUTORIAL7, a check
-		// point, and the tutorial race list; the finish sent into that phase's handler. All three are kept at the next login.
+		// its OK, its OK through the team steps (each once the deck's team clip, as the start registers it, has sent its end
+		// event) reach TUTORIAL7, a check point, and the tutorial race list; the finish sent into that phase's handler. All
+		// three are kept at the next login.
 		[Fact]
 		public void TutorialRunsFromTheServedTablesAndKeepsItsProgress()
 		{
@@ -29,11 +30,7 @@ namespace Game.Tests
 			TutorialDeckAnimation deck = opening.GetComponentInChildren<TutorialDeckAnimation>();
 			Until(() =>
 			{
-				if (Step(opening) == "DIALOG_INPUT")
-				{
-					deck.SendMessage("onRecieveMessage", tutorial.tutorialIdx < DB_TUTORIAL.TUTORIAL7 ? "deck_1_in" : "deck_2_in");
-					Tap(DialogWindow.DLG_BT_OK);
-				}
+				if (Step(opening) == "DIALOG_INPUT" && !deck.isPlay) Tap(DialogWindow.DLG_BT_OK);
 				return GameCtrl.Instance.currentManager.currentPhase is RaceSelectTutorialRaceListPhase;
 			});
 			Assert.Equal("坂道", Data.player.player_name);
