@@ -32,9 +32,9 @@ namespace Game.Tests
 		}
 
 		// J11: the reported race: money, exp and the boss's card go to the player (marked new only if the player never had
-		// it), the supporter's friend points too, as RaceResultResultPhase's startPhase reloads them (its screen then stops
-		// at its result effects, prefab content); the race's record, as the race list phase (as HomeManager builds it) reads
-		// it, shows it cleared with its battle points, its rank and the boss reward got.
+		// it), the supporter's friend points too, as RaceResultResultPhase's startPhase reloads them; the race's record, as
+		// the race list phase (as HomeManager builds it) reads it, shows it cleared with its battle points, its rank and the
+		// boss reward got.
 		[Fact]
 		public void ReportedRaceRewardsThePlayerAndKeepsTheRecord()
 		{
@@ -63,7 +63,9 @@ namespace Game.Tests
 			Assert.Equal(1, record.getCleaerNum(MstRaceRank.RANK.C));
 		}
 
-		// From the result, "next" leads to the supporter: a friend's to a comment (its handler's dialog shows the greeting's friend points),
+		// The result's screens (as the start registers them, their clips' events driving them): the first counts the race's
+		// money up to the player's and brings its next button in; that button closes it and the second brings in its buttons,
+		// whose "next" leads to the supporter: a friend's to a comment (its handler's dialog shows the greeting's friend points),
 		// anyone else's to a friend request; what is sent there reaches the supporter, as the supporter's comment history and
 		// pending list (as HomeManager builds them) show it on their panels once their startPhase has read it.
 		[Theory, InlineData(false), InlineData(true)]
@@ -71,9 +73,15 @@ namespace Game.Tests
 		{
 			WinRace(friends);
 			string user = Data.player.user_id, supporter = Data.raceSupporter.user_id;
-			GameObject next = new GameObject("RaceResultResult2");
-			next.AddComponent<CtrlObject>().strVal = "next_bt";
-			GameCtrl.Instance.currentManager.currentPhase.receiver(next);
+			BasePhase result = GameCtrl.Instance.currentManager.currentPhase;
+			RaceResultResult1 screen1 = null;
+			World.Until(() => (screen1 = result.GetComponentInChildren<RaceResultResult1>()).nextBtObj.transform.localPosition == Vector3.up * -300, 3000);	// its next_bt_in
+			Assert.Equal((RaceResultResultPhase.preMoney + Data.raceGetMoney).ToString(), Util.findChildRecursion(screen1.transform, "label_total_money").GetComponent<UILabel>().text);
+			World.Tap("bt_next");
+			RaceResultResult2 screen2 = result.GetComponentInChildren<RaceResultResult2>();
+			World.Until(() => screen2.buttonsObj.transform.localPosition == Vector3.zero, 900);
+			Assert.IsType<RaceResultResultPhase>(GameCtrl.Instance.currentManager.currentPhase);
+			World.Tap("next_bt");
 			World.Until(() => !(GameCtrl.Instance.currentManager.currentPhase is RaceResultResultPhase));
 			BasePhase phase = GameCtrl.Instance.currentManager.currentPhase;
 
