@@ -95,10 +95,11 @@ namespace UnityPlayer
 			Child(bound, "new_icon");
 			gachaManager.touchObj = Message(gacha, "touch_exit", gacha, "touchExit");
 			gachaManager.touchObj.GetComponent<BoxCollider>().enabled = false;
-			// Its main clips in the order of their indexes: the start, then a card forward (main_animation_1, again until the
-			// last but one card), the last card forward, the black out (the skip's too), then a card got for each card drawn
-			// (low or high rarity: the card taken and its picture loaded, the clip paused while it loads, the card shown, the
-			// next one); after the last, a list of cards waits for its touch (main_animation_6), a single card tells the end.
+			// Its main clips in the order of their indexes: the start, a card forward (main_animation_1, again for each card but
+			// the last of CARD_IN_MAX_NUM), the last card forward, the black out (the skip's too: playBlackOut takes the skip
+			// away), then a card got for each card drawn (low or high rarity: the card taken and its picture loaded, the clip
+			// paused while it loads, the card shown, the next one); after the last, a list of cards waits for its touch
+			// (main_animation_6), a single card tells the end.
 			Clip(gacha, "main_animation_0", (1f, "playForwordInStart", null));
 			Clip(gacha, "main_animation_1", (0.2f, "playForwordInCard", null), (0.5f, "playForwordInNextCard", null));
 			Clip(gacha, "main_animation_2", (0.2f, "playForwordInCard", null), (1f, "playBlackOut", null));
