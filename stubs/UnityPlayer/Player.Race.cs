@@ -112,8 +112,8 @@ namespace UnityPlayer
 			param.m_ZeroStaminaStateFxObj = Child(param.gameObject, "ZeroStaminaStateFx");
 			param.m_SkillStateFxObj = Child(param.gameObject, "SkillStateFx");
 			ToTarget(Button(param.gameObject, "bt_param_close", null, CtrlObject.CALLBACK_TYPE.TARGET).gameObject, param.gameObject, "OnTouchScreen");
-			AutoClip(param.gameObject, "chara_param_info_ui_enter", "OnEndEnterAnime");
-			Clip(param.gameObject, "chara_param_info_ui_exit", "OnEndExitAnime");
+			AutoClip(param.gameObject, "chara_param_info_ui_enter", (0.5f, "OnEndEnterAnime", null));
+			Clip(param.gameObject, "chara_param_info_ui_exit", (0.5f, "OnEndExitAnime", null));
 			Resources.Register("Prefabs/Race/RacePhase", race);
 
 			RegisterRaceEffects(RACE_EFFECT, false);
@@ -150,9 +150,9 @@ namespace UnityPlayer
 			be.m_NameSpriteObj = Child(bossEnter, "sprite_name", typeof(UISprite));
 			be.m_NameTextObj = Child(bossEnter, "label_name", typeof(UILabel));
 			be.m_IconSpriteObj = Child(bossEnter, "sprite_icon", typeof(UISprite));
-			if (tutorial) AutoClip(bossEnter, "boss_enter", "OnSetWaitTimer=1");	// the tutorial's is made, not Init'ed
-			else Clip(bossEnter, "boss_enter", "OnSetWaitTimer=1");
-			Clip(bossEnter, "boss_enter_out", "OnSendMessage:OnEndAnimeBossEnterEffect", tutorial ? "OnDelete" : "OnEndEffect");
+			if (tutorial) AutoClip(bossEnter, "boss_enter", (0.5f, "OnSetWaitTimer", 1f));	// the tutorial's is made, not Init'ed
+			else Clip(bossEnter, "boss_enter", (0.5f, "OnSetWaitTimer", 1f));
+			Clip(bossEnter, "boss_enter_out", (0.5f, "OnSendMessage", "OnEndAnimeBossEnterEffect"), (1f, tutorial ? "OnDelete" : "OnEndEffect", null));
 
 			// The stage start: the clip its enter plays after the stage info's racer moved (StageStartEffect.OnEndEnterAnime: the
 			// stage start ends 2 s later; the tutorial's hands on to its dialog).
@@ -161,7 +161,7 @@ namespace UnityPlayer
 			ss.m_ClearRankText = Child(stageStart, "label_clear_rank", typeof(UILabel));
 			ss.m_ClearRankObj = Centering(Child(stageStart, "ClearRank"), ss.m_ClearRankText);
 			ss.m_StageNumSprite = Child(stageStart, "sprite_stage_num", typeof(UISprite));
-			Clip(stageStart, "stage_start_enter", "OnEndEnterAnime");
+			Clip(stageStart, "stage_start_enter", (0.5f, "OnEndEnterAnime", null));
 			if (tutorial)
 			{
 				Clip(stageStart, "tutorial_stage_start_enter_until_stage_area");
@@ -180,9 +180,9 @@ namespace UnityPlayer
 			bs.m_FadeSprite = Child(battleStart, "sprite_fade", typeof(UISprite));
 			bs.m_BattleStartBtnObj = Button(battleStart, "bt_battle_start", null, CtrlObject.CALLBACK_TYPE.TARGET).gameObject;
 			ToTarget(bs.m_BattleStartBtnObj, battleStart, "OnBattleStartButton").SetActive(false);
-			Clip(battleStart, "battle_start_fade_in", "OnEndFadeIn");
-			Clip(battleStart, "battle_start_enter", "OnEndEnterAnime");
-			Clip(battleStart, "battle_start_exit", "OnEndExitAnime");
+			Clip(battleStart, "battle_start_fade_in", (0.5f, "OnEndFadeIn", null));
+			Clip(battleStart, "battle_start_enter", (0.5f, "OnEndEnterAnime", null));
+			Clip(battleStart, "battle_start_exit", (0.5f, "OnEndExitAnime", null));
 
 			// The assist count: a set of number buttons for each count of assists a stage allows (AssistNumSelectUI shows the set of
 			// its stage: the buttons 1 to that count, AssistNumSelectUI.OnNumButton reads the number), its enter (the touch guard
@@ -204,8 +204,8 @@ namespace UnityPlayer
 					numbers.m_TutorialOverlay[set].SetActive(false);
 				}
 				numbers.m_TouchGuardObj = Child(assistNum, "TouchGuard", typeof(BoxCollider));
-				AutoClip(assistNum, "assist_num_select_enter", "OnEndEnterAnime");
-				Clip(assistNum, "assist_num_select_exit", "OnSendMessage:OnEndAnimeAssistNumSelectEffectExit");
+				AutoClip(assistNum, "assist_num_select_enter", (0.5f, "OnEndEnterAnime", null));
+				Clip(assistNum, "assist_num_select_exit", (0.5f, "OnSendMessage", "OnEndAnimeAssistNumSelectEffectExit"));
 			}
 
 			// The racer gauge charge (the attack's start): its white overlay's tween (its end: OnEndWhiteOverlay) and its exit, which
@@ -217,8 +217,8 @@ namespace UnityPlayer
 			Tween(rc.m_WhiteOverlayObj.GetComponent<TweenAlpha>(), charge, "OnEndWhiteOverlay");
 			rc.m_StaminaIconSetPos = Child(charge, "StaminaIconSetPos");
 			if (tutorial) Clip(charge, "racer_guage_charge_enter");
-			else AutoClip(charge, "racer_guage_charge_enter", "OnStartWhiteOverlay");
-			Clip(charge, "racer_guage_charge_exit", "OnSendMessage:OnEndAnimePlayerAttackStartEffect");
+			else AutoClip(charge, "racer_guage_charge_enter", (0.5f, "OnStartWhiteOverlay", null));
+			Clip(charge, "racer_guage_charge_exit", (0.5f, "OnSendMessage", "OnEndAnimePlayerAttackStartEffect"));
 
 			// The battle result: the rank (the ranking UI placed in it), its enters (OnEndRankingEnterAnime, then the bonus's and the
 			// card's), the next button's slide (its end: the guard off) and the next button (BattleResultEffect.OnPushNextButton).
@@ -234,9 +234,9 @@ namespace UnityPlayer
 			br.m_NextBattleTextObj = Child(result, "label_next_battle", typeof(UILabel));
 			br.m_BonusPointObj = NumSprite(Child(result, "BonusPoint"), 4);
 			br.m_BonusPointObj.SetActive(false);
-			AutoClip(result, "battle_result_enter", "OnEndRankingEnterAnime");
-			Clip(result, "battle_result_battle_bonus_enter", "OnEndBattleBonusEnterAnime");
-			Clip(result, "battle_result_card_get", "OnEndCardGetAnime");
+			AutoClip(result, "battle_result_enter", (0.5f, "OnEndRankingEnterAnime", null));
+			Clip(result, "battle_result_battle_bonus_enter", (0.5f, "OnEndBattleBonusEnterAnime", null));
+			Clip(result, "battle_result_card_get", (0.5f, "OnEndCardGetAnime", null));
 
 			// The stage result: clear rank and rank, the stage's pictures, its enter (OnEndEnterAnime), the clear's clip (the clear
 			// effect made), the next button (StageResultEffect.OnNextButton: slid in when the clear effect has entered).
@@ -253,8 +253,8 @@ namespace UnityPlayer
 			sr.m_NextButtonObj = Button(stageResult, "bt_stage_next", null, CtrlObject.CALLBACK_TYPE.TARGET).gameObject;
 			ToTarget(sr.m_NextButtonObj, stageResult, "OnNextButton").AddComponent<TweenPosition>().enabled = false;
 			sr.m_ButtonText = Child(sr.m_NextButtonObj, "label", typeof(UILabel));
-			AutoClip(stageResult, "stage_result_enter", "OnEndEnterAnime");
-			Clip(stageResult, "stage_result_clear", "OnCreateResultEffect");
+			AutoClip(stageResult, "stage_result_enter", (0.5f, "OnEndEnterAnime", null));
+			Clip(stageResult, "stage_result_clear", (0.5f, "OnCreateResultEffect", null));
 
 			if (tutorial)
 			{
@@ -268,11 +268,11 @@ namespace UnityPlayer
 
 			// The enemies' attack (its end starts it: OnEndAnimeEnemyAttackEffect / OnEndAnimeEnemyAttackStrongEffect) and the
 			// player's (OnEndAnimePlayerAttackEffect).
-			AutoClip(Effect(path, "EnemyAttackStartEffect"), "enemy_attack_start", "OnSendMessage:OnEndAnimeEnemyAttackEffect");
+			AutoClip(Effect(path, "EnemyAttackStartEffect"), "enemy_attack_start", (0.5f, "OnSendMessage", "OnEndAnimeEnemyAttackEffect"));
 			GameObject strong = Effect(path, "EnemyAttackStartStrongEffect");
-			AutoClip(strong, "enemy_attack_start_strong", "OnSendMessage:OnEndAnimeEnemyAttackStrongEffect");
+			AutoClip(strong, "enemy_attack_start_strong", (0.5f, "OnSendMessage", "OnEndAnimeEnemyAttackStrongEffect"));
 			Clip(strong, "enemy_attack_start_strong_roop");
-			AutoClip(Effect(path, "PlayerAttackStartEffect"), "player_attack_start", "OnSendMessage:OnEndAnimePlayerAttackEffect");
+			AutoClip(Effect(path, "PlayerAttackStartEffect"), "player_attack_start", (0.5f, "OnSendMessage", "OnEndAnimePlayerAttackEffect"));
 			// The ace's and the assists' pick (the text that says which assist).
 			Effect(path, "AceSelectEffect");
 			GameObject pick = Effect(path, "AssistSelectEffect", typeof(RacerSelectEffect));
@@ -343,7 +343,7 @@ namespace UnityPlayer
 			GameObject descript = Effect(path, "SkillDescriptEffect", typeof(SkillDescriptEffect));
 			descript.GetComponent<SkillDescriptEffect>().m_NameTextObj = Child(descript, "label_name", typeof(UILabel));
 			descript.GetComponent<SkillDescriptEffect>().m_DescriptTextObj = Child(descript, "label_descript", typeof(UILabel));
-			Clip(descript, "skill_descript_exit", "OnDelete");
+			Clip(descript, "skill_descript_exit", (0.5f, "OnDelete", null));
 			GameObject up = Effect(path, "AtkParamUpEffect", typeof(ParameterUpEffect));
 			ParameterUpEffect pu = up.GetComponent<ParameterUpEffect>();
 			pu.m_UnderParamObj = Child(up, "UnderParam");
@@ -357,7 +357,7 @@ namespace UnityPlayer
 			// The critical attack (its exit), the talk of two racers (its exit).
 			GameObject critical = Effect(path, "CriticalAttackEffect", typeof(CriticalAttackEffect));
 			Clip(critical, "critical_attack_wait");
-			Clip(critical, "critical_attack_exit", "OnDelete");
+			Clip(critical, "critical_attack_exit", (0.5f, "OnDelete", null));
 			GameObject talk = Effect(path, "TalkMessageWindow", typeof(PlayerTalkMessageWindow));
 			PlayerTalkMessageWindow tw = talk.GetComponent<PlayerTalkMessageWindow>();
 			tw.m_UpPlayerSpriteObj = Child(talk, "sprite_up_player", typeof(UISprite));
@@ -366,14 +366,14 @@ namespace UnityPlayer
 			tw.m_DownPlayerNameTextObj = Child(talk, "label_down_player_name", typeof(UILabel));
 			tw.m_UpPlayerMessageTextObj = Child(talk, "label_up_player_message", typeof(UILabel));
 			tw.m_DownPlayerMessageTextObj = Child(talk, "label_down_player_message", typeof(UILabel));
-			Clip(talk, "talk_message_exit", "OnDelete");
+			Clip(talk, "talk_message_exit", (0.5f, "OnDelete", null));
 			// A card got: the light flying to the card count (its tween's end: OnEndMove), the card (BattleUIEffectCtrl.OnGetCard,
 			// OnEndAnimeGetCard) and the rare card.
 			GameObject light = Effect(path, "GetCardLightEffect", typeof(GetCardLightEffect));
 			light.GetComponent<GetCardLightEffect>().m_LightEffectObj = Child(light, "LightEffect", typeof(TweenPosition));
 			Tween(light.GetComponent<GetCardLightEffect>().m_LightEffectObj.GetComponent<TweenPosition>(), light, "OnEndMove");
-			Clip(light, "get_card_light_end", "OnDelete");
-			AutoClip(Effect(path, "GetCardEffect"), "get_card", "OnSendMessage:OnGetCard", "OnSendMessage:OnEndAnimeGetCard");
+			Clip(light, "get_card_light_end", (0.5f, "OnDelete", null));
+			AutoClip(Effect(path, "GetCardEffect"), "get_card", (0.5f, "OnSendMessage", "OnGetCard"), (1f, "OnSendMessage", "OnEndAnimeGetCard"));
 			Effect(path, "GetRareCardEffect");
 			// The boss's lost message (its enter, then its exit: BattleUIEffectCtrl.OnEndExitAnimeBossMessageWindow), the passing
 			// battles' messages (their exits).
@@ -382,33 +382,33 @@ namespace UnityPlayer
 			bm.m_MessageObj = Child(bossMessage, "label_message", typeof(UILabel));
 			bm.m_NameTextObj = Child(bossMessage, "label_name", typeof(UILabel));
 			bm.m_SpriteObj = Child(bossMessage, "sprite_boss", typeof(UISprite));
-			AutoClip(bossMessage, "boss_message_window_enter", "OnEndEnterAnime");
-			Clip(bossMessage, "boss_message_window_exit", "OnSendMessage:OnEndExitAnimeBossMessageWindow");
+			AutoClip(bossMessage, "boss_message_window_enter", (0.5f, "OnEndEnterAnime", null));
+			Clip(bossMessage, "boss_message_window_exit", (0.5f, "OnSendMessage", "OnEndExitAnimeBossMessageWindow"));
 			GameObject overtake = Effect(path, "OvertakeBattleMessageWindow", typeof(OvertakeBattleMessageWindow));
 			overtake.GetComponent<OvertakeBattleMessageWindow>().m_PlayerSpriteObj = Child(overtake, "sprite_player", typeof(UISprite));
-			Clip(overtake, "overtake_battle_message_window_exit", "OnDelete");
+			Clip(overtake, "overtake_battle_message_window_exit", (0.5f, "OnDelete", null));
 			GameObject bossBattle = Effect(path, "BossBattleMessageWindow", typeof(BossBattleMessageWindow));
 			BossBattleMessageWindow bb = bossBattle.GetComponent<BossBattleMessageWindow>();
 			bb.m_PlayerSpriteObj = Child(bossBattle, "sprite_player", typeof(UISprite));
 			bb.m_BossSpriteObj = Child(bossBattle, "sprite_boss", typeof(UISprite));
 			bb.m_PlayerNameTextObj = Child(bossBattle, "label_player_name", typeof(UILabel));
 			bb.m_BossNameTextObj = Child(bossBattle, "label_boss_name", typeof(UILabel));
-			Clip(bossBattle, "boss_battle_message_exit", "OnDelete");
+			Clip(bossBattle, "boss_battle_message_exit", (0.5f, "OnDelete", null));
 			// The side fade between battles (RaceStageEffect.EndFade ends the battle result's fade out, EndAnime removes it).
-			AutoClip(Effect(path, "FadeOut", typeof(RaceStageEffect)), "fade_out", "EndFade", "EndAnime");
+			AutoClip(Effect(path, "FadeOut", typeof(RaceStageEffect)), "fade_out", (0.5f, "EndFade", null), (1f, "EndAnime", null));
 			// The stage's clear and game over effects (their enters: OnEndEnterAnimeStageClearEffect slides the next button in,
 			// OnEndEnterAnimeStageGameOverEffect goes to the game over).
 			GameObject clear = Effect(path, "StageRaceClearEffect");
-			AutoClip(clear, "stage_clear_enter", "OnSendMessage:OnEndEnterAnimeStageClearEffect");
+			AutoClip(clear, "stage_clear_enter", (0.5f, "OnSendMessage", "OnEndEnterAnimeStageClearEffect"));
 			Clip(clear, "stage_clear_wait");
 			GameObject over = Effect(path, "StageRaceGameOverEffect");
-			AutoClip(over, "stage_gameover_enter", "OnSendMessage:OnEndEnterAnimeStageGameOverEffect");
+			AutoClip(over, "stage_gameover_enter", (0.5f, "OnSendMessage", "OnEndEnterAnimeStageGameOverEffect"));
 			Clip(over, "stage_gameover_wait");
 			// The racers' dash and charge effects (back effects; the charge removes itself).
 			foreach (string dash in new[] { "SprinterDashEffect", "ClimberDashEffect", "AllRounderDashEffect", "EnemyRacerDashEffect", "EnemyRacerSkillDashEffect" })
 				Resources.Register(path + dash, Prefab(dash));
 			GameObject racerCharge = Prefab("RacerCharge", typeof(RacerChargeEffect));
-			AutoClip(racerCharge, "racer_charge", "OnEndAnime");
+			AutoClip(racerCharge, "racer_charge", (0.5f, "OnEndAnime", null));
 			Resources.Register(path + "RacerCharge", racerCharge);
 		}
 
@@ -421,10 +421,12 @@ namespace UnityPlayer
 				GameObject player = Racer("PlayerRacer_" + team, typeof(PlayerRacer));
 				foreach (string result in new[] { "win", "lose" })
 				{
-					Clip(player, "playerracer_overtake_battle_" + result, "OnSendMesage:OnCreateOvertakeBattleCutEffect",
-						result == "win" ? "OnSendMesage:OnWinOvertakeBattle" : "OnSendMesage:OnSetSlowRoad", "OnSendMesage:OnExitMesssageWindow", "OnSendMesage:OnEndOvertakeBattle");
-					Clip(player, "playerracer_overtake_boss_battle_" + result, "OnSendMesage:OnCreateOvertakeBossBattleCutEffect",
-						result == "win" ? "OnSendMesage:OnWinOvertakeBossBattle" : "OnSendMesage:OnSetSlowRoad", "OnSendMesage:OnExitBossMessageWindow", "OnSendMesage:OnEndOvertakeBattle");
+					string step = result == "win" ? "OnWinOvertakeBattle" : "OnSetSlowRoad";
+					Clip(player, "playerracer_overtake_battle_" + result, (0.5f, "OnSendMesage", "OnCreateOvertakeBattleCutEffect"), (1f, "OnSendMesage", step),
+						(1.5f, "OnSendMesage", "OnExitMesssageWindow"), (2f, "OnSendMesage", "OnEndOvertakeBattle"));
+					Clip(player, "playerracer_overtake_boss_battle_" + result, (0.5f, "OnSendMesage", "OnCreateOvertakeBossBattleCutEffect"),
+						(1f, "OnSendMesage", result == "win" ? "OnWinOvertakeBossBattle" : "OnSetSlowRoad"), (1.5f, "OnSendMesage", "OnExitBossMessageWindow"),
+						(2f, "OnSendMesage", "OnEndOvertakeBattle"));
 				}
 				Resources.Register(RACER + "PlayerRacer_" + team, player);
 				GameObject boss = Racer("BossRacer_" + team, typeof(EnemyRacer));
@@ -444,8 +446,8 @@ namespace UnityPlayer
 			// The boss's entry: its enter (BattleRacerCtrl.OnEnterBoss shows the boss's entry) and its exit, which ends the boss's
 			// entry (BattleRacerCtrl.OnEndExitAnimeEnterBossGroup).
 			GameObject enterBoss = Group("EnterBossGroup", 1);
-			AutoClip(enterBoss, "enter_boss_in", "OnSendMessage:OnEnterBoss");
-			Clip(enterBoss, "enter_boss_out", "OnSendMessage:OnEndExitAnimeEnterBossGroup");
+			AutoClip(enterBoss, "enter_boss_in", (0.5f, "OnSendMessage", "OnEnterBoss"));
+			Clip(enterBoss, "enter_boss_out", (0.5f, "OnSendMessage", "OnEndExitAnimeEnterBossGroup"));
 			Resources.Register(RACER + "EnterBossGroup", enterBoss);
 			foreach (string goal in new[] { "Goal", "GoalLine" })
 			{
@@ -497,29 +499,8 @@ namespace UnityPlayer
 			return go;
 		}
 
-		// A blank clip added to the object's Animation: no curves, only the events the code waits for, one every half second
-		// ("Method", "Method=1.5" with its float, or "OnSendMessage:Method" with its string), its length the last one's time.
-		static AnimationClip Clip(GameObject go, string name, params string[] events)
-		{
-			Animation anim = go.GetComponent<Animation>();
-			if (anim == null) anim = go.AddComponent<Animation>();
-			AnimationClip clip = new AnimationClip();
-			for (int i = 0; i < events.Length; i++)
-			{
-				AnimationEvent e = new AnimationEvent { time = 0.5f * (i + 1) };
-				string[] call = events[i].Split(':');
-				string[] value = call[0].Split('=');
-				e.functionName = value[0];
-				if (value.Length > 1) e.floatParameter = float.Parse(value[1], System.Globalization.CultureInfo.InvariantCulture);
-				if (call.Length > 1) e.stringParameter = call[1];
-				clip.AddEvent(e);
-			}
-			clip.length = Mathf.Max(clip.length, 0.5f);
-			anim.AddClip(clip, name);
-			return clip;
-		}
 		// The clip that the prefab plays by itself when it is made (the Animation's default clip, played automatically).
-		static AnimationClip AutoClip(GameObject go, string name, params string[] events)
+		static AnimationClip AutoClip(GameObject go, string name, params (float time, string method, object parameter)[] events)
 		{
 			AnimationClip clip = Clip(go, name, events);
 			Animation anim = go.GetComponent<Animation>();

@@ -35,6 +35,7 @@ namespace UnityPlayer
 			RegisterDialogs();
 			RegisterPhaseParts();
 			RegisterTutorial();
+			RegisterEffects();
 			RegisterRace();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
