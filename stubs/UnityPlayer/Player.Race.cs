@@ -216,8 +216,7 @@ namespace UnityPlayer
 			rc.m_WhiteOverlayObj = Child(charge, "WhiteOverlay", typeof(UISprite), typeof(TweenAlpha));
 			Tween(rc.m_WhiteOverlayObj.GetComponent<TweenAlpha>(), charge, "OnEndWhiteOverlay");
 			rc.m_StaminaIconSetPos = Child(charge, "StaminaIconSetPos");
-			if (tutorial) Clip(charge, "racer_guage_charge_enter");
-			else AutoClip(charge, "racer_guage_charge_enter", (0.5f, "OnStartWhiteOverlay", null));
+			AutoClip(charge, "racer_guage_charge_enter", (0.5f, "OnStartWhiteOverlay", null));
 			Clip(charge, "racer_guage_charge_exit", (0.5f, "OnSendMessage", "OnEndAnimePlayerAttackStartEffect"));
 
 			// The battle result: the rank (the ranking UI placed in it), its enters (OnEndRankingEnterAnime, then the bonus's and the
