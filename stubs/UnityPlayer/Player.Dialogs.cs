@@ -34,7 +34,7 @@ namespace UnityPlayer
 			Resources.Register(CardSaleConfirmDialog.PREFAB_PATH, sale);
 			// InviteMenuPhase's invite text dialog: the text field it fills and reads.
 			GameObject invite = Dialog("InputInviteTextDialog", typeof(InputInviteTextDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO);
-			Child(invite, "InputInviteText", typeof(UIInput));
+			Child(invite, "InputInviteText", typeof(UIInput), typeof(BoxCollider));
 			Resources.Register(InputInviteTextDialog.PREFAB_PATH, invite);
 			// The shop's "caption none" dialogs (the shop sets their caption, mostly empty): the sub body where the class has one.
 			Resources.Register(YesNoCaptionNoneDialog.PREFAB_PATH, Dialog("YesNoCaptionNoneDialog", typeof(YesNoCaptionNoneDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
@@ -119,8 +119,8 @@ namespace UnityPlayer
 		static void TakeoverCodeInput(GameObject parent)
 		{
 			GameObject panel = Child(parent, "TakeoverCodeInputPanel", typeof(TakeoverCodeInputPanelCtrl));
-			Child(panel, "input_user_id", typeof(UIInput));
-			Child(panel, "input_password", typeof(UIInput)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
+			Child(panel, "input_user_id", typeof(UIInput), typeof(BoxCollider));
+			Child(panel, "input_password", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().maxChars = 8;	// the server's passwords
 			Button(panel, "bt_ok", null).gameObject.AddComponent<UIButton_EX>();
 		}
 

@@ -25,12 +25,12 @@ namespace UnityPlayer
 			GameObject deck = Prefab("DeckPanel", typeof(DeckPanelCtrl));
 			Child(deck, "Grid", typeof(UIGrid_Ex));
 			Resources.Register(DeckPanelCtrl.PREFAB_PATH, deck);
-			GameObject member = Prefab("DeckCardPanel", typeof(CtrlObject), typeof(DeckCardPanelCtrl));
+			GameObject member = Prefab("DeckCardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(DeckCardPanelCtrl));
 			Child(Child(member, "Card"), "sprite_card", typeof(UISprite));
 			Child(member, "sprite_win_label13_x", typeof(UISprite));
 			Child(member, "sprite_friend");
 			Child(member, "sprite_text_friend_only");
-			Child(member, "bt_card_change", typeof(CtrlObject));
+			Child(member, "bt_card_change", typeof(BoxCollider), typeof(CtrlObject));
 			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
 
 			// RacePhase: its fade panel, the race's rule and battle components beside it, and the racer status panel with the
@@ -67,10 +67,10 @@ namespace UnityPlayer
 			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
 			Child(album, "DictionaryRacePanelList");
 			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
-			Child(reward, "bt_reward_get", typeof(CtrlObject));
+			Child(reward, "bt_reward_get", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
 			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
-			GameObject card = Prefab("CardPanel", typeof(CtrlObject), typeof(CardPanelCtrl));
+			GameObject card = Prefab("CardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(CardPanelCtrl));
 			Child(card, "Card");
 			Resources.Register(CardPanelCtrl.PREFAB_PATH, card);
 			GameObject icon = Prefab("CardIcon", typeof(CardIconCtrl));
@@ -106,7 +106,7 @@ namespace UnityPlayer
 			// FriendSearchPhase: the search panel (its player id field, the search button and the player's own id).
 			GameObject friendSearch = Prefab("FriendSearchPhase", typeof(FriendSearchPhase));
 			GameObject friendSearchPanel = Child(friendSearch, "FriendSearchInfoPanel", typeof(FriendSearchInfoPanelCtrl));
-			Child(friendSearchPanel, "input_player_id", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = friendSearchPanel;
+			Child(friendSearchPanel, "input_player_id", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().eventReceiver = friendSearchPanel;
 			Button(friendSearchPanel, "bt_search", null).gameObject.AddComponent<UIButton_EX>();
 			Child(friendSearchPanel, "label_player_id", typeof(UILabel));
 			Resources.Register("Prefabs/Home/FriendSearchPhase", friendSearch);
@@ -142,7 +142,7 @@ namespace UnityPlayer
 			// out a campaign (its picture, faded in turn).
 			GameObject serialInput = Prefab("CampaignSerialInputPhase", typeof(CampaignSerialInputPhase));
 			GameObject serialInputPanel = Child(serialInput, "CampaignSerialInputPanel", typeof(CampaignSerialInputPanelCtrl));
-			Child(serialInputPanel, "input_serial", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = serialInputPanel;
+			Child(serialInputPanel, "input_serial", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().eventReceiver = serialInputPanel;
 			Button(serialInputPanel, "bt_send", null).gameObject.AddComponent<UIButton_EX>();
 			Child(serialInput, "CampaignSerialBannerList", typeof(CampaignSerialBannerListCtrl));
 			Resources.Register("Prefabs/Home/CampaignSerialInputPhase", serialInput);
@@ -157,15 +157,15 @@ namespace UnityPlayer
 			Resources.Register(InvitedCardPanelCtrl.PREFAB_PATH, PlayerCard(Prefab("InvitedCardPanel"), typeof(InvitedCardPanelCtrl)));
 
 			// NewsListPhase's news list: a news panel each (its button and labels).
-			GameObject newsPanel = Prefab("NewsPanelCtrl", typeof(CtrlObject), typeof(NewsPanelCtrl));
+			GameObject newsPanel = Prefab("NewsPanelCtrl", typeof(BoxCollider), typeof(CtrlObject), typeof(NewsPanelCtrl));
 			foreach (string label in new[] { "label_news_title", "label_news_count" }) Child(newsPanel, label, typeof(UILabel));
 			Resources.Register(NewsPanelCtrl.PREFAB_PATH, newsPanel);
 
 			// The life charge dialog that the race select phases open when the race points are short.
 			GameObject life = Prefab("LifeChargeDialog", typeof(LifeChargeDialog));
-			Child(life, "dlg_bt_use_ticket", typeof(CtrlObject), typeof(UIButton_EX));
-			Child(life, "dlg_bt_use_life", typeof(CtrlObject));
-			Child(life, "dlg_bt_close", typeof(CtrlObject));
+			Child(life, "dlg_bt_use_ticket", typeof(BoxCollider), typeof(CtrlObject), typeof(UIButton_EX));
+			Child(life, "dlg_bt_use_life", typeof(BoxCollider), typeof(CtrlObject));
+			Child(life, "dlg_bt_close", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_body", "label_ticket_cnt", "label_life_cnt", "label_bt_life" }) Child(life, label, typeof(UILabel));
 			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
@@ -173,7 +173,7 @@ namespace UnityPlayer
 
 			// The evolve phases' card panel (the base card before and after, and each material): the card with its picture and
 			// the colour it lights, and the badge with the number held.
-			GameObject evolve = Prefab("EvolutionCardPanel", typeof(CtrlObject), typeof(EvolutionCardPanelCtrl));
+			GameObject evolve = Prefab("EvolutionCardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(EvolutionCardPanelCtrl));
 			Child(Child(evolve, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
 			Child(Child(evolve, "BadgeNum", typeof(WidgetColorCtrl)), "label_num", typeof(UILabel));
 			Resources.Register(EvolutionCardPanelCtrl.PREFAB_PATH, evolve);
@@ -387,10 +387,11 @@ namespace UnityPlayer
 		// player): its button, the stamina gauge, the card button its ace's icon goes in and the name it shows.
 		static GameObject PlayerCard(GameObject card, Type ctrl)
 		{
+			card.AddComponent<BoxCollider>();
 			card.AddComponent<CtrlObject>();
 			card.AddComponent(ctrl);
 			Child(Child(card, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
-			Child(card, "Card", typeof(CtrlObject));
+			Child(card, "Card", typeof(BoxCollider), typeof(CtrlObject));
 			Child(card, "label_name", typeof(UILabel));
 			return card;
 		}
@@ -405,8 +406,8 @@ namespace UnityPlayer
 		}
 		static void ListPanel(string path, Type ctrl, string button)
 		{
-			GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(CtrlObject), ctrl);
-			Child(panel, "Card", typeof(CtrlObject));
+			GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(BoxCollider), typeof(CtrlObject), ctrl);
+			Child(panel, "Card", typeof(BoxCollider), typeof(CtrlObject));
 			Button(panel, button, null);
 			Child(panel, "label_name", typeof(UILabel));
 			Resources.Register(path, panel);

@@ -99,8 +99,11 @@ namespace UnityPlayer
 
 		public static void Tap(string name) { sTaps.Enqueue(name); }
 
+		// A line name=text types into a text field (or sets a slider), name:hold holds a button down, any other names a button
+		// to tap. While a finger holds a button, the lines after it wait for its release.
 		static void readTaps()
 		{
+			if (sHeld != null && !Release()) return;
 			while (sTaps.TryDequeue(out string tap))
 			{
 				int eq = tap.IndexOf('=');
@@ -109,47 +112,190 @@ namespace UnityPlayer
 					TypeInto(tap.Substring(0, eq), tap.Substring(eq + 1));
 					continue;
 				}
+				if (tap.EndsWith(HOLD))
+				{
+					if (Hold(tap.Substring(0, tap.Length - HOLD.Length))) return;
+					continue;
+				}
 				GameObject clicked = Click(tap);
 				LastClicked = clicked ? clicked.name : null;
 				Console.WriteLine("[tap] " + tap + ": " + (LastClicked != null ? "clicked " + LastClicked : "no such button"));
 			}
 		}
 
-		// The device keyboard: it opens on the active UIInput whose object has this name, the text typed replaces the field's,
-		// and its Done submits; all as the field's OnInput characters.
+		// The device keyboard: it opens on the UIInput whose object has this name where a player could touch it, the text typed
+		// replaces the field's, and its Done submits; all as the field's OnInput characters. On a slider of that name, the
+		// value (0 to 1) is set as a drag would.
 		static void TypeInto(string name, string text)
 		{
 			foreach (UIInput input in UnityEngine.Object.FindObjectsOfType(typeof(UIInput)))
 			{
-				if (input.name != name) continue;
+				if (!Names(input.gameObject, name) || !Touchable(input.gameObject)) continue;
 				input.gameObject.SendMessage("OnInput", new string('\b', input.text.Length) + text + "\n", SendMessageOptions.DontRequireReceiver);
 				LastClicked = input.name;
 				Console.WriteLine("[type] " + name + ": typed " + text);
+				return;
+			}
+			foreach (UISlider slider in UnityEngine.Object.FindObjectsOfType(typeof(UISlider)))
+			{
+				if (!Names(slider.gameObject, name) || !Touchable(slider.gameObject)) continue;
+				Slide(slider, name, text);
 				return;
 			}
 			LastClicked = null;
 			Console.WriteLine("[type] " + name + ": no such text field");
 		}
 
-		// Clicks the active button that this name names (its object's name, or its CtrlObject's strVal), as NGUI's camera
-		// would: OnClick to its object; else the link of that name on a shown web page. Returns the object clicked, or null.
+		// A slider dragged to the value: its sliderValue set, which sends its OnSliderChange and onValueChange as NGUI's drag does.
+		static void Slide(UISlider slider, string name, string text)
+		{
+			if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
+			{
+				LastClicked = null;
+				Console.WriteLine("[slide] " + name + ": not a value " + text);
+				return;
+			}
+			slider.sliderValue = value;
+			LastClicked = slider.name;
+			Console.WriteLine("[slide] " + name + ": set " + slider.sliderValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		}
+
+		// Clicks the button that this name names where a player could touch it, as NGUI's camera would: OnClick to its object;
+		// while a web page is shown, the page takes the tap as the link of that name. Returns the object clicked, or null.
 		static GameObject Click(string name)
 		{
-			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
+			WebViewObject page = ShownPage();
+			if (page != null)
 			{
-				CtrlObject ctrl = button as CtrlObject;
-				Collider hit = button.collider;
-				if ((button.name != name && (ctrl == null || ctrl.strVal != name)) || (hit != null && !hit.enabled)) continue;
-				button.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
-				return button.gameObject;
-			}
-			// No button: a shown web page takes the tap as the link of that name.
-			foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType(typeof(WebViewObject)))
-			{
-				if (!page.visibility) continue;
 				page.ClickLink(name);
 				return page.gameObject;
 			}
+			UIButtonMessage button = FindButton(name);
+			if (button == null) return null;
+			button.gameObject.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			return button.gameObject;
+		}
+
+		// A long press: the button is pressed (OnPress true) now and let go (OnPress false, then OnClick, as NGUI's camera on a
+		// release over the same button) once its hold time (UIButtonMessage_EX.holdTime) has passed. Returns whether it is held.
+		const string HOLD = ":hold";
+		static GameObject sHeld;
+		static string sHeldName;
+		static float sHeldAt, sHeldFor;
+
+		static bool Hold(string name)
+		{
+			UIButtonMessage button = ShownPage() == null ? FindButton(name) : null;
+			if (button == null)
+			{
+				LastClicked = null;
+				Console.WriteLine("[hold] " + name + ": no such button");
+				return false;
+			}
+			UIButtonMessage_EX ex = button as UIButtonMessage_EX;
+			sHeld = button.gameObject;
+			sHeldName = name;
+			sHeldAt = Time.time;
+			sHeldFor = ex != null ? ex.holdTime : 0.5f;
+			sHeld.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+
+		// Lets the held button go once the frames after its press have passed its hold time (the button's Update saw it held);
+		// returns whether it is let go.
+		static bool Release()
+		{
+			if (Time.time - sHeldAt < sHeldFor + 2 * Time.deltaTime) return false;
+			GameObject held = sHeld;
+			sHeld = null;
+			if (held)
+			{
+				held.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+				held.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			}
+			LastClicked = held ? held.name : null;
+			Console.WriteLine("[hold] " + sHeldName + ": " + (LastClicked != null ? "held " + LastClicked : "no such button"));
+			return true;
+		}
+
+		// The first button (UIButtonMessage) that this name names and a player could touch: its object's name or its CtrlObject's
+		// strVal; "Parent/name" one under an object of that name (the name a list gives its item).
+		static UIButtonMessage FindButton(string name)
+		{
+			foreach (UIButtonMessage button in UnityEngine.Object.FindObjectsOfType(typeof(UIButtonMessage)))
+				if (Names(button.gameObject, name) && Touchable(button.gameObject)) return button;
+			return null;
+		}
+
+		// Whether the path names this object: its last part the object's name (or its CtrlObject's strVal), each part before it
+		// the name of an object above it, in that order upwards.
+		static bool Names(GameObject go, string path)
+		{
+			string[] parts = path.Split('/');
+			CtrlObject ctrl = go.GetComponent<CtrlObject>();
+			string last = parts[parts.Length - 1];
+			if (go.name != last && (ctrl == null || ctrl.strVal != last)) return false;
+			Transform t = go.transform.parent;
+			for (int i = parts.Length - 2; i >= 0; i--)
+			{
+				while (t != null && t.name != parts[i]) t = t.parent;
+				if (t == null) return false;
+				t = t.parent;
+			}
+			return true;
+		}
+
+		// Whether a player could touch this object, as NGUI's camera finds it: active, with an enabled collider, on the screen
+		// (not moved off it, not scaled to nothing), in no dialog that is not shown (BaseWindow.isIn), and, while the dialog
+		// layer's cover is up (its BgFade shown, or a shown dialog's own collider), in a shown dialog.
+		static bool Touchable(GameObject go)
+		{
+			Collider hit = go.collider;
+			if (!go.activeInHierarchy || hit == null || !hit.enabled || !OnScreen(go.transform)) return false;
+			bool inShownDialog = false;
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				BaseWindow window = t.GetComponent<BaseWindow>();
+				if (window == null) continue;
+				if (!window.isIn) return false;
+				inShownDialog = true;
+			}
+			return inShownDialog || !DialogCover();
+		}
+
+		// On the screen: its place, seen from the root of the UI, within the screen, and not scaled to nothing. In a scroll list
+		// (UIDraggablePanel) the list's place counts: a player drags the list to bring an item in.
+		static bool OnScreen(Transform t)
+		{
+			Vector3 scale = t.lossyScale;
+			if (scale.x == 0 || scale.y == 0) return false;
+			UIDraggablePanel list = NGUITools.FindInParents<UIDraggablePanel>(t.gameObject);
+			if (list != null && list.transform != t) t = list.transform;
+			Transform root = t;
+			while (root.parent != null) root = root.parent;
+			Vector3 at = root.InverseTransformPoint(t.position);
+			return Mathf.Abs(at.x) <= AspectUtility.screenWidth / 2f && Mathf.Abs(at.y) <= AspectUtility.screenHeight / 2f;
+		}
+
+		// The dialog layer's cover over the screen: its background fade shown, or a shown dialog whose own collider is on (a
+		// window that takes every touch around it, such as the network error and the tutorial's OK dialogs).
+		static bool DialogCover()
+		{
+			CommonUiDialogCtrl layer = CommonUiDialogCtrl.Instance;
+			if (layer == null || !layer.gameObject.activeInHierarchy) return false;
+			GameObject fade = Util.findChildRecursion(layer.transform, "BgFade");
+			BaseUiTween background = fade != null ? fade.GetComponent<BaseUiTween>() : null;
+			if (background != null && background.isIn) return true;
+			foreach (BaseWindow window in layer.GetComponentsInChildren<BaseWindow>())
+				if (window.isIn && window.collider != null && window.collider.enabled) return true;
+			return false;
+		}
+
+		// The web page shown over the screen (WebViewCtrl's web view, whose root collider takes the touches under it), or null.
+		static WebViewObject ShownPage()
+		{
+			foreach (WebViewObject page in UnityEngine.Object.FindObjectsOfType(typeof(WebViewObject)))
+				if (page.visibility) return page;
 			return null;
 		}
 

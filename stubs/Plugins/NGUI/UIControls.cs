@@ -71,8 +71,10 @@ public class UIInput : MonoBehaviour
 
 	public int maxChars;
 	public OnSubmit onSubmit;
-	// The object told of a submit with the OnSubmit message (the prefab sets it; a panel listens with UIEventListener).
+	// The object told of a submit with the functionName message, the text its argument (the prefab sets them; a panel listens
+	// with UIEventListener's OnSubmit); without a receiver, the field's own object.
 	public GameObject eventReceiver;
+	public string functionName = "OnSubmit";
 
 	string mText = "";
 
@@ -87,7 +89,8 @@ public class UIInput : MonoBehaviour
 			else if (c == '\r' || c == '\n')
 			{
 				if (onSubmit != null) onSubmit(mText);
-				if (eventReceiver != null) eventReceiver.SendMessage("OnSubmit", mText, SendMessageOptions.DontRequireReceiver);
+				if (eventReceiver == null) eventReceiver = gameObject;
+				if (!string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, mText, SendMessageOptions.DontRequireReceiver);
 			}
 			else if (maxChars <= 0 || mText.Length < maxChars) mText += c;
 		}
