@@ -41,19 +41,21 @@ namespace UnityPlayer
 			Resources.Register(HeaderCardDetail.PREFAB_PATH, detail);
 		}
 
-		// A frame header window: its caption and its back button.
+		// A frame header window: its caption and its back button. The header's buttons send to their window, which hands them
+		// on to the current phase (BaseHeaderWindow.receiver): the window stays from phase to phase.
 		static GameObject Frame(string name, Type window)
 		{
 			GameObject go = Prefab(name, window);
 			Child(go, "label_caption", typeof(UILabel));
-			Button(go, "bt_com_back", null);
+			ToDialog(Button(go, "bt_com_back", null, CtrlObject.CALLBACK_TYPE.TARGET), go);
 			return go;
 		}
 
-		// A header button: it sends its own name, its UIButton is enabled or not, and its HeaderButton sets its sprite.
+		// A header button: it sends its own name to its window, its UIButton is enabled or not, and its HeaderButton sets its
+		// sprite.
 		static void HeaderBt(GameObject window, string name)
 		{
-			GameObject go = Button(window, name, name).gameObject;
+			GameObject go = ToDialog(Button(window, name, name, CtrlObject.CALLBACK_TYPE.TARGET), window).gameObject;
 			go.AddComponent<UIButton>();
 			go.AddComponent<UISprite>();
 			go.AddComponent<HeaderButton>();
