@@ -88,6 +88,8 @@ namespace GameServer
 		// Set by tests only (as InAppPurchase.testPays): store receipts are accepted. Off, every receipt is refused; Reset puts it off.
 		public bool testVerifies;
 
+		// The file the store is kept in between starts (KeepIn); null: the store lives as long as the server.
+		private string mKeepFile;
 		private HttpListener mListener;
 		private readonly Dictionary<string, (Func<Request, Row> fn, bool open)> mHandlers = new Dictionary<string, (Func<Request, Row>, bool)>();
 		private readonly Dictionary<string, int> mFailNext = new Dictionary<string, int>();
@@ -132,6 +134,17 @@ namespace GameServer
 				mFailNext.Clear();
 				testVerifies = false;
 				Store = Store.Load();
+			}
+		}
+
+		// Keeps the store in this folder (store.json) between starts: read back now if kept before, written after each call.
+		public void KeepIn(string folder)
+		{
+			lock (Store)
+			{
+				Directory.CreateDirectory(folder);
+				mKeepFile = Path.Combine(folder, "store.json");
+				if (File.Exists(mKeepFile)) Store.LoadKept(mKeepFile);
 			}
 		}
 
@@ -211,6 +224,7 @@ namespace GameServer
 					ApiError err = e as ApiError ?? new ApiError(Err.SYSTEM, e.Message);
 					reply = new Row { { "head", head(err.Soft ? 0 : 1, err.Code, "エラー", err.Message + "\nエラーコード " + err.Code) } };
 				}
+				if (mKeepFile != null) Store.Keep(mKeepFile);
 			}
 			Log?.Invoke(string.Format("[server] {0} -> {1}", script, ((Row)reply["head"])["err_code"]));
 			return reply;

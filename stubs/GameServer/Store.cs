@@ -148,6 +148,23 @@ namespace GameServer
 			return s;
 		}
 
+		// The tables kept in a file between starts (accounts, players and the rest; the master data stays the seed's): written
+		// whole to a new file that then takes the old one's place, so that a start stopped while writing leaves the last one.
+		public void Keep(string file)
+		{
+			string tmp = file + ".new";
+			File.WriteAllText(tmp, JsonSerializer.Serialize(Tables));
+			File.Move(tmp, file, true);
+		}
+
+		// The tables of a kept file over the seed's.
+		public void LoadKept(string file)
+		{
+			using JsonDocument doc = JsonDocument.Parse(File.ReadAllText(file));
+			foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+				if (fromJson(p.Value) is List<object> list) Tables[p.Name] = list.Cast<Row>().ToList();
+		}
+
 		private static object copy(object v)
 		{
 			if (v is Row r) { Row c = new Row(); foreach (var kv in r) c[kv.Key] = copy(kv.Value); return c; }

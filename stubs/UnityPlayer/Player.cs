@@ -17,11 +17,14 @@ namespace UnityPlayer
 		// The game-server stand-in, when the setting WEB_SERVER_URL does not name a server.
 		public static GameServer.Server Server { get; private set; }
 
-		// Starts the server stand-in on 127.0.0.1 unless WEB_SERVER_URL is set, and points the setting at it.
+		// Starts the server stand-in on 127.0.0.1 unless WEB_SERVER_URL is set, and points the setting at it. The setting
+		// GAME_SERVER_STORE names a folder that keeps its store between starts (a second start on the device finds its account).
 		public static void StartServer()
 		{
 			if (Server != null || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("WEB_SERVER_URL"))) return;
 			Server = new GameServer.Server();
+			string keep = Environment.GetEnvironmentVariable("GAME_SERVER_STORE");
+			if (!string.IsNullOrEmpty(keep)) Server.KeepIn(keep);
 			Server.Start();
 			Environment.SetEnvironmentVariable("WEB_SERVER_URL", Server.Url);
 		}
