@@ -29,6 +29,10 @@ namespace Game.Tests
 			Assert.EndsWith("をプレゼントBOXに送りました", done.body);
 			Assert.Equal(presents + 1, PresentCount());
 
+			Tap("CampaignSerialInputPhase_DialogSerialInputOk");	// its OK goes on to the presents; then the serial phase again
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is PresentListPhase && !GameCtrl.Instance.currentManager.isPhaseChanging);
+			phase = InHome<CampaignSerialInputPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
 			Tap("input_serial=WELCOME2015");
 			Tap("bt_send");
 			Assert.StartsWith("このシリアルコードの報酬は受け取り済みです", ErrorDialog(phase).body);

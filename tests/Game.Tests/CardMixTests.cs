@@ -125,13 +125,15 @@ namespace Game.Tests
 			Assert.Equal(20000, data.player.money);
 		}
 
-		// The confirm phase (as HomeManager builds it) up, its start button tapped: the refusal it shows.
+		// The confirm phase (as HomeManager builds it) up, its start button tapped: the refusal it shows (then closed by its OK).
 		private static string Refusal<T>() where T : BaseHomePhase
 		{
 			T phase = World.InHome<T>();
 			World.Until(() => phase.isFinishEntryAnime);
 			World.Tap("bt_start");
-			return World.ErrorDialog(phase).body;
+			string body = World.ErrorDialog(phase).body;
+			World.Tap("BasePhase_DialogCommonErrorOk");
+			return body;
 		}
 
 		// A label the phase shows.

@@ -23,6 +23,7 @@ namespace Game.Tests
 
 		static T Shown<T>() where T : BasePhase
 		{
+			World.PastLoginBonus();
 			BasePhase before = GameCtrl.Instance.currentManager.currentPhase;
 			GameCtrl.Instance.changeScene(HomeManager.SCENE_NAME, typeof(T).Name);
 			World.Until(() => !ReferenceEquals(GameCtrl.Instance.currentManager.currentPhase, before));
@@ -89,11 +90,15 @@ namespace Game.Tests
 			Current<FriendPendingConfirmPhase>();
 			Tap(FriendPendingConfirmPanelCtrl.EVENT_BT_YES);
 			World.Until(() => !Net.isRequestApi());
+			Tap("FriendDialogAgreeOk");	// its dialog's OK: back to the pending list
+			Current<FriendPendingListPhase>();
 			FriendInfoPhase info = Info();
 			Assert.True(DataFrameCtrl.Instance.isFriend(a));
 			int points = DataFrameCtrl.Instance.player.friend_point;
 			int credited = points + DataFrameCtrl.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
 			Tap(FriendInfoSelectPanelCtrl.EVENT_BT_GREET);
+			UiSlideIn greet = info.GetComponentInChildren<FriendInfoGreetPanelCtrl>().GetComponent<UiSlideIn>();
+			World.Until(() => greet.isIn && !greet.isPlay);	// the greet panel slid in
 			Tap(FriendInfoGreetPanelCtrl.EVENT_BT_SEND);
 			World.Until(() => !Net.isRequestApi());
 			FriendGreetCompleteDialog greeted = CommonUiDialogCtrl.Instance.getDialog<FriendGreetCompleteDialog>(Field<int>(info, "mGreetCompleteDialogId"));

@@ -60,6 +60,7 @@ namespace Game.Tests
 			HomePhase home = (HomePhase)World.Login().currentManager.currentPhase;
 			Assert.Equal(1, Data.player.charge_race_point);
 
+			PastLoginBonus();
 			Tap("bt_race_00");
 			Assert.NotNull(CommonUiDialogCtrl.Instance.getDialog<LifeChargeDialog>(Field<int>(home, "mLifeChargeDialogId")));
 			Tap(LifeChargeDialog.EVENT_BT_USE_LIFE_CREDIT);

@@ -61,6 +61,20 @@ namespace Game.Tests
 			return game;
 		}
 
+		// Home as a player goes on from it after the login: the day's login bonus window closed (its close button), then the
+		// notice page that it opens (its close link), where they are shown; what is under them takes no touch till then.
+		public static void PastLoginBonus()
+		{
+			if (!(GameCtrl.Instance.currentManager.currentPhase is HomePhase home)) return;
+			int bonus = PrivateMembers.Field<int>(home, "mBonusDialogIdx");
+			if (CommonUiDialogCtrl.Instance.isInDialog(bonus))
+			{
+				Tap("bonus_dialog_close_bt");
+				Until(() => !CommonUiDialogCtrl.Instance.isRegistDialog(bonus));
+			}
+			if (WebViewCtrl.Instance.GetComponent<WebViewObject>().visibility) Tap(WebViewCtrl.WEB_CLOSE_CMD);
+		}
+
 		// A tap on the touch screen's stand-in, in the next frame: the start clicks the active button of that name (or
 		// CtrlObject strVal).
 		public static void Tap(string button)
@@ -162,6 +176,7 @@ namespace Game.Tests
 		// registers, else a placeholder); its initPhase has run as far as that content lets it.
 		public static T InHome<T>() where T : BasePhase
 		{
+			PastLoginBonus();
 			GameCtrl.Instance.changeScene(HomeManager.SCENE_NAME, typeof(T).Name);
 			Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is T);
 			return (T)GameCtrl.Instance.currentManager.currentPhase;
