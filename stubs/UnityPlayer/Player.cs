@@ -54,13 +54,15 @@ namespace UnityPlayer
 		static void RegisterPrefabs()
 		{
 			GameObject root = new GameObject("UI Root (2D)");
-			root.transform.localScale = Vector3.one * (2f / Screen.height);	// as NGUI's UIRoot: the screen's pixels in the camera's view
 			Child(root, "UI Root (Common)", typeof(BoxCollider));	// WebViewCtrl blocks touches under a web page with it
 			Child(root, "UI Root (Game)");
 			// The UI camera (UICamera.currentCamera; RacePhase looks it up by name): orthographic, the screen's height 2 units.
 			Camera camera = Child(root, "Camera", typeof(Camera), typeof(UICamera)).GetComponent<Camera>();
 			camera.orthographic = true;
 			camera.orthographicSize = 1f;
+			// As NGUI's UIRoot: the screen's pixels in the camera's view (scaled once its children are in: they keep scale 1, the
+			// pixels of the screen, as in the prefab).
+			root.transform.localScale = Vector3.one * (2f / Screen.height);
 			Resources.Register("Prefabs/Common/UI Root (2D)", root);
 			// SocialCtrl's prefab holds the social and mail plug-ins beside it.
 			Resources.Register("Prefabs/System/Ctrl/SocialCtrl", Prefab("SocialCtrl", typeof(SocialCtrl), typeof(SocialNetworkingHelper), typeof(MailComposeHelper)));
@@ -273,14 +275,21 @@ namespace UnityPlayer
 			return inShownDialog || !DialogCover();
 		}
 
-		// On the screen: its place, seen from the root of the UI, within the screen, and not scaled to nothing. In a scroll list
-		// (UIDraggablePanel) the list's place counts: a player drags the list to bring an item in.
+		// On the screen: its place within the UI camera's view (UICamera.currentCamera; without one, within the screen's pixels
+		// around the root of the UI), and not scaled to nothing. In a scroll list (UIDraggablePanel) the list's place counts: a
+		// player drags the list to bring an item in.
 		static bool OnScreen(Transform t)
 		{
 			Vector3 scale = t.lossyScale;
 			if (scale.x == 0 || scale.y == 0) return false;
 			UIDraggablePanel list = NGUITools.FindInParents<UIDraggablePanel>(t.gameObject);
 			if (list != null && list.transform != t) t = list.transform;
+			Camera camera = UICamera.currentCamera;
+			if (camera != null)
+			{
+				Vector3 view = camera.WorldToViewportPoint(t.position);
+				return view.x >= 0 && view.x <= 1 && view.y >= 0 && view.y <= 1;
+			}
 			Transform root = t;
 			while (root.parent != null) root = root.parent;
 			Vector3 at = root.InverseTransformPoint(t.position);

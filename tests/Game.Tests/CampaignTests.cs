@@ -30,7 +30,7 @@ namespace Game.Tests
 			Assert.Equal(presents + 1, PresentCount());
 
 			Tap("CampaignSerialInputPhase_DialogSerialInputOk");	// its OK goes on to the presents; then the serial phase again
-			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is PresentListPhase && !GameCtrl.Instance.currentManager.isPhaseChanging);
+			World.Until(() => GameCtrl.Instance.currentManager.currentPhase is PresentListPhase list && list.isFinishEntryAnime && !Net.isRequestApi());
 			phase = InHome<CampaignSerialInputPhase>();
 			World.Until(() => phase.isFinishEntryAnime);
 			Tap("input_serial=WELCOME2015");
