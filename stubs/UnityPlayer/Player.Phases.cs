@@ -328,9 +328,12 @@ namespace UnityPlayer
 			Button(cardSaleInfo, "bt_release", null);
 			Button(cardSaleInfo, "bt_sale_ok", null);
 			Resources.Register("Prefabs/Home/CardSaleSelectPhase", cardSale);
-			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked.
+			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked, with its
+			// OK and release buttons (their events set by the panel).
 			GameObject cardMaterial = CardList(Prefab("CardStrengthenSelectMaterialPhase", typeof(CardStrengthenSelectMaterialPhase)));
-			Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			GameObject cardMaterialPanel = Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			Button(cardMaterialPanel, "bt_strengthen_ok", null);
+			Button(cardMaterialPanel, "bt_release", null);
 			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
 			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
