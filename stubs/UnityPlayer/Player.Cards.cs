@@ -15,6 +15,10 @@ namespace UnityPlayer
 			foreach (string bt in new[] { "bt_00_team_edit", "bt_01_card_strengthen", "bt_02_card_evolution", "bt_03_card_rebirth", "bt_04_card_list", "bt_05_card_sale" })
 				Button(teamMenu, bt, null);
 			Resources.Register("Prefabs/Home/TeamMenuPhase", teamMenu);
+			// TeamMemberSelectPhase: the card list (a CardPanel a card) and the deck cost panel.
+			GameObject memberSelect = CardList(Prefab("TeamMemberSelectPhase", typeof(TeamMemberSelectPhase)));
+			Child(memberSelect, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
+			Resources.Register("Prefabs/Home/TeamMemberSelectPhase", memberSelect);
 		}
 	}
 }
