@@ -17,12 +17,10 @@ namespace Game.Tests
 			return phase;
 		}
 
-		// A tap on one of the phase's buttons (its receiver reads the button's object name).
+		// A tap on one of the phase's buttons (the start's, which send to its receiver; it reads the button's object name).
 		private static void Tap(TeamEditPhase phase, string button)
 		{
-			GameObject obj = new GameObject(button);
-			obj.AddComponent<CtrlObject>();
-			phase.receiver(obj);
+			World.Tap(button);
 		}
 
 		private static int Cost(Deck deck)
