@@ -49,13 +49,13 @@ namespace UnityPlayer
 			for (int i = 0; i < status.m_RacerDragObj.Length; i++) status.m_RacerDragObj[i] = Child(race, "RacerDrag" + i);
 			Resources.Register("Prefabs/Race/RacePhase", race);
 
-			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material and
-			// the info panel.
+			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material panel
+			// (a button that its Awake makes of it: its collider) and the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
 			GameObject rebirthBase = Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
 			CardInfo(Child(rebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			CardInfo(Child(rebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(BoxCollider), typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
@@ -335,10 +335,11 @@ namespace UnityPlayer
 			Button(cardMaterialPanel, "bt_strengthen_ok", null);
 			Button(cardMaterialPanel, "bt_release", null);
 			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
-			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
+			// CardStrengthenConfirmPhase: the base card's panel, the materials' panel (a button that its Awake makes of it: its
+			// collider) with its grid, and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
 			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
-			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(BoxCollider), typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardStrengthen, typeof(StrengthenConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardStrengthenConfirmPhase", cardStrengthen);
 			// The strengthen confirm card panel: the card icon it replaces.
