@@ -1,5 +1,4 @@
 // Stand-in for the Unity player (the host): the team and card phases' prefab content on the team and card jobs' ways.
-using System;
 using UnityEngine;
 
 namespace UnityPlayer
