@@ -37,6 +37,7 @@ namespace UnityPlayer
 			RegisterFooter();
 			RegisterDialogs();
 			RegisterPhaseParts();
+			RegisterCards();
 			RegisterTutorial();
 			RegisterEffects();
 			Input.touchScreen = readTaps;
