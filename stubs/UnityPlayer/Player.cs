@@ -34,6 +34,7 @@ namespace UnityPlayer
 			RegisterFooter();
 			RegisterDialogs();
 			RegisterPhaseParts();
+			RegisterMenus();
 			RegisterTutorial();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
