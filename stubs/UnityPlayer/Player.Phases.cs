@@ -293,9 +293,15 @@ namespace UnityPlayer
 			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
 
-			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, grid and the item each mission copies).
+			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, focused on the first page, the grid it
+			// lays out and the item each mission copies: the widget collection with the title, reward and "none" labels and the
+			// cleared sprite, the get button with its label and the tips button, both told by value).
 			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));
-			Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel"), "Grid"), "Item");
+			GameObject mission = Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", typeof(WidgetCollectionCtrl));
+			foreach (string label in new[] { "label_title", "label_reward_text", "label_none" }) Child(mission, label, typeof(UILabel));
+			Child(mission, "sprite_clear", typeof(UISprite));
+			Child(Button(mission, "bt_get", "bt_get").gameObject, "label_bt_get", typeof(UILabel));
+			Button(mission, "bt_tips", "bt_tips");
 			Resources.Register("Prefabs/Home/CampainBeginnerListPhase", beginner);
 
 			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
