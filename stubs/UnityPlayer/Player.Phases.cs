@@ -60,8 +60,9 @@ namespace UnityPlayer
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
 			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
-			// object (its list is for the race tab) and the reward panel. The grid lays out maxPerLine x maxPerLine panels at
-			// once (the seed's album holds 8 cards).
+			// object (its list is for the race tab), the reward panel, and the card and race tabs it binds (each shows its
+			// foreground or background, and its button, which the phase enables, sends the tab's change to the phase). The grid
+			// lays out maxPerLine x maxPerLine panels at once (the seed's album holds 8 cards).
 			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
 			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
 			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
@@ -69,6 +70,9 @@ namespace UnityPlayer
 			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
 			Child(reward, "bt_reward_get", typeof(CtrlObject));
 			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
+			DictionaryListPhase albumPhase = album.GetComponent<DictionaryListPhase>();
+			albumPhase.mTabObjectCard = AlbumTab(album, "bt_tab_card", "OnChangeCheckboxCard");
+			albumPhase.mTabObjectRace = AlbumTab(album, "bt_tab_race", "OnChangeCheckboxRace");
 			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
 			GameObject card = Prefab("CardPanel", typeof(CtrlObject), typeof(CardPanelCtrl));
 			Child(card, "Card");
@@ -234,9 +238,11 @@ namespace UnityPlayer
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
 
-			// PresentListPhase: its widget collection and the present list (its drag panel and grid), laid out empty first.
+			// PresentListPhase: its widget collection, the present list (its drag panel and grid), laid out empty first, and the
+			// receive-all button (told by name).
 			GameObject presents = Prefab("PresentListPhase", typeof(WidgetCollectionCtrl), typeof(PresentListPhase));
 			Child(Child(Child(presents, "PresentPanelList", typeof(PresentPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Button(presents, "bt_recieve_all", null);
 			Resources.Register("Prefabs/Home/PresentListPhase", presents);
 			// A present's panel: its item picture, its receive button and the labels it fills.
 			GameObject present = Prefab("PresentPanelCtrl", typeof(PresentPanelCtrl));
@@ -306,7 +312,8 @@ namespace UnityPlayer
 
 			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
 			// a member in) and the race info panel (its labels, pager, arrows and the carousel of race buttons, each with the
-			// background whose depth tells the front one); the menu buttons it binds, with the badges it sets.
+			// background whose depth tells the front one (front, middle left, back, middle right) and the drag item that takes
+			// the arrows' move); the menu buttons it binds, with the badges it sets.
 			GameObject home = Prefab("HomePhase", typeof(HomePhase));
 			GameObject homeSlide = Child(home, "MainSlide", typeof(UiSlideIn));
 			GameObject homeDeck = Child(homeSlide, "HomeDeckPanel", typeof(HomeDeckPanelCtrl));
@@ -318,8 +325,13 @@ namespace UnityPlayer
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(raceInfo, arrow, null);
 			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
 			carousel.mDragTargetList = new GameObject[4];
+			int[] depths = { HomeRaceInfoDragItem.RACE_BUTTON_FRONT, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_LEFT, HomeRaceInfoDragItem.RACE_BUTTON_BACK, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_RIGHT };
 			for (int i = 0; i < carousel.mDragTargetList.Length; i++)
-				Child(carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject, "Background", typeof(UISprite));
+			{
+				carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject;
+				carousel.mDragTargetList[i].AddComponent<HomeRaceInfoDragItem>();
+				Child(carousel.mDragTargetList[i], "Background", typeof(UISprite)).GetComponent<UISprite>().depth = depths[i];
+			}
 			foreach (string bt in new[] { "bt_beginner", "bt_news", "bt_present" }) Child(Child(Button(home, bt, null).gameObject, "BadgeNum"), "label_num", typeof(UILabel));
 			Button(home, "bt_info", null);
 			Resources.Register("Prefabs/Home/HomePhase", home);
@@ -388,6 +400,18 @@ namespace UnityPlayer
 			Button(phase, "bt_deck_select", "bt_deck_select");
 			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
+		}
+
+		// An album tab: its foreground and background, and its button that sends the tab's change to the phase.
+		static GameObject AlbumTab(GameObject phase, string name, string change)
+		{
+			GameObject tab = Child(phase, name, typeof(BoxCollider), typeof(UIButtonMessage));
+			UIButtonMessage button = tab.GetComponent<UIButtonMessage>();
+			button.target = phase;
+			button.functionName = change;
+			Child(tab, "Foreground");
+			Child(tab, "Background");
+			return tab;
 		}
 
 		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited
