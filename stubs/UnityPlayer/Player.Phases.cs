@@ -256,15 +256,18 @@ namespace UnityPlayer
 			PanelList(newsList, "NewsPanelList", typeof(NewsPanelListCtrl));
 			Resources.Register("Prefabs/Home/NewsListPhase", newsList);
 
-			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge button (told by name), and
-			// the charge labels it binds.
+			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge, continue charge and card
+			// bag expansion buttons and the law button (told by name), and the charge labels it binds.
 			GameObject shop = Prefab("ShopPhase", typeof(ShopPhase));
 			Child(shop, "bt_03_noah");
-			Button(Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "bt_00_racepoint_charge", null);
+			GameObject shopMenu = Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			foreach (string bt in new[] { "bt_00_racepoint_charge", "bt_01_continue_charge", "bt_02_card_expand" }) Button(shopMenu, bt, null);
+			Button(shop, "bt_04_law", null);
 			ShopPhase menu = shop.GetComponent<ShopPhase>();
 			menu.mReminingRacePointChargeLabelObj = Child(shop, "label_race_point_charge", typeof(UILabel));
 			menu.mReminingContinueChargeLabelObj = Child(shop, "label_continue_charge", typeof(UILabel));
 			menu.mCardMaxNumLabelObj = Child(shop, "label_card_max_num", typeof(UILabel));
+			menu.mCardExpandMaxLabelObj = Child(shop, "label_card_expand_max", typeof(UILabel));
 			Resources.Register("Prefabs/Home/ShopPhase", shop);
 
 			// ShopGoodsPhase: the goods list (its drag panel, grid and the goods button each product copies, with its labels and
