@@ -81,7 +81,8 @@ namespace UnityPlayer
 			Child(icon, "sprite_icon", typeof(UISprite));
 			Resources.Register(CardIconCtrl.PREFAB_PATH, icon);
 
-			// InviteMenuPhase: the invite panel with the widgets it binds.
+			// InviteMenuPhase: the invite panel with the widgets it binds, its buttons (told by value) and the field for another
+			// player's invite code, whose submit tells the phase.
 			GameObject invite = Prefab("InviteMenuPhase", typeof(InviteMenuPhase));
 			InviteMenuPanelCtrl panel = Child(invite, "InviteMenuPanel", typeof(InviteMenuPanelCtrl)).GetComponent<InviteMenuPanelCtrl>();
 			panel.mBanner = Child(panel.gameObject, "sprite_banner", typeof(UISprite));
@@ -89,6 +90,8 @@ namespace UnityPlayer
 			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
 			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
+			foreach (string bt in new[] { "bt_copy", "bt_mail", "bt_facebook", "bt_twitter", "bt_google", "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
+			Child(panel.gameObject, "input_invite_code", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = invite;
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
 			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
