@@ -35,8 +35,8 @@ namespace Game.Tests
 			Assert.Equal(presents + 1, PresentCount());
 		}
 
-		// J20: CampainBeginnerListPhase (as HomeManager builds it) reads the missions in its startPhase; a mission's button
-		// writes the review while the mission is not clear; pressed again, it receives the reward once (the phase's result
+		// J20: CampainBeginnerListPhase (as HomeManager builds it) reads the missions in its startPhase; a mission's button (the
+		// review mission's item in its list) writes the review while the mission is not clear; pressed again, it receives the reward once (the phase's result
 		// dialog says so) and the list read again shows it received.
 		[Fact]
 		public void BeginnerMissionRewardAfterReview()
@@ -48,9 +48,9 @@ namespace Game.Tests
 			Assert.False(review().is_clear);
 
 			int presents = PresentCount();
-			CtrlObject button = new GameObject("bt_get").AddComponent<CtrlObject>();
-			button.strVal = "bt_get";
-			button.intVal = review().achievement_id;
+			// the review mission's button in the list the phase laid out
+			CtrlObject button = null;
+			World.Until(() => (button = Array.Find(phase.GetComponentsInChildren<CtrlObject>(), b => b.name == "bt_get" && b.intVal == review().achievement_id)) != null);
 			phase.StartCoroutine(phase.receiver(button.gameObject));
 			World.Until(() => !NetworkCtrl.Instance.isRequestApi());
 			Assert.True(review().is_clear && !review().is_receive);

@@ -28,14 +28,15 @@ namespace Game.Tests
 			Assert.Equal(70, SoundCtrl.seVolume);
 		}
 
-		// J23: OtherMenuPhase's help button opens WebViewCtrl on the server's webto.php page for the player.
+		// J23: OtherMenuPhase's help button (as HomeManager builds the phase) opens WebViewCtrl on the server's webto.php page
+		// for the player.
 		[Fact]
 		public void HelpOpensWebtoPageOfServer()
 		{
 			World.Login();
-			OtherMenuPhase phase = Phase<OtherMenuPhase>(runInitPhase: true);
-			GameObject button = new GameObject("bt_01_help");
-			button.AddComponent<CtrlObject>();
+			OtherMenuPhase phase = InHome<OtherMenuPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
+			GameObject button = phase.transform.Find("bt_01_help").gameObject;
 			phase.StartCoroutine(phase.receiver(button));
 
 			WebViewObject view = WebViewCtrl.Instance.GetComponent<WebViewObject>();
