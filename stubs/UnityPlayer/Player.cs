@@ -36,6 +36,7 @@ namespace UnityPlayer
 			RegisterPhaseParts();
 			RegisterMenus();
 			RegisterTutorial();
+			RegisterEffects();
 			Input.touchScreen = readTaps;
 			Application.LoadLevel("Splash");
 			PlayerLoop.Step();
