@@ -23,13 +23,13 @@ namespace UnityPlayer
 			Resources.Register("Prefabs/Home/OtherMenuPhase", otherMenu);
 
 			// OptionPhase: the option panel, whose Start finds the takeover code's issue and input buttons (it sets their values)
-			// and gets the sound volume sliders.
+			// and gets the sound volume sliders (which a player drags: their colliders).
 			GameObject option = Prefab("OptionPhase", typeof(OptionPhase));
 			GameObject optionPanel = Child(option, "OtherOptionPanel", typeof(OtherOptionPanelCtrl));
 			Button(optionPanel, "bt_code_issue", null);
 			Button(optionPanel, "bt_code_imput", null);
-			Child(optionPanel, "slider_bgm", typeof(UISlider));
-			Child(optionPanel, "slider_se", typeof(UISlider));
+			Child(optionPanel, "slider_bgm", typeof(UISlider), typeof(BoxCollider));
+			Child(optionPanel, "slider_se", typeof(UISlider), typeof(BoxCollider));
 			Resources.Register("Prefabs/Home/OptionPhase", option);
 		}
 	}
