@@ -38,6 +38,7 @@ namespace UnityPlayer
 			RegisterDialogs();
 			RegisterPhaseParts();
 			RegisterCards();
+			RegisterMenus();
 			RegisterTutorial();
 			RegisterEffects();
 			Input.touchScreen = readTaps;
