@@ -91,7 +91,9 @@ namespace UnityPlayer
 			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
 			foreach (string bt in new[] { "bt_copy", "bt_mail", "bt_facebook", "bt_twitter", "bt_google", "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
-			Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().eventReceiver = invite;
+			UIInput inviteCode = Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
+			inviteCode.eventReceiver = invite;
+			inviteCode.functionName = "OnInviteCodeSubmit";
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
 			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
