@@ -41,7 +41,8 @@ namespace UnityPlayer
 			Resources.Register(HeaderCardDetail.PREFAB_PATH, detail);
 		}
 
-		// A frame header window: its caption and its back button.
+		// A frame header window: its caption and its back button. The header's buttons send to their window, which hands them
+		// on to the current phase (BaseHeaderWindow.receiver): the window stays from phase to phase.
 		static GameObject Frame(string name, Type window)
 		{
 			GameObject go = Prefab(name, window);

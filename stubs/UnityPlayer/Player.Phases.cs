@@ -25,43 +25,48 @@ namespace UnityPlayer
 			GameObject deck = Prefab("DeckPanel", typeof(DeckPanelCtrl));
 			Child(deck, "Grid", typeof(UIGrid_Ex));
 			Resources.Register(DeckPanelCtrl.PREFAB_PATH, deck);
-			GameObject member = Prefab("DeckCardPanel", typeof(CtrlObject), typeof(DeckCardPanelCtrl));
+			GameObject member = Prefab("DeckCardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(DeckCardPanelCtrl));
 			Child(Child(member, "Card"), "sprite_card", typeof(UISprite));
 			Child(member, "sprite_win_label13_x", typeof(UISprite));
 			Child(member, "sprite_friend");
 			Child(member, "sprite_text_friend_only");
-			Child(member, "bt_card_change", typeof(CtrlObject));
+			Child(member, "bt_card_change", typeof(BoxCollider), typeof(CtrlObject));
 			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
 
-			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material and
-			// the info panel.
+			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material panel
+			// (a button that its Awake makes of it: its collider) and the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
 			GameObject rebirthBase = Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
 			CardInfo(Child(rebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			CardInfo(Child(rebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(BoxCollider), typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
 			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
-			// object (its list is for the race tab) and the reward panel. The grid lays out maxPerLine x maxPerLine panels at
-			// once (the seed's album holds 8 cards).
+			// object (its list is for the race tab), the reward panel, and the card and race tabs it binds (each shows its
+			// foreground or background, and its button, which the phase enables, sends the tab's change to the phase). The grid
+			// lays out maxPerLine x maxPerLine panels at once (the seed's album holds 8 cards).
 			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
 			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
 			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
 			Child(album, "DictionaryRacePanelList");
 			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
-			Child(reward, "bt_reward_get", typeof(CtrlObject));
+			Child(reward, "bt_reward_get", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
+			DictionaryListPhase albumPhase = album.GetComponent<DictionaryListPhase>();
+			albumPhase.mTabObjectCard = AlbumTab(album, "bt_tab_card", "OnChangeCheckboxCard");
+			albumPhase.mTabObjectRace = AlbumTab(album, "bt_tab_race", "OnChangeCheckboxRace");
 			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
-			GameObject card = Prefab("CardPanel", typeof(CtrlObject), typeof(CardPanelCtrl));
+			GameObject card = Prefab("CardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(CardPanelCtrl));
 			Child(card, "Card");
 			Resources.Register(CardPanelCtrl.PREFAB_PATH, card);
 			GameObject icon = Prefab("CardIcon", typeof(CardIconCtrl));
 			Child(icon, "sprite_icon", typeof(UISprite));
 			Resources.Register(CardIconCtrl.PREFAB_PATH, icon);
 
-			// InviteMenuPhase: the invite panel with the widgets it binds.
+			// InviteMenuPhase: the invite panel with the widgets it binds, its buttons (told by value) and the field for another
+			// player's invite code, whose submit tells the phase.
 			GameObject invite = Prefab("InviteMenuPhase", typeof(InviteMenuPhase));
 			InviteMenuPanelCtrl panel = Child(invite, "InviteMenuPanel", typeof(InviteMenuPanelCtrl)).GetComponent<InviteMenuPanelCtrl>();
 			panel.mBanner = Child(panel.gameObject, "sprite_banner", typeof(UISprite));
@@ -69,6 +74,10 @@ namespace UnityPlayer
 			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
 			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
+			foreach (string bt in new[] { "bt_copy", "bt_mail", "bt_facebook", "bt_twitter", "bt_google", "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
+			UIInput inviteCode = Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
+			inviteCode.eventReceiver = invite;
+			inviteCode.functionName = "OnInviteCodeSubmit";
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
 			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
@@ -90,7 +99,7 @@ namespace UnityPlayer
 			// FriendSearchPhase: the search panel (its player id field, the search button and the player's own id).
 			GameObject friendSearch = Prefab("FriendSearchPhase", typeof(FriendSearchPhase));
 			GameObject friendSearchPanel = Child(friendSearch, "FriendSearchInfoPanel", typeof(FriendSearchInfoPanelCtrl));
-			Child(friendSearchPanel, "input_player_id", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = friendSearchPanel;
+			Child(friendSearchPanel, "input_player_id", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().eventReceiver = friendSearchPanel;
 			Button(friendSearchPanel, "bt_search", null).gameObject.AddComponent<UIButton_EX>();
 			Child(friendSearchPanel, "label_player_id", typeof(UILabel));
 			Resources.Register("Prefabs/Home/FriendSearchPhase", friendSearch);
@@ -126,7 +135,7 @@ namespace UnityPlayer
 			// out a campaign (its picture, faded in turn).
 			GameObject serialInput = Prefab("CampaignSerialInputPhase", typeof(CampaignSerialInputPhase));
 			GameObject serialInputPanel = Child(serialInput, "CampaignSerialInputPanel", typeof(CampaignSerialInputPanelCtrl));
-			Child(serialInputPanel, "input_serial", typeof(UIInput)).GetComponent<UIInput>().eventReceiver = serialInputPanel;
+			Child(serialInputPanel, "input_serial", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>().eventReceiver = serialInputPanel;
 			Button(serialInputPanel, "bt_send", null).gameObject.AddComponent<UIButton_EX>();
 			Child(serialInput, "CampaignSerialBannerList", typeof(CampaignSerialBannerListCtrl));
 			Resources.Register("Prefabs/Home/CampaignSerialInputPhase", serialInput);
@@ -141,15 +150,15 @@ namespace UnityPlayer
 			Resources.Register(InvitedCardPanelCtrl.PREFAB_PATH, PlayerCard(Prefab("InvitedCardPanel"), typeof(InvitedCardPanelCtrl)));
 
 			// NewsListPhase's news list: a news panel each (its button and labels).
-			GameObject newsPanel = Prefab("NewsPanelCtrl", typeof(CtrlObject), typeof(NewsPanelCtrl));
+			GameObject newsPanel = Prefab("NewsPanelCtrl", typeof(BoxCollider), typeof(CtrlObject), typeof(NewsPanelCtrl));
 			foreach (string label in new[] { "label_news_title", "label_news_count" }) Child(newsPanel, label, typeof(UILabel));
 			Resources.Register(NewsPanelCtrl.PREFAB_PATH, newsPanel);
 
 			// The life charge dialog that the race select phases open when the race points are short.
 			GameObject life = Prefab("LifeChargeDialog", typeof(LifeChargeDialog));
-			Child(life, "dlg_bt_use_ticket", typeof(CtrlObject), typeof(UIButton_EX));
-			Child(life, "dlg_bt_use_life", typeof(CtrlObject));
-			Child(life, "dlg_bt_close", typeof(CtrlObject));
+			Child(life, "dlg_bt_use_ticket", typeof(BoxCollider), typeof(CtrlObject), typeof(UIButton_EX));
+			Child(life, "dlg_bt_use_life", typeof(BoxCollider), typeof(CtrlObject));
+			Child(life, "dlg_bt_close", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_body", "label_ticket_cnt", "label_life_cnt", "label_bt_life" }) Child(life, label, typeof(UILabel));
 			Child(Child(life, "item_icon_ticket", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
 			Child(Child(life, "item_icon_life", typeof(ItemIconCtrl)), "sprite_icon", typeof(UISprite));
@@ -157,7 +166,7 @@ namespace UnityPlayer
 
 			// The evolve phases' card panel (the base card before and after, and each material): the card with its picture and
 			// the colour it lights, and the badge with the number held.
-			GameObject evolve = Prefab("EvolutionCardPanel", typeof(CtrlObject), typeof(EvolutionCardPanelCtrl));
+			GameObject evolve = Prefab("EvolutionCardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(EvolutionCardPanelCtrl));
 			Child(Child(evolve, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
 			Child(Child(evolve, "BadgeNum", typeof(WidgetColorCtrl)), "label_num", typeof(UILabel));
 			Resources.Register(EvolutionCardPanelCtrl.PREFAB_PATH, evolve);
@@ -218,9 +227,11 @@ namespace UnityPlayer
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
 
-			// PresentListPhase: its widget collection and the present list (its drag panel and grid), laid out empty first.
+			// PresentListPhase: its widget collection, the present list (its drag panel and grid), laid out empty first, and the
+			// receive-all button (told by name).
 			GameObject presents = Prefab("PresentListPhase", typeof(WidgetCollectionCtrl), typeof(PresentListPhase));
 			Child(Child(Child(presents, "PresentPanelList", typeof(PresentPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Button(presents, "bt_recieve_all", null);
 			Resources.Register("Prefabs/Home/PresentListPhase", presents);
 			// A present's panel: its item picture, its receive button and the labels it fills.
 			GameObject present = Prefab("PresentPanelCtrl", typeof(PresentPanelCtrl));
@@ -234,15 +245,18 @@ namespace UnityPlayer
 			PanelList(newsList, "NewsPanelList", typeof(NewsPanelListCtrl));
 			Resources.Register("Prefabs/Home/NewsListPhase", newsList);
 
-			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge button (told by name), and
-			// the charge labels it binds.
+			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge, continue charge and card
+			// bag expansion buttons and the law button (told by name), and the charge labels it binds.
 			GameObject shop = Prefab("ShopPhase", typeof(ShopPhase));
 			Child(shop, "bt_03_noah");
-			Button(Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "bt_00_racepoint_charge", null);
+			GameObject shopMenu = Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			foreach (string bt in new[] { "bt_00_racepoint_charge", "bt_01_continue_charge", "bt_02_card_expand" }) Button(shopMenu, bt, null);
+			Button(shop, "bt_04_law", null);
 			ShopPhase menu = shop.GetComponent<ShopPhase>();
 			menu.mReminingRacePointChargeLabelObj = Child(shop, "label_race_point_charge", typeof(UILabel));
 			menu.mReminingContinueChargeLabelObj = Child(shop, "label_continue_charge", typeof(UILabel));
 			menu.mCardMaxNumLabelObj = Child(shop, "label_card_max_num", typeof(UILabel));
+			menu.mCardExpandMaxLabelObj = Child(shop, "label_card_expand_max", typeof(UILabel));
 			Resources.Register("Prefabs/Home/ShopPhase", shop);
 
 			// ShopGoodsPhase: the goods list (its drag panel, grid and the goods button each product copies, with its labels and
@@ -277,14 +291,21 @@ namespace UnityPlayer
 			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
 
-			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, grid and the item each mission copies).
+			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, focused on the first page, the grid it
+			// lays out and the item each mission copies: the widget collection with the title, reward and "none" labels and the
+			// cleared sprite, the get button with its label and the tips button, both told by value).
 			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));
-			Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel"), "Grid"), "Item");
+			GameObject mission = Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", typeof(WidgetCollectionCtrl));
+			foreach (string label in new[] { "label_title", "label_reward_text", "label_none" }) Child(mission, label, typeof(UILabel));
+			Child(mission, "sprite_clear", typeof(UISprite));
+			Child(Button(mission, "bt_get", "bt_get").gameObject, "label_bt_get", typeof(UILabel));
+			Button(mission, "bt_tips", "bt_tips");
 			Resources.Register("Prefabs/Home/CampainBeginnerListPhase", beginner);
 
 			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
 			// a member in) and the race info panel (its labels, pager, arrows and the carousel of race buttons, each with the
-			// background whose depth tells the front one); the menu buttons it binds, with the badges it sets.
+			// background whose depth tells the front one (front, middle left, back, middle right) and the drag item that takes
+			// the arrows' move); the menu buttons it binds, with the badges it sets.
 			GameObject home = Prefab("HomePhase", typeof(HomePhase));
 			GameObject homeSlide = Child(home, "MainSlide", typeof(UiSlideIn));
 			GameObject homeDeck = Child(homeSlide, "HomeDeckPanel", typeof(HomeDeckPanelCtrl));
@@ -296,8 +317,13 @@ namespace UnityPlayer
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(raceInfo, arrow, null);
 			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
 			carousel.mDragTargetList = new GameObject[4];
+			int[] depths = { HomeRaceInfoDragItem.RACE_BUTTON_FRONT, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_LEFT, HomeRaceInfoDragItem.RACE_BUTTON_BACK, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_RIGHT };
 			for (int i = 0; i < carousel.mDragTargetList.Length; i++)
-				Child(carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject, "Background", typeof(UISprite));
+			{
+				carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject;
+				carousel.mDragTargetList[i].AddComponent<HomeRaceInfoDragItem>();
+				Child(carousel.mDragTargetList[i], "Background", typeof(UISprite)).GetComponent<UISprite>().depth = depths[i];
+			}
 			foreach (string bt in new[] { "bt_beginner", "bt_news", "bt_present" }) Child(Child(Button(home, bt, null).gameObject, "BadgeNum"), "label_num", typeof(UILabel));
 			Button(home, "bt_info", null);
 			Resources.Register("Prefabs/Home/HomePhase", home);
@@ -312,14 +338,18 @@ namespace UnityPlayer
 			Button(cardSaleInfo, "bt_release", null);
 			Button(cardSaleInfo, "bt_sale_ok", null);
 			Resources.Register("Prefabs/Home/CardSaleSelectPhase", cardSale);
-			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked.
+			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked, with its
+			// OK and release buttons (their events set by the panel).
 			GameObject cardMaterial = CardList(Prefab("CardStrengthenSelectMaterialPhase", typeof(CardStrengthenSelectMaterialPhase)));
-			Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			GameObject cardMaterialPanel = Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			Button(cardMaterialPanel, "bt_strengthen_ok", null);
+			Button(cardMaterialPanel, "bt_release", null);
 			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
-			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
+			// CardStrengthenConfirmPhase: the base card's panel, the materials' panel (a button that its Awake makes of it: its
+			// collider) with its grid, and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
 			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
-			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(BoxCollider), typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardStrengthen, typeof(StrengthenConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardStrengthenConfirmPhase", cardStrengthen);
 			// The strengthen confirm card panel: the card icon it replaces.
@@ -368,14 +398,27 @@ namespace UnityPlayer
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
 		}
 
+		// An album tab: its foreground and background, and its button that sends the tab's change to the phase.
+		static GameObject AlbumTab(GameObject phase, string name, string change)
+		{
+			GameObject tab = Child(phase, name, typeof(BoxCollider), typeof(UIButtonMessage));
+			UIButtonMessage button = tab.GetComponent<UIButtonMessage>();
+			button.target = phase;
+			button.functionName = change;
+			Child(tab, "Foreground");
+			Child(tab, "Background");
+			return tab;
+		}
+
 		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited
 		// player): its button, the stamina gauge, the card button its ace's icon goes in and the name it shows.
 		static GameObject PlayerCard(GameObject card, Type ctrl)
 		{
+			card.AddComponent<BoxCollider>();
 			card.AddComponent<CtrlObject>();
 			card.AddComponent(ctrl);
 			Child(Child(card, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
-			Child(card, "Card", typeof(CtrlObject));
+			Child(card, "Card", typeof(BoxCollider), typeof(CtrlObject));
 			Child(card, "label_name", typeof(UILabel));
 			return card;
 		}
@@ -390,8 +433,8 @@ namespace UnityPlayer
 		}
 		static void ListPanel(string path, Type ctrl, string button)
 		{
-			GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(CtrlObject), ctrl);
-			Child(panel, "Card", typeof(CtrlObject));
+			GameObject panel = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(BoxCollider), typeof(CtrlObject), ctrl);
+			Child(panel, "Card", typeof(BoxCollider), typeof(CtrlObject));
 			Button(panel, button, null);
 			Child(panel, "label_name", typeof(UILabel));
 			Resources.Register(path, panel);
