@@ -61,7 +61,7 @@ namespace UnityPlayer
 			BossWindow boss = Child(info.m_TopUI, "BossWindow", typeof(BossWindow)).GetComponent<BossWindow>();
 			info.m_BossWindowObj = boss.gameObject;
 			boss.m_CharaIconSpriteObj = Child(boss.gameObject, "sprite_chara_icon", typeof(UISprite));
-			boss.m_StaminaGuageIcon = Children(boss.gameObject, "StaminaIcon", 10);
+			boss.m_StaminaGuageIcon = Objects(boss.gameObject, "StaminaIcon", 10);
 			boss.gameObject.SetActive(false);
 
 			// PlayerStatusInfoCtrl: the racer status panel (the six racer cards, dragged onto the ace's and the assists' places; a
@@ -108,7 +108,7 @@ namespace UnityPlayer
 			param.m_SkillLevelCaptionObj = Child(param.gameObject, "SkillLevelCaption");
 			param.m_SkillLevelTextObj = Child(param.gameObject, "label_skill_level", typeof(UILabel));
 			param.m_SkillDescriptTextObj = Child(param.gameObject, "label_skill_descript", typeof(UILabel));
-			param.m_StaminaIconObj = Array.ConvertAll(Children(param.gameObject, "StaminaIcon", 10), StaminaIcon);
+			param.m_StaminaIconObj = Array.ConvertAll(Objects(param.gameObject, "StaminaIcon", 10), Stamina);
 			param.m_ZeroStaminaStateFxObj = Child(param.gameObject, "ZeroStaminaStateFx");
 			param.m_SkillStateFxObj = Child(param.gameObject, "SkillStateFx");
 			ToTarget(Button(param.gameObject, "bt_param_close", null, CtrlObject.CALLBACK_TYPE.TARGET).gameObject, param.gameObject, "OnTouchScreen");
@@ -261,7 +261,7 @@ namespace UnityPlayer
 				Effect(path, "EnemyAttackRankGuageOverlay");
 				Effect(path, "AceAttackRankGuageOverlay");
 				TutorialBattleStartCardEffect cards = Effect(path, "TutorialBattleStartCard", typeof(TutorialBattleStartCardEffect)).GetComponent<TutorialBattleStartCardEffect>();
-				cards.m_RacerSpriteObj = Children(cards.gameObject, "sprite_racer", 6, typeof(UISprite));
+				cards.m_RacerSpriteObj = Objects(cards.gameObject, "sprite_racer", 6, typeof(UISprite));
 				return;
 			}
 
@@ -289,7 +289,7 @@ namespace UnityPlayer
 			for (int n = 1; n <= 5; n++)
 			{
 				BattleLevelUI levels = Effect(path, BattleLevelUI.PREFAB_NAME + n, typeof(BattleLevelUI)).GetComponent<BattleLevelUI>();
-				levels.m_BattleLevelDataSetPos = Children(levels.gameObject, "BattleLevelDataSetPos", n);
+				levels.m_BattleLevelDataSetPos = Objects(levels.gameObject, "BattleLevelDataSetPos", n);
 				levels.m_NextStageSprite = Child(levels.gameObject, "sprite_next_stage", typeof(UISprite));
 			}
 			for (int level = 1; level <= 10; level++)
@@ -315,12 +315,12 @@ namespace UnityPlayer
 			for (int n = 1; n <= 5; n++)
 			{
 				StageDataUI stages = Effect(path, "StageData_" + n, typeof(StageDataUI)).GetComponent<StageDataUI>();
-				stages.m_SetPos = Children(stages.gameObject, "SetPos", n);
-				stages.m_StageInfoPanelSpriteObj = Children(stages.gameObject, "sprite_stage_info", n, typeof(UISprite));
-				stages.m_OverlaySpriteObj = Children(stages.gameObject, "sprite_overlay", n, typeof(UISprite));
-				stages.m_BlackOverlaySpriteObj = Children(stages.gameObject, "sprite_black_overlay", n, typeof(UISprite), typeof(TweenAlpha));
+				stages.m_SetPos = Objects(stages.gameObject, "SetPos", n);
+				stages.m_StageInfoPanelSpriteObj = Objects(stages.gameObject, "sprite_stage_info", n, typeof(UISprite));
+				stages.m_OverlaySpriteObj = Objects(stages.gameObject, "sprite_overlay", n, typeof(UISprite));
+				stages.m_BlackOverlaySpriteObj = Objects(stages.gameObject, "sprite_black_overlay", n, typeof(UISprite), typeof(TweenAlpha));
 				foreach (GameObject black in stages.m_BlackOverlaySpriteObj) black.GetComponent<TweenAlpha>().enabled = false;
-				stages.m_WhiteOverlaySpriteObj = Children(stages.gameObject, "sprite_white_overlay", n, typeof(UISprite));
+				stages.m_WhiteOverlaySpriteObj = Objects(stages.gameObject, "sprite_white_overlay", n, typeof(UISprite));
 			}
 			// The attack's gauge (a bar a unit) and the charge lights (by ace or assist, map and stamina).
 			GameObject gauge = Effect(path, "RacerRunGuage", typeof(RacerRunGuage));
@@ -330,10 +330,10 @@ namespace UnityPlayer
 			foreach (string who in new[] { "Ace", "Assist" })
 				foreach (string map in new[] { "Flat_", "Hill_" })
 					for (int stamina = 1; stamina <= RaceManager.STAMINA_MAX; stamina++) Effect(path, "GuageCharge" + who + map + stamina);
-			StaminaIcon(Effect(path, "StaminaIcon", typeof(StaminaIcon)));
+			Stamina(Effect(path, "StaminaIcon", typeof(StaminaIcon)));
 			// The stamina gauge over a boss (a back effect).
 			StaminaGuage bossStamina = Effect(path, "StaminaGuage", typeof(StaminaGuage)).GetComponent<StaminaGuage>();
-			bossStamina.m_IconObj = Array.ConvertAll(Children(bossStamina.gameObject, "StaminaIcon", 10, typeof(StaminaIcon)), StaminaIcon);
+			bossStamina.m_IconObj = Array.ConvertAll(Objects(bossStamina.gameObject, "StaminaIcon", 10, typeof(StaminaIcon)), Stamina);
 			// The assist skill (its clip's end: SkillEffect sends OnEndSkillEffect) and its description, the status up.
 			GameObject skill = Effect(path, "SkillEffect", typeof(SkillEffect));
 			skill.GetComponent<SkillEffect>().m_CharaSpriteObj = Child(skill, "sprite_chara", typeof(UISprite));
@@ -525,13 +525,6 @@ namespace UnityPlayer
 			return button;
 		}
 
-		// Children named name0..name(n-1).
-		static GameObject[] Children(GameObject parent, string name, int count, params Type[] components)
-		{
-			GameObject[] list = new GameObject[count];
-			for (int i = 0; i < count; i++) list[i] = Child(parent, name + i, components);
-			return list;
-		}
 		static GameObject Place(GameObject parent, string name, float x, float y)
 		{
 			GameObject go = Child(parent, name);
@@ -539,7 +532,7 @@ namespace UnityPlayer
 			return go;
 		}
 		// A stamina icon: its icon that it shows or hides (and its decrease clip).
-		static GameObject StaminaIcon(GameObject go)
+		static GameObject Stamina(GameObject go)
 		{
 			if (go.GetComponent<StaminaIcon>() == null) go.AddComponent<StaminaIcon>();
 			go.GetComponent<StaminaIcon>().m_IconObj = Child(go, "sprite_icon", typeof(UISprite));
@@ -558,7 +551,7 @@ namespace UnityPlayer
 			RaceNumSprite num = go.AddComponent<RaceNumSprite>();
 			num.m_HeaderSpriteObj = new GameObject[0];
 			num.m_FooterSpriteObj = new GameObject[0];
-			num.m_NumSpriteObj = Children(go, "sprite_num", digits, typeof(UISprite));
+			num.m_NumSpriteObj = Objects(go, "sprite_num", digits, typeof(UISprite));
 			return go;
 		}
 		// A ranking UI: the 1st-3rd sprite, the rank in 1 to 3 digits, the exclamation and the pass sprite with their places.
@@ -569,9 +562,9 @@ namespace UnityPlayer
 			ui.m_NormalRankObj = new GameObject[3];
 			for (int i = 0; i < 3; i++) ui.m_NormalRankObj[i] = NumSprite(Child(go, "NormalRank" + i), i + 1);
 			ui.m_ExclamationSprite = Child(go, "sprite_exclamation", typeof(UISprite));
-			ui.m_ExclamationSetPos = Children(go, "ExclamationSetPos", 3);
+			ui.m_ExclamationSetPos = Objects(go, "ExclamationSetPos", 3);
 			ui.m_PassSprite = Child(go, "sprite_pass", typeof(UISprite));
-			ui.m_PassSpriteSetPos = Children(go, "PassSpriteSetPos", 3);
+			ui.m_PassSpriteSetPos = Objects(go, "PassSpriteSetPos", 3);
 			return go;
 		}
 	}
