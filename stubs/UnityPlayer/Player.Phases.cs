@@ -294,18 +294,19 @@ namespace UnityPlayer
 			GameObject banner = Prefab("GachaBannerPanel", typeof(GachaBannerPanelCtrl));
 			Child(banner, "sprite_banner", typeof(UISprite));
 			Resources.Register(GachaBannerPanelCtrl.PREFAB_PATH, banner);
-			// A gacha group's info item: the cost panel it slides in, the law button and the cost label and its background that it
-			// shows or hides.
-			GameObject gachaInfo = Prefab("GachaSelectInfoPanelItem", typeof(GachaSelectInfoPanelItemCtrl));
-			Child(gachaInfo, "GachaSelectInfoCost", typeof(UiSlideIn));
-			Button(gachaInfo, "bt_law", null);
-			Child(gachaInfo, "label_have_cost", typeof(UILabel));
-			Child(gachaInfo, "label_bg");
-			Resources.Register(GachaSelectInfoPanelItemCtrl.PREFAB_PATH, gachaInfo);
+			// A gacha group's info item.
+			Resources.Register(GachaSelectInfoPanelItemCtrl.PREFAB_PATH, GachaInfoItem(Prefab("GachaSelectInfoPanelItem")));
 			// A gacha's play button in its item: its slide and the button, which the item's gacha enables.
 			GameObject gachaPlay = Prefab("GachaSelectInfoButton", typeof(GachaSelectInfoButtonCtrl), typeof(UiSlideIn));
 			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
+			// GachaResultPhase (after the gacha's effect): the drawn card's detail panel, the drawn group's info item (its play
+			// buttons, for the group's retry gacha) and the list (its drag panel and grid) of the other cards of a draw.
+			GameObject gachaResult = Prefab("GachaResultPhase", typeof(GachaResultPhase));
+			CardDetailPanel(gachaResult);
+			GachaInfoItem(Child(gachaResult, "GachaSelectInfoPanelItem"));
+			Child(Child(gachaResult, "DragPanel", typeof(UIDraggablePanel_Ex)), "ResultList", typeof(UIGrid_Ex));
+			Resources.Register("Prefabs/Home/GachaResultPhase", gachaResult);
 
 			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, focused on the first page, the grid it
 			// lays out and the item each mission copies: the widget collection with the title, reward and "none" labels and the
@@ -387,11 +388,7 @@ namespace UnityPlayer
 			// CardDetailPhase: the detail panel (stamina gauge, racer type, skill panels) and the sub panel's sale, evolution and
 			// strengthen buttons, which the card enables.
 			GameObject cardDetail = Prefab("CardDetailPhase", typeof(CardDetailPhase));
-			GameObject cardDetailPanel = Child(cardDetail, "CardDetailPanel", typeof(CardDetailPanelCtrl));
-			Child(Child(cardDetailPanel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
-			Child(cardDetailPanel, "sprite_racer_type", typeof(UISprite));
-			Child(cardDetailPanel, "SkillPassivePanel", typeof(TeamSkillPanelCtrl));
-			Child(cardDetailPanel, "SkillActivePanel", typeof(TeamSkillPanelCtrl));
+			CardDetailPanel(cardDetail);
 			GameObject cardDetailSub = Child(cardDetail, "CardDetailSubPanel", typeof(CardDetailSubPanelCtrl));
 			foreach (string bt in new[] { "bt_sale", "bt_evolution", "bt_strengthen" }) Button(cardDetailSub, bt, null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register("Prefabs/Home/CardDetailPhase", cardDetail);
@@ -424,6 +421,28 @@ namespace UnityPlayer
 			Child(tab, "Foreground");
 			Child(tab, "Background");
 			return tab;
+		}
+
+		// A gacha group's info item (GachaSelectPhase's, one a group, and GachaResultPhase's): the cost panel it slides in, the law
+		// button and the cost label and its background that it shows or hides.
+		static GameObject GachaInfoItem(GameObject item)
+		{
+			item.AddComponent<GachaSelectInfoPanelItemCtrl>();
+			Child(item, "GachaSelectInfoCost", typeof(UiSlideIn));
+			Button(item, "bt_law", null);
+			Child(item, "label_have_cost", typeof(UILabel));
+			Child(item, "label_bg");
+			return item;
+		}
+
+		// A card's detail panel (CardDetailPhase's, GachaResultPhase's drawn card): the stamina gauge, racer type and skill panels.
+		static void CardDetailPanel(GameObject phase)
+		{
+			GameObject panel = Child(phase, "CardDetailPanel", typeof(CardDetailPanelCtrl));
+			Child(Child(panel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+			Child(panel, "sprite_racer_type", typeof(UISprite));
+			Child(panel, "SkillPassivePanel", typeof(TeamSkillPanelCtrl));
+			Child(panel, "SkillActivePanel", typeof(TeamSkillPanelCtrl));
 		}
 
 		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited
