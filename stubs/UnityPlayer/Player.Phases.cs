@@ -85,6 +85,12 @@ namespace UnityPlayer
 			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
 			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
+			// The other player's invite code field: its Done goes to the phase's OnInviteCodeSubmit (the field's receiver and function
+			// name, as NGUI's UIInput sends them), which keeps the code that its send button sends; the invited players' list button.
+			UIInput code = Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
+			code.eventReceiver = invite;
+			code.functionName = "OnInviteCodeSubmit";
+			foreach (string bt in new[] { "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
 			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
