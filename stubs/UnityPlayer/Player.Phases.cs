@@ -49,19 +49,20 @@ namespace UnityPlayer
 			for (int i = 0; i < status.m_RacerDragObj.Length; i++) status.m_RacerDragObj[i] = Child(race, "RacerDrag" + i);
 			Resources.Register("Prefabs/Race/RacePhase", race);
 
-			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material and
-			// the info panel.
+			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material panel
+			// (a button that its Awake makes of it: its collider) and the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
 			GameObject rebirthBase = Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
 			CardInfo(Child(rebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			CardInfo(Child(rebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(BoxCollider), typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
 			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
-			// object (its list is for the race tab) and the reward panel. The grid lays out maxPerLine x maxPerLine panels at
-			// once (the seed's album holds 8 cards).
+			// object (its list is for the race tab), the reward panel, and the card and race tabs it binds (each shows its
+			// foreground or background, and its button, which the phase enables, sends the tab's change to the phase). The grid
+			// lays out maxPerLine x maxPerLine panels at once (the seed's album holds 8 cards).
 			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
 			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
 			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
@@ -69,6 +70,9 @@ namespace UnityPlayer
 			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
 			Child(reward, "bt_reward_get", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
+			DictionaryListPhase albumPhase = album.GetComponent<DictionaryListPhase>();
+			albumPhase.mTabObjectCard = AlbumTab(album, "bt_tab_card", "OnChangeCheckboxCard");
+			albumPhase.mTabObjectRace = AlbumTab(album, "bt_tab_race", "OnChangeCheckboxRace");
 			Resources.Register("Prefabs/Home/DictionaryListPhase", album);
 			GameObject card = Prefab("CardPanel", typeof(BoxCollider), typeof(CtrlObject), typeof(CardPanelCtrl));
 			Child(card, "Card");
@@ -77,7 +81,8 @@ namespace UnityPlayer
 			Child(icon, "sprite_icon", typeof(UISprite));
 			Resources.Register(CardIconCtrl.PREFAB_PATH, icon);
 
-			// InviteMenuPhase: the invite panel with the widgets it binds.
+			// InviteMenuPhase: the invite panel with the widgets it binds, its buttons (told by value) and the field for another
+			// player's invite code, whose submit tells the phase.
 			GameObject invite = Prefab("InviteMenuPhase", typeof(InviteMenuPhase));
 			InviteMenuPanelCtrl panel = Child(invite, "InviteMenuPanel", typeof(InviteMenuPanelCtrl)).GetComponent<InviteMenuPanelCtrl>();
 			panel.mBanner = Child(panel.gameObject, "sprite_banner", typeof(UISprite));
@@ -85,12 +90,10 @@ namespace UnityPlayer
 			panel.mInviteNumLabel = Child(panel.gameObject, "label_invite_num", typeof(UILabel));
 			panel.mInviteCaptionLabel = Child(panel.gameObject, "label_invite_caption", typeof(UILabel));
 			panel.mInviteCautionLabel = Child(panel.gameObject, "label_invite_caution", typeof(UILabel));
-			// The other player's invite code field: its Done goes to the phase's OnInviteCodeSubmit (the field's receiver and function
-			// name, as NGUI's UIInput sends them), which keeps the code that its send button sends; the invited players' list button.
-			UIInput code = Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
-			code.eventReceiver = invite;
-			code.functionName = "OnInviteCodeSubmit";
-			foreach (string bt in new[] { "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
+			foreach (string bt in new[] { "bt_copy", "bt_mail", "bt_facebook", "bt_twitter", "bt_google", "bt_send", "bt_list" }) Button(panel.gameObject, bt, bt);
+			UIInput inviteCode = Child(panel.gameObject, "input_invite_code", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
+			inviteCode.eventReceiver = invite;
+			inviteCode.functionName = "OnInviteCodeSubmit";
 			Resources.Register("Prefabs/Home/InviteMenuPhase", invite);
 
 			// The friend phases. FriendListPhase: its friend list, a friend's card panel each.
@@ -240,9 +243,11 @@ namespace UnityPlayer
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
 
-			// PresentListPhase: its widget collection and the present list (its drag panel and grid), laid out empty first.
+			// PresentListPhase: its widget collection, the present list (its drag panel and grid), laid out empty first, and the
+			// receive-all button (told by name).
 			GameObject presents = Prefab("PresentListPhase", typeof(WidgetCollectionCtrl), typeof(PresentListPhase));
 			Child(Child(Child(presents, "PresentPanelList", typeof(PresentPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Button(presents, "bt_recieve_all", null);
 			Resources.Register("Prefabs/Home/PresentListPhase", presents);
 			// A present's panel: its item picture, its receive button and the labels it fills.
 			GameObject present = Prefab("PresentPanelCtrl", typeof(PresentPanelCtrl));
@@ -256,15 +261,18 @@ namespace UnityPlayer
 			PanelList(newsList, "NewsPanelList", typeof(NewsPanelListCtrl));
 			Resources.Register("Prefabs/Home/NewsListPhase", newsList);
 
-			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge button (told by name), and
-			// the charge labels it binds.
+			// ShopPhase: the ad wall button, the menu's drag panel and grid with the race point charge, continue charge and card
+			// bag expansion buttons and the law button (told by name), and the charge labels it binds.
 			GameObject shop = Prefab("ShopPhase", typeof(ShopPhase));
 			Child(shop, "bt_03_noah");
-			Button(Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "bt_00_racepoint_charge", null);
+			GameObject shopMenu = Child(Child(shop, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			foreach (string bt in new[] { "bt_00_racepoint_charge", "bt_01_continue_charge", "bt_02_card_expand" }) Button(shopMenu, bt, null);
+			Button(shop, "bt_04_law", null);
 			ShopPhase menu = shop.GetComponent<ShopPhase>();
 			menu.mReminingRacePointChargeLabelObj = Child(shop, "label_race_point_charge", typeof(UILabel));
 			menu.mReminingContinueChargeLabelObj = Child(shop, "label_continue_charge", typeof(UILabel));
 			menu.mCardMaxNumLabelObj = Child(shop, "label_card_max_num", typeof(UILabel));
+			menu.mCardExpandMaxLabelObj = Child(shop, "label_card_expand_max", typeof(UILabel));
 			Resources.Register("Prefabs/Home/ShopPhase", shop);
 
 			// ShopGoodsPhase: the goods list (its drag panel, grid and the goods button each product copies, with its labels and
@@ -299,14 +307,21 @@ namespace UnityPlayer
 			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
 
-			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, grid and the item each mission copies).
+			// CampainBeginnerListPhase: its main slide with the mission list (its drag panel, focused on the first page, the grid it
+			// lays out and the item each mission copies: the widget collection with the title, reward and "none" labels and the
+			// cleared sprite, the get button with its label and the tips button, both told by value).
 			GameObject beginner = Prefab("CampainBeginnerListPhase", typeof(CampainBeginnerListPhase));
-			Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel"), "Grid"), "Item");
+			GameObject mission = Child(Child(Child(Child(beginner, "MainSlide", typeof(UiSlideIn)), "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", typeof(WidgetCollectionCtrl));
+			foreach (string label in new[] { "label_title", "label_reward_text", "label_none" }) Child(mission, label, typeof(UILabel));
+			Child(mission, "sprite_clear", typeof(UISprite));
+			Child(Button(mission, "bt_get", "bt_get").gameObject, "label_bt_get", typeof(UILabel));
+			Button(mission, "bt_tips", "bt_tips");
 			Resources.Register("Prefabs/Home/CampainBeginnerListPhase", beginner);
 
 			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
 			// a member in) and the race info panel (its labels, pager, arrows and the carousel of race buttons, each with the
-			// background whose depth tells the front one); the menu buttons it binds, with the badges it sets.
+			// background whose depth tells the front one (front, middle left, back, middle right) and the drag item that takes
+			// the arrows' move); the menu buttons it binds, with the badges it sets.
 			GameObject home = Prefab("HomePhase", typeof(HomePhase));
 			GameObject homeSlide = Child(home, "MainSlide", typeof(UiSlideIn));
 			GameObject homeDeck = Child(homeSlide, "HomeDeckPanel", typeof(HomeDeckPanelCtrl));
@@ -318,8 +333,13 @@ namespace UnityPlayer
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(raceInfo, arrow, null);
 			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
 			carousel.mDragTargetList = new GameObject[4];
+			int[] depths = { HomeRaceInfoDragItem.RACE_BUTTON_FRONT, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_LEFT, HomeRaceInfoDragItem.RACE_BUTTON_BACK, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_RIGHT };
 			for (int i = 0; i < carousel.mDragTargetList.Length; i++)
-				Child(carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject, "Background", typeof(UISprite));
+			{
+				carousel.mDragTargetList[i] = Button(carousel.gameObject, "bt_race_0" + i, null).gameObject;
+				carousel.mDragTargetList[i].AddComponent<HomeRaceInfoDragItem>();
+				Child(carousel.mDragTargetList[i], "Background", typeof(UISprite)).GetComponent<UISprite>().depth = depths[i];
+			}
 			foreach (string bt in new[] { "bt_beginner", "bt_news", "bt_present" }) Child(Child(Button(home, bt, null).gameObject, "BadgeNum"), "label_num", typeof(UILabel));
 			Button(home, "bt_info", null);
 			Resources.Register("Prefabs/Home/HomePhase", home);
@@ -334,14 +354,18 @@ namespace UnityPlayer
 			Button(cardSaleInfo, "bt_release", null);
 			Button(cardSaleInfo, "bt_sale_ok", null);
 			Resources.Register("Prefabs/Home/CardSaleSelectPhase", cardSale);
-			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked.
+			// CardStrengthenSelectMaterialPhase: the card list and the panel that shows the cost of the materials picked, with its
+			// OK and release buttons (their events set by the panel).
 			GameObject cardMaterial = CardList(Prefab("CardStrengthenSelectMaterialPhase", typeof(CardStrengthenSelectMaterialPhase)));
-			Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			GameObject cardMaterialPanel = Child(cardMaterial, "StrengthenSelectMaterialPanel", typeof(StrengthenSelectMaterialPanelCtrl));
+			Button(cardMaterialPanel, "bt_strengthen_ok", null);
+			Button(cardMaterialPanel, "bt_release", null);
 			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
-			// CardStrengthenConfirmPhase: the base card's panel, the materials' grid and the info panel.
+			// CardStrengthenConfirmPhase: the base card's panel, the materials' panel (a button that its Awake makes of it: its
+			// collider) with its grid, and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
 			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
-			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(BoxCollider), typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardStrengthen, typeof(StrengthenConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardStrengthenConfirmPhase", cardStrengthen);
 			// The strengthen confirm card panel: the card icon it replaces.
@@ -388,6 +412,18 @@ namespace UnityPlayer
 			Button(phase, "bt_deck_select", "bt_deck_select");
 			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
+		}
+
+		// An album tab: its foreground and background, and its button that sends the tab's change to the phase.
+		static GameObject AlbumTab(GameObject phase, string name, string change)
+		{
+			GameObject tab = Child(phase, name, typeof(BoxCollider), typeof(UIButtonMessage));
+			UIButtonMessage button = tab.GetComponent<UIButtonMessage>();
+			button.target = phase;
+			button.functionName = change;
+			Child(tab, "Foreground");
+			Child(tab, "Background");
+			return tab;
 		}
 
 		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited

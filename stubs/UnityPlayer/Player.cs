@@ -37,6 +37,8 @@ namespace UnityPlayer
 			RegisterFooter();
 			RegisterDialogs();
 			RegisterPhaseParts();
+			RegisterCards();
+			RegisterMenus();
 			RegisterTutorial();
 			RegisterEffects();
 			Input.touchScreen = readTaps;
