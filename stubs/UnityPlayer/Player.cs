@@ -160,7 +160,8 @@ namespace UnityPlayer
 			Console.WriteLine("[type] " + name + ": no such text field");
 		}
 
-		// A slider dragged to the value: its sliderValue set, which sends its OnSliderChange and onValueChange as NGUI's drag does.
+		// A slider dragged to the value: its sliderValue set, which sends its OnSliderChange and onValueChange as NGUI's drag does;
+		// the start says the value it had.
 		static void Slide(UISlider slider, string name, string text)
 		{
 			if (!float.TryParse(text, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value))
@@ -169,9 +170,11 @@ namespace UnityPlayer
 				Console.WriteLine("[slide] " + name + ": not a value " + text);
 				return;
 			}
+			float was = slider.sliderValue;
 			slider.sliderValue = value;
 			LastClicked = slider.name;
-			Console.WriteLine("[slide] " + name + ": set " + slider.sliderValue.ToString(System.Globalization.CultureInfo.InvariantCulture));
+			Console.WriteLine("[slide] " + name + ": set " + slider.sliderValue.ToString(System.Globalization.CultureInfo.InvariantCulture)
+				+ " (was " + was.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")");
 		}
 
 		// Clicks the button that this name names where a player could touch it, as NGUI's camera would: OnClick to its object;
