@@ -202,7 +202,7 @@ namespace UnityPlayer
 
 		static bool Hold(string name)
 		{
-			UIButtonMessage button = ShownPage() == null ? FindButton(name) : null;
+			UIButtonMessage button = FindButton(name);
 			if (button == null)
 			{
 				LastClicked = null;
@@ -262,13 +262,14 @@ namespace UnityPlayer
 			return true;
 		}
 
-		// Whether a player could touch this object, as NGUI's camera finds it: active, with an enabled collider, on the screen
-		// (not moved off it, not scaled to nothing), in no dialog that is not shown (BaseWindow.isIn), and, while the dialog
-		// layer's cover is up (its BgFade shown, or a shown dialog's own collider), in a shown dialog.
+		// Whether a player could touch this object, as NGUI's camera finds it: no web page shown over the screen, the object
+		// active, with an enabled collider, on the screen (not moved off it, not scaled to nothing), in no dialog that is not
+		// shown (BaseWindow.isIn), and, while the dialog layer's cover is up (its BgFade shown, or a shown dialog's own
+		// collider), in a shown dialog.
 		static bool Touchable(GameObject go)
 		{
 			Collider hit = go.collider;
-			if (!go.activeInHierarchy || hit == null || !hit.enabled || !OnScreen(go.transform)) return false;
+			if (ShownPage() != null || !go.activeInHierarchy || hit == null || !hit.enabled || !OnScreen(go.transform)) return false;
 			bool inShownDialog = false;
 			for (Transform t = go.transform; t != null; t = t.parent)
 			{
