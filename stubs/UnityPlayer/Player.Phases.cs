@@ -221,11 +221,18 @@ namespace UnityPlayer
 			Child(favorite, "label_bt", typeof(UILabel));
 			Button(friendSelect, "bt_friend_release", null);
 			Button(friendSelect, "bt_friend_greet", null);
-			GameObject friendGreet = Child(friend, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl), typeof(UiSlideIn));
-			Child(friendGreet, "PopupList", typeof(UIPopupList));
-			foreach (string bt in new[] { "bt_greet_send", "bt_greet_cancel" }) Child(Button(friendGreet, bt, null).gameObject, "label", typeof(UILabel));
+			GreetPanel(friend);
 			Child(friend, "SwitchPanel", typeof(SwitchPanelCtrl));
 			Resources.Register("Prefabs/Home/FriendInfoPhase", friend);
+			// RaceResultFriendCommentPhase: its widget collection, the supporter's card panel in its slide, the friend points got
+			// (their labels, the yes and no buttons with their captions) and the greet panel, each slid in or out.
+			GameObject comment = Prefab("RaceResultFriendCommentPhase", typeof(WidgetCollectionCtrl), typeof(RaceResultFriendCommentPhase));
+			PlayerCard(Child(Child(comment, "SlideIn", typeof(UiSlideIn)), "FriendCardPanel"), typeof(FriendCardPanelCtrl));
+			GameObject friendPoints = Child(comment, "RaceResultGetFpPanel", typeof(RaceResultGetFpPanelCtrl), typeof(UiSlideIn));
+			foreach (string label in new[] { "label_body", "label_sub_body" }) Child(friendPoints, label, typeof(UILabel));
+			foreach (string bt in new[] { "bt_yes", "bt_no" }) Child(Button(friendPoints, bt, null).gameObject, "label", typeof(UILabel));
+			GreetPanel(comment);
+			Resources.Register("Prefabs/Home/RaceResultFriendCommentPhase", comment);
 
 			// PresentListPhase: its widget collection, the present list (its drag panel and grid), laid out empty first, and the
 			// receive-all button (told by name).
@@ -427,6 +434,15 @@ namespace UnityPlayer
 			Child(panel, "sprite_racer_type", typeof(UISprite));
 			Child(panel, "SkillPassivePanel", typeof(TeamSkillPanelCtrl));
 			Child(panel, "SkillActivePanel", typeof(TeamSkillPanelCtrl));
+		}
+
+		// The greet panel (FriendInfoPhase, RaceResultFriendCommentPhase): its slide, its greetings and its send and cancel buttons
+		// with their captions.
+		static void GreetPanel(GameObject phase)
+		{
+			GameObject greet = Child(phase, "FriendInfoGreetPanel", typeof(FriendInfoGreetPanelCtrl), typeof(UiSlideIn));
+			Child(greet, "PopupList", typeof(UIPopupList));
+			foreach (string bt in new[] { "bt_greet_send", "bt_greet_cancel" }) Child(Button(greet, bt, null).gameObject, "label", typeof(UILabel));
 		}
 
 		// A player's card panel (FriendListPhase's friends, the friend on FriendInfoPhase, the player found or asking, an invited
