@@ -79,6 +79,7 @@ namespace Game.Tests
 		public void RaceRunsOnItsTapsAndDrags()
 		{
 			(string device, string user, string other) = Racing.NewRacers();
+			RaceSelectRaceListBasePhase.currentRaceType = MstRace.RACE_TYPE.NOMAL;	// as Home's main race banner sets it (HomePhase.cs:399)
 			Racing.Supporter(other);
 			Racing.Start(0);
 			UnityEngine.Random.seed = 28;
