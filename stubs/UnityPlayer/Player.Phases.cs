@@ -405,10 +405,7 @@ namespace UnityPlayer
 		// An album tab: its foreground and background, and its button that sends the tab's change to the phase.
 		static GameObject AlbumTab(GameObject phase, string name, string change)
 		{
-			GameObject tab = Child(phase, name, typeof(BoxCollider), typeof(UIButtonMessage));
-			UIButtonMessage button = tab.GetComponent<UIButtonMessage>();
-			button.target = phase;
-			button.functionName = change;
+			GameObject tab = Message(phase, name, phase, change);
 			Child(tab, "Foreground");
 			Child(tab, "Background");
 			return tab;

@@ -171,7 +171,7 @@ namespace UnityPlayer
 		// trigger of `to`'s collider (when enabled) on the dragged object as it passes over it, the release there.
 		static void Drag(string from, string to)
 		{
-			UIButtonMessage button = ShownPage() == null ? FindButton(from) : null;
+			UIButtonMessage button = FindButton(from);
 			GameObject card = button != null ? button.gameObject : null;
 			Collider place = null;
 			foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
