@@ -14,15 +14,17 @@ namespace GameServer
 	{
 		private const int LOGIN_BONUS_ITEM_ID = 2003, PRESENT_DAYS = 30, PRESENT_LIST_MAX = 100, EXPAND_BAG_NUM = 5;
 
-		// Player, news, the main / event / daily race banners, the day's first login bonus (sent to the presents).
+		// Player, news, the main / event / daily race banners, the day's first login bonus (sent to the presents), the beginner
+		// missions cleared and not received: in the tutorial, each mission not received, as the tutorial goes on to show them
+		// (HomePhase shows its beginner button only for a count above 0, and TUTORIAL94 asks for a tap on it).
 		[Api]
 		private Row player_get_home_info(Request r)
 		{
 			Row p = r.Player;
 			syncRacePoint(r.UserId, p);
 			List<object> bonus = new List<object>();
-			bool first = false;
-			if (!r.Has("is_tutorial"))
+			bool first = false, tutorial = r.Has("is_tutorial");
+			if (!tutorial)
 			{
 				string today = DateTime.UtcNow.ToString("yyyyMMdd");
 				Row seen = Store.Table("login_bonus").Find(x => x.Str("user_id") == r.UserId);
@@ -39,7 +41,7 @@ namespace GameServer
 			return Ok("player", p.Without("card_num_max"), "news_list", homeNews(r.UserId, p),
 				"main_race_info", recentRace(r.UserId, RACE_NORMAL), "event_race_info", recentRace(r.UserId, RACE_EVENT), "daily_race_info", recentRace(r.UserId, RACE_WEEK),
 				"bonus_list", bonus, "is_notice", first,
-				"beginner_clear_num", Store.Table("achievements").Count(a => achievementClear(r.UserId, a) && !hasFlag(r.UserId, "achievement:" + a["achievement_id"])));
+				"beginner_clear_num", Store.Table("achievements").Count(a => (tutorial || achievementClear(r.UserId, a)) && !hasFlag(r.UserId, "achievement:" + a["achievement_id"])));
 		}
 
 		[Api]

@@ -330,18 +330,26 @@ namespace UnityPlayer
 			return Mathf.Abs(at.x) <= AspectUtility.screenWidth / 2f && Mathf.Abs(at.y) <= AspectUtility.screenHeight / 2f;
 		}
 
-		// The dialog layer's cover over the screen: its background fade shown, or a shown dialog whose own collider is on (a
-		// window that takes every touch around it, such as the network error and the tutorial's OK dialogs).
+		// The dialog layer's cover over the screen: a shown dialog whose own collider is on (a window that takes every touch
+		// around it, such as the network error and the tutorial's OK dialogs), or its background fade shown, unless a tutorial
+		// window without a button is shown over it.
 		static bool DialogCover()
 		{
 			CommonUiDialogCtrl layer = CommonUiDialogCtrl.Instance;
 			if (layer == null || !layer.gameObject.activeInHierarchy) return false;
+			bool pointer = false;
+			foreach (BaseWindow window in layer.GetComponentsInChildren<BaseWindow>())
+			{
+				if (!window.isIn) continue;
+				if (window.collider != null && window.collider.enabled) return true;
+				pointer |= window.GetType() == typeof(TutorialWindow);
+			}
+			// A tutorial window without a button points at what to touch under it (TUTORIAL91_2 at RaceResultResult1's next
+			// button, which the result phase shows over its fade): the fade behind it lets that touch through.
+			if (pointer) return false;
 			GameObject fade = Util.findChildRecursion(layer.transform, "BgFade");
 			BaseUiTween background = fade != null ? fade.GetComponent<BaseUiTween>() : null;
-			if (background != null && background.isIn) return true;
-			foreach (BaseWindow window in layer.GetComponentsInChildren<BaseWindow>())
-				if (window.isIn && window.collider != null && window.collider.enabled) return true;
-			return false;
+			return background != null && background.isIn;
 		}
 
 		// The web page shown over the screen (WebViewCtrl's web view, whose root collider takes the touches under it), or null.
