@@ -292,8 +292,7 @@ namespace UnityPlayer
 
 		// Whether a player could touch this object, as NGUI's camera finds it: no web page shown over the screen, the object
 		// active, with an enabled collider, on the screen (not moved off it, not scaled to nothing), in no dialog that is not
-		// shown (BaseWindow.isIn), and, while the dialog layer's cover is up (its BgFade shown, or a shown dialog's own
-		// collider), in a shown dialog.
+		// shown (BaseWindow.isIn), and, while the dialog layer's cover is up (DialogCover), in a shown dialog.
 		static bool Touchable(GameObject go)
 		{
 			Collider hit = go.collider;
