@@ -43,14 +43,14 @@ namespace UnityPlayer
 			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
-			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race list's
-			// object (its list is for the race tab), the reward panel, and the card and race tabs it binds (each shows its
-			// foreground or background, and its button, which the phase enables, sends the tab's change to the phase). The grid
-			// lays out maxPerLine x maxPerLine panels at once (the seed's album holds 8 cards).
+			// DictionaryListPhase: the album's card list (a CardPanel a card, with its CardIcon once had), the race tab's race
+			// list (as RaceListCtrl's prefabs), the reward panel, and the card and race tabs it binds (each shows its foreground
+			// or background, and its button, which the phase enables, sends the tab's change to the phase). The grid lays out
+			// maxPerLine x maxPerLine panels at once (the seed's album holds 8 cards).
 			GameObject album = Prefab("DictionaryListPhase", typeof(DictionaryListPhase));
 			GameObject drag = Child(Child(album, "DictionaryCardPanelList", typeof(DictionaryCardPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex));
 			Child(drag, "Grid", typeof(UIGrid_Ex)).GetComponent<UIGrid_Ex>().maxPerLine = 2;
-			Child(album, "DictionaryRacePanelList");
+			RaceList(Child(album, "DictionaryRacePanelList"));
 			GameObject reward = Child(album, "DictionaryRewardPanel", typeof(DictionaryRewardPanelCtrl));
 			Child(reward, "bt_reward_get", typeof(BoxCollider), typeof(CtrlObject));
 			foreach (string label in new[] { "label_collection_now", "label_collection_max", "label_collection_achievement" }) Child(reward, label, typeof(UILabel));
@@ -192,13 +192,25 @@ namespace UnityPlayer
 			}
 			foreach (string path in new[] { RaceListCtrl.PREFAB_PATH, RaceListCtrl.S_PREFAB_PATH, RaceListCtrl.EVENT_PREFAB_PATH })
 			{
-				GameObject races = Prefab(path.Substring(path.LastIndexOf('/') + 1), typeof(RaceListCtrl));
-				GameObject item = Button(Child(Child(races, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", null).gameObject;
-				item.AddComponent<RaceSelectRaceItem>();
-				foreach (string sprite in new[] { "sprite_tapwin_card4_x", "sprite_win_label10_x", "sprite_win_label11_x", "sprite_win_label12_x" }) Child(item, sprite, typeof(UISprite));
+				GameObject races = RaceList(Prefab(path.Substring(path.LastIndexOf('/') + 1)));
 				if (path == RaceListCtrl.EVENT_PREFAB_PATH) Child(races, "RaceInfo", typeof(WidgetCollectionCtrl));
 				Resources.Register(path, races);
 			}
+			// RaceSelectRaceInfoPhase (a race held in a race list, a race in the album's race tab): its slide, holding the normal and
+			// rare rewards (an icon each, item1..4), the stage infos (Info0..4) and the race's labels that updateRaceInfo sets.
+			GameObject raceInfoPhase = Prefab("RaceSelectRaceInfoPhase", typeof(RaceSelectRaceInfoPhase));
+			GameObject raceInfoSlide = Child(raceInfoPhase, "MainSlide", typeof(UiSlideIn));
+			GameObject rewards = Child(raceInfoSlide, "RewardAll");
+			foreach (string kind in new[] { "Reward", "RareReward" })
+			{
+				GameObject icons = Child(rewards, kind, typeof(RaceSelectReward));
+				for (int i = 1; i <= RaceSelectReward.REWARD_NUM_MAX; i++) Child(icons, "item" + i, typeof(UISprite));
+			}
+			GameObject stages = Child(raceInfoSlide, "StageInfoAll", typeof(RaceSelectStageInfoAllItem));
+			for (int i = 0; i < RaceSelectStageInfoAllItem.STAGE_MAX; i++) Child(stages, "Info" + i, typeof(RaceSelectStageInfoItem));
+			GameObject raceLabels = Child(raceInfoSlide, "RaceLabel", typeof(WidgetCollectionCtrl));
+			foreach (string label in new[] { "label_stage_num", "label_race_point", "label_battle_num", "label_race_info" }) Child(raceLabels, label, typeof(UILabel));
+			Resources.Register("Prefabs/Home/RaceSelectRaceInfoPhase", raceInfoPhase);
 
 			// RaceSelectFriendListPhase: the race info (its scrolling info label) and the supporter list (its slide, drag panel, grid
 			// and the item each supporter copies: its button, the supporter's view and its icon).
@@ -400,6 +412,17 @@ namespace UnityPlayer
 			Button(phase, "bt_deck_select", "bt_deck_select");
 			Child(phase, "BottomDeckInfoPanel", typeof(BottomDeckInfoPanelCtrl));
 			Child(phase, "PagerPanel", typeof(PagerPanelCtrl));
+		}
+
+		// A race list (RaceListCtrl's prefabs, the album's race list): its drag panel, its grid and the race item each race copies
+		// (its button, told by value and race id, and the sprites it sets).
+		static GameObject RaceList(GameObject races)
+		{
+			races.AddComponent<RaceListCtrl>();
+			GameObject item = Button(Child(Child(races, "FlickPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex)), "Item", null).gameObject;
+			item.AddComponent<RaceSelectRaceItem>();
+			foreach (string sprite in new[] { "sprite_tapwin_card4_x", "sprite_win_label10_x", "sprite_win_label11_x", "sprite_win_label12_x" }) Child(item, sprite, typeof(UISprite));
+			return races;
 		}
 
 		// An album tab: its foreground and background, and its button that sends the tab's change to the phase.
