@@ -275,10 +275,11 @@ namespace UnityPlayer
 			Resources.Register("Prefabs/Home/ShopGoodsPhase", goods);
 
 			// GachaSelectPhase: its info panel (emptied before the gacha list is asked for, then an item a gacha group), the banner
-			// list (its drag panel and grid, a banner a group) and the pager.
+			// list (its drag panel, with the collider a player flicks to turn the banners' page, and grid, a banner a group) and
+			// the pager.
 			GameObject gacha = Prefab("GachaSelectPhase", typeof(GachaSelectPhase));
 			Child(gacha, "GachaSelectInfoPanel", typeof(GachaSelectInfoPanelCtrl));
-			Child(Child(Child(gacha, "GachaBannerPanelList", typeof(GachaBannerPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex)), "Grid", typeof(UIGrid_Ex));
+			Child(Child(Child(gacha, "GachaBannerPanelList", typeof(GachaBannerPanelListCtrl)), "DragPanel", typeof(UIDraggablePanel_Ex), typeof(BoxCollider)), "Grid", typeof(UIGrid_Ex));
 			Child(gacha, "PagerPanel", typeof(PagerPanelCtrl));
 			Resources.Register("Prefabs/Home/GachaSelectPhase", gacha);
 			// A gacha banner: its picture.
@@ -292,9 +293,11 @@ namespace UnityPlayer
 			Button(gachaPlay, "bt_gacha", null).gameObject.AddComponent<UIButton_EX>();
 			Resources.Register(GachaSelectInfoButtonCtrl.PREFAB_PATH, gachaPlay);
 			// GachaResultPhase (after the gacha's effect): the drawn card's detail panel, the drawn group's info item (its play
-			// buttons, for the group's retry gacha) and the list (its drag panel and grid) of the other cards of a draw.
+			// buttons, for the group's retry gacha), the list (its drag panel and grid) of the other cards of a draw and the sale
+			// button (told by name).
 			GameObject gachaResult = Prefab("GachaResultPhase", typeof(GachaResultPhase));
 			CardDetailPanel(gachaResult);
+			Button(gachaResult, "button_sale", null);
 			GachaInfoItem(Child(gachaResult, "GachaSelectInfoPanelItem"));
 			Child(Child(gachaResult, "DragPanel", typeof(UIDraggablePanel_Ex)), "ResultList", typeof(UIGrid_Ex));
 			Resources.Register("Prefabs/Home/GachaResultPhase", gachaResult);

@@ -114,8 +114,8 @@ namespace UnityPlayer
 
 		public static void Tap(string name) { sTaps.Enqueue(name); }
 
-		// A line name=text types into a text field (or sets a slider), name:hold holds a button down, any other names a button
-		// to tap. While a finger holds a button, the lines after it wait for its release.
+		// A line name=text types into a text field (or sets a slider), name:hold holds a button down, name:flick left (or
+		// right) flicks, any other names a button to tap. While a finger holds a button, the lines after it wait for its release.
 		static void readTaps()
 		{
 			if (sHeld != null && !Release()) return;
@@ -131,6 +131,12 @@ namespace UnityPlayer
 				if (gt > 0)
 				{
 					Drag(tap.Substring(0, gt), tap.Substring(gt + 1));
+					continue;
+				}
+				int flick = tap.IndexOf(FLICK);
+				if (flick > 0)
+				{
+					Flick(tap.Substring(0, flick), tap.Substring(flick + FLICK.Length));
 					continue;
 				}
 				if (tap.EndsWith(HOLD))
@@ -186,6 +192,29 @@ namespace UnityPlayer
 			if (place != null) card.SendMessage("OnTriggerEnter", place, SendMessageOptions.DontRequireReceiver);
 			card.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
 			Console.WriteLine("[drag] " + from + ">" + to + ": " + (place != null ? "dropped on " + to : "not over " + to));
+		}
+
+		// A flick as the touch screen gives it: a finger put on the object of this name where a player could touch it (its
+		// collider), moved a quarter of the screen's width left or right and lifted: OnPress, OnDrag and OnPress(false) to it, as
+		// NGUI's camera sends them (a paged list, UIDraggablePanel_Ex, turns a page on it); the start says the list's page.
+		const string FLICK = ":flick ";
+		static void Flick(string name, string way)
+		{
+			float dx = way == "left" ? -1f : way == "right" ? 1f : 0f;
+			GameObject touched = null;
+			foreach (Collider c in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+				if (dx != 0f && Names(c.gameObject, name) && Touchable(c.gameObject)) { touched = c.gameObject; break; }
+			LastClicked = touched ? touched.name : null;
+			if (touched == null)
+			{
+				Console.WriteLine("[flick] " + name + " " + way + ": nothing to flick");
+				return;
+			}
+			touched.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			touched.SendMessage("OnDrag", new Vector2(dx * Screen.width / 4f, 0f), SendMessageOptions.DontRequireReceiver);
+			touched.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			UIDraggablePanel_Ex list = touched.GetComponent<UIDraggablePanel_Ex>();
+			Console.WriteLine("[flick] " + name + " " + way + ": flicked " + touched.name + (list != null ? ", page " + list.pageIndex : ""));
 		}
 
 		// A slider dragged to the value: its sliderValue set, which sends its OnSliderChange and onValueChange as NGUI's drag does;
@@ -309,14 +338,14 @@ namespace UnityPlayer
 		}
 
 		// On the screen: its place within the UI camera's view (UICamera.currentCamera; without one, within the screen's pixels
-		// around the root of the UI), and not scaled to nothing. In a scroll list (UIDraggablePanel) the list's place counts: a
-		// player drags the list to bring an item in.
+		// around the root of the UI), and not scaled to nothing. In a scroll list (UIDraggablePanel) the list's view counts, the
+		// place of what holds it (the list moves in it as it scrolls or turns a page): a player drags the list to bring an item in.
 		static bool OnScreen(Transform t)
 		{
 			Vector3 scale = t.lossyScale;
 			if (scale.x == 0 || scale.y == 0) return false;
 			UIDraggablePanel list = NGUITools.FindInParents<UIDraggablePanel>(t.gameObject);
-			if (list != null && list.transform != t) t = list.transform;
+			if (list != null) t = list.transform.parent != null ? list.transform.parent : list.transform;
 			Camera camera = UICamera.currentCamera;
 			if (camera != null)
 			{

@@ -112,5 +112,23 @@ namespace Game.Tests
 			Assert.Equal(cards, ServerCards());
 			Assert.Equal(payments, Payments());
 		}
+
+		// The banners flicked (the touch screen's flick on the banner list's paged drag panel, UIDraggablePanel_Ex): one page a
+		// flick, none past the last; the phase plays in the info item of the page (GachaSelectPhase.Update).
+		[Fact]
+		public void FlickTurnsOneBannerPage()
+		{
+			User = NewPlayer("shop-");
+			GachaSelectPhase phase = SelectPhase(Gacha.GACHA_TYPE.PURCHASE, out Gacha gacha, false);
+			GachaBannerPanelListCtrl banners = phase.GetComponentInChildren<GachaBannerPanelListCtrl>();
+			GachaSelectInfoPanelCtrl info = phase.GetComponentInChildren<GachaSelectInfoPanelCtrl>();
+			foreach (int page in new[] { 1, 2, 2 })
+			{
+				Tap("GachaBannerPanelList/DragPanel:flick left");
+				World.Until(() => banners.pageIdx == page && info.playInPanelIdx == page);
+			}
+			Tap("GachaBannerPanelList/DragPanel:flick right");
+			World.Until(() => banners.pageIdx == 1 && info.playInPanelIdx == 1);
+		}
 	}
 }

@@ -14,6 +14,7 @@ public class UIDraggablePanel_Ex : UIDraggablePanel
 	private int mScrollId;
 	private bool mIsInitPosition;
 	private Vector3 mStartPosition;
+	private Vector3 mPressPosition;
 
 	// 現在のページ
 	public int pageIndex
@@ -38,11 +39,7 @@ public class UIDraggablePanel_Ex : UIDraggablePanel
 	/// <param name="is_scroll">スクロールして動かすか (false ならすぐに)</param>
 	public void setPageForcus(int page_idx, bool is_scroll = false)
 	{
-		if (!mIsInitPosition)
-		{
-			mStartPosition = transform.localPosition;
-			mIsInitPosition = true;
-		}
+		initPosition();
 
 		int page_max = pageMaxCount;
 		mPageIndex = Mathf.Clamp(page_idx, 0, Mathf.Max(page_max - 1, 0));
@@ -61,6 +58,48 @@ public class UIDraggablePanel_Ex : UIDraggablePanel
 		else
 		{
 			MoveRelative(target - transform.localPosition);
+		}
+	}
+
+	// 指で押した時 (パネルのコライダー): スクロールを止める。
+	// 離した時: ドラッグした向きに1ページ送る (動いていなければ今のページに戻す)
+	void OnPress(bool is_press)
+	{
+		initPosition();
+		if (is_press)
+		{
+			mPressPosition = transform.localPosition;
+			++mScrollId;
+			return;
+		}
+
+		int page_idx = mPageIndex;
+		UIGrid_Ex grid = GetComponentInChildren<UIGrid_Ex>();
+		if (grid != null && grid.cellMax > 1)
+		{
+			// 次のページのセルのある向き
+			Vector3 next = grid.getCellObject(1).transform.localPosition - grid.getCellObject(0).transform.localPosition;
+			Vector3 moved_pos = transform.localPosition - mPressPosition;
+			float moved = moved_pos.x * next.x + moved_pos.y * next.y + moved_pos.z * next.z;
+			if (moved < 0f) ++page_idx;
+			else if (moved > 0f) --page_idx;
+		}
+		setPageForcus(page_idx, true);
+	}
+
+	// ドラッグ中: 指に付いてパネルを動かす
+	void OnDrag(Vector2 delta)
+	{
+		initPosition();
+		MoveRelative(new Vector3(delta.x, delta.y, 0f));
+	}
+
+	private void initPosition()
+	{
+		if (!mIsInitPosition)
+		{
+			mStartPosition = transform.localPosition;
+			mIsInitPosition = true;
 		}
 	}
 
