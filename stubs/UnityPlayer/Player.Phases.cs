@@ -106,10 +106,7 @@ namespace UnityPlayer
 			// FriendSearchResultPhase and FriendPendingConfirmPhase: the player's card panel, and the panel with the greeting's list
 			// and the request button, or the yes and no buttons and the request's text.
 			GameObject friendFound = Prefab("FriendSearchResultPhase", typeof(FriendSearchResultPhase));
-			PlayerCard(Child(friendFound, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
-			GameObject friendFoundPanel = Child(friendFound, "FriendSearchResultPanel", typeof(FriendSearchResultPanelCtrl));
-			Child(friendFoundPanel, "PopupList", typeof(UIPopupList));
-			Button(friendFoundPanel, "bt_request", null);
+			RequestPanel(friendFound, "FriendSearchResultPanel");
 			Resources.Register("Prefabs/Home/FriendSearchResultPhase", friendFound);
 			GameObject friendAsking = Prefab("FriendPendingConfirmPhase", typeof(FriendPendingConfirmPhase));
 			PlayerCard(Child(friendAsking, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
@@ -233,6 +230,10 @@ namespace UnityPlayer
 			foreach (string bt in new[] { "bt_yes", "bt_no" }) Child(Button(friendPoints, bt, null).gameObject, "label", typeof(UILabel));
 			GreetPanel(comment);
 			Resources.Register("Prefabs/Home/RaceResultFriendCommentPhase", comment);
+			// RaceResultFriendRequestPhase: in its slide, the supporter's card panel and the request panel (as FriendSearchResultPhase's).
+			GameObject request = Prefab("RaceResultFriendRequestPhase", typeof(RaceResultFriendRequestPhase));
+			RequestPanel(Child(request, "SlideIn", typeof(UiSlideIn)), "FriendRequestPanel");
+			Resources.Register("Prefabs/Home/RaceResultFriendRequestPhase", request);
 
 			// PresentListPhase: its widget collection, the present list (its drag panel and grid), laid out empty first, and the
 			// receive-all button (told by name).
@@ -453,6 +454,16 @@ namespace UnityPlayer
 			Child(card, "Card", typeof(BoxCollider), typeof(CtrlObject));
 			Child(card, "label_name", typeof(UILabel));
 			return card;
+		}
+
+		// A player's card panel and the friend request panel (FriendSearchResultPhase, RaceResultFriendRequestPhase): the panel with
+		// the greeting's list and the request button.
+		static void RequestPanel(GameObject parent, string panel)
+		{
+			PlayerCard(Child(parent, "FriendCardPanel"), typeof(FriendCardPanelCtrl));
+			GameObject request = Child(parent, panel, typeof(FriendSearchResultPanelCtrl));
+			Child(request, "PopupList", typeof(UIPopupList));
+			Button(request, "bt_request", null);
 		}
 
 		// A list of panels (its drag panel and grid, and the message it shows when empty), and a list's panel: its button, the
