@@ -15,6 +15,10 @@ namespace UnityPlayer
 			GameObject team = Prefab("TeamEditPhase", typeof(TeamEditPhase));
 			DeckList(team);
 			Child(team, "TeamSkillPanel", typeof(TeamSkillPanelCtrl));
+			// Its entry and exit slide, which startPhase and exitPhase play and wait for (TeamEditPhase.cs:70,146,167): the phase
+			// stays shown while it plays out, so the coroutine of base.receiver that its receiver returns after a changePhase
+			// (TeamEditPhase.cs:350,391) starts on it.
+			Child(team, "MainSlide", typeof(UiSlideIn));
 			Resources.Register("Prefabs/Home/TeamEditPhase", team);
 			GameObject raceTeam = Prefab("RaceSelectTeamEditPhase", typeof(RaceSelectTeamEditPhase));
 			DeckList(raceTeam);
@@ -33,13 +37,13 @@ namespace UnityPlayer
 			Child(member, "bt_card_change", typeof(BoxCollider), typeof(CtrlObject));
 			Resources.Register(DeckCardPanelCtrl.PREFAB_PATH, member);
 
-			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after), the material panel
-			// (a button that its Awake makes of it: its collider) and the info panel.
+			// CardRebirthConfirmPhase: its widget collection, the base card's panel (the card before and after) and the material
+			// panel, each a button that its Awake makes of it with its change button (their colliders), and the info panel.
 			GameObject rebirth = Prefab("CardRebirthConfirmPhase", typeof(WidgetCollectionCtrl), typeof(CardRebirthConfirmPhase));
-			GameObject rebirthBase = Child(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl));
+			GameObject rebirthBase = ChangePanel(rebirth, "RebirthConfirmBasePanel", typeof(RebirthConfirmBasePanelCtrl), "bt_change_base");
 			CardInfo(Child(rebirthBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			CardInfo(Child(rebirthBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
-			CardInfo(Child(Child(rebirth, "RebirthConfirmMaterialPanel", typeof(BoxCollider), typeof(RebirthConfirmMaterialPanelCtrl)), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
+			CardInfo(Child(ChangePanel(rebirth, "RebirthConfirmMaterialPanel", typeof(RebirthConfirmMaterialPanelCtrl), "bt_change_material"), "MaterialPanel", typeof(WidgetCollectionCtrl)), typeof(RebirthCardPanelCtrl));
 			MixInfo(rebirth, typeof(RebirthConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardRebirthConfirmPhase", rebirth);
 
@@ -353,27 +357,30 @@ namespace UnityPlayer
 			Button(cardMaterialPanel, "bt_strengthen_ok", null);
 			Button(cardMaterialPanel, "bt_release", null);
 			Resources.Register("Prefabs/Home/CardStrengthenSelectMaterialPhase", cardMaterial);
-			// CardStrengthenConfirmPhase: the base card's panel, the materials' panel (a button that its Awake makes of it: its
-			// collider) with its grid, and the info panel.
+			// CardStrengthenConfirmPhase: the base card's panel and the materials' panel with its grid (each a button that its Awake
+			// makes of it, with its change button: their colliders), and the info panel.
 			GameObject cardStrengthen = Prefab("CardStrengthenConfirmPhase", typeof(CardStrengthenConfirmPhase));
-			CardInfo(Child(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl)), typeof(StrengthenConfirmCardPanelCtrl));
-			Child(Child(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(BoxCollider), typeof(StrengthenConfirmMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
+			CardInfo(ChangePanel(cardStrengthen, "StrengthenConfirmBasePanel", typeof(StrengthenConfirmBasePanelCtrl), "bt_change_base"), typeof(StrengthenConfirmCardPanelCtrl));
+			Child(ChangePanel(cardStrengthen, "StrengthenConfirmMaterialPanel", typeof(StrengthenConfirmMaterialPanelCtrl), "bt_change_material"), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardStrengthen, typeof(StrengthenConfirmInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardStrengthenConfirmPhase", cardStrengthen);
-			// The strengthen confirm card panel: the card icon it replaces.
-			GameObject cardStrengthenCard = Prefab("StrengthenConfirmCardPanel", typeof(StrengthenConfirmCardPanelCtrl));
+			// The strengthen confirm card panel (a button that the panels make of it: its collider): the card icon it replaces.
+			GameObject cardStrengthenCard = Prefab("StrengthenConfirmCardPanel", typeof(BoxCollider), typeof(StrengthenConfirmCardPanelCtrl));
 			Child(cardStrengthenCard, "CardIcon", typeof(CardIconCtrl));
 			Resources.Register(StrengthenConfirmCardPanelCtrl.PREFAB_PATH, cardStrengthenCard);
-			// CardEvolutionConfirmPhase: the base card before and after, the materials' grid and the info panel.
+			// CardEvolutionConfirmPhase: the base card before and after (with the base's change button), the materials' grid and the
+			// info panel.
 			GameObject cardEvolution = Prefab("CardEvolutionConfirmPhase", typeof(CardEvolutionConfirmPhase));
 			GameObject cardEvolutionBase = Child(cardEvolution, "EvolutionBasePanel", typeof(EvolutionBasePanelCtrl));
+			Button(cardEvolutionBase, "bt_change_base", null);
 			CardInfo(Child(cardEvolutionBase, "BeforePanel", typeof(WidgetCollectionCtrl)), typeof(EvolutionCardPanelCtrl));
 			CardInfo(Child(cardEvolutionBase, "AfterPanel", typeof(WidgetCollectionCtrl)), typeof(EvolutionCardPanelCtrl));
 			Child(Child(cardEvolution, "EvolutionMaterialPanel", typeof(EvolutionMaterialPanelCtrl)), "Grid", typeof(UIGrid_Ex));
 			MixInfo(cardEvolution, typeof(EvolutionInfoPanelCtrl));
 			Resources.Register("Prefabs/Home/CardEvolutionConfirmPhase", cardEvolution);
-			// The rebirth card panel: the card with its picture and the colour it lights.
-			GameObject cardRebirthCard = Prefab("RebirthCardPanel", typeof(RebirthCardPanelCtrl));
+			// The rebirth card panel (a button that the panels make of it: its collider): the card with its picture and the colour it
+			// lights.
+			GameObject cardRebirthCard = Prefab("RebirthCardPanel", typeof(BoxCollider), typeof(RebirthCardPanelCtrl));
 			Child(Child(cardRebirthCard, "Card", typeof(WidgetColorCtrl)), "sprite_card", typeof(UISprite));
 			Resources.Register(RebirthCardPanelCtrl.PREFAB_PATH, cardRebirthCard);
 			// CardDetailPhase: the detail panel (stamina gauge, racer type, skill panels) and the sub panel's sale, evolution and
@@ -484,6 +491,15 @@ namespace UnityPlayer
 		{
 			Child(Child(panel, "CardPanel"), card.Name.Replace("Ctrl", string.Empty), card);
 			Child(Child(panel, "StaminaScaleGauge", typeof(ScaleGaugeCtrl)), "BaseScale");
+		}
+
+		// A confirm phase's card panel that its Awake makes a button of, with its change button (found by name, made a button
+		// too): their colliders.
+		static GameObject ChangePanel(GameObject phase, string name, Type ctrl, string change)
+		{
+			GameObject panel = Child(phase, name, typeof(BoxCollider), ctrl);
+			Child(panel, change, typeof(BoxCollider));
+			return panel;
 		}
 
 		// A confirm phase's info panel: the start button, the cost and the warning (its colour) it shows.
