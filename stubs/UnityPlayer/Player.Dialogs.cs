@@ -45,10 +45,13 @@ namespace UnityPlayer
 			GameObject okSub = Dialog("OkCaptionNoneSubBodyDialog", typeof(OkCaptionNoneSubBodyDialog), DialogWindow.DLG_BT_OK);
 			Child(okSub, "label_sub_body", typeof(UILabel));
 			Resources.Register(OkCaptionNoneSubBodyDialog.PREFAB_PATH, okSub);
-			// The race's retire question (RacePhase gets a YesNoDialog from it) and its continue question: the item pictures and
-			// counts it binds through its fields.
-			Resources.Register("Prefabs/Race/Dialog/RetireDialog", Dialog("RetireDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO));
-			GameObject cont = Dialog("ContinueCheckDialog", typeof(ContinueCheckDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO);
+			// The race's retire question (RacePhase gets a YesNoDialog from it; its receiver takes the yes and no by the value
+			// "retire", RacePhase.cs:1031,1060, which no code sets: the buttons carry it) and its continue question: the item
+			// pictures and counts it binds through its fields, and its retire button (RacePhase.cs:1086).
+			GameObject retire = Dialog("RetireDialog", typeof(YesNoDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO);
+			foreach (CtrlObject button in retire.GetComponentsInChildren<CtrlObject>(true)) button.strVal = "retire";
+			Resources.Register("Prefabs/Race/Dialog/RetireDialog", retire);
+			GameObject cont = Dialog("ContinueCheckDialog", typeof(ContinueCheckDialog), DialogWindow.DLG_BT_YES, DialogWindow.DLG_BT_NO, "dlg_bt_retire");
 			ContinueCheckDialog check = cont.GetComponent<ContinueCheckDialog>();
 			check.m_TicketItemSprite = Child(cont, "sprite_ticket_item", typeof(UISprite));
 			check.m_ContinueItemSprite = Child(cont, "sprite_continue_item", typeof(UISprite));

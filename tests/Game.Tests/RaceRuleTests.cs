@@ -104,6 +104,23 @@ namespace Game.Tests
 			Assert.Equal(exp + Data.raceGetExp, Data.player.exp);
 		}
 
+		// J10: the retire, at the player's attack: the retire button's question (RetireDialog) and its yes, which RacePhase's
+		// receiver takes by the value "retire" (RacePhase.cs:1060): the race left for the Home scene's list of the race's type.
+		[Fact]
+		public void RetireLeavesTheRaceForItsList()
+		{
+			(string device, string user, string other) = Racing.NewRacers();
+			RaceSelectRaceListBasePhase.currentRaceType = MstRace.RACE_TYPE.NOMAL;
+			Racing.Supporter(other);
+			Racing.Start(0);
+			RacePhase phase = (RacePhase)Racing.InRace().currentPhase;
+			Once("bt_battle_start");
+			World.Until(() => phase.m_State == RacePhase.STATE.PLAYER_ATTACK, 1800);
+			Once("bt_retire");
+			Once("dlg_bt_yes");
+			World.Until(() => GameCtrl.Instance.currentManager is HomeManager home && home.currentPhase is RaceSelectNormalRaceListPhase, 1800);
+		}
+
 		// A line typed on the touch screen once its button is there (a drag: once its place takes it), tried each frame.
 		static void Once(string line)
 		{
