@@ -68,6 +68,23 @@ namespace Game.Tests
 			Assert.False(Field<bool>(shop, "mIsCardNumMaxFull"));
 		}
 
+		// The store's goods list failing: ShopPhase asks whether to try again; its yes closes the question and loads the list.
+		[Fact]
+		public void FailedGoodsListIsRetried()
+		{
+			User = NewPlayer("shop-");
+			ShopPhase shop = InHome<ShopPhase>();
+			World.Until(() => Step(shop) == "WAIT_LOAD_GOODS_LIST");
+			Invoke(InAppPurchaseCtrl.Instance, "queryInventoryFailed", "no store");
+			World.Until(() => Step(shop) == "WAIT_LOAD_GOODS_LIST_RETRY");
+			int yesNo = Field<int>(shop, "mYesNoDialogIdx");
+			Assert.True(CommonUiDialogCtrl.Instance.isInDialog(yesNo));
+			Tap("dlg_bt_yes");
+			World.Until(() => Step(shop) == "WAIT");
+			World.Until(() => !CommonUiDialogCtrl.Instance.isPlayDialog());
+			Assert.False(CommonUiDialogCtrl.Instance.isInDialog(yesNo));
+		}
+
 		// Charges at the item's num_max: a purchase chosen from the older list is refused by shop_purchase_check with
 		// SHOP_DISABLE, so ShopGoodsPhase shows the server's message and never opens the store; the shop, opened again, marks
 		// the race point goods full.

@@ -233,10 +233,11 @@ public class ShopPhase : BasePhase
                     if (SingletonMonoBehaviour<InAppPurchaseCtrl>.Instance.misError)
                     {
                         //エラー
-                        OkCaptionNoneDialog okCaptionNoneDialog_Ptr = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkCaptionNoneDialog>(mOkDialogIdx);
-                        okCaptionNoneDialog_Ptr.setDialogData(16);
+                        string retryCaption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(16, 0);
+                        string retryBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(16, 1);
+                        setDialog(mYesNoDialogIdx, retryCaption, retryBody, string.Empty);
 
-                        playSlideDialog(mOkDialogIdx, false, STEP.WAIT_LOAD_GOODS_LIST_RETRY);
+                        playSlideDialog(mYesNoDialogIdx, false, STEP.WAIT_LOAD_GOODS_LIST_RETRY);
                     }
                     else
                     {
@@ -460,6 +461,7 @@ public class ShopPhase : BasePhase
             {
                 //再度商品を取る
                 SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
+                SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mYesNoDialogIdx);
                 startGetGoodList();
                 mStep = STEP.WAIT_LOAD_GOODS_LIST;
             }
