@@ -103,6 +103,10 @@ public class FadeEffectCtrl : SingletonMonoBehaviour<FadeEffectCtrl> {
 		checkFadeType(type);
 		mFadeEffectObject.animation.Stop();
 		fadeState = FADE_STATE.STOP_OPEN;
+		if (mLoadingAnimeObject) {
+			NGUITools.Destroy(mLoadingAnimeObject);
+			mLoadingAnimeObject = null;
+		}
 	}
 	
 	public void fadeClose() {
