@@ -19,5 +19,23 @@ namespace Game.Tests
 			Assert.Equal("100000001", World.Data.player.user_id);
 			Assert.Equal(10, World.Data.cardNum);
 		}
+
+		// A scene change asked for while a fade-in plays loads its scene once the fade has ended (open).
+		[Fact]
+		public void SceneChangeDuringAFadeInLoadsTheScene()
+		{
+			World.Login();
+			FadeEffectCtrl.Instance.fadeClose();
+			FadeEffectCtrl.Instance.fadeIn();
+			Assert.True(FadeEffectCtrl.Instance.isFadeIn);
+			List<string> loaded = new List<string>();
+			Application.levelLoaded += loaded.Add;
+			try
+			{
+				GameCtrl.Instance.changeScene(HomeManager.SCENE_NAME);
+				World.Until(() => loaded.Contains(HomeManager.SCENE_NAME));
+			}
+			finally { Application.levelLoaded -= loaded.Add; }
+		}
 	}
 }

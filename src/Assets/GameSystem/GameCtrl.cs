@@ -198,7 +198,7 @@ public class GameCtrl : SingletonMonoBehaviour<GameCtrl> {
 
 	private IEnumerator changeSceneProc(string scene_name, string phase_name) {
 		if (FadeEffectCtrl.Instance.isFading) {
-			while( FadeEffectCtrl.Instance.isClose == false ){
+			while( FadeEffectCtrl.Instance.isFading && FadeEffectCtrl.Instance.isClose == false ){
 				yield return null;
 			}
 			Resources.UnloadUnusedAssets();
