@@ -74,6 +74,7 @@ public class StrengthenConfirmBasePanelCtrl : WidgetCollectionCtrl
 
 		// レベル最大値が変わって最大レベルの場合見た目を変更
 		bool is_lv_max = card_bag.level == card_data.level_max;
+		isCardLvMax = is_lv_max;
 
 		// 各種情報設定
 		setLabel ("label_lv", (is_lv_max ? "[ffff00]" : string.Empty) + card_bag.level);
