@@ -29,6 +29,7 @@ public class DeckListPanelCtrl : MonoBehaviour {
 	/// デッキの配列
 	/// </summary>
 	private List<Deck> mDeckList;
+	private CardBase mFriendData;
 	/// <summary>
 	/// 扱っているデッキのmax数
 	/// </summary>
@@ -55,6 +56,7 @@ public class DeckListPanelCtrl : MonoBehaviour {
 	public void init (List<Deck> deck_list, int current_deck_idx, CardBase friend_data)
 	{
 		mDeckList = deck_list;
+		mFriendData = friend_data;
 		var deck_item_list = new List<DeckPanelCtrl>(mGrid.gameObject.GetComponentsInChildren<DeckPanelCtrl>());
 
 		foreach (var deckItem in deck_item_list)
@@ -189,7 +191,7 @@ public class DeckListPanelCtrl : MonoBehaviour {
 				DeckPanelCtrl deckCtrl = deckObj.GetComponent<DeckPanelCtrl> ();
 				if (deckCtrl.deckData.deck_idx == deck_idx)
 				{
-					deckCtrl.init (targetDeck, null );
+					deckCtrl.init (targetDeck, mFriendData );
 				}
 			}
 		}
