@@ -52,6 +52,7 @@ public class ValueObject : MonoBehaviour {
         get { return depth; }
         set {
             depth = value;
+            mBaseDepth = value;
             foreach( var sprite in spriteList ) {
                 sprite.depth = depth;
             }
@@ -65,7 +66,7 @@ public class ValueObject : MonoBehaviour {
     public int Value {
         get { return num_value; }
         set {
-            if( num_value == value ) {
+            if( num_value == Mathf.Abs( value ) && mIsPlus == ( value >= 0 ) ) {
                 return;
             }
 
@@ -73,7 +74,7 @@ public class ValueObject : MonoBehaviour {
             value = Mathf.Abs( value );
 
             if( fixDigit != 0 ) {
-                    int maxNum = ( int )Mathf.Pow(10,fixDigit-1)-1;
+                    int maxNum = ( int )Mathf.Pow(10,fixDigit)-1;
                 if( value > maxNum ) {
                     num_value = maxNum;
                 }
