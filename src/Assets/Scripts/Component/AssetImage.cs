@@ -41,6 +41,11 @@ public class AssetImage : MonoBehaviour
 	public void release()
 	{
 		
+		if (this.mLoadingAnimeObject)
+		{
+			NGUITools.Destroy(this.mLoadingAnimeObject);
+			this.mLoadingAnimeObject = null;
+		}
 		//メモリリーク防止
 		if (this.material)
 		{
