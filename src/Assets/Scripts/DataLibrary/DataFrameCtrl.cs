@@ -894,8 +894,11 @@ public class DataFrameCtrl : SingletonMonoBehaviour<DataFrameCtrl>
 
             this.mDownloadMstDataList.RemoveAt(0);
         }
-        catch (System.Exception)
+        catch (System.Exception e)
         {
+            Debug.LogError("master data write failed data_type: " + data_type + " " + e);
+            this.mMstUpdateStep = MST_UPDATE_STEP.IDLE;
+            return;
         }
 
         this.mMstUpdateStep = MST_UPDATE_STEP.REQUEST_DATA;
