@@ -38,7 +38,7 @@ public class RaceInfoCtrl : MonoBehaviour {
         float s = 0.0f;
         if (clearRank >= rank)
         {
-            float r = ((float)rank - 1) / ((float)clearRank - 1);
+            float r = (clearRank > 1) ? ((float)rank - 1) / ((float)clearRank - 1) : 0.0f;
             d = (RANK_GUAGE_LENGTH / 2.0f) * (1.0f - r);
             s = (1.0f - r) * 0.5f + 0.5f;
         }
