@@ -281,7 +281,7 @@ public class RacePlayerData
 					switch(temp_datas[index].g_EffectTargetType)
 					{
 				        case MstSkillAce.TARGET_TYPE.ACE:
-				            g_CharaData[0].AddStaminaMax(temp_datas[index].g_EffectSize);
+				            g_CharaData[g_AceRacerIdx].AddStaminaMax(temp_datas[index].g_EffectSize);
 				            break;
 				            
 				        case MstSkillAce.TARGET_TYPE.OWN:   
