@@ -775,7 +775,7 @@ public class BattleRacerCtrl : MonoBehaviour {
 	public void AwayPlayerLeader() {
 		m_PlayerRacerLeader.GetComponent<PlayerRacer>().Away(m_PlayerRacerLeader.transform.localPosition.y - 64);
 		for(int i = 0; i < m_RacerList.Count; ++i) {
-			if(m_RacerList[i].GetComponent<PlayerRacer>().GetRacerType() == RacerBase.TYPE.PLAYER) {
+			if(m_RacerList[i].GetComponent<RacerBase>().GetRacerType() == RacerBase.TYPE.PLAYER) {
 				--m_RacerList[i].GetComponent<PlayerRacer>().LineId;
 				if(m_RacerList[i].GetComponent<PlayerRacer>().LineId == 0) {
 					m_RacerList[i].GetComponent<PlayerRacer>().Change();
