@@ -37,7 +37,7 @@ public class RaceSelectRaceRecode : ListViewBaseItem
 		UserRace _user_race)
     {
 		this.clear_num_sss = _user_race.getCleaerNum(MstRaceRank.RANK.SSS);
-		this.clear_num_ss = _user_race.getCleaerNum(MstRaceRank.RANK.S);
+		this.clear_num_ss = _user_race.getCleaerNum(MstRaceRank.RANK.SS);
 		this.clear_num_s = _user_race.getCleaerNum(MstRaceRank.RANK.S);
 		this.clear_num_a = _user_race.getCleaerNum(MstRaceRank.RANK.A);
 		this.clear_num_b = _user_race.getCleaerNum(MstRaceRank.RANK.B);
