@@ -89,6 +89,7 @@ public class RaceResultResult1 : AnimationCommand
 		mRaceStageBattleResultTbl = new List<RaceStageBattleResult>();
 		mLocalCtrlObj = NGUITools.AddChild<CtrlObject>(gameObject);
 		mIsPlayDrumRoll = false;
+		mTotalBattleBonusPoint = 0;
 		
 		// 今回競技IDと取得する
 		int raceId = SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId;
