@@ -6,7 +6,7 @@ public class CSort
 	public static void ssort(short[][] data, int fidx, int lidx, int scol, int rval)
 	{
 		lidx--;		// 引数で使用していた値が含まれていないデータを参照する対策
-		if (fidx != lidx) {
+		if (fidx < lidx) {
 			short[] pivot = data[(fidx+lidx)/2];
 			short[] temp;
 			int top = fidx;
@@ -44,7 +44,7 @@ public class CSort
 	public static void isort(int[][] data, int fidx, int lidx, int scol, int rval)
 	{
 		lidx--;		// 引数で使用していた値が含まれていないデータを参照する対策
-		if (fidx != lidx) {
+		if (fidx < lidx) {
 			int[] pivot = data[(fidx+lidx)/2];
 			int[] temp;
 			int top = fidx;
