@@ -77,7 +77,7 @@ public class AssetData : MonoBehaviour , IDisposable
 
 			if (isLoaded)
 			{
-				mCallbackSuccess(this);
+				value(this);
 			}
 		}
 		remove
