@@ -37,6 +37,7 @@ public class UserRace : Data
 	public int getStageClearBattlePoint( int _stage_idx )
 	{
 		UserRaceStage user_race_stage = mStageList.Find (x => x.race_id == race_id && x.stage_idx == _stage_idx);
+		if (user_race_stage == null) return 0;
 		return user_race_stage.clear_battle_point;
 	}
 
