@@ -51,5 +51,21 @@ namespace Game.Tests
 			int bgm = sound.playBgm(101, true);
 			World.Until(() => sound.isPlaySound(bgm) && "sounds_" + sound.getPlayBgmName() == bundle);
 		}
+
+		// The track number that playBgm returns still finds the BGM after an SE has added a track and the BGM was asked for.
+		[Fact]
+		public void BgmKeepsItsTrackNumber()
+		{
+			World.Login();
+			SoundCtrl sound = SoundCtrl.Instance;
+			int bgm = sound.playBgm(101, true);
+			World.Until(() => sound.isPlaySound(bgm));
+			sound.playSe(SoundDefine.SOUND_ID.SE_01);
+			World.Until(() => Source("se_01").isPlaying);
+			Assert.NotEqual("", sound.getPlayBgmName());
+			Assert.True(sound.isPlaySound(bgm));
+			sound.stopSound(bgm);
+			Assert.Equal("", sound.getPlayBgmName());
+		}
 	}
 }

@@ -206,6 +206,7 @@ public class SoundCtrl : SingletonMonoBehaviour< SoundCtrl > {
 			{
 				mBgmTrack = NGUITools.AddChild< SoundTrack >( gameObject );
 				mBgmTrack.init( true, false );
+				mBgmTrack.trackIdx = gameObject.transform.childCount+1;
 			}
 			track = mBgmTrack;
 		}
@@ -213,9 +214,9 @@ public class SoundCtrl : SingletonMonoBehaviour< SoundCtrl > {
 		{
 			track = NGUITools.AddChild< SoundTrack >( gameObject );
 			track.init( false, false );
+			track.trackIdx = gameObject.transform.childCount+1;
 		}
 
-		track.trackIdx = gameObject.transform.childCount+1;
 		track.trakType = _track_type;
 		
 		return track;
