@@ -79,13 +79,13 @@ public class EffectMixManager : SimpleAnimationCommand
 	//カードの枠
 	public void showBaseCardRarityObj()
 	{
-		Animation ani = mBaseCardRarityObjList[mBaseCardRarity].animation;
+		Animation ani = mBaseCardRarityObjList[Mathf.CeilToInt(mBaseCardRarity / RARITY_WIDTH)].animation;
 		ani.PlayQueued(ani.name);
 	}
 	//カードの枠
 	public void showResultCardRarityObj()
 	{
-		Animation ani = mResultCardRarityObjList[mResultCardRarity].animation;
+		Animation ani = mResultCardRarityObjList[Mathf.CeilToInt(mResultCardRarity / RARITY_WIDTH)].animation;
 		ani.PlayQueued(ani.name);
 	}
 
