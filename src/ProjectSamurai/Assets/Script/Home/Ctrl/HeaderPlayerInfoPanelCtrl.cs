@@ -128,9 +128,9 @@ public class HeaderPlayerInfoPanelCtrl : WidgetCollectionCtrl
 
 			mPauseStartTime = System.DateTime.Now;
 		}
-		else
+		else if ( mIsPause )
 		{
-			mReduceTime = (float)(System.DateTime.Now - mPauseStartTime).TotalSeconds;
+			mReduceTime += (float)(System.DateTime.Now - mPauseStartTime).TotalSeconds;
 
 			updateRacePointTime(true);
 
