@@ -809,6 +809,9 @@ public class TitlePhase : BasePhase
 			SingletonMonoBehaviour<DataFrameCtrl>.Instance.localData.save();
 
 			playSlideDialog(mFrameDialogIdx, true, STEP.ACCOUNT_EXISTS_INI);
+		} else if (msgp.head.err_code != Head.ERROR_CODE.NONE) {
+			setDialog (mOkDialogIdx, msgp.head.err_title, msgp.head.err_msg);
+			playSlideDialog (mOkDialogIdx, false, STEP.ACCOUNT_EXISTS_FAILED);
 		} else {
 
 			NetworkCtrl.sessionId = string.Format ("{0}", msgp.response ["session_id"]);
@@ -825,6 +828,12 @@ public class TitlePhase : BasePhase
 	//
 	void requestMasterDataAllHashGetSuccess( RequestBase nobj )
 	{
+		if (nobj.head.err_code != Head.ERROR_CODE.NONE) {
+			setDialog (mOkDialogIdx, nobj.head.err_title, nobj.head.err_msg);
+			playSlideDialog (mOkDialogIdx, false, STEP.MASTER_DATA_READ_FAILED);
+			return;
+		}
+
 		RequestAPItoMSGP msgp = (RequestAPItoMSGP)nobj;
 
 		string hash = string.Format ("{0}", msgp.response ["hash"]);
