@@ -156,7 +156,7 @@ public class TutorialOpeningPhase : BasePhase {
 
 			if(mDialogIdx == -1) {
 				if(oldDialogIdx != -1) {
-					StartCoroutine(playOutDialog(oldDialogIdx, STEP.NONE));
+					StartCoroutine(playOutDialog(oldDialogIdx, nextStep));
 				} else {
 					mStep		= nextStep;
 				}
