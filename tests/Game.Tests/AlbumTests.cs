@@ -40,5 +40,18 @@ namespace Game.Tests
 			World.Call(cb => Net.player_get_album_list(cb + Handler(phase, "requestPlayerGetAlbumListSuccess")));
 			Assert.Equal("2", reward.getLabel("label_collection_achievement").text);
 		}
+
+		// J22: the album's race tab holds the week and event races as well as the main ones, read in its startPhase.
+		[Fact]
+		public void AlbumReadsEachRaceType()
+		{
+			NewPlayer();
+			DictionaryListPhase phase = InHome<DictionaryListPhase>();
+			World.Until(() => phase.isFinishEntryAnime && !Net.isRequestApi());
+			List<List<UserRace>> races = Field<List<List<UserRace>>>(phase, "mUserRaceList");
+			Assert.Equal(new[] { 1 }, races[(int)MstRace.RACE_TYPE.NOMAL].Select(r => r.race_id));
+			Assert.Equal(new[] { 2 }, races[(int)MstRace.RACE_TYPE.WEEK].Select(r => r.race_id));
+			Assert.Equal(new[] { 4 }, races[(int)MstRace.RACE_TYPE.EVENT].Select(r => r.race_id));
+		}
 	}
 }

@@ -81,6 +81,8 @@ public class DictionaryListPhase : BasePhase {
 
             SingletonMonoBehaviour<NetworkCtrl>.Instance.player_get_album_list(requestPlayerGetAlbumListSuccess);
             SingletonMonoBehaviour<NetworkCtrl>.Instance.race_get_list(MstRace.RACE_TYPE.NOMAL, true, requestNormalRaceGetListSuccess);
+            SingletonMonoBehaviour<NetworkCtrl>.Instance.race_get_list(MstRace.RACE_TYPE.WEEK, true, requestWeekRaceGetListSuccess);
+            SingletonMonoBehaviour<NetworkCtrl>.Instance.race_get_list(MstRace.RACE_TYPE.EVENT, true, requestEventRaceGetListSuccess);
             while (SingletonMonoBehaviour<NetworkCtrl>.Instance.isRequestApi()) {
                 yield return null;
             }
