@@ -26,7 +26,7 @@ public class GachaInfoPanelPurchaseCtrl : GachaInfoPanelBaseCtrl
         if(onceGacha.play_record_list != null){
             records.AddRange(onceGacha.play_record_list);
         }
-        if(multiGacha.play_record_list != null){
+        if(multiGacha != onceGacha && multiGacha.play_record_list != null){
             records.AddRange(multiGacha.play_record_list);
         }
         records.Sort( (x,y) => (int)y.time - (int)x.time );
