@@ -377,7 +377,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 			}
 			else if ("bt_close_response_error".Equals(component.strVal))
 			{
-				StartCoroutine(playOutDialog(mDialogIdx));
+				StartCoroutine(playOutDialog(mDialogIdx, STEP.IDLE));
 			}
 		}
 		else if (mStep == STEP.DIALOG_INPUT && SingletonMonoBehaviour<DataFrameCtrl>.Instance.isTutorial)
