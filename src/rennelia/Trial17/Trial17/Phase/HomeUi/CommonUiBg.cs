@@ -16,7 +16,7 @@ public class CommonUiBgCtrl : SingletonMonoBehaviour<CommonUiBgCtrl> {
 		{BG_TYPE.BG_TITLE,"BgTitle"},
 	};
 
-	private List < BaseUiTween > mUiTweenList;
+	private List < BaseUiTween > mUiTweenList = new List<BaseUiTween>();
 	private GameObject mUiRoot;
 	public bool isFinishInit { get; private set; }
 	public bool isVisible { get; private set; }
