@@ -66,8 +66,8 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 		gameObject = Util.findChildRecursion(base.gameObject.transform, "FriendAssistPanel");
 		mFriendSkillPanelCtrl = gameObject.GetComponent<TeamSkillPanelCtrl>();
 		mRaceInfoObj = Util.findChildRecursion(base.gameObject.transform, "RaceInfo");
-		WidgetCollectionCtrl component = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
-		component.scanWidgets(mRaceInfoObj);
+		WidgetCollectionCtrl race_info_widget = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
+		race_info_widget.scanWidgets(mRaceInfoObj);
 		mDeckList = new List<Deck>();
 		mIsDeckUpdate = true;
 		selectTeamEditDeckIdx = -1;
@@ -81,7 +81,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	{
 		mStep = STEP.IDLE;
 		int race_id = SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId;
-		MstRace data = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstRaceAll.getData(race_id);
+		MstRace mst_race = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstRaceAll.getData(race_id);
 		if (SingletonMonoBehaviour<DataFrameCtrl>.Instance.isTutorial)
 		{
 			SingletonMonoBehaviour<CommonUiHeaderCtrl>.Instance.setHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.FRAME, CommonUiHeaderCtrl.CAPTION_TYPE.TEAM_EDIT);
@@ -94,17 +94,16 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 			HeaderFrame headerFrame = SingletonMonoBehaviour<CommonUiHeaderCtrl>.Instance.getHeaderWindow(CommonUiHeaderCtrl.HEADER_TYPE.FRAME) as HeaderFrame;
 			headerFrame.backButtonFunctionName = "receiver";
 			headerFrame.backButtonStrValue = "HeaderFrame_EventButtonBack";
-			HeaderFrame headerFrame2 = headerFrame;
 			string label_caption;
-			if (data)
+			if (mst_race)
 			{
-				label_caption = data.race_name;
+				label_caption = mst_race.race_name;
 			}
 			else
 			{
 				label_caption = string.Empty;
 			}
-			headerFrame2.setLabelCaption(label_caption);
+			headerFrame.setLabelCaption(label_caption);
 		}
 		DataFrameCtrl instance = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
 		int current_deck_idx = SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.current_deck_idx;
@@ -144,10 +143,10 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 		mBottomDeckInfoPanelCtrl.init();
 		mPagerPanelCtrl.init(mDeckList.Count, current_deck_idx);
 		setFriendSkillInfo();
-		WidgetCollectionCtrl component = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
-		TweenPosition component2 = component.getLabel("label_race_info").GetComponent<TweenPosition>();
-		component2.Reset();
-		component.setLabel("label_race_info", SingletonMonoBehaviour<DataFrameCtrl>.Instance.getRaceInfoText(SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId));
+		WidgetCollectionCtrl race_info_widget = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
+		TweenPosition race_info_tween = race_info_widget.getLabel("label_race_info").GetComponent<TweenPosition>();
+		race_info_tween.Reset();
+		race_info_widget.setLabel("label_race_info", SingletonMonoBehaviour<DataFrameCtrl>.Instance.getRaceInfoText(SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId));
 		if (SingletonMonoBehaviour<DataFrameCtrl>.Instance.isTutorial)
 		{
 			mStep = STEP.TUTORIAL_NEXT;
@@ -171,9 +170,9 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 			x.playOut();
 		});
 		SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mDialogIdx);
-		WidgetCollectionCtrl component = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
-		TweenPosition component2 = component.getLabel("label_race_info").GetComponent<TweenPosition>();
-		component2.Reset();
+		WidgetCollectionCtrl race_info_widget = mRaceInfoObj.GetComponent<WidgetCollectionCtrl>();
+		TweenPosition race_info_tween = race_info_widget.getLabel("label_race_info").GetComponent<TweenPosition>();
+		race_info_tween.Reset();
 		while (mUiSlideList.FindIndex((BaseUiTween x) => x.isPlay) >= 0 || SingletonMonoBehaviour<CommonUiFooterCtrl>.Instance.isPlay || SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.isPlayDialog())
 		{
 			yield return null;
@@ -201,12 +200,12 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 				mDeckSelectPanelCtrl.setLabelGoRaceBt(mDeckListPanelCtrl.pageIndex);
 			}
 			GameObject focusDeckObj = mDeckListPanelCtrl.getFocusDeckObj();
-			DeckPanelCtrl component = focusDeckObj.GetComponent<DeckPanelCtrl>();
-			if (component.deckData)
+			DeckPanelCtrl focus_deck_ctrl = focusDeckObj.GetComponent<DeckPanelCtrl>();
+			if (focus_deck_ctrl.deckData)
 			{
-				set1stSkillInfo(component.deckData.deck_idx);
+				set1stSkillInfo(focus_deck_ctrl.deckData.deck_idx);
 				int cost = 0;
-				component.deckData.card_list.ForEach(delegate(CardDeck x)
+				focus_deck_ctrl.deckData.card_list.ForEach(delegate(CardDeck x)
 				{
 					cost += SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(x.card.item_id).cost;
 				});
@@ -220,30 +219,28 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 				{
 					list.Add(new ChangeDeck(deck));
 				}
-				GameObject focusDeckObj2 = mDeckListPanelCtrl.getFocusDeckObj();
-				DeckPanelCtrl component2 = focusDeckObj2.GetComponent<DeckPanelCtrl>();
-				SingletonMonoBehaviour<NetworkCtrl>.Instance.deck_set(requestDeckSetSuccess, component2.deckData.deck_idx, list);
+				SingletonMonoBehaviour<NetworkCtrl>.Instance.deck_set(requestDeckSetSuccess, focus_deck_ctrl.deckData.deck_idx, list);
 			}
 		}
 		if (mStep == STEP.TUTORIAL_NEXT)
 		{
-			int num = mDialogIdx;
+			int old_dialog_idx = mDialogIdx;
 			mDialogIdx = SingletonMonoBehaviour<TutorialCtrl>.Instance.createDialog();
 			STEP next_step = STEP.DIALOG_INPUT;
 			if (mDialogIdx == -1)
 			{
-				if (num != -1)
+				if (old_dialog_idx != -1)
 				{
-					StartCoroutine(playOutDialog(num, STEP.NONE));
+					StartCoroutine(playOutDialog(old_dialog_idx, STEP.NONE));
 				}
 				else
 				{
 					mStep = STEP.NONE;
 				}
 			}
-			else if (num != -1)
+			else if (old_dialog_idx != -1)
 			{
-				StartCoroutine(changeDialog(num, mDialogIdx, next_step));
+				StartCoroutine(changeDialog(old_dialog_idx, mDialogIdx, next_step));
 			}
 			else
 			{
@@ -256,14 +253,14 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	private void set1stSkillInfo(int deck_idx)
 	{
 		Deck deck = mDeckList.Find((Deck x) => x.deck_idx == deck_idx);
-		MstItemCard data = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(deck.getAce().item_id);
+		MstItemCard mst_item_ace = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(deck.getAce().item_id);
 		string skill_name = "-";
 		string skill_desc = "-";
-		if (data.have_ace_skill)
+		if (mst_item_ace.have_ace_skill)
 		{
-			MstSkillAce data2 = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstSkillAceAll.getData(data.ace_skill_id);
-			skill_name = data2.skill_name;
-			skill_desc = data2.getDescription();
+			MstSkillAce mst_skill_ace = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstSkillAceAll.getData(mst_item_ace.ace_skill_id);
+			skill_name = mst_skill_ace.skill_name;
+			skill_desc = mst_skill_ace.getDescription();
 		}
 		mTeamSkillPanelCtrl.init(skill_name, skill_desc, string.Empty);
 	}
@@ -272,67 +269,67 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	{
 		PlayerSupport raceSupporter = SingletonMonoBehaviour<DataFrameCtrl>.Instance.raceSupporter;
 		CardBase ace_card = raceSupporter.ace_card;
-		MstItemCard data = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(ace_card.item_id);
+		MstItemCard mst_item_ace = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemCardAll.getData(ace_card.item_id);
 		string skill_name = "-";
 		string skill_desc = "-";
-		if (data.have_ace_skill)
+		if (mst_item_ace.have_ace_skill)
 		{
-			MstSkillAce data2 = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstSkillAceAll.getData(data.ace_skill_id);
-			skill_name = data2.skill_name;
-			skill_desc = data2.getDescription();
+			MstSkillAce mst_skill_ace = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstSkillAceAll.getData(mst_item_ace.ace_skill_id);
+			skill_name = mst_skill_ace.skill_name;
+			skill_desc = mst_skill_ace.getDescription();
 		}
 		mFriendSkillPanelCtrl.init(skill_name, skill_desc, string.Empty);
 	}
 
 	public override IEnumerator receiver(GameObject obj)
 	{
-		CtrlObject component = obj.GetComponent<CtrlObject>();
+		CtrlObject ctrl = obj.GetComponent<CtrlObject>();
 		BaseManager currentManager = SingletonMonoBehaviour<GameCtrl>.Instance.currentManager;
 		if (mStep == STEP.IDLE)
 		{
-			if ("bt_deck_select".Equals(component.strVal))
+			if ("bt_deck_select".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 				mStep = STEP.GO_RACE;
 			}
-			else if ("HeaderFrame_EventButtonBack".Equals(component.strVal))
+			else if ("HeaderFrame_EventButtonBack".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_03);
 				currentManager.backPhase();
 			}
-			else if ("bt_arrow_left".Equals(component.strVal))
+			else if ("bt_arrow_left".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
-				int num = mDeckListPanelCtrl.pageIndex - 1;
-				if (num < 0)
+				int new_page_index = mDeckListPanelCtrl.pageIndex - 1;
+				if (new_page_index < 0)
 				{
-					num = 0;
+					new_page_index = 0;
 				}
-				mDeckListPanelCtrl.setPageForcus(num, true);
+				mDeckListPanelCtrl.setPageForcus(new_page_index, true);
 			}
-			else if ("bt_arrow_right".Equals(component.strVal))
+			else if ("bt_arrow_right".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
-				int num2 = mDeckListPanelCtrl.pageIndex + 1;
-				if (num2 >= mDeckListPanelCtrl.pageMaxCount)
+				int new_page_index = mDeckListPanelCtrl.pageIndex + 1;
+				if (new_page_index >= mDeckListPanelCtrl.pageMaxCount)
 				{
-					num2 = mDeckListPanelCtrl.pageMaxCount - 1;
+					new_page_index = mDeckListPanelCtrl.pageMaxCount - 1;
 				}
-				mDeckListPanelCtrl.setPageForcus(num2, true);
+				mDeckListPanelCtrl.setPageForcus(new_page_index, true);
 			}
-			else if ("bt_card_change".Equals(component.strVal))
+			else if ("bt_card_change".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 				GameObject focusDeckObj = mDeckListPanelCtrl.getFocusDeckObj();
-				DeckPanelCtrl component2 = focusDeckObj.GetComponent<DeckPanelCtrl>();
-				int deck_idx = component2.deckData.deck_idx;
+				DeckPanelCtrl focus_deck_ctrl = focusDeckObj.GetComponent<DeckPanelCtrl>();
+				int deck_idx = focus_deck_ctrl.deckData.deck_idx;
 				selectTeamEditDeckIdx = deck_idx;
-				selectTeamEditMemberOrder = component.intVal;
+				selectTeamEditMemberOrder = ctrl.intVal;
 				RaceSelectTeamMemberSelectPhase.teamMemberSelectDeckList = mDeckList;
 				mIsDeckUpdate = false;
 				currentManager.changePhase("RaceSelectTeamMemberSelectPhase");
 			}
-			else if ((component.strVal).IndexOf("DeckCard_") == 0)
+			else if ((ctrl.strVal).IndexOf("DeckCard_") == 0)
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 				DeckCardPanelCtrl deckCardPanelCtrl = NGUITools.FindInParents<DeckCardPanelCtrl>(obj);
@@ -347,12 +344,12 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 				mIsDeckUpdate = false;
 				currentManager.changePhase("CardDetailPhase");
 			}
-			else if ("LifeChangeDialog_EventButtonClose".Equals(component.strVal))
+			else if ("LifeChangeDialog_EventButtonClose".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_03);
 				StartCoroutine(playOutDialog(mDialogIdx, STEP.IDLE));
 			}
-			else if ("LifeChangeDialog_EventButtonUseItemTicket".Equals(component.strVal))
+			else if ("LifeChangeDialog_EventButtonUseItemTicket".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mDialogIdx);
@@ -360,7 +357,7 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 				mStep = STEP.REQUEST;
 				SingletonMonoBehaviour<NetworkCtrl>.Instance.race_recover_race_point(requestRaceRecoverRacePointSuccess, true);
 			}
-			else if ("LifeChangeDialog_EventButtonUseLifeCredit".Equals(component.strVal))
+			else if ("LifeChangeDialog_EventButtonUseLifeCredit".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
 				if (SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point > 0)
@@ -375,30 +372,30 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 					currentManager.changePhase("ShopPhase");
 				}
 			}
-			else if ("bt_close_response_error".Equals(component.strVal))
+			else if ("bt_close_response_error".Equals(ctrl.strVal))
 			{
 				StartCoroutine(playOutDialog(mDialogIdx, STEP.IDLE));
 			}
 		}
 		else if (mStep == STEP.DIALOG_INPUT && SingletonMonoBehaviour<DataFrameCtrl>.Instance.isTutorial)
 		{
-			if ("bt_deck_select".Equals(component.strVal))
+			if ("bt_deck_select".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
-				GameObject focusDeckObj2 = mDeckListPanelCtrl.getFocusDeckObj();
-				DeckPanelCtrl component3 = focusDeckObj2.GetComponent<DeckPanelCtrl>();
-				SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.setCurrentDeckIdx(component3.deckData.deck_idx);
+				GameObject focusDeckObj = mDeckListPanelCtrl.getFocusDeckObj();
+				DeckPanelCtrl focus_deck_ctrl = focusDeckObj.GetComponent<DeckPanelCtrl>();
+				SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.setCurrentDeckIdx(focus_deck_ctrl.deckData.deck_idx);
 				changeRace();
 			}
-			else if ("bt_arrow_right".Equals(component.strVal))
+			else if ("bt_arrow_right".Equals(ctrl.strVal))
 			{
 				SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
-				int num3 = mDeckListPanelCtrl.pageIndex + 1;
-				if (num3 >= mDeckListPanelCtrl.pageMaxCount)
+				int new_page_index = mDeckListPanelCtrl.pageIndex + 1;
+				if (new_page_index >= mDeckListPanelCtrl.pageMaxCount)
 				{
-					num3 = mDeckListPanelCtrl.pageMaxCount - 1;
+					new_page_index = mDeckListPanelCtrl.pageMaxCount - 1;
 				}
-				mDeckListPanelCtrl.setPageForcus(num3, true);
+				mDeckListPanelCtrl.setPageForcus(new_page_index, true);
 				mStep = STEP.TUTORIAL_NEXT;
 			}
 		}
@@ -420,8 +417,8 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 			RaceResultResultPhase.preMoney = SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.money;
 		}
 		GameObject focusDeckObj = mDeckListPanelCtrl.getFocusDeckObj();
-		DeckPanelCtrl component = focusDeckObj.GetComponent<DeckPanelCtrl>();
-		int deck_idx = component.deckData.deck_idx;
+		DeckPanelCtrl focus_deck_ctrl = focusDeckObj.GetComponent<DeckPanelCtrl>();
+		int deck_idx = focus_deck_ctrl.deckData.deck_idx;
 		SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.setCurrentDeckIdx(deck_idx);
 		SingletonMonoBehaviour<CommonUiFooterCtrl>.Instance.playOutAndBanner();
 		SingletonMonoBehaviour<FadeEffectCtrl>.Instance.fadeOut();
@@ -430,10 +427,10 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 
 	private void openLackRacePpointDialog()
 	{
-		MstRace data = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstRaceAll.getData(SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId);
+		MstRace mst_race = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstRaceAll.getData(SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId);
 		mDialogIdx = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/LifeChargeDialog");
 		LifeChargeDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<LifeChargeDialog>(mDialogIdx);
-		dialog.init(SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.race_point, data.race_point, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.ticket_num, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.ticket_item.item_id, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point_item.item_id);
+		dialog.init(SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.race_point, mst_race.race_point, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.ticket_num, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.ticket_item.item_id, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point_item.item_id);
 		StartCoroutine(playInDialog(mDialogIdx, STEP.IDLE));
 	}
 
@@ -499,11 +496,11 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	{
 		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
-			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
-			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updateDeck(requestAPItoMSGP.response["deck_list"] as IList);
+			RequestAPItoMSGP request = (RequestAPItoMSGP)nobj;
+			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updateDeck(request.response["deck_list"] as IList);
 			GameObject focusDeckObj = mDeckListPanelCtrl.getFocusDeckObj();
-			DeckPanelCtrl component = focusDeckObj.GetComponent<DeckPanelCtrl>();
-			SingletonMonoBehaviour<NetworkCtrl>.Instance.race_start(requestRaceStartSuccess, SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId, component.deckData.deck_idx);
+			DeckPanelCtrl focus_deck_ctrl = focusDeckObj.GetComponent<DeckPanelCtrl>();
+			SingletonMonoBehaviour<NetworkCtrl>.Instance.race_start(requestRaceStartSuccess, SingletonMonoBehaviour<DataFrameCtrl>.Instance.currentRaceId, focus_deck_ctrl.deckData.deck_idx);
 		}
 		else
 		{
@@ -516,8 +513,8 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	{
 		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
-			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
-			SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.update(requestAPItoMSGP.response["player"] as IDictionary);
+			RequestAPItoMSGP request = (RequestAPItoMSGP)nobj;
+			SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.update(request.response["player"] as IDictionary);
 			changeRace();
 		}
 		else if (nobj.head.err_code == Head.ERROR_CODE.RACE_LACK_RACE_POINT)
@@ -535,8 +532,8 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 	{
 		if (nobj.head.err_code == Head.ERROR_CODE.NONE)
 		{
-			RequestAPItoMSGP requestAPItoMSGP = (RequestAPItoMSGP)nobj;
-			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updatePlayer(requestAPItoMSGP.response["player"] as IDictionary);
+			RequestAPItoMSGP request = (RequestAPItoMSGP)nobj;
+			SingletonMonoBehaviour<DataFrameCtrl>.Instance.updatePlayer(request.response["player"] as IDictionary);
 			changeRace();
 		}
 		else
