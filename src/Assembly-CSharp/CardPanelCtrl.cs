@@ -47,22 +47,22 @@ public class CardPanelCtrl : WidgetCollectionCtrl
         {
             if (!this.mAssetImage || (this.mAssetImage && this.mAssetImage.isFinish))
             {
-                Vector3 a = UICamera.currentCamera.WorldToViewportPoint(base.transform.position);
-                float num = this.mWidgetBounds.size.x / AspectUtility.screenWidth;
-                float num2 = this.mWidgetBounds.size.y / AspectUtility.screenHeight;
-                if (a.x < -num || a.x > num + 1f || a.y < -num2 || a.y > num2 + 1f)
+                Vector3 viewport_pos = UICamera.currentCamera.WorldToViewportPoint(base.transform.position);
+                float margin_x = this.mWidgetBounds.size.x / AspectUtility.screenWidth;
+                float margin_y = this.mWidgetBounds.size.y / AspectUtility.screenHeight;
+                if (viewport_pos.x < -margin_x || viewport_pos.x > margin_x + 1f || viewport_pos.y < -margin_y || viewport_pos.y > margin_y + 1f)
                 {
                     if (this.isDrawing)
                     {
                         this.isDrawing = false;
                         for (int i = 0; i < base.transform.childCount; i++)
                         {
-                            GameObject gameObject = base.transform.GetChild(i).gameObject;
-                            if (gameObject.name.Equals("_WidgetBounds"))
+                            GameObject child = base.transform.GetChild(i).gameObject;
+                            if (child.name.Equals("_WidgetBounds"))
                             {
                                 continue;
                             }
-                            NGUITools.SetActive(gameObject, this.isDrawing);
+                            NGUITools.SetActive(child, this.isDrawing);
                         }
                     }
                 }
@@ -71,12 +71,12 @@ public class CardPanelCtrl : WidgetCollectionCtrl
                     this.isDrawing = true;
                     for (int f = 0; f < base.transform.childCount; f++)
                     {
-                        GameObject gameObject2 = base.transform.GetChild(f).gameObject;
-                        if (gameObject2.name.Equals("_WidgetBounds"))
+                        GameObject child = base.transform.GetChild(f).gameObject;
+                        if (child.name.Equals("_WidgetBounds"))
                         {
                             continue;
                         }
-                        NGUITools.SetActive(gameObject2, this.isDrawing);
+                        NGUITools.SetActive(child, this.isDrawing);
                     }
                 }
             }
@@ -154,8 +154,8 @@ public class CardPanelCtrl : WidgetCollectionCtrl
         {
             return;
         }
-        WidgetColorCtrl component = gameObject.GetComponent<WidgetColorCtrl>();
-        component.alpha = ((!is_enable) ? 0f : 1f);
+        WidgetColorCtrl color_ctrl = gameObject.GetComponent<WidgetColorCtrl>();
+        color_ctrl.alpha = ((!is_enable) ? 0f : 1f);
         this.setLabel("label_num", badge_num);
     }
 
@@ -166,12 +166,12 @@ public class CardPanelCtrl : WidgetCollectionCtrl
         {
             return;
         }
-        UISprite component = gameObject.GetComponent<UISprite>();
+        UISprite sprite = gameObject.GetComponent<UISprite>();
         NGUITools.SetActive(gameObject, icon_type != CardPanelCtrl.ICON_TYPE.NONE);
         if (icon_type != CardPanelCtrl.ICON_TYPE.NONE)
         {
-            component.spriteName = CardPanelCtrl.ICON_TYPE_SPRITE_NAME[icon_type];
-            component.MakePixelPerfect();
+            sprite.spriteName = CardPanelCtrl.ICON_TYPE_SPRITE_NAME[icon_type];
+            sprite.MakePixelPerfect();
         }
     }
 
@@ -188,8 +188,8 @@ public class CardPanelCtrl : WidgetCollectionCtrl
         {
             case SortDialog.SORT_TYPE.TYPE_LOW:
             {
-                MstItemCard data = instance.mstItemCardAll.getData(this.cardBag.item_id);
-                switch (data.racer_type)
+                MstItemCard mst_item_card = instance.mstItemCardAll.getData(this.cardBag.item_id);
+                switch (mst_item_card.racer_type)
                 {
                     case MstItemCard.RACER_TYPE.SPRINTER:
                         text = "[ffffff]スプリンター";
@@ -207,8 +207,8 @@ public class CardPanelCtrl : WidgetCollectionCtrl
             }
             case SortDialog.SORT_TYPE.CARD_LEVEL_HIGH:
             {
-                MstItemCard data2 = instance.mstItemCardAll.getData(this.cardBag.item_id);
-                text = string.Format("[ffa200]Lv.{0}", (this.cardBag.level != data2.level_max) ? ("[ffffff]" + this.cardBag.level) : "[ffff00]MAX");
+                MstItemCard mst_item_card = instance.mstItemCardAll.getData(this.cardBag.item_id);
+                text = string.Format("[ffa200]Lv.{0}", (this.cardBag.level != mst_item_card.level_max) ? ("[ffffff]" + this.cardBag.level) : "[ffff00]MAX");
                 break;
             }
             case SortDialog.SORT_TYPE.ATTACK_HIGH:
@@ -218,21 +218,21 @@ public class CardPanelCtrl : WidgetCollectionCtrl
             }
             case SortDialog.SORT_TYPE.RARITY_HIGH:
             {
-                MstItemCard data3 = instance.mstItemCardAll.getData(this.cardBag.item_id);
-                text = "[ffffff]" + data3.rarity.ToString().Replace("_", string.Empty).Replace("P", "+");
+                MstItemCard mst_item_card = instance.mstItemCardAll.getData(this.cardBag.item_id);
+                text = "[ffffff]" + mst_item_card.rarity.ToString().Replace("_", string.Empty).Replace("P", "+");
                 break;
             }
             case SortDialog.SORT_TYPE.COST_HIGH:
             {
-                MstItemCard data4 = instance.mstItemCardAll.getData(this.cardBag.item_id);
-                text = "[ffffff]" + data4.cost;
+                MstItemCard mst_item_card = instance.mstItemCardAll.getData(this.cardBag.item_id);
+                text = "[ffffff]" + mst_item_card.cost;
                 break;
             }
             case SortDialog.SORT_TYPE.SCHOOL_HIGH:
             {
-                MstItemCard data5 = instance.mstItemCardAll.getData(this.cardBag.item_id);
-                MstChar data6 = instance.mstCharAll.getData(data5.char_id);
-                text = "[ffffff]" + data6.school_name;
+                MstItemCard mst_item_card = instance.mstItemCardAll.getData(this.cardBag.item_id);
+                MstChar mst_char = instance.mstCharAll.getData(mst_item_card.char_id);
+                text = "[ffffff]" + mst_char.school_name;
                 break;
             }
             case SortDialog.SORT_TYPE.ITEM_ID_LOW:
@@ -242,8 +242,8 @@ public class CardPanelCtrl : WidgetCollectionCtrl
                 break;
             }
         }
-        UILabel component = gameObject.GetComponent<UILabel>();
-        component.text = text;
+        UILabel label = gameObject.GetComponent<UILabel>();
+        label.text = text;
     }
 
     public void setAlbumIdx(int album_idx)
@@ -259,12 +259,11 @@ public class CardPanelCtrl : WidgetCollectionCtrl
 
     static CardPanelCtrl()
     {
-        Dictionary<CardPanelCtrl.ICON_TYPE, string> dictionary = new Dictionary<CardPanelCtrl.ICON_TYPE, string>();
-        dictionary.Add(CardPanelCtrl.ICON_TYPE.NEW, "cardinfo_new");
-        dictionary.Add(CardPanelCtrl.ICON_TYPE.DECK, "cardinfo_team");
-        dictionary.Add(CardPanelCtrl.ICON_TYPE.SALE, "cardinfo_sell");
-        dictionary.Add(CardPanelCtrl.ICON_TYPE.FRIEND, "cardinfo_friend");
-        CardPanelCtrl.ICON_TYPE_SPRITE_NAME = dictionary;
+        CardPanelCtrl.ICON_TYPE_SPRITE_NAME = new Dictionary<CardPanelCtrl.ICON_TYPE, string>();
+        CardPanelCtrl.ICON_TYPE_SPRITE_NAME.Add(CardPanelCtrl.ICON_TYPE.NEW, "cardinfo_new");
+        CardPanelCtrl.ICON_TYPE_SPRITE_NAME.Add(CardPanelCtrl.ICON_TYPE.DECK, "cardinfo_team");
+        CardPanelCtrl.ICON_TYPE_SPRITE_NAME.Add(CardPanelCtrl.ICON_TYPE.SALE, "cardinfo_sell");
+        CardPanelCtrl.ICON_TYPE_SPRITE_NAME.Add(CardPanelCtrl.ICON_TYPE.FRIEND, "cardinfo_friend");
     }
 
     public bool isSelected;
