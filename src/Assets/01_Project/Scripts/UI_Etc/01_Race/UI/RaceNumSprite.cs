@@ -55,13 +55,13 @@ public class RaceNumSprite : MonoBehaviour
         do
         {
             //1の位を取る
-            int num2 = num % 10;
+            int ones_digit = num % 10;
 
             //描画許可オブジェクトの実施
             spriteObj[m_Digit].SetActive( true );
 
             //表示する数字で値・描画許可のスプライトを変更する
-            spriteObj[m_Digit].GetComponent<UISprite>().spriteName = spriteName + num2.ToString() + addName;
+            spriteObj[m_Digit].GetComponent<UISprite>().spriteName = spriteName + ones_digit.ToString() + addName;
             spriteObj[m_Digit].GetComponent<UISprite>().MakePixelPerfect();
 
             //桁数繰り上げ
