@@ -233,8 +233,8 @@ public class ShopPhase : BasePhase
                     if (SingletonMonoBehaviour<InAppPurchaseCtrl>.Instance.misError)
                     {
                         //エラー
-                        string retryCaption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(16, 0);
-                        string retryBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(16, 1);
+                        string retryCaption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_LIST_FAILED, DB_DIALOG.CAPTION);
+                        string retryBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_LIST_FAILED, DB_DIALOG.BODY);
                         setDialog(mYesNoDialogIdx, retryCaption, retryBody, string.Empty);
 
                         playSlideDialog(mYesNoDialogIdx, false, STEP.WAIT_LOAD_GOODS_LIST_RETRY);
@@ -252,7 +252,7 @@ public class ShopPhase : BasePhase
                 if (!result)
                 {
                     OkCaptionNoneDialog okCaptionNoneDialog_Ptr = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkCaptionNoneDialog>(mOkDialogIdx);
-                    okCaptionNoneDialog_Ptr.setDialogData(22);
+                    okCaptionNoneDialog_Ptr.setDialogData(DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID);
 
                     playSlideDialog(mOkDialogIdx, false, STEP.WAIT_CHECK_PAYMENT_SUPPORT_ERR);
                 }
@@ -286,7 +286,7 @@ public class ShopPhase : BasePhase
                     {
                         if (instance.misError) //課金エラー
                         {
-                            changeDialog(mFrameDialogIdx, mYesNoDialogIdx, 21, STEP.PURCHASE_ERROR);
+                            changeDialog(mFrameDialogIdx, mYesNoDialogIdx, DB_DIALOG.SHOP_PURCHASE_FAILED, STEP.PURCHASE_ERROR);
                         }
                         else if (instance.misCanceled)
                         {
@@ -294,7 +294,7 @@ public class ShopPhase : BasePhase
                             //エラー
                             var goods = instance.mAvailableGoodsList[mSelectedProductIdx].mShopGoods;
                             MstItem mstItem = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemAll.getData(goods.mItemID);
-                            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(20, 1);
+                            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CANCEL, DB_DIALOG.BODY);
                             body = string.Format(body, mstItem.item_name);
                             changeDialog(mFrameDialogIdx, mOkDialogIdx, string.Empty, body, string.Empty, STEP.PURCHASE_CANCEL);
                         }
@@ -330,8 +330,8 @@ public class ShopPhase : BasePhase
 
                             MstItem mstItem = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemAll.getData(goods.mItemID);
 
-                            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(18, 1);
-                            string subBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(18, 9);
+                            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT_SUCCESS, DB_DIALOG.BODY);
+                            string subBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT_SUCCESS, DB_DIALOG.SUB_BODY);
 
                             // mNum は「＋？？」であり、もともと持っていた分の値は含まれないので、少し工夫する。
                             subBody = string.Format(subBody, preItemNum + goods.mNum);
@@ -483,7 +483,7 @@ public class ShopPhase : BasePhase
                 else
                 {
                     //購入不可
-                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, 22, STEP.PURCHASE_CANCEL);
+                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID, STEP.PURCHASE_CANCEL);
                 }
             }
         }
@@ -660,9 +660,9 @@ public class ShopPhase : BasePhase
 
     private void changeDialog(int out_dialog_idx, int next_dialog_idx, int next_db_dlg_idx, STEP next_step)
     {
-        string next_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, 0);
-        string next_body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, 1);
-        string next_subbody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, 9);
+        string next_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, DB_DIALOG.CAPTION);
+        string next_body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, DB_DIALOG.BODY);
+        string next_subbody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, DB_DIALOG.SUB_BODY);
 
         SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(out_dialog_idx, true);
         mDialogNextDialogIdx = next_dialog_idx;
@@ -693,10 +693,10 @@ public class ShopPhase : BasePhase
 
             mSelectedProductIdx = i;
 
-            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(24, 1);
+            string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT, DB_DIALOG.BODY);
             body = string.Format(body, goods.mNum);
 
-            string subBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(24, 9);
+            string subBody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT, DB_DIALOG.SUB_BODY);
 
             // mNum は「＋？？」であり、もともと持っていた分の値は含まれないので、少し工夫する。
             subBody = string.Format(subBody, availableGoods.mPrice, preItemNum, preItemNum + goods.mNum);
@@ -716,7 +716,7 @@ public class ShopPhase : BasePhase
             {
                 SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mYesNoSubbodyDialogIdx);
             }
-            changeDialog(mYesNoDialogIdx, mFrameDialogIdx, 19, STEP.WAIT_PURCHASE_CHECK_START);
+            changeDialog(mYesNoDialogIdx, mFrameDialogIdx, DB_DIALOG.SHOP_PURCHASE_REQUEST, STEP.WAIT_PURCHASE_CHECK_START);
         }
         else
         {
@@ -724,7 +724,7 @@ public class ShopPhase : BasePhase
             {
                 SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(mYesNoDialogIdx);
             }
-            changeDialog(mYesNoSubbodyDialogIdx, mFrameDialogIdx, 19, STEP.WAIT_PURCHASE_CHECK_START);
+            changeDialog(mYesNoSubbodyDialogIdx, mFrameDialogIdx, DB_DIALOG.SHOP_PURCHASE_REQUEST, STEP.WAIT_PURCHASE_CHECK_START);
         }
     }
 

@@ -22,14 +22,14 @@ public class DataFrameCtrl : SingletonMonoBehaviour<DataFrameCtrl>
     // ダイアログDBの行 / 列
     public static class DIALOG_ID
     {
-        public const int PAYMENT = 19;
-        public const int PAYMENT_RETRY = 21;
-        public const int PAYMENT_NOP = 22;
+        public const int PAYMENT = DB_DIALOG.SHOP_PURCHASE_REQUEST;
+        public const int PAYMENT_RETRY = DB_DIALOG.SHOP_PURCHASE_FAILED;
+        public const int PAYMENT_NOP = DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID;
     }
     public static class DIALOG_STR
     {
-        public const int CAPTION = 0;
-        public const int BODY = 1;
+        public const int CAPTION = DB_DIALOG.CAPTION;
+        public const int BODY = DB_DIALOG.BODY;
     }
 
     private CDb mDialogDb;

@@ -30,15 +30,15 @@ protected override void Awake()
 public void init()
 {
 	int point_num = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getEventGetFriendPoint(INFO_SELECTION_TYPE.REQUEST_FRIEND);
-	string text = string.Format(SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(12,1), point_num);
+	string text = string.Format(SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.FRIEND_INFO_GREET_CONFIRM,DB_DIALOG.BODY), point_num);
 	setLabel("label_body", text);
 
 	// 送信ボタンのtitle
-	string select_title = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(12,3);
+	string select_title = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.FRIEND_INFO_GREET_CONFIRM,DB_DIALOG.BT_NAME_YES);
 	btObjectSend.GetComponentInChildren<UILabel>().text = select_title;
 
 	// キャンセルボタンのtitle
-	string select_cancel = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(12,4);
+	string select_cancel = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.FRIEND_INFO_GREET_CONFIRM,DB_DIALOG.BT_NAME_NO);
 	btObjectCancel.GetComponentInChildren<UILabel>().text = select_cancel;
 
 	// さえずり選択ダイアログに選択肢が表示した時の初期表示の文字列

@@ -154,7 +154,7 @@ public class TakeoverCodeInputPhase : BaseHomePhase
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.releaseDialog( mTakeoverCompleteDialogId );
 			mTakeoverCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( "Prefabs/Common/Dialog/OkDialog" );
 			OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>( mTakeoverCompleteDialogId );
-			dialog.setDialogData( 34 );
+			dialog.setDialogData( DB_DIALOG.TAKEOVER_INPUT_COMPLETE );
 			dialog.setCtrlTypeOkBt( 0, DLG_BT_TAKEOVER_COMPLETE_OK );
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( mTakeoverCompleteDialogId );
 			break;

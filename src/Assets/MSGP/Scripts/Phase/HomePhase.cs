@@ -371,7 +371,7 @@ public class HomePhase : BaseHomePhase {
                 SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.releaseDialog(mLifeChargeDialogId);
                 mLifeChargeDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
                 OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mLifeChargeDialogId);
-                dialog.setDialogData(28);       //最大HPが足りない場合
+                dialog.setDialogData(DB_DIALOG.RACE_POINT_MAX_LOW_ERROR);       //最大HPが足りない場合
                 dialog.setCtrlTypeOkBt(0, DLG_BT_LOW_LIFE_POINT_MAX_OK);
                 SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mLifeChargeDialogId);
            

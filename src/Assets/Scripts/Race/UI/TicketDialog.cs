@@ -44,9 +44,9 @@ public class ContinueCheckDialog : DialogWindow
             setCtrlTypeYesBt(0, "ticket");
         }
 
-        setLabelCaption(dfc.getDialogStrVal(captionString, 0));
-        setLabelBody(dfc.getDialogStrVal(captionString, 1));
-        setLabelYesBt(dfc.getDialogStrVal(captionString, 3));
-        setLabelNoBt(dfc.getDialogStrVal(captionString, 4));
+        setLabelCaption(dfc.getDialogStrVal(captionString, DB_DIALOG.CAPTION));
+        setLabelBody(dfc.getDialogStrVal(captionString, DB_DIALOG.BODY));
+        setLabelYesBt(dfc.getDialogStrVal(captionString, DB_DIALOG.BT_NAME_YES));
+        setLabelNoBt(dfc.getDialogStrVal(captionString, DB_DIALOG.BT_NAME_NO));
     }
 }

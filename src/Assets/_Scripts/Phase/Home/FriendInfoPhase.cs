@@ -173,7 +173,7 @@ public class FriendInfoPhase : BaseHomePhase
 				mReleaseConfirmDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/YesNoDialog");
 			}
 			YesNoDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<YesNoDialog>(mReleaseConfirmDialogId);
-			dialog.setDialogData(5);
+			dialog.setDialogData(DB_DIALOG.FRIEND_LIST_FRIEND_UNSET_CONFIRM);
 			dialog.body = string.Format(dialog.body, mPlayerSimple.player_name);
 			dialog.setCtrlTypeYesBt(0, DLG_BT_FRIEND_UNSET_CONFIRM_YES);
 			dialog.setCtrlTypeNoBt(0, DLG_BT_FRIEND_UNSET_CONFIRM_NO);
@@ -250,7 +250,7 @@ public class FriendInfoPhase : BaseHomePhase
 				mReleaseCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
 			}
 			OkDialog okDialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mReleaseCompleteDialogId);
-			okDialog.setDialogData(6);
+			okDialog.setDialogData(DB_DIALOG.FRIEND_LIST_FRIEND_UNSET_COMPLETE);
 			okDialog.body = string.Format(okDialog.body, mPlayerSimple.player_name);
 			okDialog.setCtrlTypeOkBt(0, DLG_BT_FRIEND_UNSET_COMPLETE_OK);
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mReleaseCompleteDialogId, true);
@@ -285,7 +285,7 @@ public class FriendInfoPhase : BaseHomePhase
 				mGreetCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/FriendGreetCompleteDialog");
 			}
 			FriendGreetCompleteDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<FriendGreetCompleteDialog>(mGreetCompleteDialogId);
-			dialog.setDialogData(13, mPlayerSimple.player_name, beforeParam, afterParam);
+			dialog.setDialogData(DB_DIALOG.FRIEND_INFO_GREET_COMPLETE, mPlayerSimple.player_name, beforeParam, afterParam);
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mGreetCompleteDialogId, true);
 			break;
 		default:

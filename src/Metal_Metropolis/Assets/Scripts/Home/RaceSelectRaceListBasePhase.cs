@@ -307,7 +307,7 @@ public class RaceSelectRaceListBasePhase : BasePhase
 						// レース開始に必要なポイント数が足りないダイアログを呼び出す.
 						mDialogIdx = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
 						OkDialog okDialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mDialogIdx);
-						okDialog.setDialogData(28);
+						okDialog.setDialogData(DB_DIALOG.RACE_POINT_MAX_LOW_ERROR);
 						okDialog.setCtrlTypeOkBt(0, "bt_close_response_error");
 						SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mDialogIdx);
 					}

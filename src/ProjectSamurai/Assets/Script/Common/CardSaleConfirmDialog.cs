@@ -14,11 +14,11 @@ public class CardSaleConfirmDialog : YesNoDialog
     {
         DataFrameCtrl dataFrameCtrl = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
 
-        setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 0));
-        setLabelBody(string.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 1), target_text, get_money));
-        setLabelBodySub(string.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 9), now_money, Mathf.Clamp(now_money + get_money, 0, 99999999)));
-        setLabelYesBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 3));
-        setLabelNoBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 4));
+        setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.CAPTION));
+        setLabelBody(string.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BODY), target_text, get_money));
+        setLabelBodySub(string.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.SUB_BODY), now_money, Mathf.Clamp(now_money + get_money, 0, 99999999)));
+        setLabelYesBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_YES));
+        setLabelNoBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_NO));
 
 		Util.setCtrlObjectParam( mDlgBtYesObj, 0, EVENT_BT_YES );
 		Util.setCtrlObjectParam( mDlgBtNoObj, 0, EVENT_BT_NO );

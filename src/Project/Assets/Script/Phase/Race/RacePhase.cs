@@ -836,7 +836,7 @@ public class RacePhase : BasePhase {
 				case STATE.CONTINUE_PURCHASE_CANCEL:
 					this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( "Prefabs/Common/Dialog/OkDialog" );
 					OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<OkDialog>();
-					dialog.setDialogData( 22 );
+					dialog.setDialogData( DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID );
 					break;
 				}
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( m_DialogId );
@@ -895,7 +895,7 @@ public class RacePhase : BasePhase {
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.releaseDialog( this.m_DialogId );
 				this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( "Prefabs/Common/Dialog/YesNoDialog" );
 				YesNoDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<YesNoDialog>();
-				dialog.setDialogData( 21 );
+				dialog.setDialogData( DB_DIALOG.SHOP_PURCHASE_FAILED );
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( this.m_DialogId );
 				m_State = STATE.CONTINUE_PURCHASE_REQ_ERROR_WAIT;
 			}
@@ -907,9 +907,9 @@ public class RacePhase : BasePhase {
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.releaseDialog( this.m_DialogId );
 				this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( "Prefabs/Common/Dialog/OkDialog" );
 				OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<OkDialog>();
-				dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 20, 0 );
+				dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_CANCEL, DB_DIALOG.CAPTION );
 				MstItem item = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemAll.getData( this.m_PurchaseGoods.mShopGoods.mItemID );
-				string body = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 19, 1 ), item.item_name );
+				string body = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.BODY ), item.item_name );
 				dialog.body = body;
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( this.m_DialogId );
 				m_State = STATE.CONTINUE_PURCHASE_CANCEL;
@@ -928,13 +928,13 @@ public class RacePhase : BasePhase {
 					SingletonMonoBehaviour<InAppPurchaseCtrl>.Instance.startPurchase( m_PurchaseGoods.mShopGoods.mProductID );
 					this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( FrameWindow.PREFAB_PATH );
 					FrameWindow dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<FrameWindow>();
-					dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 19, 0 );
-					dialog.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 19, 1 );
+					dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.CAPTION );
+					dialog.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.BODY );
 					m_State = STATE.CONTINUE_PURCHASE_WAIT;
 				}else{
 					this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( "Prefabs/Common/Dialog/OkDialog" );
 					OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<OkDialog>();
-					dialog.setDialogData( 22 );
+					dialog.setDialogData( DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID );
 					m_State = STATE.CONTINUE_PURCHASE_CANCEL;
 				}
 				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( this.m_DialogId );
@@ -962,7 +962,7 @@ public class RacePhase : BasePhase {
 		case STATE.RETIRE_INIT:
 			if( SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.isRegistDialog( this.m_RetireDialogId ) == false ){
 				m_RetireDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( RETIRE_DIALOG_PREFAB_NAME );
-				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( m_RetireDialogId ).GetComponent<YesNoDialog>().setDialogData( 25 );
+				SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( m_RetireDialogId ).GetComponent<YesNoDialog>().setDialogData( DB_DIALOG.RACE_RETIRE_CONFIRM );
 			}		
 			SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog( m_RetireDialogId, true );
 			m_State = STATE.RETIRE;
@@ -1365,8 +1365,8 @@ public class RacePhase : BasePhase {
 	private void RequestShopPurchaseCheck( ){
 		this.m_DialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog( FrameWindow.PREFAB_PATH );
 		FrameWindow dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog( this.m_DialogId ).GetComponent<FrameWindow>();
-		dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 19, 0 );
-		dialog.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 19, 1 );
+		dialog.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.CAPTION );
+		dialog.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.BODY );
 		SingletonMonoBehaviour<NetworkCtrl>.Instance.shop_purchase_check( new RequestBase.requestDelegat( requestShopPurchaseCheck ), this.m_PurchaseGoods.mShopGoods.mProductID );
 	}
 

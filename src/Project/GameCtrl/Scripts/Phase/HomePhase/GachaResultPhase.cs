@@ -147,21 +147,21 @@ public class GachaResultPhase : BaseHomePhase
 		// 決済に関するダイアログは先に登録しておく
 		mPaymentDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog(FrameWindow.PREFAB_PATH);
 		FrameWindow payment = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<FrameWindow>(mPaymentDialogId);
-		payment.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(19, 0);
-		payment.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(19, 1);
+		payment.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.CAPTION);
+		payment.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_REQUEST, DB_DIALOG.BODY);
 		
 		mPaymentNotSupportDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
 		OkDialog paymentNotSupport = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mPaymentNotSupportDialogId);
 		paymentNotSupport.setCtrlTypeOkBt(0, BT_NO_SUPPORT_PAYMENT);
-		paymentNotSupport.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(22, 0);
-		paymentNotSupport.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(22, 1);
+		paymentNotSupport.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID, DB_DIALOG.CAPTION);
+		paymentNotSupport.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID, DB_DIALOG.BODY);
 		
 		mPaymentRetryDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/YesNoDialog");
 		YesNoDialog paymentRetry = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<YesNoDialog>(mPaymentRetryDialogId);
 		paymentRetry.setCtrlTypeYesBt(0, BT_PAYMENT_RETRY_YES);
 		paymentRetry.setCtrlTypeNoBt(0, BT_PAYMENT_RETRY_NO);
-		paymentRetry.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(21, 0);
-		paymentRetry.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(21, 1);
+		paymentRetry.caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_FAILED, DB_DIALOG.CAPTION);
+		paymentRetry.body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_FAILED, DB_DIALOG.BODY);
 
 		foreach(BaseUiTween slide in mUiSlideList)
 		{

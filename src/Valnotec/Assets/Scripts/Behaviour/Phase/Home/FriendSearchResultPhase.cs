@@ -124,7 +124,7 @@ public class FriendSearchResultPhase : BaseHomePhase
                 mRequestCompleteDialogId = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.registDialog("Prefabs/Common/Dialog/OkDialog");
             }
             OkDialog dialog = SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.getDialog<OkDialog>(mRequestCompleteDialogId);
-            dialog.setDialogData(11);
+            dialog.setDialogData(DB_DIALOG.FRIEND_SEARCH_REQUEST_COMPLETE);
             dialog.body = string.Format( dialog.body, foundPlayer.player_name );
             dialog.setCtrlTypeOkBt(0, DLG_BT_REQUEST_COMPLETE_OK);
             SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playInDialog(mRequestCompleteDialogId, true);

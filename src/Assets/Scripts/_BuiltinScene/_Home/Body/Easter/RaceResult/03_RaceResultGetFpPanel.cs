@@ -34,18 +34,18 @@ public class RaceResultGetFpPanelCtrl : WidgetCollectionCtrl
 		int getFp = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getEventGetFriendPoint( SingletonMonoBehaviour<DataFrameCtrl>.Instance.raceSupporter.add_friend_point );
 		
 		// label
-		string bodyStr = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(35, 1),getFp );		// ～ポイント獲得しました
+		string bodyStr = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.RACE_RESULT_GET_FP, DB_DIALOG.BODY),getFp );		// ～ポイント獲得しました
 		setLabel( "label_body", bodyStr );
 
 		int currentFp = playerContext.friend_point;
 		int resultFp = Mathf.Clamp( playerContext.friend_point + getFp , 0, playerContext.friend_point_max);
-		string subBodyStr = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(35, 9), currentFp, resultFp );	// 現在の合計→110/10
+		string subBodyStr = string.Format( SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.RACE_RESULT_GET_FP, DB_DIALOG.SUB_BODY), currentFp, resultFp );	// 現在の合計→110/10
 		setLabel( "label_sub_body", subBodyStr );
 		
 		// ボタン
-		string yes = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 35, 3 );		// OK
+		string yes = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.RACE_RESULT_GET_FP, DB_DIALOG.BT_NAME_YES );		// OK
 		btObjectYes.GetComponentInChildren<UILabel>().text = yes;
-		string no = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( 35, 4 );		// いいえ
+		string no = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal( DB_DIALOG.RACE_RESULT_GET_FP, DB_DIALOG.BT_NAME_NO );		// いいえ
 		btObjectNo.GetComponentInChildren<UILabel>().text = no;
 		
 		btObjectYes.GetComponent<CtrlObject>().intVal = 0;

@@ -201,11 +201,11 @@ public class ShopGoodsPhase : BasePhase {
             InAppPurchaseCtrl nApp = SingletonMonoBehaviour<InAppPurchaseCtrl>.Instance;
             if (!nApp.misProccessing && !SingletonMonoBehaviour<GameCtrl>.Instance.isShowErrorDialog()) {
                 if (nApp.misError) {
-                    changeDialog(mFrameDialogIdx, mYesNoDialogIdx, 21, STEP.PURCHASE_ERROR);
+                    changeDialog(mFrameDialogIdx, mYesNoDialogIdx, DB_DIALOG.SHOP_PURCHASE_FAILED, STEP.PURCHASE_ERROR);
                 } else if (nApp.misCanceled) {
                     InAppPurchaseCtrl.ShopGoods _goods = nApp.mAvailableGoodsList[mSelectedProductIdx].mShopGoods;
                     MstItem nGoods = SingletonMonoBehaviour<DataFrameCtrl>.Instance.mstItemAll.getData(_goods.mItemID);
-                    string info_txt = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(20, 1);
+                    string info_txt = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CANCEL, DB_DIALOG.BODY);
                     info_txt = string.Format(info_txt, nGoods.item_name);
                     changeDialog(mFrameDialogIdx, mOkDialogIdx
                         , string.Empty
@@ -240,15 +240,15 @@ public class ShopGoodsPhase : BasePhase {
                     string dlg_info_txt = string.Empty;
                     int _dialog_idx = mOkDialogIdx;//ダイアログのタイプ
                     if (mGoodsListType == MstItem.ITEM_TYPE.EXPAND_BAG) {
-                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(18, 1);
-                        dlg_info_txt = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(18, 9);
+                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT_SUCCESS, DB_DIALOG.BODY);
+                        dlg_info_txt = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CARDLIMIT_SUCCESS, DB_DIALOG.SUB_BODY);
                         dlg_info_txt = string.Format(dlg_info_txt, (preItemNum + _goods.mNum).ToString());
                         _dialog_idx = mOKSubbodyDialogIdx;//カード拡張課金のみ 補足のダイアログタイプ
                     } else if (mGoodsListType == MstItem.ITEM_TYPE.RACE_POINT_RECOVER) {
-                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(17, 1);
+                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CHARGE_SUCCESS, DB_DIALOG.BODY);
                         dlg_info_caption = string.Format(dlg_info_caption, nGoods.item_name, _goods.mNum, preItemNum, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_point);
                     } else if (mGoodsListType == MstItem.ITEM_TYPE.RACE_CONTINUE) {
-                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(17, 1);
+                        dlg_info_caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(DB_DIALOG.SHOP_PURCHASE_CHARGE_SUCCESS, DB_DIALOG.BODY);
                         dlg_info_caption = string.Format(dlg_info_caption, nGoods.item_name, _goods.mNum, preItemNum, SingletonMonoBehaviour<DataFrameCtrl>.Instance.player.charge_race_retry);
                     }
 
@@ -344,7 +344,7 @@ public class ShopGoodsPhase : BasePhase {
     /// 購入確認画面YESNOダイアログとプロダクトチェック
     /// </summary>
     void checkPurchase() {
-        changeDialog(mYesNoDialogIdx, mFrameDialogIdx, 19, STEP.WAIT_PURCHASE_CHECK_START);
+        changeDialog(mYesNoDialogIdx, mFrameDialogIdx, DB_DIALOG.SHOP_PURCHASE_REQUEST, STEP.WAIT_PURCHASE_CHECK_START);
     }
 
     void startPurchase(int product_idx) {
@@ -370,7 +370,7 @@ public class ShopGoodsPhase : BasePhase {
                 if(SingletonMonoBehaviour<InAppPurchaseCtrl>.Instance.checkSupportedPurchase()) {
                     checkPurchase();
                 }else {
-                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, 22, STEP.PURCHASE_CANCEL);
+                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID, STEP.PURCHASE_CANCEL);
                 }
             }
         } else if ("dlg_bt_no".Equals(nCtrl.strVal)) {
@@ -400,7 +400,7 @@ public class ShopGoodsPhase : BasePhase {
                     SingletonMonoBehaviour<SoundCtrl>.Instance.playSe(SoundDefine.SOUND_ID.SE_01);
                     checkPurchase();                    
                 }else {
-                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, 22, STEP.PURCHASE_CANCEL);
+                    changeDialog(mYesNoDialogIdx, mOkDialogIdx, DB_DIALOG.SHOP_PURCHASE_OFF_ANDROID, STEP.PURCHASE_CANCEL);
                 }
                 
             } else {
@@ -462,9 +462,9 @@ public class ShopGoodsPhase : BasePhase {
     /// </summary>
     void changeDialog(int out_dialog_idx, int next_dialog_idx, int next_db_dlg_idx,STEP next_step) {
         //外部情報取得
-        string caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, 0);
-        string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx,1);
-        string subbody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, 9);
+        string caption = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, DB_DIALOG.CAPTION);
+        string body = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx,DB_DIALOG.BODY);
+        string subbody = SingletonMonoBehaviour<DataFrameCtrl>.Instance.getDialogStrVal(next_db_dlg_idx, DB_DIALOG.SUB_BODY);
 
         //ダイアログ退場演出
         SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.playOutDialog(out_dialog_idx,

@@ -5,9 +5,9 @@ public static class DialogData
 {
 	public static class ID
 	{
-		public const int FRIEND_AGREE_RESULT = 7;		// フレンド申請を承認した
-		public const int FRIEND_REJECT_RESULT = 8;		// フレンド申請を拒否した
-		public const int FRIEND_CANCEL_CONFIRM = 9;		// フレンド申請を取り消すか
-		public const int FRIEND_CANCEL_RESULT = 10;		// フレンド申請を取り消した
+		public const int FRIEND_AGREE_RESULT = DB_DIALOG.FRIEND_PENDING_CONFIRM_AGREE_COMPLETE;		// フレンド申請を承認した
+		public const int FRIEND_REJECT_RESULT = DB_DIALOG.FRIEND_PENDING_CONFIRM_REJECT_COMPLETE;		// フレンド申請を拒否した
+		public const int FRIEND_CANCEL_CONFIRM = DB_DIALOG.FRIEND_REQUEST_LIST_CANCEL_CONFIRM;		// フレンド申請を取り消すか
+		public const int FRIEND_CANCEL_RESULT = DB_DIALOG.FRIEND_REQUEST_LIST_CANCEL_COMPLETE;		// フレンド申請を取り消した
 	}
 }

@@ -14,10 +14,10 @@ public class FriendGreetCompleteDialog : OkDialog
 	public void setDialogData(int dialog_db_idx, string friend_name, int before_fp, int after_fp)
 	{
 		DataFrameCtrl dataFrameCtrl = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
-		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 0));
-		this.setLabelBody(String.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 1), friend_name));
-		this.setLabelBodySub(String.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 9), before_fp, after_fp));
-		this.setLabelOkBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 2));
+		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.CAPTION));
+		this.setLabelBody(String.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BODY), friend_name));
+		this.setLabelBodySub(String.Format(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.SUB_BODY), before_fp, after_fp));
+		this.setLabelOkBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_OK));
 		Util.setCtrlObjectParam(this.mDlgBtOkObj, 0, EVENT_BT_OK);
 	}
 	public void setLabelBodySub(string label_text)

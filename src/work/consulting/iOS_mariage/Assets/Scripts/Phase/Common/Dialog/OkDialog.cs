@@ -18,8 +18,8 @@ public class OkDialog : DialogWindow
 	public void setDialogData(int dialog_db_idx)
 	{
 		DataFrameCtrl dataFrameCtrl = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
-		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 0));
-		this.setLabelBody(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 1));
-		this.setLabelOkBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 2));
+		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.CAPTION));
+		this.setLabelBody(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BODY));
+		this.setLabelOkBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_OK));
 	}
 }

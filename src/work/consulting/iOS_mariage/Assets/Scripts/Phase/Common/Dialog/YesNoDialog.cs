@@ -9,9 +9,9 @@ public class YesNoDialog : DialogWindow
 	public void setDialogData(int dialog_db_idx)
 	{
 		DataFrameCtrl dataFrameCtrl = SingletonMonoBehaviour<DataFrameCtrl>.Instance;
-		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 0));
-		this.setLabelBody(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 1));
-		this.setLabelYesBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 3));
-		this.setLabelNoBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, 4));
+		this.setLabelCaption(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.CAPTION));
+		this.setLabelBody(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BODY));
+		this.setLabelYesBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_YES));
+		this.setLabelNoBt(dataFrameCtrl.getDialogStrVal(dialog_db_idx, DB_DIALOG.BT_NAME_NO));
 	}
 }
