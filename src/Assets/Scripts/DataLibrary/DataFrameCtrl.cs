@@ -332,7 +332,7 @@ public class DataFrameCtrl : SingletonMonoBehaviour<DataFrameCtrl>
                     break;
 
                 case MST_UPDATE_STEP.READ_DATA:
-                    int max = 22;
+                    int max = (int)MstData.DATA_TYPE.MAX;
                     for (int i = 0; i < max; ++i)
                     {
                         MstData.DATA_TYPE data_type = (MstData.DATA_TYPE)i;
