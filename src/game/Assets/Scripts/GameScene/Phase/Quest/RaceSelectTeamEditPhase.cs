@@ -449,13 +449,6 @@ public class RaceSelectTeamEditPhase : BaseHomePhase
 		mStep = next_step;
 	}
 
-	private IEnumerator playOutDialog(int dialog_idx)
-	{
-		mStep = STEP.DIALOG_ANIM;
-		yield return StartCoroutine(playInOutDialog(dialog_idx, true));
-		SingletonMonoBehaviour<CommonUiDialogCtrl>.Instance.releaseDialog(dialog_idx);
-	}
-
 	private IEnumerator changeDialog(int out_dialog_idx, int in_dialog_idx, STEP next_step)
 	{
 		mStep = STEP.DIALOG_ANIM;
