@@ -73,6 +73,40 @@ namespace Game.Tests
 			Assert.NotEqual(string.Empty, NetworkCtrl.sessionId);
 		}
 
+		// A session reset with more requests queued than NetworkCtrl starts at once drops the unstarted ones without counting
+		// them as ended connections: after a new login a failure still shows its dialog, and its retry lands.
+		[Fact]
+		public void SessionResetWithQueuedRequestsKeepsTheErrorCheck()
+		{
+			World.Login();
+			for (int i = 0; i <= NetworkCtrl.CONNECTION_COUNT_MAX; i++)
+				Data.startRequestGetFriendList();
+			PlayerLoop.Step();
+			Net.sessionReset();
+			World.SessionAs("seed-device-1");
+			World.Server.FailNext("player_get_card_list", (int)Head.ERROR_CODE.SYSTEM);
+			Data.startRequestGetCardList();
+			Assert.Equal(NetworkCtrl.ERROR_LEVEL.RETRY, FiledLevel(Head.ERROR_CODE.SYSTEM));
+
+			PressOk("リトライ");
+			World.Until(() => !Net.isRequestApi());
+		}
+
+		// KILL is PASS: its yes/no dialog shows the server's error title and body.
+		[Fact]
+		public void KilledRequestShowsItsErrorInAYesNoDialog()
+		{
+			GameCtrl game = World.Login();
+			World.Server.FailNext("player_get_card_list", (int)Head.ERROR_CODE.KILL);
+			Data.startRequestGetCardList();
+			Assert.Equal(NetworkCtrl.ERROR_LEVEL.PASS, FiledLevel(Head.ERROR_CODE.KILL));
+
+			NetworkErrorDialog dialog = CommonUiDialogCtrl.Instance.getDialog<NetworkErrorDialog>(Field<int>(game, "networkErrorDialogIdx"));
+			Assert.Equal("エラー", dialog.caption);
+			Assert.Contains("エラーコード -2", dialog.body);
+			Assert.Equal("はい", GameObject.Find("label_yes").GetComponent<UILabel>().text);
+		}
+
 		// MAINTENANCE is MAINTE: on the Title (here at its login) it needs no dialog: the session is reset and the
 		// maintenance page opens.
 		[Fact]

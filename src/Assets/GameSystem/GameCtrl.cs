@@ -258,6 +258,7 @@ public class GameCtrl : SingletonMonoBehaviour<GameCtrl> {
 			networkErrorDialogIdx = CommonUiDialogCtrl.Instance.registDialog(NetworkErrorDialog.YES_NO_DIALOG_PREFAB_PATH);
 			CommonUiDialogCtrl.Instance.playInDialog(networkErrorDialogIdx, false);
 			NetworkErrorDialog yesNoDialog = CommonUiDialogCtrl.Instance.getDialog<NetworkErrorDialog>(networkErrorDialogIdx);
+			yesNoDialog.init(NetworkErrorDialog.DIALOG_TYTPE.YESNO, level, title, body);
 			if (!string.IsNullOrEmpty(retry_function)) {
 				yesNoDialog.setRetryFunction(retry_function);
 			}

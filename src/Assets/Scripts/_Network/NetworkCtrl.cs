@@ -624,9 +624,8 @@ public class NetworkCtrl : SingletonMonoBehaviour<NetworkCtrl>
 			if (requestObject.isRequest)
 			{
 				killRequest(requestObject.uniqueId);
+				mConnectionCount--;
 			}
-			
-			mConnectionCount--;
 		}
         m_sessionId = string.Empty;
 		mRequestList.Clear();
