@@ -329,7 +329,7 @@ namespace UnityPlayer
 			// HomePhase: the slide its entry plays, holding the deck panel (its team header and the grid it lays out a card icon
 			// a member in) and the race info panel (its labels, pager, arrows and the carousel of race buttons, each with the
 			// background whose depth tells the front one (front, middle left, back, middle right) and the drag item that takes
-			// the arrows' move); the menu buttons it binds, with the badges it sets.
+			// the arrows' move, on a drag panel that takes a flick); the menu buttons it binds, with the badges it sets.
 			GameObject home = Prefab("HomePhase", typeof(HomePhase));
 			GameObject homeSlide = Child(home, "MainSlide", typeof(UiSlideIn));
 			GameObject homeDeck = Child(homeSlide, "HomeDeckPanel", typeof(HomeDeckPanelCtrl));
@@ -339,7 +339,7 @@ namespace UnityPlayer
 			foreach (string label in new[] { "label_race_info", "label_race_point" }) Child(raceInfo, label, typeof(UILabel));
 			Child(raceInfo, "PagerPanel", typeof(PagerPanelCtrl));
 			foreach (string arrow in new[] { "bt_arrow_left", "bt_arrow_right" }) Button(raceInfo, arrow, null);
-			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
+			HomeRaceInfoDragCtrl carousel = Child(raceInfo, "DragPanel", typeof(BoxCollider), typeof(HomeRaceInfoDragCtrl)).GetComponent<HomeRaceInfoDragCtrl>();
 			carousel.mDragTargetList = new GameObject[4];
 			int[] depths = { HomeRaceInfoDragItem.RACE_BUTTON_FRONT, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_LEFT, HomeRaceInfoDragItem.RACE_BUTTON_BACK, HomeRaceInfoDragItem.RACE_BUTTON_MIDDLE_RIGHT };
 			for (int i = 0; i < carousel.mDragTargetList.Length; i++)

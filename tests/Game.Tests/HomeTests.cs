@@ -51,6 +51,18 @@ namespace Game.Tests
 			Assert.Equal("(" + presents.Count + "件)", present.widgetCtrl.getLabel("label_news_count").text);
 		}
 
+		// J7: a flick on the race info carousel turns it: the race that comes to the front has its info shown.
+		[Fact]
+		public void FlickOnTheRaceCarouselShowsTheRaceBroughtToTheFront()
+		{
+			HomePhase home = (HomePhase)World.Login().currentManager.currentPhase;
+			World.PastLoginBonus();
+			List<RecentRaceInfo> banners = Field<List<RecentRaceInfo>>(home, "mRecentRaceInfoList");
+			HomeRaceInfoPanelCtrl info = home.GetComponentInChildren<HomeRaceInfoPanelCtrl>();
+			Tap("DragPanel:flick right");
+			Until(() => info.getLabel("label_race_info").text == banners[1].race_info);
+		}
+
 		// J7: short of race points, the main race's button opens the life charge dialog; its "use life credit" spends one charge
 		// item and fills the race points (HomePhase's handler), and the button then goes on to the race's supporters.
 		[Fact]

@@ -8,7 +8,7 @@ public class UIWidget : MonoBehaviour
 
 	protected Color mColor = Color.white;
 	protected Pivot mPivot = Pivot.Center;
-	protected int mDepth;
+	[SerializeField] protected int mDepth;	// kept in a prefab, as a widget's place in the draw order is
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }

@@ -60,7 +60,7 @@ public class HomeRaceInfoDragCtrl : MonoBehaviour
     {
         for (int i = 0; i < mDragTargetList.Length; ++i)
         {
-            mDragTargetList[i].SendMessage("onProcDrag", delta.x / 2f);
+            mDragTargetList[i].SendMessage("onProcDrag", (int)(delta.x / 2f));
         }
         mIsDrag = true;
     }
