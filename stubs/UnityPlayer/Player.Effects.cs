@@ -25,8 +25,8 @@ namespace UnityPlayer
 			Resources.Register("eff/Prefabs/eff_strengthen", strengthen);
 
 			// eff_mix (CardEvolutionEffectPhase): EffectMixManager with the base card, the result card, the materials (each
-			// moving card, with its RotationCard, holds its picture), a frame and a back light for each rarity (initEffect
-			// picks one by rarity / 4, showBaseCardRarityObj and showResultCardRarityObj by the rarity itself), the NEW mark
+			// moving card, with its RotationCard, holds its picture), a frame and a back light for each rarity (initEffect,
+			// showBaseCardRarityObj and showResultCardRarityObj pick the one of the rarity's class, N to LR), the NEW mark
 			// and the skip button (onSkip).
 			GameObject mix = Prefab("eff_mix", typeof(EffectMixManager));
 			EffectMixManager mixManager = mix.GetComponent<EffectMixManager>();

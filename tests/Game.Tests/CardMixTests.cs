@@ -77,6 +77,24 @@ namespace Game.Tests
 			Assert.Superset(new HashSet<int> { 1001, 1003, evolution.result_item_id }, AlbumAfter(phase));
 		}
 
+		// J14: the evolution effect frames the base and the result by their rarity's class (N to LR): an N base evolved into
+		// an N+++ card shows the same frame for both.
+		[Fact]
+		public void EvolutionEffectFramesEachCardByItsRarityClass()
+		{
+			World.Edit(store => store.Mst("CARD").Find(c => c.Int("item_id") == 1007)["rarity"] = (int)MstItemCard.RARITY.N_PPP);
+			List<long> idx = CardWorld.LoginNew(20000, (1001, 20), (1003, 1));
+			CardEvolutionSelectBasePhase.selectBaseCardIdx = idx[0];
+			CardEvolutionConfirmPhase phase = World.InHome<CardEvolutionConfirmPhase>();
+			World.Until(() => phase.isFinishEntryAnime);
+			World.Tap("bt_start");
+			EffectMixManager effect = null;
+			World.Until(() => (effect = (EffectMixManager)UnityEngine.Object.FindObjectOfType(typeof(EffectMixManager))) != null
+				&& effect.mBaseCardRarityObjList.Count(x => x.activeSelf) == 1);
+			Assert.Equal(System.Array.FindIndex(effect.mBaseCardRarityObjList, x => x.activeSelf),
+				System.Array.FindIndex(effect.mResultCardRarityObjList, x => x.activeSelf));
+		}
+
 		// J15: the confirm phase (as HomeManager builds it) shows the cost of rebirth (getRebirthCost); its start button sends
 		// rebirth_mix, which turns the base and its CARD_REBIRTH material into the card CARD_REBIRTH names.
 		[Fact]

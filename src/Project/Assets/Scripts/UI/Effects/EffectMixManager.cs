@@ -43,14 +43,14 @@ public class EffectMixManager : SimpleAnimationCommand
 		//元カードレアリティ
 		for(int i=0; i<mBaseCardRarityObjList.Length; i++)
 		{
-			NGUITools.SetActiveSelf( mBaseCardRarityObjList[i], i == Mathf.CeilToInt(mBaseCardRarity / RARITY_WIDTH) );
+			NGUITools.SetActiveSelf( mBaseCardRarityObjList[i], i == Mathf.CeilToInt((float)mBaseCardRarity / RARITY_WIDTH) - 1 );
 		}
 
 		//結果カードレアリティ
 		for(int i=0; i<mResultCardRarityObjList.Length; i++)
 		{
-			NGUITools.SetActiveSelf( mResultCardRarityObjList[i], i == Mathf.CeilToInt(mResultCardRarity / RARITY_WIDTH) );
-			NGUITools.SetActiveSelf(mResultCardBackLightList[i], i == Mathf.CeilToInt(mResultCardRarity / RARITY_WIDTH));
+			NGUITools.SetActiveSelf( mResultCardRarityObjList[i], i == Mathf.CeilToInt((float)mResultCardRarity / RARITY_WIDTH) - 1 );
+			NGUITools.SetActiveSelf(mResultCardBackLightList[i], i == Mathf.CeilToInt((float)mResultCardRarity / RARITY_WIDTH) - 1);
 		}
 
 		//素材カード
@@ -79,13 +79,13 @@ public class EffectMixManager : SimpleAnimationCommand
 	//カードの枠
 	public void showBaseCardRarityObj()
 	{
-		Animation ani = mBaseCardRarityObjList[Mathf.CeilToInt(mBaseCardRarity / RARITY_WIDTH)].animation;
+		Animation ani = mBaseCardRarityObjList[Mathf.CeilToInt((float)mBaseCardRarity / RARITY_WIDTH) - 1].animation;
 		ani.PlayQueued(ani.name);
 	}
 	//カードの枠
 	public void showResultCardRarityObj()
 	{
-		Animation ani = mResultCardRarityObjList[Mathf.CeilToInt(mResultCardRarity / RARITY_WIDTH)].animation;
+		Animation ani = mResultCardRarityObjList[Mathf.CeilToInt((float)mResultCardRarity / RARITY_WIDTH) - 1].animation;
 		ani.PlayQueued(ani.name);
 	}
 
